@@ -1,0 +1,7 @@
+public class DYCommonResourceConstVal
+{
+    /// <summary>
+    /// string.Format fills {0}; the name "Arial" gives "Font/Arial".
+    /// </summary>
+    public const string ZMWave_FONT_PATH = "Font/{0}";
+}

@@ -1,0 +1,38 @@
+using MELVILIX;
+
+public class DYSignInFilter : DYBaseFilter
+{
+    public override bool Filter(float[] condition)
+    {
+        return false;
+    }
+
+    //condition[0]是类型，需要glue传递的类型参数
+    //condition[1]是累计要到的次数
+    public override bool FilterQuest(float[] condition, float[] param)
+    {
+        return this.Filter(condition);
+    }
+
+    public override void GenerateQuestRenderInfo(float[] condition, float[] param, CommonQuestData commonQuestData)
+    {
+        commonQuestData.CurCount = 0;
+        commonQuestData.DstCount = 0;
+
+        commonQuestData.Progress = commonQuestData.CurCount / commonQuestData.DstCount;
+    }
+
+    public override string GetUnFinishTips(float[] condition, int tipsId)
+    {
+        return string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(tipsId), condition[1].IDFloatToInt());
+    }
+    public override string GetUnFinishTips(float[] condition)
+    {
+        return string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(11021), condition[1].IDFloatToInt().ToString());
+    }
+
+    public override int UpdateQuestData(float[] condition, int oldValue, FilterDataChange dataChange)
+    {
+        return oldValue + dataChange.Param1;
+    }
+}

@@ -1,0 +1,41 @@
+using MELVILIX;
+
+public class DYWeaponMaxQualityFilter : DYBaseFilter
+{
+    public override bool Filter(float[] condition)
+    {
+        return condition[1] <= Global.gApp.gSystemMgr.gWeaponMgr.GetMaxQualityWeaponToInt();
+    }
+
+    //condition[0]是类型，需要glue传递的类型参数
+    //condition[1]是 品质
+    public override bool FilterQuest(float[] condition, float[] param)
+    {
+        return Filter(condition);
+    }
+
+    public override void GenerateQuestRenderInfo(float[] condition, float[] param, CommonQuestData commonQuestData)
+    {
+        commonQuestData.CurCount = Global.gApp.gSystemMgr.gWeaponMgr.GetMaxQualityWeaponToInt();
+        commonQuestData.DstCount = condition[1].IDFloatToInt();
+
+        commonQuestData.Progress = commonQuestData.CurCount / commonQuestData.DstCount;
+    }
+
+    public override string GetUnFinishTips(float[] condition, int tipsId)
+    {
+        var tips = Global.gApp.gGameData.GetTipsInCurLanguage(tipsId);
+        var rank = RankId.RankMaxEquip;
+        return string.Format(tips, DYUIResCfg.GetQualityString(condition[1].IDFloatToInt(), rank));
+    }
+    public override string GetUnFinishTips(float[] condition)
+    {
+        return string.Empty;
+    }
+
+    public override int UpdateQuestData(float[] condition, int oldValue, FilterDataChange dataChange)
+    {
+        return oldValue + dataChange.Param1;
+    }
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace MELVILIX
+{
+    public abstract class BasePlayer : DYLockObj, IDYDestroy, IDYUpdate
+    {
+        /// <summary>
+        /// Always returns 1; no move speed modifier is applied here.
+        /// </summary>
+        public float GetMoveSpeedScale()
+        {
+            float scale = 1;
+            return scale;
+        }
+
+        public abstract void DDestroy();
+
+        public abstract void DUpdate(float dt);
+    }
+}

@@ -1,0 +1,10 @@
+namespace MELVILIX
+{
+    /// <summary>
+    /// Adds no behaviour; relies entirely on DYBaseMoveCtroller.
+    /// </summary>
+    public class DYAIMoveCtroller : DYBaseMoveCtroller
+    {
+
+    }
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+
+namespace MELVILIX
+{
+    public class DYBeheadedKillBuff : DYTriggerEventBuff
+    {
+        /// <summary>
+        /// Kills only a live monster whose AIType equals param[0] and whose GetHpPercent is at or
+        /// below param[1].
+        /// </summary>
+        public override void HandleAIAfterHitted(DYAtkBullet dYAtkBullet, DYAIMonster AIMonster)
+        {
+            if (AIMonster.Live && AIMonster.AIType == GetAIType())
+            {
+                var triggerVal = GetTriggerVal();
+                // A missing or non-positive threshold turns the execution off.
+                if (triggerVal > 0)
+                {
+                
+                    if(AIMonster.GetHpPercent() <= triggerVal){
+                        AIMonster.MonsterBeheadedKill();
+                    }
+                }
+                
+            }
+        }
+
+        /// <summary>
+        /// param[0] is truncated to int and cast to DYAIType. Empty params give Normal with a
+        /// warning.
+        /// </summary>
+        DYAIType GetAIType()
+        {
+            if (BuffItem.param.Length!=0)
+            {
+                var val = GetParam()[0];
+                return (DYAIType)((int)val);
+            }
+            Debug.LogWarning("GetAIType error buffId = " + BuffItem.id);
+            return DYAIType.Normal;
+        }
+        
+        /// <summary>
+        /// param[1] is on the same scale as GetHpPercent. Without it, 0 is returned and no kill
+        /// happens.
+        /// </summary>
+        float GetTriggerVal()
+        {
+            if (BuffItem.param.Length>1)
+            {
+                var val = GetParam()[1];
+                return val;
+            }
+            Debug.LogWarning("GetTriggerVal error buffId = " + BuffItem.id);
+            return 0;
+        }
+    }
+}

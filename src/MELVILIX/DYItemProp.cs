@@ -1,0 +1,9 @@
+namespace MELVILIX
+{
+    /// <summary>
+    /// Adds no behaviour; item props run entirely on DYBattleBaseProp logic.
+    /// </summary>
+    public class DYItemProp : DYBattleBaseProp
+    {
+    }
+}

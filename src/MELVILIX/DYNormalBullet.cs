@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace MELVILIX
+{
+    public class DYNormalBullet : DYTrackBullet
+    {
+
+        public override void Init(Transform firePoint, float dtAngleZ, float offset)
+        {
+            base.Init(firePoint, dtAngleZ, offset);
+            // Move mode comes from the bullet's config item and is applied after base
+            // initialisation.
+            SetMoveMode(BulletItem.MoveType);
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+namespace MELVILIX
+{
+	public class DrawOnceBoxUI_item : DYBaseResUI 
+	{
+		/// <summary>
+		/// Typed with this class's own nested RectTransform_Container, not one declared outside the
+		/// class.
+		/// </summary>
+		[SerializeField]
+		private DrawOnceBoxUI_item.RectTransform_Container m_Show;
+
+		public DrawOnceBoxUI_item.RectTransform_Container Show { get { return m_Show; } }
+
+		[System.Serializable]
+		public class RectTransform_Container
+		{
+			[SerializeField]
+			private GameObject m_GameObject;
+
+			public GameObject gameObject { get { return m_GameObject; } }
+
+			[SerializeField]
+			 private RectTransform m_rectTransform;
+
+			public RectTransform rectTransform { get { return m_rectTransform; } }
+		}
+	}
+}

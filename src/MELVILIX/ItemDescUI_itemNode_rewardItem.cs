@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+namespace MELVILIX
+{
+	/// <summary>
+	/// Holds no bound widgets, so only the DYBaseResUI base members apply.
+	/// </summary>
+	public class ItemDescUI_itemNode_rewardItem : DYBaseResUI 
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MELVILIX
+{
+    /// <summary>
+    /// Has no members; only its presence on a GameObject can matter.
+    /// </summary>
+    public class KeepFont : MonoBehaviour
+    {
+    }
+}

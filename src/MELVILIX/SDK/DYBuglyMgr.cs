@@ -1,0 +1,12 @@
+using UnityEngine;
+namespace MELVILIX.SDK
+{
+    public class DYBuglyMgr
+    {
+        public void InitSucess()
+        {
+            Global.Log("SDK_  ======DYBuglyMgr===InitSucess========");
+        }
+
+    }
+}

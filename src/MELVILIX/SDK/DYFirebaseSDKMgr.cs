@@ -1,0 +1,45 @@
+using com.zw.sdk;
+using LitJson;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace MELVILIX.SDK
+{
+    public class DYFirebaseSDKMgr
+    {
+        public void InitSucess()
+        {
+            if (DYSDKMgr.UseSDK)
+            {
+                Global.Log("SDK_  ======DYFirebaseSDKMgr===InitSucess=1111=======");
+                Track("fb_open", new Dictionary<string, object>());
+                Global.Log("SDK_  ======DYFirebaseSDKMgr===InitSucess=2222=======");
+            }
+        }
+
+        public void Track(string afKey, Dictionary<string, object> trackInfos)
+        {
+            if (DYSDKMgr.UseSDK)
+            {
+                CPSBiWrapper.TraceEvent(CPSSDK.Instance, CPSBiType.FIREBASE, afKey, trackInfos);
+            }
+
+            if (Global.ShowLog)
+            {
+                Global.Log("SDK_  Firebase ============  +    " + afKey);
+                StringBuilder val = new StringBuilder(trackInfos.Count);
+                var split1 = ":";
+                var split2 = "   ";
+                foreach (var item in trackInfos)
+                {
+                    val.Append(item.Key);
+                    val.Append(split1);
+                    val.Append(item.Value.ToString());
+                    val.Append(split2);
+                }
+                Global.Log("SDK_  " + val.ToString());
+            }
+        }
+    }
+}

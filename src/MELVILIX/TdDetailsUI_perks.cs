@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace MELVILIX
+{
+    /// <summary>
+    /// Same four elements as TDBattleSettlement_perks, but a separate MonoBehaviour type. A prefab
+    /// bound to one of them does not satisfy a lookup for the other.
+    /// </summary>
+    public class TdDetailsUI_perks : MonoBehaviour
+    {
+        // Element
+        [SerializeField]
+        private RectTransform_Image_Container m_perkIcon;
+
+        // Element
+        [SerializeField]
+        private RectTransform_Text_Container m_duanTitle;
+
+        // Element
+        [SerializeField]
+        private RectTransform_Image_Container m_img_duanMask;
+
+        // Element
+        [SerializeField]
+        private RectTransform_Text_Container m_perkDesc;
+
+
+
+
+
+        public RectTransform_Image_Container perkIcon
+        {
+            get
+            {
+                return m_perkIcon;
+            }
+        }
+
+        public RectTransform_Text_Container duanTitle
+        {
+            get
+            {
+                return m_duanTitle;
+            }
+        }
+
+        public RectTransform_Image_Container img_duanMask
+        {
+            get
+            {
+                return m_img_duanMask;
+            }
+        }
+
+        public RectTransform_Text_Container perkDesc
+        {
+            get
+            {
+                return m_perkDesc;
+            }
+        }
+    }
+}
