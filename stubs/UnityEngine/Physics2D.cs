@@ -1,0 +1,866 @@
+// Stand-in for Unity's engine (UnityEngine): 2D physics. Circle and box colliders (boxes oriented by the
+// transform's z rotation), Rigidbody2D moved by its velocity, overlap and ray queries computed against the
+// colliders that exist, and Physics2D.Simulate raising OnTriggerEnter2D / OnTriggerStay2D / OnTriggerExit2D
+// on the behaviours of both objects (by message name, as the engine does). LayerMask gives layer numbers
+// to names: the engine's built-in names, then new names in the order they are asked for from layer 8 on.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum SimulationMode2D
+    {
+        FixedUpdate = 0,
+        Update = 1,
+        Script = 2,
+    }
+
+    public enum RigidbodyType2D
+    {
+        Dynamic = 0,
+        Kinematic = 1,
+        Static = 2,
+    }
+
+    public enum ForceMode2D
+    {
+        Force = 0,
+        Impulse = 1,
+    }
+
+    [Flags]
+    public enum RigidbodyConstraints2D
+    {
+        None = 0,
+        FreezePositionX = 1,
+        FreezePositionY = 2,
+        FreezeRotation = 4,
+        FreezePosition = 3,
+        FreezeAll = 7,
+    }
+
+    public enum CollisionDetectionMode2D
+    {
+        Discrete = 0,
+        Continuous = 1,
+    }
+
+    public enum RigidbodySleepMode2D
+    {
+        NeverSleep = 0,
+        StartAwake = 1,
+        StartAsleep = 2,
+    }
+
+    public enum RigidbodyInterpolation2D
+    {
+        None = 0,
+        Interpolate = 1,
+        Extrapolate = 2,
+    }
+
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly List<string> s_Names = new List<string>(new string[32]);
+
+        static LayerMask()
+        {
+            s_Names[0] = "Default";
+            s_Names[1] = "TransparentFX";
+            s_Names[2] = "Ignore Raycast";
+            s_Names[4] = "Water";
+            s_Names[5] = "UI";
+        }
+
+        int m_Mask;
+
+        public int value { get => m_Mask; set => m_Mask = value; }
+
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            lock (s_Names)
+            {
+                int i = s_Names.IndexOf(layerName);
+                if (i >= 0) return i;
+                for (int l = 8; l < 32; l++)
+                    if (s_Names[l] == null) { s_Names[l] = layerName; return l; }
+                return -1;
+            }
+        }
+
+        public static string LayerToName(int layer)
+        {
+            if (layer < 0 || layer >= 32) return "";
+            lock (s_Names) return s_Names[layer] ?? "";
+        }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            if (layerNames == null) return 0;
+            foreach (string n in layerNames)
+            {
+                int l = NameToLayer(n);
+                if (l >= 0) mask |= 1 << l;
+            }
+            return mask;
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Vector2 centroid { get; set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public float fraction { get; set; }
+        public Collider2D collider { get; set; }
+        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+        public Transform transform => collider != null ? collider.transform : null;
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    public struct ContactFilter2D
+    {
+        public bool useTriggers;
+        public bool useLayerMask;
+        public LayerMask layerMask;
+        public ContactFilter2D NoFilter() { useTriggers = true; useLayerMask = false; layerMask = -1; return this; }
+        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+        public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
+        public Transform transform => collider != null ? collider.transform : null;
+        public GameObject gameObject => collider != null ? collider.gameObject : null;
+        public Vector2 relativeVelocity { get; internal set; }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        Vector2 m_Velocity;
+
+        public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public bool simulated { get; set; } = true;
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public float gravityScale { get; set; } = 1f;
+        public float angularVelocity { get; set; }
+        public float inertia { get; set; } = 1f;
+        public bool freezeRotation { get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
+        public bool useFullKinematicContacts { get; set; }
+        public RigidbodyConstraints2D constraints { get; set; }
+        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
+        public RigidbodySleepMode2D sleepMode { get; set; } = RigidbodySleepMode2D.StartAwake;
+        public RigidbodyInterpolation2D interpolation { get; set; }
+        public Vector2 centerOfMass { get; set; }
+        public Vector2 worldCenterOfMass => position + centerOfMass;
+
+        public Vector2 velocity
+        {
+            get => m_Velocity;
+            set
+            {
+                if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) value.x = 0f;
+                if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) value.y = 0f;
+                m_Velocity = value;
+            }
+        }
+
+        public Vector2 position
+        {
+            get => transform != null ? (Vector2)transform.position : Vector2.zero;
+            set { if (transform != null) transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        }
+
+        public float rotation
+        {
+            get => transform != null ? transform.eulerAngles.z : 0f;
+            set { if (transform != null) { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
+        }
+
+        public void MovePosition(Vector2 p) => position = p;
+        public void MoveRotation(float angle) => rotation = angle;
+        public void MoveRotation(Quaternion q) => rotation = q.eulerAngles.z;
+
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
+            float m = mass > 0f ? mass : 1f;
+            velocity += mode == ForceMode2D.Impulse ? force / m : force / m * Time.fixedDeltaTime;
+        }
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { }
+        public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode = ForceMode2D.Force)
+            => AddForce(transform != null ? (Vector2)transform.TransformDirection(relativeForce) : relativeForce, mode);
+
+        bool m_Sleeping;
+        public bool IsSleeping() => m_Sleeping;
+        public bool IsAwake() => !m_Sleeping;
+        public void Sleep() => m_Sleeping = true;
+        public void WakeUp() => m_Sleeping = false;
+        public bool IsTouching(Collider2D collider) => Physics2D.AreTouching(this, collider);
+
+        internal void Integrate(float dt)
+        {
+            if (!simulated || m_Sleeping || bodyType == RigidbodyType2D.Static || gameObject == null || !gameObject.activeInHierarchy) return;
+            if (bodyType == RigidbodyType2D.Dynamic && gravityScale != 0f) velocity += Physics2D.gravity * gravityScale * dt;
+            if (bodyType == RigidbodyType2D.Dynamic && drag > 0f) velocity *= Mathf.Clamp01(1f - drag * dt);
+            if (m_Velocity != Vector2.zero) position += m_Velocity * dt;
+            if (angularVelocity != 0f && !freezeRotation) rotation += angularVelocity * dt;
+        }
+    }
+
+    public abstract class Collider2D : Behaviour, IDestroyNotified
+    {
+        internal static readonly List<Collider2D> s_All = new List<Collider2D>();
+
+        protected Collider2D()
+        {
+            lock (s_All) s_All.Add(this);
+        }
+
+        void IDestroyNotified.OnEngineDestroy() => Physics2D.ColliderGone(this);
+
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public float density { get; set; } = 1f;
+        public bool usedByEffector { get; set; }
+        public bool usedByComposite { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.m_Parent)
+                    if (t.m_GameObject.GetComponentNoPlaceholder(typeof(Rigidbody2D)) is Rigidbody2D rb) return rb;
+                return null;
+            }
+        }
+        public int shapeCount => 1;
+
+        internal bool Live => !m_Destroyed && gameObject != null && enabled && gameObject.activeInHierarchy;
+
+        internal Vector2 WorldCenter
+        {
+            get
+            {
+                Transform t = transform;
+                return t != null ? (Vector2)t.TransformPoint(new Vector3(offset.x, offset.y, 0f)) : offset;
+            }
+        }
+
+        internal float WorldAngle => transform != null ? transform.eulerAngles.z * Mathf.Deg2Rad : 0f;
+
+        internal Vector2 AbsScale
+        {
+            get
+            {
+                Vector3 s = transform != null ? transform.lossyScale : Vector3.one;
+                return new Vector2(Math.Abs(s.x), Math.Abs(s.y));
+            }
+        }
+
+        /// <summary>Circle shape (center, radius) or oriented box (center, half extents, angle).</summary>
+        internal abstract bool IsCircle { get; }
+        internal virtual float WorldRadius => 0f;
+        internal virtual Vector2 WorldHalfExtents => Vector2.zero;
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector2 c = WorldCenter;
+                if (IsCircle) return new Bounds(c, new Vector3(WorldRadius * 2f, WorldRadius * 2f, 0f));
+                Vector2 h = WorldHalfExtents;
+                float a = WorldAngle, cs = Math.Abs((float)Math.Cos(a)), sn = Math.Abs((float)Math.Sin(a));
+                return new Bounds(c, new Vector3(2f * (h.x * cs + h.y * sn), 2f * (h.x * sn + h.y * cs), 0f));
+            }
+        }
+
+        public bool OverlapPoint(Vector2 point) => Shapes.ContainsPoint(this, point);
+        public bool IsTouching(Collider2D collider) => collider != null && Live && collider.Live && Shapes.Overlap(this, collider);
+        public bool IsTouchingLayers() => IsTouchingLayers(-1);
+        public bool IsTouchingLayers(int layerMask)
+        {
+            foreach (Collider2D c in Physics2D.LiveColliders())
+                if (c != this && ((1 << c.gameObject.layer) & layerMask) != 0 && Shapes.Overlap(this, c)) return true;
+            return false;
+        }
+        public Vector2 ClosestPoint(Vector2 position) => Shapes.ClosestPoint(this, position);
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+        internal override bool IsCircle => true;
+        internal override float WorldRadius { get { Vector2 s = AbsScale; return radius * Math.Max(s.x, s.y); } }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+        public float edgeRadius { get; set; }
+        public bool autoTiling { get; set; }
+        internal override bool IsCircle => false;
+        internal override Vector2 WorldHalfExtents { get { Vector2 s = AbsScale; return new Vector2(size.x * s.x / 2f + edgeRadius, size.y * s.y / 2f + edgeRadius); } }
+    }
+
+    public enum CapsuleDirection2D
+    {
+        Vertical = 0,
+        Horizontal = 1,
+    }
+
+    /// <summary>Treated as its bounding box.</summary>
+    public class CapsuleCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = new Vector2(0.5f, 1f);
+        public CapsuleDirection2D direction { get; set; }
+        internal override bool IsCircle => false;
+        internal override Vector2 WorldHalfExtents { get { Vector2 s = AbsScale; return new Vector2(size.x * s.x / 2f, size.y * s.y / 2f); } }
+    }
+
+    /// <summary>Treated as the bounding box of its points.</summary>
+    public class PolygonCollider2D : Collider2D
+    {
+        Vector2[] m_Points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+        public Vector2[] points { get => m_Points; set => m_Points = value ?? new Vector2[0]; }
+        public int pathCount { get; set; } = 1;
+        public Vector2[] GetPath(int index) => m_Points;
+        public void SetPath(int index, Vector2[] points) => this.points = points;
+        internal override bool IsCircle => false;
+        internal override Vector2 WorldHalfExtents
+        {
+            get
+            {
+                if (m_Points.Length == 0) return Vector2.zero;
+                Vector2 mn = m_Points[0], mx = m_Points[0];
+                foreach (Vector2 p in m_Points) { mn = Vector2.Min(mn, p); mx = Vector2.Max(mx, p); }
+                Vector2 s = AbsScale;
+                return new Vector2((mx.x - mn.x) * s.x / 2f, (mx.y - mn.y) * s.y / 2f);
+            }
+        }
+    }
+
+    /// <summary>Treated as the bounding box of its points.</summary>
+    public class EdgeCollider2D : Collider2D
+    {
+        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+        public float edgeRadius { get; set; }
+        internal override bool IsCircle => false;
+        internal override Vector2 WorldHalfExtents
+        {
+            get
+            {
+                Vector2[] pts = points ?? new Vector2[0];
+                if (pts.Length == 0) return Vector2.zero;
+                Vector2 mn = pts[0], mx = pts[0];
+                foreach (Vector2 p in pts) { mn = Vector2.Min(mn, p); mx = Vector2.Max(mx, p); }
+                Vector2 s = AbsScale;
+                return new Vector2((mx.x - mn.x) * s.x / 2f + edgeRadius, (mx.y - mn.y) * s.y / 2f + edgeRadius);
+            }
+        }
+    }
+
+    public sealed class PhysicsMaterial2D : Object
+    {
+        public float friction { get; set; } = 0.4f;
+        public float bounciness { get; set; }
+    }
+
+    internal static class Shapes
+    {
+        static Vector2 Rot(Vector2 v, float a)
+        {
+            float c = (float)Math.Cos(a), s = (float)Math.Sin(a);
+            return new Vector2(v.x * c - v.y * s, v.x * s + v.y * c);
+        }
+
+        internal static bool ContainsPoint(Collider2D c, Vector2 p)
+        {
+            Vector2 center = c.WorldCenter;
+            if (c.IsCircle) return (p - center).sqrMagnitude <= c.WorldRadius * c.WorldRadius;
+            Vector2 local = Rot(p - center, -c.WorldAngle);
+            Vector2 h = c.WorldHalfExtents;
+            return Math.Abs(local.x) <= h.x && Math.Abs(local.y) <= h.y;
+        }
+
+        internal static Vector2 ClosestPoint(Collider2D c, Vector2 p)
+        {
+            Vector2 center = c.WorldCenter;
+            if (c.IsCircle)
+            {
+                Vector2 d = p - center;
+                float r = c.WorldRadius;
+                return d.sqrMagnitude <= r * r ? p : center + d.normalized * r;
+            }
+            float a = c.WorldAngle;
+            Vector2 local = Rot(p - center, -a);
+            Vector2 h = c.WorldHalfExtents;
+            var cl = new Vector2(Mathf.Clamp(local.x, -h.x, h.x), Mathf.Clamp(local.y, -h.y, h.y));
+            return center + Rot(cl, a);
+        }
+
+        internal static bool CircleOverlaps(Collider2D c, Vector2 point, float radius)
+        {
+            Vector2 cp = ClosestPoint(c, point);
+            return (cp - point).sqrMagnitude <= radius * radius;
+        }
+
+        static Vector2[] Corners(Collider2D c)
+        {
+            Vector2 center = c.WorldCenter, h = c.WorldHalfExtents;
+            float a = c.WorldAngle;
+            return new[]
+            {
+                center + Rot(new Vector2(-h.x, -h.y), a),
+                center + Rot(new Vector2(h.x, -h.y), a),
+                center + Rot(new Vector2(h.x, h.y), a),
+                center + Rot(new Vector2(-h.x, h.y), a),
+            };
+        }
+
+        internal static bool BoxOverlapsBox(Vector2[] a, Vector2[] b)
+        {
+            foreach (Vector2[] poly in new[] { a, b })
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    Vector2 e = poly[(i + 1) % 4] - poly[i];
+                    var axis = new Vector2(-e.y, e.x);
+                    float amin = float.MaxValue, amax = float.MinValue, bmin = float.MaxValue, bmax = float.MinValue;
+                    foreach (Vector2 p in a) { float d = Vector2.Dot(p, axis); amin = Math.Min(amin, d); amax = Math.Max(amax, d); }
+                    foreach (Vector2 p in b) { float d = Vector2.Dot(p, axis); bmin = Math.Min(bmin, d); bmax = Math.Max(bmax, d); }
+                    if (amax < bmin || bmax < amin) return false;
+                }
+            }
+            return true;
+        }
+
+        internal static bool Overlap(Collider2D a, Collider2D b)
+        {
+            if (a.IsCircle) return CircleOverlaps(b, a.WorldCenter, a.WorldRadius);
+            if (b.IsCircle) return CircleOverlaps(a, b.WorldCenter, b.WorldRadius);
+            return BoxOverlapsBox(Corners(a), Corners(b));
+        }
+
+        internal static bool OverlapsBox(Collider2D c, Vector2 point, Vector2 size, float angleDeg)
+        {
+            float a = angleDeg * Mathf.Deg2Rad;
+            Vector2 h = size / 2f;
+            var box = new[]
+            {
+                point + Rot(new Vector2(-h.x, -h.y), a),
+                point + Rot(new Vector2(h.x, -h.y), a),
+                point + Rot(new Vector2(h.x, h.y), a),
+                point + Rot(new Vector2(-h.x, h.y), a),
+            };
+            if (c.IsCircle)
+            {
+                Vector2 local = Rot(c.WorldCenter - point, -a);
+                var cl = new Vector2(Mathf.Clamp(local.x, -h.x, h.x), Mathf.Clamp(local.y, -h.y, h.y));
+                return (cl - local).sqrMagnitude <= c.WorldRadius * c.WorldRadius;
+            }
+            return BoxOverlapsBox(Corners(c), box);
+        }
+
+        /// <summary>Ray against a shape: distance along the (normalised) direction, or -1.</summary>
+        internal static float Ray(Collider2D c, Vector2 origin, Vector2 dir, out Vector2 normal)
+        {
+            normal = -dir;
+            Vector2 center = c.WorldCenter;
+            if (c.IsCircle)
+            {
+                float r = c.WorldRadius;
+                Vector2 m = origin - center;
+                float bq = Vector2.Dot(m, dir), cq = Vector2.Dot(m, m) - r * r;
+                if (cq <= 0f) return 0f;
+                if (bq > 0f) return -1f;
+                float disc = bq * bq - cq;
+                if (disc < 0f) return -1f;
+                float t = -bq - (float)Math.Sqrt(disc);
+                normal = (origin + dir * t - center).normalized;
+                return t;
+            }
+            float a = c.WorldAngle;
+            Vector2 o = Rot(origin - center, -a), d = Rot(dir, -a), h = c.WorldHalfExtents;
+            if (Math.Abs(o.x) <= h.x && Math.Abs(o.y) <= h.y) return 0f;
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            Vector2 n = Vector2.zero;
+            for (int i = 0; i < 2; i++)
+            {
+                float oi = o[i], di = d[i], hi = h[i];
+                if (Math.Abs(di) < 1e-9f)
+                {
+                    if (oi < -hi || oi > hi) return -1f;
+                    continue;
+                }
+                float t1 = (-hi - oi) / di, t2 = (hi - oi) / di;
+                float sign = -1f;
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; sign = 1f; }
+                if (t1 > tmin)
+                {
+                    tmin = t1;
+                    n = Vector2.zero;
+                    n[i] = sign;
+                }
+                tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) return -1f;
+            }
+            if (tmin < 0f) return -1f;
+            normal = Rot(n, a);
+            return tmin;
+        }
+    }
+
+    public static class Physics2D
+    {
+        public const int IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+
+        public static SimulationMode2D simulationMode { get; set; } = SimulationMode2D.FixedUpdate;
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesStartInColliders { get; set; } = true;
+        public static bool callbacksOnDisable { get; set; } = true;
+        public static bool autoSyncTransforms { get; set; }
+        public static bool reuseCollisionCallbacks { get; set; } = true;
+        public static int velocityIterations { get; set; } = 8;
+        public static int positionIterations { get; set; } = 3;
+
+        static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(Collider2D, Collider2D)> s_IgnoredPairs = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
+
+        internal static List<Collider2D> LiveColliders()
+        {
+            var list = new List<Collider2D>();
+            lock (Collider2D.s_All)
+            {
+                Collider2D.s_All.RemoveAll(c => c.m_Destroyed);
+                foreach (Collider2D c in Collider2D.s_All)
+                    if (c.Live) list.Add(c);
+            }
+            return list;
+        }
+
+        static bool Passes(Collider2D c, int layerMask, float minDepth, float maxDepth)
+        {
+            if (((1 << c.gameObject.layer) & layerMask) == 0) return false;
+            if (c.isTrigger && !queriesHitTriggers) return false;
+            float z = c.transform.position.z;
+            return z >= minDepth && z <= maxDepth;
+        }
+
+        // ---- overlap ----
+
+        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircle(point, radius, layerMask, float.NegativeInfinity, float.PositiveInfinity);
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask, float minDepth, float maxDepth = float.PositiveInfinity)
+        {
+            foreach (Collider2D c in LiveColliders())
+                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.CircleOverlaps(c, point, radius)) return c;
+            return null;
+        }
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            var list = new List<Collider2D>();
+            foreach (Collider2D c in LiveColliders())
+                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.CircleOverlaps(c, point, radius)) list.Add(c);
+            return list.ToArray();
+        }
+
+        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results) => OverlapCircleNonAlloc(point, radius, results, DefaultRaycastLayers);
+        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            int n = 0;
+            if (results == null) return 0;
+            foreach (Collider2D c in LiveColliders())
+            {
+                if (n >= results.Length) break;
+                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.CircleOverlaps(c, point, radius)) results[n++] = c;
+            }
+            return n;
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            foreach (Collider2D c in LiveColliders())
+                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.ContainsPoint(c, point)) return c;
+            return null;
+        }
+
+        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
+        {
+            var list = new List<Collider2D>();
+            foreach (Collider2D c in LiveColliders())
+                if (Passes(c, layerMask, float.NegativeInfinity, float.PositiveInfinity) && Shapes.ContainsPoint(c, point)) list.Add(c);
+            return list.ToArray();
+        }
+
+        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle) => OverlapBox(point, size, angle, DefaultRaycastLayers);
+        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            foreach (Collider2D c in LiveColliders())
+                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.OverlapsBox(c, point, size, angle)) return c;
+            return null;
+        }
+
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
+        {
+            var list = new List<Collider2D>();
+            foreach (Collider2D c in LiveColliders())
+                if (Passes(c, layerMask, float.NegativeInfinity, float.PositiveInfinity) && Shapes.OverlapsBox(c, point, size, angle)) list.Add(c);
+            return list.ToArray();
+        }
+
+        public static int OverlapBoxNonAlloc(Vector2 point, Vector2 size, float angle, Collider2D[] results, int layerMask = DefaultRaycastLayers)
+        {
+            int n = 0;
+            foreach (Collider2D c in LiveColliders())
+            {
+                if (n >= results.Length) break;
+                if (Passes(c, layerMask, float.NegativeInfinity, float.PositiveInfinity) && Shapes.OverlapsBox(c, point, size, angle)) results[n++] = c;
+            }
+            return n;
+        }
+
+        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers)
+            => OverlapBox((pointA + pointB) / 2f, new Vector2(Math.Abs(pointA.x - pointB.x), Math.Abs(pointA.y - pointB.y)), 0f, layerMask);
+
+        // ---- rays ----
+
+        static List<RaycastHit2D> RayHits(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
+        {
+            var hits = new List<RaycastHit2D>();
+            Vector2 dir = direction.normalized;
+            if (dir == Vector2.zero) return hits;
+            foreach (Collider2D c in LiveColliders())
+            {
+                if (!Passes(c, layerMask, minDepth, maxDepth)) continue;
+                float t = Shapes.Ray(c, origin, dir, out Vector2 normal);
+                if (t < 0f || t > distance) continue;
+                if (t == 0f && !queriesStartInColliders) continue;
+                hits.Add(new RaycastHit2D
+                {
+                    collider = c,
+                    distance = t,
+                    point = origin + dir * t,
+                    centroid = origin + dir * t,
+                    normal = normal,
+                    fraction = float.IsInfinity(distance) ? 0f : (distance > 0f ? t / distance : 0f),
+                });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits;
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            var hits = RayHits(origin, direction, distance, layerMask, minDepth, maxDepth);
+            return hits.Count > 0 ? hits[0] : default;
+        }
+
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+            => RayHits(origin, direction, distance, layerMask, minDepth, maxDepth).ToArray();
+
+        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            var hits = RayHits(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity);
+            int n = Math.Min(hits.Count, results.Length);
+            for (int i = 0; i < n; i++) results[i] = hits[i];
+            return n;
+        }
+
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
+            => Raycast(start, end - start, (end - start).magnitude, layerMask);
+
+        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
+            => RaycastAll(start, end - start, (end - start).magnitude, layerMask);
+
+        // ---- ignore ----
+
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
+        {
+            if (ignore) { s_IgnoredPairs.Add((a, b)); s_IgnoredPairs.Add((b, a)); }
+            else { s_IgnoredPairs.Remove((a, b)); s_IgnoredPairs.Remove((b, a)); }
+        }
+
+        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => s_IgnoredPairs.Contains((a, b));
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_IgnoredLayers.Add((layer1, layer2)); s_IgnoredLayers.Add((layer2, layer1)); }
+            else { s_IgnoredLayers.Remove((layer1, layer2)); s_IgnoredLayers.Remove((layer2, layer1)); }
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_IgnoredLayers.Contains((layer1, layer2));
+
+        internal static bool AreTouching(Rigidbody2D rb, Collider2D c)
+        {
+            if (rb == null || c == null) return false;
+            foreach (Collider2D own in rb.GetComponentsInChildren<Collider2D>())
+                if (own.IsTouching(c)) return true;
+            return false;
+        }
+
+        public static void SyncTransforms() { }
+
+        // ---- simulation ----
+
+        /// <summary>Moves the bodies by their velocity, then raises the trigger (and collision) messages
+        /// for pairs of colliders that began, kept or stopped overlapping.</summary>
+        public static bool Simulate(float step)
+        {
+            foreach (GameObject go in GameObject.AllObjects())
+                foreach (Component comp in go.ComponentList.ToArray())
+                    if (comp is Rigidbody2D rb && !Object.IsNull(rb)) rb.Integrate(step);
+
+            List<Collider2D> live = LiveColliders();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < live.Count; i++)
+            {
+                Collider2D a = live[i];
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider2D b = live[j];
+                    if (a.gameObject == b.gameObject) continue;
+                    if (s_IgnoredPairs.Contains((a, b)) || s_IgnoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
+                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+                    if (ra != null && ra == rbb) continue;
+                    if (!Shapes.Overlap(a, b)) continue;
+                    now.Add(Key(a, b));
+                }
+            }
+
+            foreach (var pair in now)
+            {
+                if (s_Contacts.Contains(pair)) Raise(pair.Item1, pair.Item2, "Stay");
+                else Raise(pair.Item1, pair.Item2, "Enter");
+            }
+            foreach (var pair in new List<(Collider2D, Collider2D)>(s_Contacts))
+            {
+                if (now.Contains(pair)) continue;
+                Raise(pair.Item1, pair.Item2, "Exit");
+            }
+            s_Contacts.Clear();
+            foreach (var pair in now) s_Contacts.Add(pair);
+            return true;
+        }
+
+        static (Collider2D, Collider2D) Key(Collider2D a, Collider2D b)
+            => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+
+        static void Raise(Collider2D a, Collider2D b, string phase)
+        {
+            bool trigger = a.isTrigger || b.isTrigger;
+            if (trigger)
+            {
+                Send(a, "OnTrigger" + phase + "2D", b);
+                Send(b, "OnTrigger" + phase + "2D", a);
+            }
+            else
+            {
+                Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a });
+                Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b });
+            }
+        }
+
+        static void Send(Collider2D target, string message, object arg)
+        {
+            GameObject go = target.gameObject;
+            if (Object.IsNull(go) || Object.IsNull(target)) return;
+            foreach (Component c in go.ComponentList.ToArray())
+                if (c is MonoBehaviour mb && !Object.IsNull(mb)) Lifecycle.Call(mb, message, arg, true);
+            // the body's object hears its children's colliders too
+            Rigidbody2D rb = target.attachedRigidbody;
+            if (rb != null && rb.gameObject != go)
+                foreach (Component c in rb.gameObject.ComponentList.ToArray())
+                    if (c is MonoBehaviour mb && !Object.IsNull(mb)) Lifecycle.Call(mb, message, arg, true);
+        }
+
+        /// <summary>A collider that is destroyed ends its contacts (the other side hears Exit).</summary>
+        internal static void ColliderGone(Collider2D c)
+        {
+            foreach (var pair in new List<(Collider2D, Collider2D)>(s_Contacts))
+            {
+                if (pair.Item1 != (object)c && pair.Item2 != (object)c) continue;
+                s_Contacts.Remove(pair);
+                if (!callbacksOnDisable) continue;
+                Collider2D other = pair.Item1 == (object)c ? pair.Item2 : pair.Item1;
+                if (!Object.IsNull(other) && other.gameObject != null && !Object.IsNull(other.gameObject))
+                {
+                    string msg = (c.isTrigger || other.isTrigger) ? "OnTriggerExit2D" : "OnCollisionExit2D";
+                    object arg = msg == "OnTriggerExit2D" ? (object)c : new Collision2D { collider = c, otherCollider = other };
+                    Send(other, msg, arg);
+                }
+            }
+            lock (Collider2D.s_All) Collider2D.s_All.Remove(c);
+        }
+
+        internal static void ResetAll()
+        {
+            s_Contacts.Clear();
+            s_IgnoredPairs.Clear();
+            s_IgnoredLayers.Clear();
+            lock (Collider2D.s_All) Collider2D.s_All.Clear();
+            simulationMode = SimulationMode2D.FixedUpdate;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 origin { get; set; }
+        public Vector3 direction { get; set; }
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+
+    /// <summary>3D physics: no 3D colliders are simulated here; queries find nothing.</summary>
+    public static class Physics
+    {
+        public static bool reuseCollisionCallbacks { get; set; } = true;
+        public static bool autoSimulation { get; set; } = true;
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) => false;
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) => new RaycastHit[0];
+    }
+}

@@ -1,0 +1,260 @@
+// Stand-in for Unity's engine (UnityEngine.SceneManagement) and AsyncOperation. Scenes are not written:
+// loading a scene by name makes it the active scene (Single mode destroys the objects not kept by
+// DontDestroyOnLoad); the start program builds a scene's nodes in code. Async operations complete on a
+// later frame of the EngineLoop.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        static readonly List<AsyncOperation> s_Pending = new List<AsyncOperation>();
+
+        Action<AsyncOperation> m_Completed;
+        bool m_Done;
+        float m_Progress;
+        internal int m_FramesLeft = 1;
+        internal Func<bool> m_Ready;
+        internal Action m_OnFinish;
+
+        public bool isDone => m_Done;
+        public float progress => m_Done ? 1f : m_Progress;
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (m_Done) value?.Invoke(this);
+                else m_Completed += value;
+            }
+            remove => m_Completed -= value;
+        }
+
+        internal AsyncOperation() { }
+
+        /// <summary>Registers an operation that finishes after `frames` frames (and once ready() is true).</summary>
+        internal static T Schedule<T>(T op, int frames = 1, Func<bool> ready = null, Action onFinish = null) where T : AsyncOperation
+        {
+            op.m_FramesLeft = frames;
+            op.m_Ready = ready;
+            op.m_OnFinish = onFinish;
+            s_Pending.Add(op);
+            return op;
+        }
+
+        internal void Finish()
+        {
+            if (m_Done) return;
+            try { m_OnFinish?.Invoke(); }
+            catch (Exception e) { Debug.LogException(e); }
+            m_Done = true;
+            m_Progress = 1f;
+            s_Pending.Remove(this);
+            try { m_Completed?.Invoke(this); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        internal static void TickAll()
+        {
+            foreach (AsyncOperation op in s_Pending.ToArray())
+            {
+                if (op.m_Done) continue;
+                if (op.m_FramesLeft > 0) op.m_FramesLeft--;
+                op.m_Progress = Math.Min(0.9f, op.m_Progress + 0.45f);
+                if (op.m_FramesLeft > 0) continue;
+                if (op.m_Ready != null && !op.m_Ready()) continue;
+                if (!op.allowSceneActivation) continue;
+                op.Finish();
+            }
+        }
+
+        internal static void ClearAll() => s_Pending.Clear();
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_Asset;
+        public Object asset => m_Asset;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1,
+    }
+
+    public enum UnloadSceneOptions
+    {
+        None = 0,
+        UnloadAllEmbeddedSceneObjects = 1,
+    }
+
+    public struct LoadSceneParameters
+    {
+        public LoadSceneMode loadSceneMode { get; set; }
+        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; }
+    }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        internal int m_Handle;
+
+        public int handle => m_Handle;
+        public string name => SceneManager.NameOf(m_Handle);
+        public string path => "Assets/Scenes/" + name + ".unity";
+        public int buildIndex => m_Handle - 1;
+        public bool isLoaded => SceneManager.IsLoaded(m_Handle);
+        public bool IsValid() => m_Handle > 0;
+        public int rootCount => GetRootGameObjects().Length;
+        public bool isDirty => false;
+
+        public GameObject[] GetRootGameObjects()
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject go in GameObject.AllObjects())
+                if (go.transform.parent == null && !go.m_DontDestroyOnLoad) list.Add(go);
+            return list.ToArray();
+        }
+
+        public void GetRootGameObjects(List<GameObject> rootGameObjects)
+        {
+            rootGameObjects.Clear();
+            rootGameObjects.AddRange(GetRootGameObjects());
+        }
+
+        public bool Equals(Scene other) => m_Handle == other.m_Handle;
+        public override bool Equals(object obj) => obj is Scene s && Equals(s);
+        public override int GetHashCode() => m_Handle;
+        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
+        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
+    }
+
+    public static class SceneManager
+    {
+        static readonly List<string> s_Names = new List<string> { "Start" };
+        static readonly HashSet<int> s_Loaded = new HashSet<int> { 1 };
+        static int s_Active = 1;
+
+        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
+        public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
+
+        internal static string NameOf(int handle) => handle > 0 && handle <= s_Names.Count ? s_Names[handle - 1] : "";
+        internal static bool IsLoaded(int handle) => s_Loaded.Contains(handle);
+
+        static int HandleOf(string name)
+        {
+            string n = name ?? "";
+            int slash = n.LastIndexOf('/');
+            if (slash >= 0) n = n.Substring(slash + 1);
+            if (n.EndsWith(".unity", StringComparison.Ordinal)) n = n.Substring(0, n.Length - 6);
+            int i = s_Names.IndexOf(n);
+            if (i >= 0) return i + 1;
+            s_Names.Add(n);
+            return s_Names.Count;
+        }
+
+        public static int sceneCount => s_Loaded.Count;
+        public static int sceneCountInBuildSettings => s_Names.Count;
+
+        public static Scene GetActiveScene() => new Scene { m_Handle = s_Active };
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!scene.isLoaded) return false;
+            Scene old = GetActiveScene();
+            s_Active = scene.m_Handle;
+            activeSceneChanged?.Invoke(old, scene);
+            return true;
+        }
+        public static Scene GetSceneByName(string name)
+        {
+            int i = s_Names.IndexOf(name);
+            return new Scene { m_Handle = i >= 0 ? i + 1 : 0 };
+        }
+        public static Scene GetSceneAt(int index)
+        {
+            var list = new List<int>(s_Loaded);
+            list.Sort();
+            return new Scene { m_Handle = index >= 0 && index < list.Count ? list[index] : 0 };
+        }
+        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene { m_Handle = buildIndex + 1 };
+
+        internal static Scene DoLoad(string name, LoadSceneMode mode)
+        {
+            int h = HandleOf(name);
+            var scene = new Scene { m_Handle = h };
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject go in GameObject.AllObjects())
+                    if (!Object.IsNull(go) && go.transform.parent == null && !go.m_DontDestroyOnLoad) Lifecycle.DestroyNow(go);
+                var old = new List<int>(s_Loaded);
+                s_Loaded.Clear();
+                foreach (int o in old)
+                    if (o != h) sceneUnloaded?.Invoke(new Scene { m_Handle = o });
+                Time.LevelLoadTime = Time.time;
+            }
+            s_Loaded.Add(h);
+            Scene prev = GetActiveScene();
+            if (mode == LoadSceneMode.Single)
+            {
+                s_Active = h;
+                activeSceneChanged?.Invoke(prev, scene);
+            }
+            sceneLoaded?.Invoke(scene, mode);
+            return scene;
+        }
+
+        public static void LoadScene(string sceneName) => DoLoad(sceneName, LoadSceneMode.Single);
+        public static void LoadScene(string sceneName, LoadSceneMode mode) => DoLoad(sceneName, mode);
+        public static void LoadScene(int sceneBuildIndex) => DoLoad(NameOf(sceneBuildIndex + 1), LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => DoLoad(NameOf(sceneBuildIndex + 1), mode);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+            => AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoLoad(sceneName, mode));
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) => LoadSceneAsync(sceneName, parameters.loadSceneMode);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex + 1), LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex + 1), mode);
+
+        internal static void DoUnload(int handle)
+        {
+            if (!s_Loaded.Remove(handle)) return;
+            sceneUnloaded?.Invoke(new Scene { m_Handle = handle });
+            if (s_Active == handle)
+                foreach (int h in s_Loaded) { s_Active = h; break; }
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            int i = s_Names.IndexOf(sceneName);
+            return AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoUnload(i + 1));
+        }
+        public static AsyncOperation UnloadSceneAsync(Scene scene) => AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoUnload(scene.m_Handle));
+        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoUnload(sceneBuildIndex + 1));
+
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            if (go != null) go.m_DontDestroyOnLoad = false;
+        }
+
+        public static Scene CreateScene(string sceneName)
+        {
+            int h = HandleOf(sceneName);
+            s_Loaded.Add(h);
+            return new Scene { m_Handle = h };
+        }
+
+        internal static void ResetAll()
+        {
+            s_Loaded.Clear();
+            s_Loaded.Add(1);
+            s_Active = 1;
+        }
+    }
+}
