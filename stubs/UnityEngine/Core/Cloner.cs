@@ -114,7 +114,7 @@ namespace UnityEngine
                     bool standIn = IsStandInAssembly(t.Assembly);
                     foreach (FieldInfo f in t.GetFields(InstanceFields))
                     {
-                        if (f.IsNotSerialized || f.IsLiteral) continue;
+                        if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsLiteral) continue;
                         if (f.IsDefined(typeof(CompilerGeneratedAttribute), false) && !standIn) continue;
                         if (standIn)
                         {

@@ -101,6 +101,8 @@ namespace UnityEngine
             Scheduler.Tick(false);
             Scheduler.TickInvokes();
             AsyncOperation.TickAll();
+            Video.VideoPlayer.TickAll();
+            Playables.PlayableDirector.TickAll();
 
             foreach (MonoBehaviour mb in Lifecycle.Behaviours.ToArray())
                 if (Runs(mb)) Lifecycle.Call(mb, "LateUpdate");

@@ -62,7 +62,8 @@ namespace UnityEngine
         {
             a %= 360f;
             if (a < 0f) a += 360f;
-            return a;
+            if (a >= 360f) a -= 360f;
+            return a == 0f ? 0f : a;
         }
 
         static Vector3 ToEuler(Quaternion q)
