@@ -1,0 +1,32 @@
+// Stand-in for Unity's UI (uGUI): Image and RawImage. They keep the sprite/texture and
+// fill values the code sets; nothing is drawn.
+namespace UnityEngine.UI
+{
+    /// <summary>Shows a sprite.</summary>
+    public class Image : MaskableGraphic
+    {
+        private Sprite m_Sprite;
+        private float m_FillAmount = 1f;
+
+        /// <summary>The sprite shown.</summary>
+        public Sprite sprite
+        {
+            get => m_Sprite;
+            set => m_Sprite = value;
+        }
+
+        /// <summary>Fraction shown for a filled image, kept in [0, 1].</summary>
+        public float fillAmount
+        {
+            get => m_FillAmount;
+            set => m_FillAmount = Mathf.Clamp01(value);
+        }
+    }
+
+    /// <summary>Shows a texture (e.g. a render texture) without a sprite.</summary>
+    public class RawImage : MaskableGraphic
+    {
+        /// <summary>The texture shown.</summary>
+        public Texture texture { get; set; }
+    }
+}
