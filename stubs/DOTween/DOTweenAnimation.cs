@@ -1,0 +1,110 @@
+// Stand-in for the DOTween plug-in's animation component (DG.Tweening.DOTweenAnimation and its base
+// DG.Tweening.Core.ABSAnimationComponent): a tween set up on a GameObject in the editor. Here it
+// is a timed tween of its duration, delay and loops, targeting its GameObject, made on Awake (or
+// on first use) and played at once when autoPlay is set.
+using UnityEngine;
+
+namespace DG.Tweening.Core
+{
+    public abstract class ABSAnimationComponent : MonoBehaviour
+    {
+        /// <summary>The tween this component made.</summary>
+        public Tween tween;
+
+        public abstract void DOPlay();
+        public abstract void DOPause();
+        public abstract void DORestart();
+        public abstract void DOComplete();
+        public abstract void DOKill();
+    }
+}
+
+namespace DG.Tweening
+{
+    public class DOTweenAnimation : DG.Tweening.Core.ABSAnimationComponent
+    {
+        public float delay;
+        public float duration = 1f;
+        public Ease easeType = Ease.OutQuad;
+        public AnimationCurve easeCurve;
+        public int loops = 1;
+        public LoopType loopType = LoopType.Restart;
+        public bool autoPlay = true;
+        public bool autoKill;
+
+        /// <summary>A tween that only keeps time (the component's animated value is the editor's).</summary>
+        private sealed class TimedTween : Tween
+        {
+            internal override void Render(float position, int loopIndex, bool isLastFrame) { }
+        }
+
+        private void Awake()
+        {
+            CreateTween();
+        }
+
+        private void OnDestroy()
+        {
+            if (tween != null && tween.active)
+            {
+                tween.Kill(false);
+            }
+            tween = null;
+        }
+
+        private void CreateTween()
+        {
+            if (tween != null && tween.active)
+            {
+                return;
+            }
+            var t = new TimedTween
+            {
+                duration = duration,
+                target = gameObject,
+            };
+            t.SetDelay(delay).SetLoops(loops, loopType).SetEase(easeType);
+            if (easeCurve != null)
+            {
+                t.SetEase(easeCurve);
+            }
+            t.autoKill = autoKill;
+            t.isPlaying = autoPlay;
+            TweenManager.Add(t);
+            tween = t;
+        }
+
+        public override void DOPlay()
+        {
+            CreateTween();
+            tween.Play();
+        }
+
+        public override void DOPause()
+        {
+            CreateTween();
+            tween.Pause();
+        }
+
+        public override void DORestart()
+        {
+            CreateTween();
+            tween.RestartNow(true);
+        }
+
+        public override void DOComplete()
+        {
+            CreateTween();
+            tween.CompleteNow();
+        }
+
+        public override void DOKill()
+        {
+            if (tween != null)
+            {
+                tween.Kill(false);
+                tween = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the DOTween tweening plug-in (DG.Tweening): the enums and delegates the game names.
+namespace DG.Tweening
+{
+    /// <summary>Easing curves, evaluated by <see cref="DG.Tweening.Core.Easing.EaseManager"/>.</summary>
+    public enum Ease
+    {
+        Unset,
+        Linear,
+        InSine, OutSine, InOutSine,
+        InQuad, OutQuad, InOutQuad,
+        InCubic, OutCubic, InOutCubic,
+        InQuart, OutQuart, InOutQuart,
+        InQuint, OutQuint, InOutQuint,
+        InExpo, OutExpo, InOutExpo,
+        InCirc, OutCirc, InOutCirc,
+        InElastic, OutElastic, InOutElastic,
+        InBack, OutBack, InOutBack,
+        InBounce, OutBounce, InOutBounce,
+    }
+
+    /// <summary>How a looping tween starts its next loop.</summary>
+    public enum LoopType
+    {
+        Restart,
+        Yoyo,
+    }
+
+    /// <summary>How DORotate reaches its end angles.</summary>
+    public enum RotateMode
+    {
+        /// <summary>Shortest way, never beyond 360 degrees.</summary>
+        Fast,
+        /// <summary>The euler angles move straight to the given values, whole turns included.</summary>
+        FastBeyond360,
+        /// <summary>The given angles are added to the current ones.</summary>
+        WorldAxisAdd,
+        LocalAxisAdd,
+    }
+
+    public delegate void TweenCallback();
+}
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+}
+
+namespace DG.Tweening.Core.Enums
+{
+    /// <summary>Which frame time a tween runs on: Time.deltaTime, or Time.unscaledDeltaTime.</summary>
+    internal enum UpdateClock
+    {
+        Scaled,
+        Unscaled,
+    }
+}

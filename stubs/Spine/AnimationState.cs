@@ -1,0 +1,144 @@
+// Stand-in for the Spine runtime (namespace Spine): the animation state of a skeleton, its track
+// entries and events. A set animation runs for its duration, then fires Complete; a looping one
+// goes on and fires Complete at the end of every loop; a replaced one fires End.
+using System.Collections.Generic;
+
+namespace Spine
+{
+    /// <summary>An animation of a skeleton, by name and length in seconds.</summary>
+    public class Animation
+    {
+        public Animation(string name, float duration)
+        {
+            Name = name;
+            Duration = duration;
+        }
+
+        public string Name { get; }
+        public float Duration { get; set; }
+    }
+
+    /// <summary>A named event keyed in an animation (named by the game, not read).</summary>
+    public class EventData
+    {
+    }
+
+    /// <summary>An event fired by an animation (named by the game, not read).</summary>
+    public class Event
+    {
+    }
+
+    /// <summary>One animation playing on one track.</summary>
+    public class TrackEntry
+    {
+        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
+
+        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        {
+            TrackIndex = trackIndex;
+            Animation = animation;
+            Loop = loop;
+        }
+
+        public int TrackIndex { get; }
+        public Animation Animation { get; }
+        public bool Loop { get; set; }
+        public float TimeScale { get; set; } = 1f;
+
+        /// <summary>Seconds this entry has played.</summary>
+        public float TrackTime { get; set; }
+
+        public bool IsComplete => !Loop && TrackTime >= Animation.Duration;
+
+        public event TrackEntryDelegate Complete;
+        public event TrackEntryDelegate End;
+
+        internal void RaiseComplete() => Complete?.Invoke(this);
+        internal void RaiseEnd() => End?.Invoke(this);
+
+        public override string ToString() => Animation.Name;
+    }
+
+    /// <summary>The tracks of a skeleton and what plays on each.</summary>
+    public class AnimationState
+    {
+        /// <summary>Length given to animations the skeleton data does not hold (a blank skeleton).</summary>
+        internal const float DefaultDuration = 1f;
+
+        private readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
+        private readonly Dictionary<string, Animation> animations = new Dictionary<string, Animation>();
+
+        public float TimeScale { get; set; } = 1f;
+
+        public event TrackEntry.TrackEntryDelegate Complete;
+        public event TrackEntry.TrackEntryDelegate End;
+
+        /// <summary>Plays the named animation on a track now, replacing what played there.</summary>
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            if (tracks.TryGetValue(trackIndex, out var old))
+            {
+                tracks.Remove(trackIndex);
+                old.RaiseEnd();
+                End?.Invoke(old);
+            }
+            var entry = new TrackEntry(trackIndex, FindAnimation(animationName), loop);
+            tracks[trackIndex] = entry;
+            return entry;
+        }
+
+        private Animation FindAnimation(string name)
+        {
+            name = name ?? string.Empty;
+            if (!animations.TryGetValue(name, out var animation))
+            {
+                animation = new Animation(name, DefaultDuration);
+                animations[name] = animation;
+            }
+            return animation;
+        }
+
+        /// <summary>Advances every track by delta seconds (times the state's and entries' scales).</summary>
+        internal void Update(float delta)
+        {
+            foreach (var entry in new List<TrackEntry>(tracks.Values))
+            {
+                if (!tracks.TryGetValue(entry.TrackIndex, out var current) || current != entry)
+                {
+                    continue;
+                }
+                float duration = entry.Animation.Duration;
+                float before = entry.TrackTime;
+                float after = before + delta * TimeScale * entry.TimeScale;
+                entry.TrackTime = after;
+                if (duration <= 0f)
+                {
+                    if (before <= 0f && after > 0f)
+                    {
+                        FireComplete(entry);
+                    }
+                    continue;
+                }
+                if (entry.Loop)
+                {
+                    int loopsBefore = (int)(before / duration);
+                    int loopsAfter = (int)(after / duration);
+                    for (int i = loopsBefore; i < loopsAfter && tracks.TryGetValue(entry.TrackIndex, out current) && current == entry; i++)
+                    {
+                        FireComplete(entry);
+                    }
+                }
+                else if (before < duration && after >= duration)
+                {
+                    FireComplete(entry);
+                }
+            }
+        }
+
+        private void FireComplete(TrackEntry entry)
+        {
+            entry.RaiseComplete();
+            Complete?.Invoke(entry);
+        }
+    }
+}
