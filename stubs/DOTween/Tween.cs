@@ -62,6 +62,11 @@ namespace DG.Tweening
 
         internal float EaseValue(float linear)
         {
+            // A curve with no keys (a blank placeholder asset) eases linearly.
+            if (customEase != null && customEase.length == 0)
+            {
+                return linear;
+            }
             if (customEase != null)
             {
                 return customEase.Evaluate(linear);
@@ -440,11 +445,28 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> tweens = new List<Tween>();
         private static bool subscribed;
+        private static int lastFrame;
 
         internal static IEnumerable<Tween> All => tweens.ToArray();
 
+        /// <summary>The frame count going back means the engine was reset (EngineLoop.Reset): the
+        /// tweens of the old run are dropped without their callbacks.</summary>
+        private static void DropAfterReset()
+        {
+            if (Time.frameCount < lastFrame)
+            {
+                foreach (var t in tweens)
+                {
+                    t.active = false;
+                }
+                tweens.Clear();
+            }
+            lastFrame = Time.frameCount;
+        }
+
         internal static void Add(Tween t)
         {
+            DropAfterReset();
             if (!subscribed)
             {
                 subscribed = true;
@@ -464,6 +486,7 @@ namespace DG.Tweening
 
         private static void Tick()
         {
+            DropAfterReset();
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active)
