@@ -952,7 +952,7 @@ namespace MELVILIX
 			m_OpoUIs.Enqueue(() => {
 				// PopEvent consumes the delay event, so this pop-up appears at most once per
 				// event.
-				if (Global.gApp.gDelayEvent.PopEvent((int)DYDelayEventType.ChallengeOpenUpdata, out IDelayEvent delayEvent))
+				if (Global.gApp.gDelayEvent.PopEvent(DelayEventId.GoToChallenge, out IDelayEvent delayEvent))
 				{
 					return Global.gApp.gUiMgr.OpenUI(DYUICfg.ChallengeUI);
 				}
@@ -981,7 +981,7 @@ namespace MELVILIX
             // Always returns null, even after opening the tower PVP UI, so the chain moves
             // straight to the guides without waiting for that UI to close.
             m_OpoUIs.Enqueue(() => {
-				if (Global.gApp.gDelayEvent.PopEvent((int)DYDelayEventType.PvpSeasonOpen, out IDelayEvent delayEvent))
+				if (Global.gApp.gDelayEvent.PopEvent(DelayEventId.GoToTowerPvp, out IDelayEvent delayEvent))
 				{
                     if (m_PvpSeasonMgr.SystemIsOpen(true))
                     {
