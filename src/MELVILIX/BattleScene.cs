@@ -67,7 +67,7 @@ namespace MELVILIX
             base.Init();
             TalentChangeCitiao = Global.gApp.gSystemMgr.gCampsiteMgr.GetChallengeCitiao();
 
-            DYGeneralConfigItem generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get((int)GeneralIDs.CAMERA_ATK_RANGE);
+            DYGeneralConfigItem generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get((int)DYGeneralConfigConstVal.CAMERA_ATK_RANGE);
             // The config is read as a flat list of pairs (attack range threshold, camera Z), so it
             // needs an even count of at least two. Thresholds should rise so that the last match
             // wins.
@@ -77,7 +77,7 @@ namespace MELVILIX
                 m_CameraAtkRange.Add(Global.gApp.FloatParse(generalConfigItem.contents[index]));
             }
             
-            generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get((int)GeneralIDs.RECLIP_NODE_Y);
+            generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get((int)DYGeneralConfigConstVal.RECLIP_NODE_Y);
             // Read by the same index as the camera Z values, so this list needs at least as many
             // entries as the camera list.
             m_ReclipNodeY = new List<float>(generalConfigItem.contents.Length);
@@ -109,13 +109,13 @@ namespace MELVILIX
             ElementMgr.Init();
             // Shock play has its own map manager and car camera, and below it also skips the
             // normal wave setup and wave start.
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 ShockMapMgr.Init();
                 ShockMapMgr.SetCarCamera(InitShockCarCamera());
             }
 
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.CHALLENGE_DARK)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Challenge)
             {
                 PlayerMgr.InitDarkController(PassInfo as DYPassInfoChallenge);
             }
@@ -127,12 +127,12 @@ namespace MELVILIX
             TryPopRobotTrial();
             TryPopRobotCiTiaoGet();
             
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 battleUI.TryFirstEnterShockGame();
             }
             Global.gApp.gDelayEvent.TryNextQueueEvent();
-            if (PassInfo.GetPassType() != (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() != (int)DataMgr.PassType.Shock)
             {
                 WaveMgr.InitWaveInfo();
             }
@@ -140,7 +140,7 @@ namespace MELVILIX
             // resumed battle starts its waves from the restored time.
             PassInfo.RestoreBattleProgres();
             PlayerMgr.PetMgr.InitPetList(Global.gApp.gSystemMgr.gRobotMgr.GetCombatRobots());
-            if (PassInfo.GetPassType() != (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() != (int)DataMgr.PassType.Shock)
             {
                 WaveMgr.StartAllWaves(PassInfo.GetPlayGameTime());
             }
@@ -243,7 +243,7 @@ namespace MELVILIX
                         PassInfo.DUpdate(deltaTime);
                         m_BossFence.DUpdate(deltaTime);
 
-                        if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+                        if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
                         {
                             ShockMapMgr.DUpdate(deltaTime);
                         }
@@ -335,7 +335,7 @@ namespace MELVILIX
 
         private void DelayGameWin(float dt, bool end)
         {
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 if ((PassInfo as DYPassInfoShock).IsRankUp())
                 {
@@ -373,7 +373,7 @@ namespace MELVILIX
                 Global.gApp.gTimerMgr.AddTimer(1.0f, 1, DelayGameLose);
                 Global.gApp.gSystemMgr.gPiggyBankMgr.OnPassEnd(PassInfo, 1.2f);
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.GameBattleEnd);
-                if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+                if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
                 {
                     Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange,
                         FilterDataChange.GetNewStruct(DYFilterTypeConstVal.GAME_WIN_COUNT, 1, PassInfo.GetPassType()));
@@ -391,7 +391,7 @@ namespace MELVILIX
         /// </summary>
         public void SendBattleResult(Action cb)
         {
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 // The ranked score is the distance covered on the shock map.
                 int totalScore = ShockMapMgr.GetDistance();
@@ -425,7 +425,7 @@ namespace MELVILIX
 
         private void DelayGameLose(float dt, bool end)
         {
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 if ((PassInfo as DYPassInfoShock).IsRankUp())
                 {
@@ -558,7 +558,7 @@ namespace MELVILIX
         /// </summary>
         private void UpdateCameraTargetPosZ(float dt)
         {
-            if (PassInfo.GetPassType() == (int)PribeLorPassType.SHOCK_PLAY)
+            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 return;
             }

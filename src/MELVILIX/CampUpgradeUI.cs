@@ -323,7 +323,7 @@ namespace MELVILIX
 			{
 				CurrencyExchangeUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.CurrencyExchangeUI) as CurrencyExchangeUI;
 				// When the exchange completes, only the condition and item lists are refreshed.
-				ui.DiamondsForItems(GetExchangeItems(), (int)DYScoreExchangeType.CampUpgrade, BuyExchangeFreshUi);
+				ui.DiamondsForItems(GetExchangeItems(), (int)DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item, BuyExchangeFreshUi);
 				Global.gApp.gSystemMgr.gGuideMgr.ForceEndGuid(DataMgr.DYGuidType.CampGuid);
 			}
 			else if (ret == -2)
@@ -410,7 +410,7 @@ namespace MELVILIX
 					double hasNum = Global.gApp.gGameItemFactory.GetItemCount(EZMath.IDDoubleToInt(buildCfg.itemCost[i])) - buildCfg.itemCost[i + 1];
 					if (hasNum < 0)
 					{
-						var item = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(buildCfg.itemCost[i]), System.Math.Abs(hasNum), (int)DYScoreExchangeType.Campaign);
+						var item = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(buildCfg.itemCost[i]), System.Math.Abs(hasNum), (int)DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item);
 						exChangeItemList.Add(item);
 					}
 				}

@@ -64,7 +64,7 @@ namespace MELVILIX
 			// peek this event to decide whether to play the unlock animation. Removing it here
 			// means the animation plays on this showing only. The popped value itself is not used.
 			IDelayEvent delayEvent;
-			Global.gApp.gDelayEvent.PopEvent(DelayEventType.ChallengePassUnlockEvent, out delayEvent);
+			Global.gApp.gDelayEvent.PopEvent(DelayEventId.ChallengePassUnlock, out delayEvent);
 			AddGuid();
 			ChangeLanguage();
 		}

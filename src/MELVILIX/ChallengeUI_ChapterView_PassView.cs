@@ -64,7 +64,7 @@ namespace MELVILIX
 			// This only peeks, because every pass view reads the same event. ChallengeUI pops it
 			// after all chapters are built. If no event is pending, the value is null and no
 			// animation plays.
-			Global.gApp.gDelayEvent.PeekEvent(DelayEventType.ChallengePassUnlockEvent, out mChallengePassUnlockEvent);
+			Global.gApp.gDelayEvent.PeekEvent(DelayEventId.ChallengePassUnlock, out mChallengePassUnlockEvent);
 			UpdateView(passInfo, chapterInfo, mChallengePassUnlockEvent);
 		}
 

@@ -47,7 +47,7 @@ namespace MELVILIX
 		{
 			m_Action = action;
 			DYItemItem itemItem = Global.gApp.gGameData.ItemDataN.Get(itemID);
-			if (itemItem.showtype == UIFastOfflineRewardType.ChooseReward)
+			if (itemItem.showtype == DYItemTypeConstVal.OptionalBox)
 			{
 				if (itemItem.dropID != null)
 				{
@@ -68,7 +68,7 @@ namespace MELVILIX
 					{
 						switch (item._itemItem.showtype)
 						{
-							case VisibleItemType.Weapon:
+							case DYItemTypeConstVal.Weapon:
 								if (Global.gApp.gSystemMgr.gWeaponMgr.GetItemById(item._itemItem.id) != null)
 								{
 									item.lockItem.SetActive(true);
@@ -77,7 +77,7 @@ namespace MELVILIX
 									item.transform.SetAsLastSibling();
 								}
 								break;
-							case VisibleItemType.Hero:
+							case DYItemTypeConstVal.Hero:
 								// The hero id is stored as a float in param[0] and converted with
 								// EZMath.IDFloatToInt before the lookup.
 								DYHeroItem hero = Global.gApp.gGameData.HeroDataN.Get(EZMath.IDFloatToInt(item._itemItem.param[0]));

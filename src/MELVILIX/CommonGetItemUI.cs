@@ -135,9 +135,9 @@ namespace MELVILIX
             Dictionary<DYItemItem, RectTransform> getItemAniGos = new Dictionary<DYItemItem, RectTransform>();
             foreach (var item in m_RewardItems)
             {
-                if (item.itemCfg.showtype == DYItemType.Hero
-                    || item.itemCfg.showtype == DYItemType.Equipment
-                    || item.itemCfg.showtype == DYItemType.Robot)
+                if (item.itemCfg.showtype == DYItemTypeConstVal.Hero
+                    || item.itemCfg.showtype == DYItemTypeConstVal.Equipment
+                    || item.itemCfg.showtype == DYItemTypeConstVal.Robot)
                 {
                     RectTransform rt = item.BG.rectTransform;
                     if (rt != null)
@@ -160,9 +160,9 @@ namespace MELVILIX
             {
                 switch (itemItem.showtype)
                 {
-                    case DYItemType.Equipment:
-                    case DYItemType.Hero:
-                    case DYItemType.Robot:
+                    case DYItemTypeConstVal.Equipment:
+                    case DYItemTypeConstVal.Hero:
+                    case DYItemTypeConstVal.Robot:
                         m_ShowSingleItemsCache.Add(itemDTO);
                         break;
                 }
@@ -172,17 +172,17 @@ namespace MELVILIX
             // when none remain.
             switch (itemItem.showtype)
             {
-                    case DYItemType.Hero:
+                    case DYItemTypeConstVal.Hero:
                         m_IsShowSingle = true;
                         GetNewHeroUI heroPage = Global.gApp.gUiMgr.OpenUI(DYUICfg.GetNewHeroUI, null) as GetNewHeroUI;
                         heroPage.RefreshUI(itemItem, ShowRewardSingleCallBack);
                         break;
-                    case DYItemType.Equipment:
+                    case DYItemTypeConstVal.Equipment:
                         m_IsShowSingle = true;
                         GetNewWPUI wpPage = Global.gApp.gUiMgr.OpenUI(DYUICfg.GetNewWPUI, null) as GetNewWPUI;
                         wpPage.RefreshUI(itemItem, ShowRewardSingleCallBack);
                         break;
-                    case DYItemType.Robot:
+                    case DYItemTypeConstVal.Robot:
                         m_IsShowSingle = true;
                         GetNewRobotUI robotPage = Global.gApp.gUiMgr.OpenUI(DYUICfg.GetNewRobotUI, null) as GetNewRobotUI;
                         robotPage.RefreshUI(itemItem, ShowRewardSingleCallBack);

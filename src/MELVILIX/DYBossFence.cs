@@ -201,7 +201,7 @@ namespace MELVILIX
         private void OnMonsterBorn(DYAIMonster aiMonster)
         {
             // Challenge stages never raise the fence, and only bosses count.
-            if (m_BattleScene.PassInfo.GetPassType() == DYPassType.Challenge)
+            if (m_BattleScene.PassInfo.GetPassType() == DataMgr.PassType.Challenge)
             {
                 return;
             }

@@ -19,13 +19,13 @@ namespace MELVILIX
         {
             // The flag limits each bullet to one change. Only hero and pet bullets get
             // mSkillParam[0] as attack power and mSkillParam[1] as fire-back blink.
-            if (!bullet.AtkData.HasFlag((int) AtkDataFlags.MagicCrystal))
+            if (!bullet.AtkData.HasFlag((int) BulletFlag.CrossMagicCrystal))
             {
                 if (bullet.AtkData.Sender is HeroPlayer || bullet.AtkData.Sender is DYBasePet)
                 {
-                    bullet.AtkData.MarkFlag((int) AtkDataFlags.MagicCrystal);
-                    bullet.AtkData.SetFlag((int) AtkDataName.FIRE_BACK_BLINK, mSkillParam[1]);
-                    bullet.AtkData.SetFlag((int) AtkDataName.ADD_ATK_POWER, mSkillParam[0]);
+                    bullet.AtkData.MarkFlag((int) BulletFlag.CrossMagicCrystal);
+                    bullet.AtkData.SetFlag((int) BulletFlag.CrossMagicCrystalScaleParam, mSkillParam[1]);
+                    bullet.AtkData.SetFlag((int) BulletFlag.CrossMagicCrystalDamageParam, mSkillParam[0]);
                     bullet.HandleBulletModifyByFlag();
                 }
             }

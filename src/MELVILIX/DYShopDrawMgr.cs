@@ -145,7 +145,7 @@ namespace MELVILIX
                 int tempCount = 0;
                 switch (drawEnum)
                 {
-                    case DYDrawTypeConstVal.DIAMOND_WEAPONUPGRADEPROP:
+                    case DrawEnum.Weapon:
                         // Remaining units until the first guarantee interval (cfg[0]), in whole
                         // presses. With interval 50, one unit per press and counter 37, this gives
                         // 50 - 37 = 13. Right after a guarantee (counter 50) it shows 50, not 0.
@@ -153,7 +153,7 @@ namespace MELVILIX
                         // non-negative counters.
                         tempCount = Mathf.FloorToInt((m_GameData.DrawWeaponUpgradePropCount % DiamonDrawChipGuaranteesCfg[0]) / DiamondOnceDrawWeaponnUpgradePropCount);
                         return DiamonDrawChipGuaranteesCfg[0] / DiamondOnceDrawWeaponnUpgradePropCount - Mathf.FloorToInt(tempCount);
-                    case DYDrawTypeConstVal.DIAMOND_EQUIP:
+                    case DrawEnum.Equip:
                         tempCount = Mathf.FloorToInt((m_GameData.DrawEquipCount % DiamonDrawEquipGuaranteesCfg[0]) / DiamondOnceDrawEquipCount);
                         return DiamonDrawEquipGuaranteesCfg[0] / DiamondOnceDrawEquipCount - Mathf.FloorToInt(tempCount);
                 }
@@ -164,8 +164,8 @@ namespace MELVILIX
             {
                 switch (drawEnum)
                 {
-                    case DYDrawTypeConstVal.EQUIP:
-                    case DYDrawTypeConstVal.EQUIP_TEN:
+                    case DrawType.OnceDrawEquip:
+                    case DrawType.TenDrawEquip:
                         // Uses index 2, the second pair's interval, so the config needs at least
                         // two pairs. Same arithmetic as GetDrawHeightGuaranteesCount.
                         int tempCount = Mathf.FloorToInt((m_GameData.DrawEquipCount % DiamonDrawEquipGuaranteesCfg[2]) / DiamondOnceDrawEquipCount);
@@ -179,7 +179,7 @@ namespace MELVILIX
             /// </summary>
             private bool HasTicketsRed()
             {
-                if (HasTickets(DYDrawTypeConstVal.EQUIP_TEN) || HasTickets(DYDrawTypeConstVal.EQUIP) || HasTickets(DYDrawTypeConstVal.WEAPONUPGRADEPROP) || HasTickets(DYDrawTypeConstVal.WEAPONUPGRADEPROP_TEN))
+                if (HasTickets(DrawType.TenDrawEquip) || HasTickets(DrawType.OnceDrawEquip) || HasTickets(DrawType.OnceDrawWeaponUpgradeProp) || HasTickets(DrawType.TenDrawWeaponUpgradeProp))
                 {
                     return true;
                 }
@@ -191,19 +191,19 @@ namespace MELVILIX
                 bool isHasTicket = false;
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.WEAPONUPGRADEPROP:
-                        isHasTicket = HasTickets(DYDrawTypeConstVal.DIAMOND_WEAPONUPGRADEPROP, 1);
+                    case DrawType.OnceDrawWeaponUpgradeProp:
+                        isHasTicket = HasTickets(DrawEnum.Weapon, 1);
                         break;
-                    case DYDrawTypeConstVal.WEAPONUPGRADEPROP_TEN:
-                        isHasTicket = HasTickets(DYDrawTypeConstVal.DIAMOND_WEAPONUPGRADEPROP, 10);
+                    case DrawType.TenDrawWeaponUpgradeProp:
+                        isHasTicket = HasTickets(DrawEnum.Weapon, 10);
                         break;
-                    case DYDrawTypeConstVal.EQUIP:
-                        isHasTicket = HasTickets(DYDrawTypeConstVal.DIAMOND_EQUIP, 1);
+                    case DrawType.OnceDrawEquip:
+                        isHasTicket = HasTickets(DrawEnum.Equip, 1);
                         break;
-                    case DYDrawTypeConstVal.EQUIP_TEN:
+                    case DrawType.TenDrawEquip:
                         // A ten-draw needs all 10 tickets. With 9 the whole draw falls back to
                         // diamonds, and no tickets are used.
-                        isHasTicket = HasTickets(DYDrawTypeConstVal.DIAMOND_EQUIP, 10);
+                        isHasTicket = HasTickets(DrawEnum.Equip, 10);
                         break;
                 }
                 return isHasTicket;
@@ -213,10 +213,10 @@ namespace MELVILIX
             {
                 switch (drawEnum)
                 {
-                    case DYDrawTypeConstVal.DIAMOND_WEAPONUPGRADEPROP:
-                        return Global.gApp.gGameItemFactory.GetItemCount(DYItemConstVal.WEAPONUPGRAPETICKIT) >= count;
-                    case DYDrawTypeConstVal.DIAMOND_EQUIP:
-                        return Global.gApp.gGameItemFactory.GetItemCount(DYItemConstVal.EQUIPTICKIT) >= count;
+                    case DrawEnum.Weapon:
+                        return Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.WeaponUpgradePropTickets) >= count;
+                    case DrawEnum.Equip:
+                        return Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.EquipTickets) >= count;
                 }
                 return false;
             }
@@ -272,15 +272,15 @@ namespace MELVILIX
                 {
                     // Tickets are preferred. Diamonds are charged only when too few tickets are
                     // held. If ReduceItem fails, nothing is drawn and the method returns false.
-                    case DYDrawTypeConstVal.EQUIP:
+                    case DrawType.OnceDrawEquip:
                         if (HasTickets(drawType))
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.EQUIPTICKIT, 1, EQUIP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.EquipTickets, 1, EQUIP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Equip", (int)decItemDto.num, 0, "normal equipment");
                         }
                         else
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.DIAMOND, OnceDrawEquipDiamond, EQUIP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, OnceDrawEquipDiamond, EQUIP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Equip", 0, (int)decItemDto.num, "normal equipment");
                         }
                         if (Global.gApp.gGameItemFactory.ReduceItem(decItemDto))
@@ -291,15 +291,15 @@ namespace MELVILIX
                         }
                         return false;
 
-                    case DYDrawTypeConstVal.EQUIP_TEN:
+                    case DrawType.TenDrawEquip:
                         if (HasTickets(drawType))
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.EQUIPTICKIT, 10, EQUIP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.EquipTickets, 10, EQUIP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Equip", (int)decItemDto.num, 0, "normal equipment");
                         }
                         else
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.DIAMOND, TenDrawEquipDiamond, EQUIP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, TenDrawEquipDiamond, EQUIP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Equip", 0, (int)decItemDto.num, "normal equipment");
                         }
                         if (Global.gApp.gGameItemFactory.ReduceItem(decItemDto))
@@ -311,15 +311,15 @@ namespace MELVILIX
                         }
                         return false;
 
-                    case DYDrawTypeConstVal.WEAPONUPGRADEPROP:
+                    case DrawType.OnceDrawWeaponUpgradeProp:
                         if (HasTickets(drawType))
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.WEAPONUPGRAPETICKIT, 1, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.WeaponUpgradePropTickets, 1, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Weapon", (int)decItemDto.num, 0, "normal weapon");
                         }
                         else
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.DIAMOND, OnceDrawWeaponUpgradePropDiamond, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, OnceDrawWeaponUpgradePropDiamond, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Weapon", 0, (int)decItemDto.num, "normal weapon");
                         }
                         if (Global.gApp.gGameItemFactory.ReduceItem(decItemDto))
@@ -329,15 +329,15 @@ namespace MELVILIX
                         }
                         return false;
 
-                    case DYDrawTypeConstVal.WEAPONUPGRADEPROP_TEN:
+                    case DrawType.TenDrawWeaponUpgradeProp:
                         if (HasTickets(drawType))
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.WEAPONUPGRAPETICKIT, 10, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.WeaponUpgradePropTickets, 10, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Weapon", (int)decItemDto.num, 0, "normal weapon");
                         }
                         else
                         {
-                            decItemDto = DYItemDTO.GetItemDto(DYItemConstVal.DIAMOND, TenDrawWeaponUpgradePropDiamond, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
+                            decItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, TenDrawWeaponUpgradePropDiamond, WEAPON_UPGRADE_PROP_DRAW_BEHAVIOR);
                             DYThinkingLog.LotteryEvent("Weapon", 0, (int)decItemDto.num, "normal weapon");
                         }
                         if (Global.gApp.gGameItemFactory.ReduceItem(decItemDto))
@@ -354,11 +354,11 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         // Needs both a daily press left and a negative remaining time on the
                         // cooldown timer.
                         return CheckADCount(drawType) && Global.gApp.gSystemMgr.gTimeFreshMgr.GetLeftMillisecond(AD_DRAW_EQUIP_REFRESH_TYPE) < 0;
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         return CheckADCount(drawType) && Global.gApp.gSystemMgr.gTimeFreshMgr.GetLeftMillisecond(AD_DRAW_WEAPON_UPGRADE_PROP_REFRESH_TYPE) < 0;
                 }
                 return false;
@@ -372,8 +372,8 @@ namespace MELVILIX
                 int drawWeaponReward = 10012;
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.WEAPONUPGRADEPROP:
-                    case DYDrawTypeConstVal.WEAPONUPGRADEPROP_TEN:
+                    case DrawType.OnceDrawWeaponUpgradeProp:
+                    case DrawType.TenDrawWeaponUpgradeProp:
                         for (int i = 0; i < count; i++)
                         {
                             m_GameData.DrawWeaponUpgradePropCount++;
@@ -388,7 +388,7 @@ namespace MELVILIX
                         Global.gApp.gMsgDispatcher.Broadcast(MsgIds.QuestChange, DYFilterTypeConstVal.DRAWWEAPONUPGRADEPROPCOUNT, count / DiamondOnceDrawWeaponnUpgradePropCount);
                         Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange, FilterDataChange.GetNewStruct(DYFilterTypeConstVal.LOTTERY_COUNT, count / DiamondOnceDrawWeaponnUpgradePropCount, 0, 0, 0, 0));
                         break;
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         for (int i = 0; i < count; i++)
                         {
                             m_GameData.ADDrawWeaponUpgradePropSumCount++;
@@ -415,8 +415,8 @@ namespace MELVILIX
                 int drawEquipReward = 10003;
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.EQUIP:
-                    case DYDrawTypeConstVal.EQUIP_TEN:
+                    case DrawType.OnceDrawEquip:
+                    case DrawType.TenDrawEquip:
                         for (int i = 0; i < count; i++)
                         {
                             m_GameData.DrawEquipCount++;
@@ -435,7 +435,7 @@ namespace MELVILIX
                         Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange, FilterDataChange.GetNewStruct(DYFilterTypeConstVal.LOTTERY_COUNT, count / DiamondOnceDrawEquipCount, 0, 0, 0, 0));
                         Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShopDrawUpPool, 21, count / DiamondOnceDrawEquipCount, 0, 0);
                         break;
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         for (int i = 0; i < count; i++)
                         {
                             m_GameData.ADDrawEquipSumCount++;
@@ -539,10 +539,10 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         AdDrawEquip();
                         break;
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         AdDrawWeaponUpgradeProp();
                         break;
                 }
@@ -555,8 +555,8 @@ namespace MELVILIX
             /// </summary>
             private void AdDrawEquip()
             {
-                DrawEquip(ADOnceDrawEquipCount, DYDrawTypeConstVal.AD_EQUIP);
-                if (CheckADCount(DYDrawTypeConstVal.AD_EQUIP))
+                DrawEquip(ADOnceDrawEquipCount, DrawType.AdDrawEquip);
+                if (CheckADCount(DrawType.AdDrawEquip))
                 {
                     Global.gApp.gSystemMgr.gTimeFreshMgr.Register(AD_DRAW_EQUIP_REFRESH_TYPE, m_ADDrawEquipCD, TimeFreshCallBack, true);
                 }
@@ -564,8 +564,8 @@ namespace MELVILIX
 
             private void AdDrawWeaponUpgradeProp()
             {
-                DrawWeaponUpgradeProp(ADOnceDrawWeaponUpgradePropCount, DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP);
-                if (CheckADCount(DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP))
+                DrawWeaponUpgradeProp(ADOnceDrawWeaponUpgradePropCount, DrawType.AdDrawWeaponUpgradeProp);
+                if (CheckADCount(DrawType.AdDrawWeaponUpgradeProp))
                 {
                     Global.gApp.gSystemMgr.gTimeFreshMgr.Register(AD_DRAW_WEAPON_UPGRADE_PROP_REFRESH_TYPE, m_ADDrawWeaponnUpgradePropCD, TimeFreshCallBack, true);
                 }
@@ -589,12 +589,12 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         // The daily counter is in draw units, so the cap is presses times units
                         // per press. With 5 presses of 1 unit, draws are allowed while the counter
                         // is 0..4.
                         return m_GameData.DailyADDrawEquipCount < ADDrawEquipDailyCount * ADOnceDrawEquipCount;
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         return m_GameData.DailyADDrawWeaponUpgradePropCount < ADDrawWeaponnUpgradePropDailyCount * ADOnceDrawWeaponUpgradePropCount;
                 }
                 return false;
@@ -604,11 +604,11 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         // Negative remaining time is clamped to 0 so the display never counts
                         // below zero.
                         return Math.Max(Global.gApp.gSystemMgr.gTimeFreshMgr.GetLeftMillisecond(AD_DRAW_EQUIP_REFRESH_TYPE), 0);
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         return Math.Max(Global.gApp.gSystemMgr.gTimeFreshMgr.GetLeftMillisecond(AD_DRAW_WEAPON_UPGRADE_PROP_REFRESH_TYPE), 0);
                 }
                 return 0;
@@ -618,9 +618,9 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         return (ADDrawEquipDailyCount - m_GameData.DailyADDrawEquipCount / ADOnceDrawEquipCount) + "/" + ADDrawEquipDailyCount;
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         return (ADDrawWeaponnUpgradePropDailyCount - m_GameData.DailyADDrawWeaponUpgradePropCount / ADOnceDrawWeaponUpgradePropCount) + "/" + ADDrawWeaponnUpgradePropDailyCount;
                 }
                 return "";
@@ -630,11 +630,11 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         // Remaining presses today. Integer division turns used units back into
                         // presses.
                         return ADDrawEquipDailyCount - m_GameData.DailyADDrawEquipCount / ADOnceDrawEquipCount;
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         return ADDrawWeaponnUpgradePropDailyCount - m_GameData.DailyADDrawWeaponUpgradePropCount / ADOnceDrawWeaponUpgradePropCount;
                 }
                 return 0;
@@ -644,9 +644,9 @@ namespace MELVILIX
             {
                 switch (drawType)
                 {
-                    case DYDrawTypeConstVal.AD_EQUIP:
+                    case DrawType.AdDrawEquip:
                         return (ADDrawEquipDailyCount - m_GameData.DailyADDrawEquipCount / ADOnceDrawEquipCount).ToString();
-                    case DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP:
+                    case DrawType.AdDrawWeaponUpgradeProp:
                         return (ADDrawWeaponnUpgradePropDailyCount - m_GameData.DailyADDrawWeaponUpgradePropCount / ADOnceDrawWeaponUpgradePropCount).ToString();
                 }
                 return "";
@@ -660,8 +660,8 @@ namespace MELVILIX
             {
                 if (DYUnlockSystemUtils.IsUnlockSystem(400, false))
                 {
-                    if ((CanAdDraw(DYDrawTypeConstVal.AD_EQUIP) && DYUnlockSystemUtils.IsUnlockSystem(401, false))
-                        || CanAdDraw(DYDrawTypeConstVal.AD_WEAPONUPGRADEPROP) || HasTicketsRed())
+                    if ((CanAdDraw(DrawType.AdDrawEquip) && DYUnlockSystemUtils.IsUnlockSystem(401, false))
+                        || CanAdDraw(DrawType.AdDrawWeaponUpgradeProp) || HasTicketsRed())
                     {
                         return true;
                     }

@@ -276,40 +276,40 @@ namespace MELVILIX
             
             gActivityPurchaseMgr = new DYActivityPurchaseMgr();
             AddDataMgr(gActivityPurchaseMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.PaymentRecommendations, gActivityPurchaseMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.Purchase, gActivityPurchaseMgr);
 
             gDrawUpPoolMgr = new DYDrawUpPoolMgr();
             AddDataMgr(gDrawUpPoolMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.PoolUp, gDrawUpPoolMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.ShopDrawUpPool, gDrawUpPoolMgr);
 
             gActivityQuestMgr = new DYActivityQuestMgr();
             AddDataMgr(gActivityQuestMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.ActivityTask, gActivityQuestMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.Task, gActivityQuestMgr);
             
             gActivityExchangeItemMgr = new DYActivityExchangeItemMgr();
             AddDataMgr(gActivityExchangeItemMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.ActivityExchange, gActivityExchangeItemMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.Exchange, gActivityExchangeItemMgr);
             
             gActivityRobotPoolMgr = new DYActivityRobotPoolMgr();
             AddDataMgr(gActivityRobotPoolMgr);
             
-            gActivityMgr.RegisterMgr(DYEvent_EventType.RobotPool, gActivityRobotPoolMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.ShopRobot, gActivityRobotPoolMgr);
             
             gFlyingChessMgr = new DYFlyingChessMgr();
             AddDataMgr(gFlyingChessMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.FlyingChess, gFlyingChessMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.FlyChess, gFlyingChessMgr);
 
             gTurntableMgr=new DYActivityTurntableMgr();
             AddDataMgr(gTurntableMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.SlotMachine,gTurntableMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.Turntable,gTurntableMgr);
             
             gContinuousRechargeMgr = new DYContinuousRechargeMgr();
             AddDataMgr(gContinuousRechargeMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.ContinuousRecharge, gContinuousRechargeMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.ContinuousRecharge, gContinuousRechargeMgr);
             
             gCumulativeRechargeMgr = new DYCumulativeRechargeMgr();
             AddDataMgr(gCumulativeRechargeMgr);
-            gActivityMgr.RegisterMgr(DYEvent_EventType.CumulativeRecharge, gCumulativeRechargeMgr);
+            gActivityMgr.RegisterMgr(DataMgr.ActivityType.CumulativeRecharge, gCumulativeRechargeMgr);
 #endregion
             // The time and day refresh managers are registered last, so every DUpdate and
             // AfterInit runs them after all other managers.
@@ -515,9 +515,9 @@ namespace MELVILIX
         {
             switch (sysId)
             {
-                case DYUnlockSystemType.TowerPvp:
+                case DYUnlockSystemUtils.TowerPvp:
                     return Global.gApp.gSystemMgr.gTowerPvpSeasonMgr.SystemIsOpen(true);
-                case DYUnlockSystemType.HeroDraw:
+                case DYUnlockSystemUtils.HeroDraw:
                     return gHeroDrawMgr.IsActive();
                 default:
                     return true;
@@ -621,11 +621,11 @@ namespace MELVILIX
 
             switch (item.sysid)
             {
-                case DYUnlockSystemType.WeaponArray:
+                case DYUnlockSystemUtils.Weapon:
                     commonUI.SetCurPage(3);
                     break;
                 
-                case DYUnlockSystemType.Equipment:
+                case DYUnlockSystemUtils.Equip:
                     commonUI.SetCurPage(4);
                     var equipmentUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.EquipmentUI) as EquipmentUI;
                     equipmentUI.ShowTab(EquipmentUI.Tab.Equip);
@@ -637,44 +637,44 @@ namespace MELVILIX
                     }
 
                     break;
-                case DYUnlockSystemType.Robot:
+                case DYUnlockSystemUtils.Robot:
                     commonUI.SetCurPage(4);
                        equipmentUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.EquipmentUI) as EquipmentUI;
                     equipmentUI.ShowTab(EquipmentUI.Tab.Robot);
                     break;
-                case DYUnlockSystemType.Task:
+                case DYUnlockSystemUtils.DailyQuests:
                     commonUI.SetCurPage(3);
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.DailyQuestsUI);
                     break;
-                case DYUnlockSystemType.Signin:
+                case DYUnlockSystemUtils.SignIn:
                     commonUI.SetCurPage(3);
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.SignInUI);
                     break;
-                case DYUnlockSystemType.FirstPay:
+                case DYUnlockSystemUtils.FirstChargeGift:
                     commonUI.SetCurPage(3);
                     if (Global.gApp.gUiMgr.OpenUI(DYUICfg.FirstChargeGiftUI) is FirstChargeGiftUI chargeGiftUI)
                     {
                         chargeGiftUI.ShowUi();
                     }
                     break;
-                case DYUnlockSystemType.BattlePass:
+                case DYUnlockSystemUtils.BattlePass:
                     commonUI.SetCurPage(3);
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.BattlePassCycleReward);
                     break;
-                case DYUnlockSystemType.CoinChallenge:
+                case DYUnlockSystemUtils.Challenge:
                     commonUI.SetCurPage(3);
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.ChallengeUI);
                     break;
-                case DYUnlockSystemType.HeroDraw:
+                case DYUnlockSystemUtils.HeroDraw:
                     commonUI.SetCurPage(3);
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.HeroDrawUI);
                     break;
-                case DYUnlockSystemType.EndlessPass:
+                case DYUnlockSystemUtils.EndlessPass:
                     commonUI.SetCurPage(3);
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.BattlePassRewardUI);
                     break;
-                case DYUnlockSystemType.Shop:
-                case DYUnlockSystemType.ShopPack:
+                case DYUnlockSystemUtils.Shop:
+                case DYUnlockSystemUtils.ShopPack:
                     commonUI.SetCurPage(1);
                     // Relies on SetCurPage(1) having opened ShopUI, since it is fetched as an
                     // already open panel.
@@ -683,22 +683,22 @@ namespace MELVILIX
                         (Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.ShopUI) as ShopUI).StartPage(item.page);
                     }
                     break;
-                case DYUnlockSystemType.Camp:
+                case DYUnlockSystemUtils.Campsite:
                     commonUI.SetCurPage(2);
                     break;
-                case DYUnlockSystemType.Mail:
+                case DYUnlockSystemUtils.Mail:
                     commonUI.SetCurPage(5);
                     break;
-                case DYUnlockSystemType.Skip:
+                case DYUnlockSystemUtils.Skip:
                     commonUI.SetCurPage(3);
                     (Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.MainUI) as NMainUi).StartGame();
                     break;
-                case DYUnlockSystemType.OfflineEarnings:
+                case DYUnlockSystemUtils.OfflineEarning:
                     commonUI.SetCurPage(3);
                     var UI = Global.gApp.gUiMgr.OpenUI(DYUICfg.OfflineEarnings) as OfflineEarnings;
                     UI.StartPage(item.page);
                     break;
-                case DYUnlockSystemType.TowerPvp:
+                case DYUnlockSystemUtils.TowerPvp:
                     commonUI.SetCurPage(3);
                     Global.gApp.gSystemMgr.gTowerPvpSeasonMgr.OpenTowerPvpUi();
                     break;
@@ -722,7 +722,7 @@ namespace MELVILIX
         {
             switch (activityType)
             {
-                case DYEvent_EventType.FlyingChess:
+                case DataMgr.ActivityType.FlyChess:
                     Global.gApp.gUiMgr.OpenUI(DYUICfg.FlyingChessUI);
                     break;
             }

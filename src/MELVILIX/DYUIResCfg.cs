@@ -156,7 +156,7 @@ namespace MELVILIX
 		{
 			switch (itemItem.showtype)
 			{
-				case VisibleItemType.Weapon:
+				case DYItemTypeConstVal.Weapon:
 					return itemItem.image_grow + "_i";
 				default:
 					return itemItem.image_grow;

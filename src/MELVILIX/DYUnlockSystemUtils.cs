@@ -133,6 +133,14 @@ namespace MELVILIX
         /// 背包系统
         /// </summary>
         public const int BagSystem = 918;
+        /// <summary>
+        /// Jump targets of DYJumpPage (sysid) that have no unlock id above: the shop's pack page,
+        /// the endless pass rewards, the mail box and the jump straight into the next battle.
+        /// </summary>
+        public const int ShopPack = 402;
+        public const int EndlessPass = 502;
+        public const int Mail = 911;
+        public const int Skip = 919;
 
         public static DYUnlockSystemItem GetUnlockSystemItem(int system)
         {

@@ -74,7 +74,7 @@ namespace MELVILIX
             var items = dailyOldShopItem.content.Split('|');
             // The tip is formatted with the player's current gold coin count, or 0 when the player
             // holds no gold entry.
-            var itemItemWithState = Global.gApp.gSystemMgr.gItemDataMgr.GetItemWithState(Global.gApp.gGameData.ItemDataN.Get(DYItemConst.GOLD_COIN_ID));
+            var itemItemWithState = Global.gApp.gSystemMgr.gItemDataMgr.GetItemWithState(Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.GOLD));
             double nowCoinCount = 0;
             if (itemItemWithState != null)
             {

@@ -83,18 +83,18 @@ namespace MELVILIX
         {
             switch (drawType)
             {
-                case (int) DrawUIType.EequipNormal:
-                case (int)DrawUIType.EequipAdv:
+                case (int) DataMgr.DrawType.OnceDrawEquip:
+                case (int)DataMgr.DrawType.TenDrawEquip:
                     m_diaEquip.gameObject.SetActive(true);
                     break;
-                case (int) DrawUIType.EquipWeaponNormal:
-                case (int)DrawUIType.EquipWeaponAdv:
+                case (int) DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
                     m_diaWeaponChip.gameObject.SetActive(true);
                     break;
-                case (int)DrawUIType.EquipEquipAdvAd:
+                case (int)DataMgr.DrawType.AdDrawEquip:
                     m_adEquip.gameObject.SetActive(true);
                     break;
-                case (int)DrawUIType.MeciersJewelry:
+                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     m_adWeaponChip.gameObject.SetActive(true);
                     break;
             }

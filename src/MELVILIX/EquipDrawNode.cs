@@ -108,15 +108,15 @@ namespace MELVILIX
 
             m_btn_adRules.button.onClick.AddListener(() =>
             {
-                ShowRate((int)ShopDrawType.EquipAdOnceDraw);
+                ShowRate((int)DataMgr.DrawType.AdDrawEquip);
             });
             m_btn_onceRules.button.onClick.AddListener(() =>
             {
-                ShowRate((int)ShopDrawType.EquipOnceDraw);
+                ShowRate((int)DataMgr.DrawType.OnceDrawEquip);
             });
             m_btn_tenRules.button.onClick.AddListener(() =>
             {
-                ShowRate((int)ShopDrawType.EquipTenDraw);
+                ShowRate((int)DataMgr.DrawType.TenDrawEquip);
             });
 
         }
@@ -133,13 +133,13 @@ namespace MELVILIX
         /// </summary>
         private void OnClickAdDraw()
         {
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw((int)ShopDrawType.EquipAdOnceDraw))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw((int)DataMgr.DrawType.AdDrawEquip))
             {
                 Global.gApp.gSdkMgr.ADSdkMgr.WatchAd(WatchAadsReward, gameObject, DYAdClickType.shop_drawEquip);
             }
             else
             {
-                bool AdCount = Global.gApp.gSystemMgr.gShopDrawMgr.CheckADCount((int)ShopDrawType.EquipAdOnceDraw);
+                bool AdCount = Global.gApp.gSystemMgr.gShopDrawMgr.CheckADCount((int)DataMgr.DrawType.AdDrawEquip);
                 if (AdCount == false)
                 {
                     Global.gApp.gMsgDispatcher.Broadcast<int>(MsgIds.ShowGameTipsByID, 5003);
@@ -161,8 +161,8 @@ namespace MELVILIX
         {
             if (watchSucceed)
             {
-                Global.gApp.gSystemMgr.gShopDrawMgr.ADDraw((int)ShopDrawType.EquipAdOnceDraw);
-                OnOpenDrawOnceChipUI((int)ShopDrawType.EquipAdOnceDraw);
+                Global.gApp.gSystemMgr.gShopDrawMgr.ADDraw((int)DataMgr.DrawType.AdDrawEquip);
+                OnOpenDrawOnceChipUI((int)DataMgr.DrawType.AdDrawEquip);
                 RefreshADText();
             }
         }
@@ -172,9 +172,9 @@ namespace MELVILIX
             Global.gApp.gSystemMgr.gGuideMgr.RemoveGuide(DYGuidType.EquipDraw, 2);
             // A false result always leads to the diamond purchase prompt, whether tickets or
             // diamonds were short.
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw((int)ShopDrawType.EquipOnceDraw))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw((int)DataMgr.DrawType.OnceDrawEquip))
             {
-                OnOpenDrawOnceChipUI((int)ShopDrawType.EquipOnceDraw);
+                OnOpenDrawOnceChipUI((int)DataMgr.DrawType.OnceDrawEquip);
                 RefreshText();
             }
             else
@@ -185,9 +185,9 @@ namespace MELVILIX
 
         private void OnClickTenDraw()
         {
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw((int)ShopDrawType.EquipTenDraw))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw((int)DataMgr.DrawType.TenDrawEquip))
             {
-                OnOpenDrawOnceChipUI((int)ShopDrawType.EquipTenDraw);
+                OnOpenDrawOnceChipUI((int)DataMgr.DrawType.TenDrawEquip);
                 RefreshText();
             }
             else
@@ -215,10 +215,10 @@ namespace MELVILIX
                     {
                         switch (drawType)
                         {
-                            case (int)ShopDrawType.EquipOnceDraw:
+                            case (int)DataMgr.DrawType.OnceDrawEquip:
                                 shopUI.FlyEfffectEquipUpPool(m_onceDrawNode.rectTransform.position);
                                 break;
-                            case (int)ShopDrawType.EquipTenDraw:
+                            case (int)DataMgr.DrawType.TenDrawEquip:
                                 shopUI.FlyEfffectEquipUpPool(m_tenDrawNode.rectTransform.position);
                                 break;
                         }
@@ -234,10 +234,10 @@ namespace MELVILIX
         /// </summary>
         private void RefreshADText()
         {
-            m_txt_dayTimes.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountProgressString((int)ShopDrawType.EquipAdOnceDraw);
-            m_txt_adTimesNum.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountString((int)ShopDrawType.EquipAdOnceDraw);
+            m_txt_dayTimes.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountProgressString((int)DataMgr.DrawType.AdDrawEquip);
+            m_txt_adTimesNum.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountString((int)DataMgr.DrawType.AdDrawEquip);
 
-            var count = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCount((int)ShopDrawType.EquipAdOnceDraw);
+            var count = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCount((int)DataMgr.DrawType.AdDrawEquip);
             for (int i = 0; i < m_img_proBG.rectTransform.childCount; i++)
             {
                 if (i < count)
@@ -257,21 +257,21 @@ namespace MELVILIX
         /// </summary>
         public void RefreshText()
         {
-            m_img_diaRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)ShopDrawType.EquipOnceDraw));
-            m_img_10xRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)ShopDrawType.EquipTenDraw));
+            m_img_diaRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.OnceDrawEquip));
+            m_img_10xRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.TenDrawEquip));
 
             // item and tickets are reused by both branches below. Each branch sets them before
             // use.
             DYItemItem item = null;
             string tickets = "";
             //单抽
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)ShopDrawType.EquipOnceDraw))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.OnceDrawEquip))
             {
                 m_txt_onceBoxTickets.gameObject.SetActive(true);
                 m_txt_onceBoxPrice.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)MoneyType.Radar);
+                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.EquipTickets);
 
-                tickets = Global.gApp.gGameItemFactory.GetItemCount((int)MoneyType.Radar) + "/" + 1;
+                tickets = Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.EquipTickets) + "/" + 1;
                 m_txt_onceBoxTickets.text.text = tickets;
                 m_img_OnceTicketsIcon.image.sprite = LoadSprite(item.image_grow);
             }
@@ -279,18 +279,18 @@ namespace MELVILIX
             {
                 m_txt_onceBoxPrice.gameObject.SetActive(true);
                 m_txt_onceBoxTickets.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)MoneyType.Diamond);
+                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.Diamond);
                 m_txt_onceBoxPrice.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.OnceDrawEquipDiamond.ToString();
                 m_img_OncePriceIcon.image.sprite = LoadSprite(item.image_grow);
             }
 
             //十抽
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)ShopDrawType.EquipTenDraw))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.TenDrawEquip))
             {
                 m_txt_tenBoxTickets.gameObject.SetActive(true);
                 m_txt_tenBoxPrice.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)MoneyType.Radar);
-                tickets = Global.gApp.gGameItemFactory.GetItemCount((int)MoneyType.Radar) + "/" + 10;
+                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.EquipTickets);
+                tickets = Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.EquipTickets) + "/" + 10;
                 m_txt_tenBoxTickets.text.text = tickets;
                 m_img_TenTicketsIcon.image.sprite = LoadSprite(item.image_grow);
             }
@@ -298,13 +298,13 @@ namespace MELVILIX
             {
                 m_txt_tenBoxPrice.gameObject.SetActive(true);
                 m_txt_tenBoxTickets.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)MoneyType.Diamond);
+                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.Diamond);
                 m_txt_tenBoxPrice.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.TenDrawEquipDiamond.ToString();
                 m_img_TenPriceIcon.image.sprite = LoadSprite(item.image_grow);
             }
 
             //距离下一次保底 
-            int count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawHeightGuaranteesCount((int)ShopDrawType.EquipTenDraw);
+            int count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawHeightGuaranteesCount((int)DataMgr.DrawType.TenDrawEquip);
             string showString = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(1010), count);
             m_txt_50xNotice.text.text = showString;
 
@@ -318,7 +318,7 @@ namespace MELVILIX
             else
             {
                 m_Node10x.SetActive(true);
-                count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawGuaranteesCount((int)ShopDrawType.EquipTenDraw);
+                count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawGuaranteesCount((int)DataMgr.DrawType.TenDrawEquip);
                 showString = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(1244), count);
                 m_txt_10xNotice.text.text = showString;
                 m_txt_onceNotice.text.text = showString;
@@ -331,7 +331,7 @@ namespace MELVILIX
         /// </summary>
         private void RefreshAd()
         {
-            m_AdDrawCD = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawAdCd((int)ShopDrawType.EquipAdOnceDraw);
+            m_AdDrawCD = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawAdCd((int)DataMgr.DrawType.AdDrawEquip);
             if (m_AdDrawCD > 0)
             {
                 m_img_cdBG.gameObject.SetActive(true);
@@ -341,7 +341,7 @@ namespace MELVILIX
             {
                 m_img_cdBG.gameObject.SetActive(false);
             }
-            m_img_rpTips.gameObject.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw((int)ShopDrawType.EquipAdOnceDraw));
+            m_img_rpTips.gameObject.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw((int)DataMgr.DrawType.AdDrawEquip));
         }
         /// <summary>
         /// Only the ad texts and pool tips are refreshed here. Prices and ticket counts change only

@@ -106,11 +106,11 @@ namespace MELVILIX
 
 		protected override void OnRegEvent(bool isReg)
 		{
-			RegUIEvent<EquipInfo>(CSEvent.FuseEquipSelect, OnFuseEquipSelect, isReg);
-			RegUIEvent<PropInfo>(CSEvent.FusePropSelect, OnFusePropSelect, isReg);
-			RegUIEvent<EquipInfo>(CSEvent.EquipRankUpFinish, OnEquipRankUp, isReg);
-			RegUIEvent<List<EquipInfo>>(CSEvent.EquipAutoRankUp, OnEquipAutoRankUp, isReg);
-			RegUIEvent(CSEvent.EquipPosition, UpdateView, isReg);
+			RegUIEvent<EquipInfo>(MsgIds.EquipFuseEquipSelect, OnFuseEquipSelect, isReg);
+			RegUIEvent<PropInfo>(MsgIds.EquipFuseEquipSelectProp, OnFusePropSelect, isReg);
+			RegUIEvent<EquipInfo>(MsgIds.EquipmentRankUp, OnEquipRankUp, isReg);
+			RegUIEvent<List<EquipInfo>>(MsgIds.EquipmentAutoRankUp, OnEquipAutoRankUp, isReg);
+			RegUIEvent(MsgIds.EquipChange, UpdateView, isReg);
 		}
 
 		/// <summary>

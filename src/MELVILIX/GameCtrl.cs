@@ -188,7 +188,7 @@ namespace MELVILIX
 
         public ExchangeResult DiamondExchangeScarce(List<PropInfo> propInfos, int reason, bool withNotice = true)
         {
-            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount((int)DYUICurrencyType.DIAMOND);
+            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.Diamond);
             int totalDiamond = 0;
             foreach (var propInfoItem in propInfos)
             {
@@ -205,7 +205,7 @@ namespace MELVILIX
                 return ExchangeResult.RequireDiamond;
             }
 
-            var diamondItem = DYItemDTO.GetItemDto((int)DYUICurrencyType.DIAMOND, totalDiamond, reason);
+            var diamondItem = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, totalDiamond, reason);
             // Items are granted only after the diamonds have been taken successfully.
             if (Global.gApp.gGameItemFactory.ReduceItem(diamondItem))
             {
@@ -241,7 +241,7 @@ namespace MELVILIX
                 return ExchangeResult.TableError;
             }
 
-            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount((int)DYUICurrencyType.DIAMOND);
+            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.Diamond);
             // The price per item is multiplied by the count. For example, 50 diamonds × 3 items =
             // 150.
             int totalDiamond = diamondItem.diamond_exchange * num;
@@ -255,7 +255,7 @@ namespace MELVILIX
                 return ExchangeResult.RequireDiamond;
             }
             
-            var consumeItem = DYItemDTO.GetItemDto((int)DYUICurrencyType.DIAMOND, totalDiamond, reason);
+            var consumeItem = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, totalDiamond, reason);
             // The item is added only if the diamonds were deducted.
             if (!Global.gApp.gGameItemFactory.ReduceItem(consumeItem))
             {

@@ -149,7 +149,7 @@ namespace MELVILIX
                 m_ArmbandObj = null;
             }
 
-            EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetEquipByPos((int)EquipPosition.ARMBAND);
+            EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetEquipByPos((int)DYEquipPos.RingLeft);
             if (equipInfo == null)
             {
                 return;

@@ -18,7 +18,7 @@ namespace MELVILIX
 			for (int i = 0; i < mTabPass.timeRewards.Length / 2; ++i)
 			{
 				if (Global.gApp.gSystemMgr.gPassRewardsMgr.GetPassRewardItemDTO(mTabPass.id,
-					mTabPass.timeRewards[i * 2 + 1]).state == (int)DYBonusState.WaitForGet)
+					mTabPass.timeRewards[i * 2 + 1]).state == (int)DYPassRewardsState.UnClaim)
 				{
 					return true;
 				}

@@ -18,7 +18,7 @@ namespace MELVILIX
         public void CacheAndOpenUI()
         {
             CommonUI common = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonUI, null) as CommonUI;
-            common?.SetCurPage(EUIShowType.Main);
+            common?.SetCurPage(CommonMenuEnum.Main);
         }
 
         public override void OnDestroy()

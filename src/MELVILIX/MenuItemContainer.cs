@@ -570,10 +570,10 @@ namespace MELVILIX
             // Only Weapon and Equip have a new badge; the badge objects belong to CommonUI.
             switch (MenuEnum)
             {
-                case MenuIds.Weapon:
+                case CommonMenuEnum.Weapon:
                     m_CommonUI.weaponnew.SetActive(hasNew);
                     break;
-                case MenuIds.Equip: m_CommonUI.equip_new.SetActive(hasNew);
+                case CommonMenuEnum.Role: m_CommonUI.equip_new.SetActive(hasNew);
                     break;
             }
             
@@ -589,9 +589,9 @@ namespace MELVILIX
         private void UpdateRedState(bool hasNew)
         {
             bool hasRed = !hasNew && HasRedNotice();
-            if(MenuEnum == MenuIds.Equip
-               || MenuEnum == MenuIds.Shop
-               || MenuEnum == MenuIds.Campsite)
+            if(MenuEnum == CommonMenuEnum.Role
+               || MenuEnum == CommonMenuEnum.Shop
+               || MenuEnum == CommonMenuEnum.Campsite)
             {
                 // Only Equip, Shop and Campsite touch rightred, so those items need that child or
                 // this call throws.
@@ -605,7 +605,7 @@ namespace MELVILIX
         private void UpdateEquipState()
         {
             bool hasEquip = HasEquipNotice();
-            if (MenuEnum == MenuIds.Equip)
+            if (MenuEnum == CommonMenuEnum.Role)
             {
                 m_CommonUI.quipped.SetActive(hasEquip);
             }
@@ -621,13 +621,13 @@ namespace MELVILIX
             bool hasGrow = HasGrowNotice();
             switch (MenuEnum)
             {
-                case MenuIds.Equip:
+                case CommonMenuEnum.Role:
                     m_CommonUI.equip_can_upgrade.SetActive(hasGrow);
                     break;
-                case MenuIds.Weapon:
+                case CommonMenuEnum.Weapon:
                     m_CommonUI.weaponLvlUp.SetActive(hasGrow);
                     break;
-                case MenuIds.Campsite:
+                case CommonMenuEnum.Campsite:
                 {
                     m_CommonUI.homeUp.SetActive(hasGrow);
                     break;
@@ -643,14 +643,14 @@ namespace MELVILIX
         {
             switch (MenuEnum)
             {
-                case MenuIds.Equip:
+                case CommonMenuEnum.Role:
                     return mSystemMgr.gRobotMgr.HasRedTips()
                            || mSystemMgr.gEquipMgr.HasRedTips();
-                case MenuIds.Shop:
+                case CommonMenuEnum.Shop:
                     return Global.gApp.gSystemMgr.gShopMgr.CheckShopRed()
                            || Global.gApp.gSystemMgr.gShopDrawMgr.CheckShopRed()
                            || Global.gApp.gSystemMgr.gActivityRobotPoolMgr.IsRed();
-                case MenuIds.Campsite:
+                case CommonMenuEnum.Campsite:
                 {
                     return Global.gApp.gSystemMgr.gCampsiteMgr.IsShowRed();
                 }
@@ -666,9 +666,9 @@ namespace MELVILIX
         {
             switch (MenuEnum)
             {
-                case MenuIds.Weapon:
+                case CommonMenuEnum.Weapon:
                     return Global.gApp.gSystemMgr.gWeaponMgr.CheckWaitWeaponUnlock();
-                case MenuIds.Equip:
+                case CommonMenuEnum.Role:
                    return Global.gApp.gSystemMgr.gHeroMgr.IsExistNewHero() 
                           || Global.gApp.gSystemMgr.gRobotMgr.HasNewTips();
             }
@@ -683,11 +683,11 @@ namespace MELVILIX
         {
             switch (MenuEnum)
             {
-                case MenuIds.Equip:
+                case CommonMenuEnum.Role:
                     return mSystemMgr.gRobotMgr.HasPromoteTips();
-                case MenuIds.Weapon:
+                case CommonMenuEnum.Weapon:
                     return Global.gApp.gSystemMgr.gWeaponMgr.CheckWhetherThereWeaponCanLvlUp();
-                case MenuIds.Campsite:
+                case CommonMenuEnum.Campsite:
                 {
                     return Global.gApp.gSystemMgr.gCampsiteMgr.IsShowGrow();
                 }
@@ -705,7 +705,7 @@ namespace MELVILIX
         {
             // A non-null recommendation for slot 0 counts as swappable equipment. This is only
             // ever true for the Equip item.
-            return MenuEnum == MenuIds.Equip && mSystemMgr.gEquipMgr.GetRecommendEquip(0) != null;
+            return MenuEnum == CommonMenuEnum.Role && mSystemMgr.gEquipMgr.GetRecommendEquip(0) != null;
         }
     }
 }

@@ -935,13 +935,13 @@ namespace MELVILIX
 
 
             m_OpoUIs.Enqueue(() => {
-                if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckOnOpen((int)DYWeaponPayState.Preview))
+                if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckOnOpen((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay))
                 {
                     WeaponPayUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.WeaponPayUI) as WeaponPayUI;
                     if (ui != null)
                     {
-                        ui.InitUI((int)DYWeaponPayState.Preview);
-                        Global.gApp.gSystemMgr.gWeaponPayMgr.SetOpen(true, (int)DYWeaponPayState.Preview);
+                        ui.InitUI((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+                        Global.gApp.gSystemMgr.gWeaponPayMgr.SetOpen(true, (int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 					}
 
 					return ui;
@@ -952,7 +952,7 @@ namespace MELVILIX
 			m_OpoUIs.Enqueue(() => {
 				// PopEvent consumes the delay event, so this pop-up appears at most once per
 				// event.
-				if (Global.gApp.gDelayEvent.PopEvent((int)DYDelayEventType.ChallengeOpenUpdata, out IDelayEvent delayEvent))
+				if (Global.gApp.gDelayEvent.PopEvent((int)DelayEventId.GoToChallenge, out IDelayEvent delayEvent))
 				{
 					return Global.gApp.gUiMgr.OpenUI(DYUICfg.ChallengeUI);
 				}
@@ -960,7 +960,7 @@ namespace MELVILIX
 			});
 	
 			m_OpoUIs.Enqueue(() => {
-				if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.OpenUI((int)DYDrawUpPoolState.Equip))
+				if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.OpenUI((int)DataMgr.ActivityType.ShopDrawUpPool))
 				{
 					return Global.gApp.gUiMgr.OpenUI(DYUICfg.EquipUpPoolTipsUI);
 				}
@@ -981,7 +981,7 @@ namespace MELVILIX
             // Always returns null, even after opening the tower PVP UI, so the chain moves
             // straight to the guides without waiting for that UI to close.
             m_OpoUIs.Enqueue(() => {
-				if (Global.gApp.gDelayEvent.PopEvent((int)DYDelayEventType.PvpSeasonOpen, out IDelayEvent delayEvent))
+				if (Global.gApp.gDelayEvent.PopEvent((int)DelayEventId.GoToTowerPvp, out IDelayEvent delayEvent))
 				{
                     if (m_PvpSeasonMgr.SystemIsOpen(true))
                     {
@@ -1216,7 +1216,7 @@ namespace MELVILIX
         void OnWeaponPayUI()
         {
 			WeaponPayUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.WeaponPayUI) as WeaponPayUI;
-			ui.InitUI((int)DYWeaponPayState.Preview);
+			ui.InitUI((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 		}
         
         /// <summary>
@@ -1252,13 +1252,13 @@ namespace MELVILIX
         }
         void CheckHeroDrawOver()
         {
-            m_HeroDraw.gameObject.SetActive(DYUnlockSystemUtils.IsUnlockSystem((int)DYSystemFunctionOpen.HeroDrawLottery, false) && !Global.gApp.gSystemMgr.gHeroDrawMgr.CheckOver());
+            m_HeroDraw.gameObject.SetActive(DYUnlockSystemUtils.IsUnlockSystem((int)DYUnlockSystemUtils.HeroDraw, false) && !Global.gApp.gSystemMgr.gHeroDrawMgr.CheckOver());
             UpdeateLeftUiState();
 		}
 
         private void UpdateHeroDrawTime()
         {
-            if (!DYUnlockSystemUtils.IsUnlockSystem((int)DYSystemFunctionOpen.HeroDrawLottery, false) || Global.gApp.gSystemMgr.gHeroDrawMgr.CheckOver())
+            if (!DYUnlockSystemUtils.IsUnlockSystem((int)DYUnlockSystemUtils.HeroDraw, false) || Global.gApp.gSystemMgr.gHeroDrawMgr.CheckOver())
             {
                 return;
             }
@@ -1404,9 +1404,9 @@ namespace MELVILIX
 
         private void UpdateWeaponPayUI()
         {
-            if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver((int)DYWeaponPayState.Preview))
+            if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay))
 			{
-				m_WeaponPaytime.text.text = Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt((int)DYWeaponPayState.Preview);
+				m_WeaponPaytime.text.text = Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 			}
         }
         void UpdateChallenge()
@@ -1659,7 +1659,7 @@ namespace MELVILIX
             m_BattlePass.gameObject.SetActive(Global.gApp.gSystemMgr.gBattlePassMgr.SystemIsOpen());
             m_monthlycard.gameObject.SetActive(Global.gApp.gSystemMgr.gMonthCardMgr.SystemIsOpen());
             m_dailyPack.gameObject.SetActive(DYUnlockSystemUtils.IsUnlockSystem(DYUnlockSystemUtils.DailyPack,false));
-            bool show = Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver((int)DYWeaponPayState.Preview);
+            bool show = Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
             m_WeaponPay.gameObject.SetActive(show);
             UpdateFirstChargeUpgradeGift();
             UpdeateLeftUiState();
@@ -2101,14 +2101,14 @@ namespace MELVILIX
                 PreWeaponAni.gameObject.SetActive(true);
                 // The icon flies to the shop menu button of CommonUI over 1 s. Without CommonUI,
                 // the animation is skipped and cb runs at once.
-                Vector3 target = ui.GetMenuItemPos((int)DYCommonUIMenu.ShopUI);
+                Vector3 target = ui.GetMenuItemPos((int)CommonMenuEnum.Shop);
                 float duringTime = 1.0f;
                 PreWeaponAniIcon.rectTransform.DOMove(target, duringTime).SetEase(Ease.InBack).OnComplete(() =>
                 {
                     CommonUI comUi = Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.CommonUI) as CommonUI;
                     if (comUi != null)
                     {
-                        comUi.ShowOnlock((int)DYCommonUIMenu.ShopUI);
+                        comUi.ShowOnlock((int)CommonMenuEnum.Shop);
                     }
                     PreWeaponAni.gameObject.SetActive(false);
                     // The refresh without just-unlocked weapons moves the preview on to the next
@@ -2148,9 +2148,9 @@ namespace MELVILIX
             m_tdPvpTxt.SetActive(m_PvpSeasonMgr.SystemIsOpen(false));
 			m_tdPvpRed.SetActive(m_PvpSeasonMgr.IsRed());
 
-			bool state = DYUnlockSystemUtils.IsUnlockSystem((int)DYSystemFunctionOpen.TDActivity, false);
+			bool state = DYUnlockSystemUtils.IsUnlockSystem((int)DYUnlockSystemUtils.TowerPvp, false);
 			tdPvpChallenge.image.SetGray(!state);
-			m_tdPvpLock.SetText(DYUnlockSystemUtils.UnlockSystemTips((int)DYSystemFunctionOpen.TDActivity));
+			m_tdPvpLock.SetText(DYUnlockSystemUtils.UnlockSystemTips((int)DYUnlockSystemUtils.TowerPvp));
 		}
         #endregion
         #region 主界面活动

@@ -306,7 +306,7 @@ namespace MELVILIX
 
             // A claimable chest is claimed and only its node is refreshed. Any other state just
             // opens the item description.
-            if (passRewardDto.state == (int) DYPassRewardState.CAN_REWARD)
+            if (passRewardDto.state == (int) DYPassRewardsState.UnClaim)
             {
                 List<DYItemDTO> items = Global.gApp.gSystemMgr.gPassRewardsMgr.ReceiveRewardVB(passId, index);
                 (Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI)
@@ -625,13 +625,13 @@ namespace MELVILIX
                 rewardNode.txt_times.text.SetTips(1076, timeS);
                 // There are three visual states. Not yet claimable shows none of the marks,
                 // claimable shows the light, and anything else shows the received stamp and tick.
-                if (passRewardDto.state == (int) DYPassRewardState.CAN_UN_REWARD)
+                if (passRewardDto.state == (int) DYPassRewardsState.Lock)
                 {
                     rewardNode.lightDT.gameObject.SetActive(false);
                     rewardNode.img_received.gameObject.SetActive(false);
                     rewardNode.img_duihao.gameObject.SetActive(false);
                 }
-                else if (passRewardDto.state == (int) DYPassRewardState.CAN_REWARD)
+                else if (passRewardDto.state == (int) DYPassRewardsState.UnClaim)
                 {
                     rewardNode.lightDT.gameObject.SetActive(true);
                     rewardNode.img_received.gameObject.SetActive(false);
@@ -672,7 +672,7 @@ namespace MELVILIX
                 itemCpt.transform.localScale = m_RewardNodeLocalScale;
                 // Sibling 0 places the item icon behind the reward node's other children.
                 itemCpt.transform.SetSiblingIndex(0);
-                rewardNode.img_RP_item.gameObject.SetActive(passRewardDto.state == (int) DYPassRewardState.CAN_REWARD);
+                rewardNode.img_RP_item.gameObject.SetActive(passRewardDto.state == (int) DYPassRewardsState.UnClaim);
                 m_RewardNodeList.Add(rewardNode);
                 var btn = rewardNode.gameObject.GetComponent<UnityEngine.UI.Button>();
                 if (btn != null)
@@ -706,13 +706,13 @@ namespace MELVILIX
             // Reward nodes were added in reward order, so index here matches the index into
             // timeRewards.
             var rewardNode = m_RewardNodeList[index];
-            if (passRewardDto.state == (int) DYPassRewardState.CAN_UN_REWARD)
+            if (passRewardDto.state == (int) DYPassRewardsState.Lock)
             {
                 rewardNode.lightDT.gameObject.SetActive(false);
                 rewardNode.img_received.gameObject.SetActive(false);
                 rewardNode.img_duihao.gameObject.SetActive(false);
             }
-            else if (passRewardDto.state == (int) DYPassRewardState.CAN_REWARD)
+            else if (passRewardDto.state == (int) DYPassRewardsState.UnClaim)
             {
                 rewardNode.lightDT.gameObject.SetActive(true);
                 rewardNode.img_received.gameObject.SetActive(false);
@@ -726,7 +726,7 @@ namespace MELVILIX
             }
 
             m_PassIconNodeList[m_SelectPassIndex].img_RP.gameObject.SetActive(false);
-            rewardNode.img_RP_item.gameObject.SetActive(passRewardDto.state == (int) DYPassRewardState.CAN_REWARD);
+            rewardNode.img_RP_item.gameObject.SetActive(passRewardDto.state == (int) DYPassRewardsState.UnClaim);
         }
 
         #region test code

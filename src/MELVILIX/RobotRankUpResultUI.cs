@@ -379,7 +379,7 @@ namespace MELVILIX
         {
             m_Property.CacheInstanceList();
             List<int> propertyListShow = mRobotInfo.GetPropertyList();
-            propertyListShow.Insert(0,(int)EXProperty.RoleLevelLimit);
+            propertyListShow.Insert(0,(int)DataMgr.RobotPropertyId.Level);
             var delay = 0f;
             foreach (int propertyId in propertyListShow)
             { 

@@ -42,13 +42,13 @@ namespace MELVILIX
         {
             switch (propertyId)
             {
-                case (int)EXProperty.RoleLevelLimit:
+                case (int)DataMgr.RobotPropertyId.Level:
                     m_PropertyName.SetTips(3041);
                     m_PropertyOld.SetText(robotInfo.GetLevelLimit(robotInfo.GetPrevRank()));
                     m_PropertyNew.SetText(robotInfo.GetLevelLimit(0));
                     m_PropertyNew.SetTextColor(DYColorUtil.C3FFFDF);
                     break;
-                case (int)NumericType.AtkBase:
+                case (int)DataMgr.RobotPropertyId.Attack:
                     {
                         m_PropertyName.SetTips(3147);
                         string szV0 = UiTools.FormateMoney(robotInfo.GetAtkTotalByRank(robotInfo.GetPrevRank()));
@@ -58,7 +58,7 @@ namespace MELVILIX
                         m_PropertyNew.SetTextColor(DYColorUtil.CFFE443);
                         break;
                     }
-                case (int)EXProperty.RobotBattleForce:
+                case (int)DataMgr.RobotPropertyId.AttackForRole:
                     {
                         m_PropertyName.SetTips(3148);
                         string szV0 = UiTools.FormateMoney(robotInfo.GetAtkTotalForRoleByRank(robotInfo.GetPrevRank()));

@@ -294,8 +294,8 @@ namespace MELVILIX
                 m_ItemBg6.image.sprite = base.LoadSprite(DYUIResCfg.GetItemIconNodeBg(itemCfg.qua));
                 m_icon6.image.sprite = base.LoadSprite(itemCfg.image_grow);
                 // The rank badge appears only for Blue rank or higher.
-                m_ItemRank6.gameObject.SetActive(itemCfg.rank >= DYEnumEquipMentItemRank.Blue);
-                if (itemCfg.rank >= DYEnumEquipMentItemRank.Blue)
+                m_ItemRank6.gameObject.SetActive(itemCfg.rank >= RankId.Blue);
+                if (itemCfg.rank >= RankId.Blue)
                 {
                     m_ItemRank6.image.sprite = base.LoadSprite(DYUIResCfg.GetItemIconNodeRank(itemCfg.rank));
                 }
@@ -306,8 +306,8 @@ namespace MELVILIX
             DYItemItem item8Cfg = Global.gApp.gGameData.ItemDataN.Get(EZMath.IDFloatToInt(m_SevenDayQuestsRewards.items[7].rewards[0]));
             m_ItemBg8.image.sprite = base.LoadSprite(DYUIResCfg.GetItemIconNodeBg(item8Cfg.GetUIShowQuality()));
             m_icon8.image.sprite = base.LoadSprite(item8Cfg.image_grow+"_i");
-            m_ItemRank8.gameObject.SetActive(item8Cfg.rank >= DYEnumEquipMentItemRank.Blue);
-            if (item8Cfg.rank >= DYEnumEquipMentItemRank.Blue)
+            m_ItemRank8.gameObject.SetActive(item8Cfg.rank >= RankId.Blue);
+            if (item8Cfg.rank >= RankId.Blue)
             {
                 m_ItemRank8.image.sprite = base.LoadSprite(DYUIResCfg.GetItemIconNodeRank(item8Cfg.rank));
             }

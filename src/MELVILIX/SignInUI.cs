@@ -220,7 +220,7 @@ namespace MELVILIX
             var rewardItem = m_SignInMgr.SignIn(signInItem.SignInItemDTO.TotalDay);
             if (rewardItem != null)
             {
-                if (Global.gApp.gGameData.ItemDataN.Get(item.Rewards[0]).showtype == DYEnumItem.ItemEnumType.Hero)
+                if (Global.gApp.gGameData.ItemDataN.Get(item.Rewards[0]).showtype == DYItemTypeConstVal.Hero)
                 {
                     m_newHeroUnlock.gameObject.SetActive(true);
                 }
@@ -260,7 +260,7 @@ namespace MELVILIX
             var rewardItem = m_SignInMgr.SignInAd(signInItem.SignInItemDTO.TotalDay);
             if (rewardItem != null)
             {
-                if (Global.gApp.gGameData.ItemDataN.Get(item.Rewards[0]).showtype == DYEnumItem.ItemEnumType.Hero)
+                if (Global.gApp.gGameData.ItemDataN.Get(item.Rewards[0]).showtype == DYItemTypeConstVal.Hero)
                 {
                     m_newHeroUnlock.gameObject.SetActive(true);
                 }

@@ -69,17 +69,17 @@ namespace MELVILIX
             m_btn_adRules.button.onClick.AddListener(
                 delegate
                 {
-                    ShowRate(DYDrawType.Ad);
+                    ShowRate(DataMgr.DrawType.AdDrawWeaponUpgradeProp);
                 });
             m_btn_onceRules.button.onClick.AddListener(
                 delegate
                 {
-                    ShowRate(DYDrawType.Once);
+                    ShowRate(DataMgr.DrawType.OnceDrawWeaponUpgradeProp);
                 });
             m_btn_tenRules.button.onClick.AddListener(
                 delegate
                 {
-                    ShowRate(DYDrawType.Ten);
+                    ShowRate(DataMgr.DrawType.TenDrawWeaponUpgradeProp);
                 });
         }
 
@@ -98,13 +98,13 @@ namespace MELVILIX
         /// </summary>
         void OnClickAdDraw()
         {
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw(DYDrawType.Ad))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw(DataMgr.DrawType.AdDrawWeaponUpgradeProp))
             {
                 Global.gApp.gSdkMgr.ADSdkMgr.WatchAd(WatchAdsReward, gameObject, DYAdClickType.shop_WeaponUpgradeProp);
             }
             else
             {
-                if(!Global.gApp.gSystemMgr.gShopDrawMgr.CheckADCount(DYDrawType.Ad))
+                if(!Global.gApp.gSystemMgr.gShopDrawMgr.CheckADCount(DataMgr.DrawType.AdDrawWeaponUpgradeProp))
                 {
                     Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShowGameTipsByID, 5003);
                 }
@@ -129,9 +129,9 @@ namespace MELVILIX
             {
                 // ADDraw runs before AllDrawReward is read, so the result view gets the rewards of
                 // this draw.
-                Global.gApp.gSystemMgr.gShopDrawMgr.ADDraw(DYDrawType.Ad);
+                Global.gApp.gSystemMgr.gShopDrawMgr.ADDraw(DataMgr.DrawType.AdDrawWeaponUpgradeProp);
                 var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.DrawWeaponChipResultUI) as DrawWeaponChipResultUI;
-                ui.ShowReward(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward, DYDrawType.Ad);
+                ui.ShowReward(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward, DataMgr.DrawType.AdDrawWeaponUpgradeProp);
                 // Only the ad counters are refreshed here. The cooldown and red dot are picked up
                 // by Update on the next frame.
                 RefreshADText();
@@ -142,10 +142,10 @@ namespace MELVILIX
         {
             //引导
             Global.gApp.gSystemMgr.gGuideMgr.RemoveGuide(DYGuidType.WeaponDraw, 4);
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw(DYDrawType.Once))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw(DataMgr.DrawType.OnceDrawWeaponUpgradeProp))
             {
                 var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.DrawWeaponChipResultUI) as DrawWeaponChipResultUI;
-                ui.ShowReward(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward, DYDrawType.Once);
+                ui.ShowReward(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward, DataMgr.DrawType.OnceDrawWeaponUpgradeProp);
                 RefreshText();
             }
             else
@@ -158,10 +158,10 @@ namespace MELVILIX
 
         void OnClickTenDraw()
         {
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw(DYDrawType.Ten))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw(DataMgr.DrawType.TenDrawWeaponUpgradeProp))
             {
                 var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.DrawWeaponChipResultUI) as DrawWeaponChipResultUI;
-                ui.ShowReward(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward, DYDrawType.Ten);
+                ui.ShowReward(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward, DataMgr.DrawType.TenDrawWeaponUpgradeProp);
                 RefreshText();
 
                 
@@ -180,17 +180,17 @@ namespace MELVILIX
         /// </summary>
         public void RefreshText()
         {
-            m_img_diaRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DYDrawType.Once));
-            m_img_10xRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DYDrawType.Ten));
+            m_img_diaRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.OnceDrawWeaponUpgradeProp));
+            m_img_10xRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.TenDrawWeaponUpgradeProp));
             DYItemItem _iTem;
             string _str;
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DYDrawType.Once))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.OnceDrawWeaponUpgradeProp))
             {
                 
                 m_txt_onceBoxTickets.gameObject.SetActive(true);
                 m_txt_onceBoxPrice.gameObject.SetActive(false);
-                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYResConstIds.TicketGun);
-                _str = Global.gApp.gGameItemFactory.GetItemCount(DYResConstIds.TicketGun) + "/" + 1;
+                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.WeaponUpgradePropTickets);
+                _str = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.WeaponUpgradePropTickets) + "/" + 1;
                 m_txt_onceBoxTickets.text.text = _str;
                 m_img_OnceTicketsIcon.image.sprite = LoadSprite(_iTem.image_grow);
             }
@@ -198,17 +198,17 @@ namespace MELVILIX
             {
                 m_txt_onceBoxPrice.gameObject.SetActive(true);
                 m_txt_onceBoxTickets.gameObject.SetActive(false);
-                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYResConstIds.Diamond);
+                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.Diamond);
                 m_txt_onceBoxPrice.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.OnceDrawWeaponUpgradePropDiamond.ToString();
                 m_img_OncePriceIcon.image.sprite = LoadSprite(_iTem.image_grow);
             }
 
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DYDrawType.Ten))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.TenDrawWeaponUpgradeProp))
             {
                 m_txt_tenBoxTickets.gameObject.SetActive(true);
                 m_txt_tenBoxPrice.gameObject.SetActive(false);
-                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYResConstIds.TicketGun);
-                _str = Global.gApp.gGameItemFactory.GetItemCount(DYResConstIds.TicketGun) + "/" + 10;
+                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.WeaponUpgradePropTickets);
+                _str = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.WeaponUpgradePropTickets) + "/" + 10;
                 m_txt_tenBoxTickets.text.text = _str;
                 m_img_TenTicketsIcon.image.sprite = LoadSprite(_iTem.image_grow);
             }
@@ -216,7 +216,7 @@ namespace MELVILIX
             {
                 m_txt_tenBoxPrice.gameObject.SetActive(true);
                 m_txt_tenBoxTickets.gameObject.SetActive(false);
-                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYResConstIds.Diamond);
+                _iTem = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.Diamond);
                 m_txt_tenBoxPrice.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.TenDrawWeaponUpgradePropDiamond.ToString();
                 m_img_TenPriceIcon.image.sprite = LoadSprite(_iTem.image_grow);
             }
@@ -234,9 +234,9 @@ namespace MELVILIX
         /// </summary>
         private void RefreshADText()
         {
-            m_txt_dayTimes.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountProgressString(DYDrawType.Ad);
-            m_txt_adTimesNum.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountString(DYDrawType.Ad);
-            var n = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCount(DYDrawType.Ad);
+            m_txt_dayTimes.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountProgressString(DataMgr.DrawType.AdDrawWeaponUpgradeProp);
+            m_txt_adTimesNum.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountString(DataMgr.DrawType.AdDrawWeaponUpgradeProp);
+            var n = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCount(DataMgr.DrawType.AdDrawWeaponUpgradeProp);
             for (int i = 0; i < m_img_proBG.rectTransform.childCount; i++)
             {
                 if (i < n)
@@ -259,7 +259,7 @@ namespace MELVILIX
 
         private void RefreshAd()
         {
-            m_AdDrawCD = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawAdCd(DYDrawType.Ad);
+            m_AdDrawCD = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawAdCd(DataMgr.DrawType.AdDrawWeaponUpgradeProp);
             if (m_AdDrawCD > 0)
             {
                 m_img_cdBG.gameObject.SetActive(true);
@@ -269,7 +269,7 @@ namespace MELVILIX
             {
                 m_img_cdBG.gameObject.SetActive(false);
             }
-            m_img_rpTips.gameObject.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw(DYDrawType.Ad));
+            m_img_rpTips.gameObject.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw(DataMgr.DrawType.AdDrawWeaponUpgradeProp));
             
         }
         /// <summary>

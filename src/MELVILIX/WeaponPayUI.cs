@@ -98,7 +98,7 @@ namespace MELVILIX
 	            {
 	                // Weapons open the weapon info view, and any other item opens the item
 	                // description.
-	                if (itemItem.showtype == (int)DYItemItem.DYITEMSHOWTYPE.WEAPON)
+	                if (itemItem.showtype == (int)DYItemTypeConstVal.Weapon)
 	                {
 	                    var weaponItem = Global.gApp.gGameData.WeaponData.Get(itemItem.id);
 	                    var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.InfoWeaponUI) as InfoWeaponUI;
@@ -137,7 +137,7 @@ namespace MELVILIX
 	                var rewardUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
 
 	                rewardUI.ShowReward(Global.gApp.gSystemMgr.gWeaponPayMgr.AllRewards, null,
-	                    (int) DYItemDataSource.DYITEM_SOURCE_TYPE.WEAPON_PAY_BUY);
+	                    (int) DYBehaviorTypeConstVal.WeaponPay);
 	            }
 	        }
 

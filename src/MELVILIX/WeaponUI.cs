@@ -277,7 +277,7 @@ namespace MELVILIX
         {
             IDelayEvent eventParam;
             // PopEvent consumes the event, so the popup opens for it only once.
-            if (Global.gApp.gDelayEvent.PopEvent(DelayEventType.WeaponChangeEvent, out eventParam))
+            if (Global.gApp.gDelayEvent.PopEvent(DelayEventId.ItemChange, out eventParam))
             {
                 ItemChangeEvent evt = eventParam as ItemChangeEvent;
                 if (evt != null)

@@ -205,7 +205,7 @@ namespace MELVILIX.DataMgr
                 return;
             }
 
-            if (itemItem.showtype == (int)DYItemType.TypeItemUse)
+            if (itemItem.showtype == (int)DYItemTypeConstVal.OptionalBox)
             {
                 ChooseItemUI chooseItemUi = Global.gApp.gUiMgr.OpenUI(DYUICfg.ChooseItemUI) as ChooseItemUI;
 
@@ -249,7 +249,7 @@ namespace MELVILIX.DataMgr
             // for each pack.
             int dropId = itemItem.dropID[0];
 
-            DYDropCfgItem dropItem = Global.gApp.gGameData.DropData.Get(dropId);
+            DYDropItem dropItem = Global.gApp.gGameData.DropData.Get(dropId);
 
             if (dropItem.type == (int)DropType.RandomShard)
             {

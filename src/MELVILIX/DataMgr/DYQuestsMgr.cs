@@ -376,7 +376,7 @@ namespace MELVILIX.DataMgr
 
         private DYItemDTO AddQuestItemReward(DYQuestsItem questsItem)
         {
-            DYItemDTO dYItemDTO = DYDropMgr.DropGoldNewItemDTO(questsItem.rewards[0], questsItem.rewards[1], ItemDropType.QuestItem);
+            DYItemDTO dYItemDTO = DYDropMgr.DropGoldNewItemDTO(questsItem.rewards[0], questsItem.rewards[1], DYBehaviorTypeConstVal.Quest);
             Global.gApp.gGameItemFactory.AddItem(dYItemDTO, null, false);
             return dYItemDTO;
         }
@@ -394,7 +394,7 @@ namespace MELVILIX.DataMgr
                 // The box is marked claimed before its item is granted. Returns null when the box
                 // cannot be claimed.
                 m_GameData.ChangeBoxItemsState(questsRewardsItem.id, QuestState.EndGet);
-                DYItemDTO dYItemDTO = DYDropMgr.DropGoldNewItemDTO((int)questsRewardsItem.rewards[0], questsRewardsItem.rewards[1], ItemDropType.QuestItem);
+                DYItemDTO dYItemDTO = DYDropMgr.DropGoldNewItemDTO((int)questsRewardsItem.rewards[0], questsRewardsItem.rewards[1], DYBehaviorTypeConstVal.Quest);
                 Global.gApp.gGameItemFactory.AddItem(dYItemDTO, null, false);
                 SaveLocalData();
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.QuestStateChange);

@@ -22,7 +22,7 @@ namespace MELVILIX.ShockPlay
         private void OnMonsterDead(DYAIMonster monster)
         {
             // Any Boss-type death starts the sequence.
-            if(monster.MonsterItem.aiType == (int)DYMonsterType.Boss)
+            if(monster.MonsterItem.aiType == (int)DYAIType.Boss)
             {
                 PlayCameraAni();
             }

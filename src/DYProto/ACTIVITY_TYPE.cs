@@ -1,0 +1,16 @@
+using MELVILIX.DataMgr;
+
+namespace DYProto
+{
+    /// <summary>
+    /// DYEvent_EventList activity types under their protocol names, as int constants for
+    /// DYActivityMgr.CheckOpenByType. The numbers are those of ActivityType.
+    /// </summary>
+    public static class ACTIVITY_TYPE
+    {
+        /// <summary>
+        /// The limited gift shop (PurchaseGiftUI), the recharge activity.
+        /// </summary>
+        public const int ACTIVITYLIMITEDSHOP = ActivityType.Purchase;
+    }
+}
