@@ -99,6 +99,60 @@ namespace MELVILIX
     }
 
     /// <summary>
+    /// Image for one element; the helpers go through the Image extensions.
+    /// </summary>
+    [System.Serializable]
+    public class RectTransform_Image_Container
+    {
+        [SerializeField]
+        private GameObject m_GameObject = null;
+        [SerializeField]
+        private RectTransform m_rectTransform = null;
+        [SerializeField]
+        private Image m_image = null;
+
+        public GameObject gameObject => m_GameObject;
+        public RectTransform rectTransform => m_rectTransform;
+        public Image image => m_image;
+
+        public void SetActive(bool val)
+        {
+            m_GameObject.SetActive(val);
+        }
+
+        public void SetSprite(Sprite sprite, bool withActive = false)
+        {
+            m_image.SetSprite(sprite, withActive);
+        }
+
+        public void SetFillAmount(double val, double max)
+        {
+            m_image.SetFillAmount(val, max);
+        }
+
+        public void SetFillAmount(float val)
+        {
+            m_image.fillAmount = val;
+        }
+
+        public void SetColor(Color col)
+        {
+            m_image.color = col;
+        }
+
+        /// <summary>
+        /// Color is a struct, so it is copied, changed and assigned back.
+        /// </summary>
+        public void SetAlphaA(float a)
+        {
+            Color color = m_image.color;
+            color.a = a;
+
+            m_image.color = color;
+        }
+    }
+
+    /// <summary>
     /// Only exposes its fields and has no helpers.
     /// </summary>
     [System.Serializable]
