@@ -1,5 +1,4 @@
 using System;
-using ProjectBattle;
 using UnityEngine;
 using UnityEngine.U2D;
 

@@ -1,5 +1,4 @@
 #pragma warning disable CS0169, CS0414, CS0219
-using EZReactive;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using MainApp;
-using System.Uniloader;
 using Spine.Unity;
 using UnityEngine.Events;
 using DG.Tweening;

@@ -10,8 +10,6 @@ namespace MELVILIX
     using UnityEngine.Playables;
     using UnityEngine.Video;
     using UnityEngine.EventSystems;
-    using PDTools;
-    using Game;
 
     public class CampInfoB : DYBaseUI
     {

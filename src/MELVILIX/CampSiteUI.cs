@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using MELVILIX.Datas;
 using MELVILIX.DataMgr;
 
 namespace MELVILIX

@@ -7,8 +7,6 @@ using UnityEngine.Events;
 using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
-using DYText = MELVILIX.DataMgr.DYText;
-using DYText_Image_Button = MELVILIX.DataMgr.DYText_Image_Button;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 

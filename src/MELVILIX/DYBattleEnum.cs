@@ -86,13 +86,6 @@ namespace MELVILIX
         WaitReload
     }
 
-    public enum DYInputOrder
-    {
-        None,
-        Direction,
-        Skill
-    }
-
     /// <summary>
     /// Hero, enemy and all bullets are 12, 13, 14; their Put forms are 132, 131, 130.
     /// </summary>
@@ -130,12 +123,6 @@ namespace MELVILIX
         Type1 = 0,
         Type2 = 1,
         Type3 = 3
-    }
-
-    public enum MoveCtroller
-    {
-        AI = 0,
-        AtkSoldier = 1
     }
 
     public enum NpcState

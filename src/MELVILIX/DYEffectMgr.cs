@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZM.Mathf;
 using UnityEngine;
 
 namespace MELVILIX

@@ -1,4 +1,3 @@
-using MELVILIX.AI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

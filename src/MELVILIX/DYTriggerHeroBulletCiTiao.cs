@@ -1,6 +1,5 @@
 using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
 
 
 namespace MELVILIX

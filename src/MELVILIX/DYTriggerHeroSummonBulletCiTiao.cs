@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
-using XClientCore.Table;
 
 namespace MELVILIX
 {

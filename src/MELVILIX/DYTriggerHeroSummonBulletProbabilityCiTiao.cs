@@ -1,7 +1,5 @@
 using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
-using XClientCore.Table;
 
 namespace MELVILIX
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCommon.Utility;
-using XClientCore.Manager;
 
 namespace MELVILIX
 {

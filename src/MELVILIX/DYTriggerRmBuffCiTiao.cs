@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
 
 
 namespace MELVILIX

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static MELVILIX.DYRewardAni;
 
 
 namespace MELVILIX

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IGG.SDK.Business;
-using MELVILIX.BattleNet1;
 using MELVILIX.DataMgr;
 using MELVILIX.Shop;
 using UnityEngine;

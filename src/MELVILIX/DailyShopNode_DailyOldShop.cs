@@ -1,5 +1,4 @@
 using System;
-using IGG.SDK.Business;
 using MELVILIX.Shop;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,5 +1,4 @@
 using System;
-using IGG.SDK.Business;
 using MELVILIX.DataMgr;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using System;
-using IGG.SDK.Business;
 using MELVILIX.DataMgr;
 using MELVILIX.SDK;
-using DYFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

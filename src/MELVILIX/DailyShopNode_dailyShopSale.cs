@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using IGG.SDK.Business;
 using MELVILIX.DataMgr;
 using MELVILIX.Shop;
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.SDK;
-using MELVILIX.BattleNet1;
 
 namespace MELVILIX
 {

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Rendering;
 using DG.Tweening;
-using MELVILIX.Util;
 using MELVILIX.DataMgr;
 
 namespace MELVILIX

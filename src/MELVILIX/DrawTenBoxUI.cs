@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using DuloGames.UI;
 using DG.Tweening;
-using Google.Protobuf.Collections;
 using LitJson;
 
 namespace MELVILIX

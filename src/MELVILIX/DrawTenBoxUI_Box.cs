@@ -1,6 +1,5 @@
 using UnityEngine;
 using MELVILIX;
-using DuloGames.UI;
 
 namespace MELVILIX
 {

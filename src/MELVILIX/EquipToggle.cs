@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using MELVILIX;
 using MELVILIX.DataMgr;
-using MELVILIX.Custom;
 
 
 namespace MELVILIX

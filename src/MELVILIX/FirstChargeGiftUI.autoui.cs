@@ -9,8 +9,6 @@ namespace MELVILIX
 	using UnityEngine.Events;
 	using UnityEngine.Video;
 	using DG.Tweening;
-	using DarkTonic.MasterAudio;
-	using EZUiExt;
 
 	public partial class FirstChargeGiftUI : DYBaseUI
 	{

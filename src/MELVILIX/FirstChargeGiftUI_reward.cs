@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
-using DragonU3DSDK;
 using UnityEngine.EventSystems;
 namespace MELVILIX
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
 using System.Collections;
-using DragonU3DSDK;
 using UnityEngine.EventSystems;
 namespace MELVILIX
 {

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using LitJson;
 using System.Security.Cryptography;
 using UnityEngine.UI;
-using BELVOLOR;
 
 namespace MELVILIX
 {

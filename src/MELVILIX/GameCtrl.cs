@@ -1,4 +1,3 @@
-using GameResource;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DragonU3DSDK;
 using MELVILIX.DataMgr;
-using DragonU3DSDK.Network.API.ILProtocol;
 namespace MELVILIX
 {
     public class GetEnergyUI : DYBaseUI

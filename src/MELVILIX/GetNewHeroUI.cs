@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DragonU3DSDK;
 using MELVILIX.DataMgr;
 
 namespace MELVILIX

@@ -2,7 +2,6 @@ using System;
 using MELVILIX.SDK;
 using UnityEngine;
 using MELVILIX.DataMgr;
-using MELVILIX.ThinkingData;
 using UnityEngine.UI;
 using MELVILIX.Shop;
     

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CC;
 using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CC;
 using MELVILIX.DataMgr;
 using UnityEngine;
 using UnityEngine.Events;

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX;
 using LitJson;
-using EZScript;
-using DGUIWidgetIL;
 using MELVILIX.DataMgr;
 
 namespace MELVILIX

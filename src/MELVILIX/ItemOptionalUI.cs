@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using System.Collections.Generic;
 using MELVILIX;
-using MELVILIX.UI;
 using System;
 using MELVILIX.DataMgr;
 

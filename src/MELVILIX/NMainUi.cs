@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using MELVILIX.DataMgr;
-using MELVILIX.Logic;
 namespace MELVILIX
 {
     public class NMainUi : DYBaseUI

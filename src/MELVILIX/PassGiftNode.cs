@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MELVILIX.DataMgr;
 using MELVILIX.SDK;
-using MELVILIX.ThinkingData;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

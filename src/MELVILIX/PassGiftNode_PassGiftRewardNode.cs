@@ -1,7 +1,6 @@
 using System;
 using SavingData;
 using System.Collections.Generic;
-using TNetSdk;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

@@ -1,6 +1,5 @@
 using System;
 using SavingData;
-using TNetSdk;
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;

@@ -1,23 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using DYFavorite;
-using DYUI;
-using GFW;
-using IGG.Ad.SDK;
-using ObjectPool;
 using Pathfinding;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using IGG.SDK.Business;
-using Email;
 using MELVILIX.DataMgr;
-using S3C;
 using UnityEngine.EventSystems;
-using UnityGameFramework.Runtime;
-using MELVILIX.BattleNet1;
-using MELVILIX.RedPoint;
 
 namespace MELVILIX
 {

@@ -1,10 +1,4 @@
-using AStar;
-using config;
-using DialogUI;
 using DG.Tweening;
-using GpuSkine;
-using message;
-using packet;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +6,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 
 namespace MELVILIX
 {

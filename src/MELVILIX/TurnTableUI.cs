@@ -1,6 +1,5 @@
 using DG.Tweening;
 using MELVILIX.DataMgr;
-using DYPlatform;
 using System;
 using System.Collections;
 using System.Collections.Generic;

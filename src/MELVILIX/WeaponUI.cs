@@ -4,8 +4,6 @@ namespace MELVILIX
     using UnityEngine;
     using UnityEngine.UI;
 
-    using Dream.Asset;
-    using Dream.Asset.Bundle;
 
     using MELVILIX.DataMgr;
 

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using PureMVC.Interfaces;
-using MELVILIX.ResManager;
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
-using GOEngine;
 
 namespace MELVILIX
 {

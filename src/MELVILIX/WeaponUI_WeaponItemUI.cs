@@ -1,9 +1,6 @@
-using PureMVC.Interfaces;
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
-using MELVILIX.ResManager;
-using GOEngine;
 using LitJson;
 
 namespace MELVILIX

@@ -1,5 +1,3 @@
-using Dream;
-using Iaa.Tools;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using GameProtocol;
 using System;
 using System.Collections.Generic;
 

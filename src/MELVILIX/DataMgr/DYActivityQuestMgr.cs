@@ -1,6 +1,5 @@
 using GameCommon;
 using GameCommon.Timer;
-using GameProtocol;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using MELVILIX.ResDataMgr;
-using GameProtocol;
 
 namespace MELVILIX.DataMgr
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MELVILIX.SDK;
-using com.ff.product;
 using MELVILIX.Skip;
 
 namespace MELVILIX.DataMgr

@@ -2,9 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using MELVILIX.BaseSystem;
-using MELVILIX.Config;
-using MELVILIX.DB;
 using Spine;
 
 namespace MELVILIX.DataMgr

@@ -1,5 +1,3 @@
-using Assets.Scripts.proto;
-using MELVILIX.Config;
 using DYTLog;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ namespace MELVILIX.DataMgr
 {
     using System;
     using System.Collections.Generic;
-    using EZ;
 
     /// <summary>
     /// 秘宝任务数据

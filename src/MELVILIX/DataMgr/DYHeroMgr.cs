@@ -1,8 +1,5 @@
 namespace MELVILIX.DataMgr
 {
-    using EZ;
-    using EZ.Data;
-    using EZ.Pool;
 
     /// <summary>
     /// Owns the hero list, the fight hero and hero purchases. It also acts as the item factory

@@ -1,8 +1,6 @@
 namespace MELVILIX.DataMgr
 {
     using System.Collections.Generic;
-    using EZ.Data;
-    using EZ.Pool;
 
     public class DYLotteryDataMgr : DYBaseDataMgr<DYLotteryDTO>
     {

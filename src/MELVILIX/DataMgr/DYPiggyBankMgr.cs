@@ -1,6 +1,5 @@
 using MELVILIX.DataMgr;
 using DYProto;
-using EZReviveFree;
 using GameCommon;
 using Pathfinding.Util;
 

@@ -1,6 +1,5 @@
 using MELVILIX.DataMgr;
 using DYProto;
-using Topic;
 namespace MELVILIX.DataMgr
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MELVILIX.EvlaniaSDKManager;
 
 namespace MELVILIX.DataMgr
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MELVILIX.FilterManger;
-using Realtime_Strategy;
 using System;
 
 namespace MELVILIX.DataMgr

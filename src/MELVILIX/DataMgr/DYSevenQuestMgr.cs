@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using GameCommon;
-using UIFrame;
 using UnityEngine;
 
 namespace MELVILIX.DataMgr

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework;
 using MainApp;
 using System;
 using UnityEngine.Serialization;

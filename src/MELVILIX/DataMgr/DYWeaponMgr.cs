@@ -1,4 +1,3 @@
-using MELVILIX.Config;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,3 @@
-using Assets.Scripts.proto;
-using MELVILIX.Config;
-using MELVILIX.DungeonLogic;
 using DYTLog;
 namespace MELVILIX.DataMgr
 {

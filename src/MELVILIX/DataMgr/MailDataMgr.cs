@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameCommon;
 using LitJson;
-using MainData;
 using UnityEngine;
 
 namespace MELVILIX.DataMgr

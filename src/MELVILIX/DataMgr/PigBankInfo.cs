@@ -1,5 +1,4 @@
 using System;
-using EZReviveFree;
 using GameCommon;
 using DYProto;
 

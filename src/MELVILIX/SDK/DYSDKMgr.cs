@@ -1,7 +1,5 @@
 using com.zw.sdk;
 using com.zw.utils;
-using GrapesFramework.NVN.Cloud;
-using GrapesFramework.SimpleJSON;
 using UnityEngine;
 
 namespace MELVILIX.SDK

@@ -1,13 +1,10 @@
 using com.zw.sdk;
 using com.zw.utils;
 using DG.Tweening;
-using GrapesFramework.NVN.Cloud;
 using System.Collections.Generic;
 using ThinkingAnalytics;
 using UnityEngine;
 using UnityEngine.UI;
-using ZJYFrameWork.ObjectPool;
-using ZJYFrameWork.UI;
 
 namespace MELVILIX.SDK
 {

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using MELVILIX.AttributeService;
 using MELVILIX.Skill;
 
 namespace MELVILIX.Skill

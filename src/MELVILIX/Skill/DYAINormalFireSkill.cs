@@ -1,5 +1,4 @@
 using UnityEngine;
-using MELVILIX.AttributeService;
 using MELVILIX.Skill;
 
 namespace MELVILIX.Skill

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
-using MELVILIX.AttributeService;
 using MELVILIX.Skill;
 
 namespace MELVILIX.Skill

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using MELVILIX.AttributeService;
 using MELVILIX.Skill;
 
 namespace MELVILIX.Skill
