@@ -27,7 +27,7 @@ namespace MELVILIX
             Global.gApp.gSystemMgr.gGuideMgr.RemoveGuide(DYGuidType.WeaponDraw, 1);
             Global.gApp.gSystemMgr.gGuideMgr.AddGuide(DYGuidType.WeaponDraw, m_CloseBtn.rectTransform, 2);
             
-            Global.gApp.gAudioSource.DravaVia_PlayOneShot(AudioConfig.CommonGetReward_Click, DYAudioType.DYUIAudio);
+            Global.gApp.gAudioSource.ZMWave_PlayOneShot(AudioConfig.CommonGetReward_Click, DYAudioType.DYUIAudio);
 
             ChangeLanguage();
             // This is only the default title; every ShowReward overload sets its own titleTipsId

@@ -29,7 +29,7 @@ namespace MELVILIX
         {
             if (m_TimerId != -1)
             {
-                Global.gApp.gTimerMgr.DravaVia_RemoveTimer(m_TimerId);
+                Global.gApp.gTimerMgr.ZMWave_RemoveTimer(m_TimerId);
                 m_TimerId = -1;
             }
         }

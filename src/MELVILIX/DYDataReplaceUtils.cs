@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using static Global;
+using static MELVILIX.Global;
 
 namespace MELVILIX
 {

@@ -55,11 +55,6 @@ namespace MELVILIX
             RemoveFrom(m_AddCache, timerId);
         }
 
-        public void DravaVia_RemoveTimer(int timerId)
-        {
-            ZMWave_RemoveTimer(timerId);
-        }
-
         private void RemoveFrom(List<TimerItem> timers, int timerId)
         {
             for (int i = timers.Count - 1; i >= 0; i--)

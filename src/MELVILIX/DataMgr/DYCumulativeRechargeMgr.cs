@@ -118,7 +118,7 @@ namespace MELVILIX.DataMgr
                 DYItemDTO Reward = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(grandTotalRecharge.Reward[i]), DYDropMgr.DropGoldCount(EZMath.IDDoubleToInt(grandTotalRecharge.Reward[i]), grandTotalRecharge.Reward[i + 1]), DYBehaviorTypeConstVal.CumulativeRecharge);
                 Global.gApp.gGameItemFactory.AddItem(Reward, tmprewards, false);
             }
-            UIBase uIBase = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI, (IEventArgs)null);
+            DYBaseUI uIBase = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI, (IEventArgs)null);
             (uIBase as CommonGetItemUI).ShowReward(tmprewards, null, 2006);
 
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ProductActivitDataChange);
