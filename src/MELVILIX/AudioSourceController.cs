@@ -1,4 +1,3 @@
-using GameCommon;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;

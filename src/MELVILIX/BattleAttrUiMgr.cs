@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using GameCommon;
 using UnityEngine;
-using Callback = GameCommon.Callback;
 
 namespace MELVILIX
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using GameCommon;
 using MELVILIX.DataMgr;
 
 namespace MELVILIX

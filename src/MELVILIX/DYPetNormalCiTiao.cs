@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameCommon.Utility;
 using UnityEngine;
 
 namespace MELVILIX

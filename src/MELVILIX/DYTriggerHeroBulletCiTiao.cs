@@ -1,4 +1,3 @@
-using GameCommon.Utility;
 using UnityEngine;
 
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using GameCommon;
 using UnityEngine;
-using Callback = GameCommon.Callback;
 
 namespace MELVILIX
 {

@@ -5,7 +5,6 @@ using System.IO;
 using LitJson;
 using UnityEngine;
 using DG.Tweening;
-using GameCommon;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 

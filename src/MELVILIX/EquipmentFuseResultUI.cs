@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameCommon;
 using UnityEngine;
 using UnityEngine.UI;
 

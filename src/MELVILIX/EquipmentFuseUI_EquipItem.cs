@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using DG.Tweening;
-using GameCommon;
 
 namespace MELVILIX
 {

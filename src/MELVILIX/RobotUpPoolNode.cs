@@ -6,7 +6,6 @@ using MELVILIX.DataMgr;
 using MELVILIX.Shop;
 using System;
 using DG.Tweening;
-using GameCommon;
 
 
 namespace MELVILIX

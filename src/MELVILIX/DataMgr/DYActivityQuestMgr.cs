@@ -1,5 +1,3 @@
-using GameCommon;
-using GameCommon.Timer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

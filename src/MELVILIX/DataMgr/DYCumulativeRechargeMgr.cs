@@ -1,5 +1,4 @@
 using DYTLog;
-using GameCommon.EventArgs;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

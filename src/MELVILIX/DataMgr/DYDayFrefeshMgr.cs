@@ -1,5 +1,4 @@
 using DYTLog;
-using GameCommon;
 using System;
 using UnityEngine;
 

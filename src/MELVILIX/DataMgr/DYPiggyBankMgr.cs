@@ -1,6 +1,5 @@
 using MELVILIX.DataMgr;
 using DYProto;
-using GameCommon;
 using Pathfinding.Util;
 
 namespace MELVILIX.DataMgr

@@ -1,5 +1,4 @@
 using System;
-using GameCommon;
 using DYProto;
 
 namespace MELVILIX.DataMgr
