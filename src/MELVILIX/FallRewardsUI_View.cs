@@ -1,5 +1,4 @@
 using UnityEngine;
-using EZUiExt;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
 using MELVILIX.SDK;

@@ -1,5 +1,4 @@
 using System;
-using SavingData;
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ProtoTable;
-using DYCsScript;
 
 namespace MELVILIX
 {

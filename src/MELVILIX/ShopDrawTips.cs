@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SavingData;
 using UnityEngine;
 using DG.Tweening;
 using MELVILIX.DataMgr;
