@@ -76,6 +76,10 @@ public class DYBehaviorTypeConstVal
 
     // equip
     public const int EquipmentUpgrade = 17;
+    /// <summary>
+    /// 背包中领取免费货币
+    /// </summary>
+    public const int GetFreeCurrency = 16;
 
     /// <summary>
 	/// 任务

@@ -12,6 +12,10 @@ public class QuestState
 public class QuestTitle
 {
     public const int All = 0;
+    /// <summary>
+    /// No tab chosen yet; RefreshRed(None) refreshes both tabs' dots.
+    /// </summary>
+    public const int None = 0;
     public const int Daily = 1;
     public const int Week = 2;
 }

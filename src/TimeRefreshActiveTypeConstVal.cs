@@ -20,4 +20,5 @@ public class TimeRefreshActiveTypeConstVal
     public const int HeroDraw = 20009;  // 角色抽卡免费
     public const int PhysicalPower = 20010; // 体力刷新
     public const int TowerPvpSeasonDayFresh = 20011; //排位赛赛季天数.
+    public const int LotteryDraw_Over = 20012; // 抽抽乐活动结束
 }

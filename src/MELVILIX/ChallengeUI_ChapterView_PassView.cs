@@ -180,7 +180,7 @@ namespace MELVILIX
 			List<DYItemDTO> mItemDTOS = new List<DYItemDTO>();
 			foreach (var item in mFirstWinRewards)
 			{
-				DYItemDTO itemDto = DataMgr.DYDropMgr.DropGoldNewItemDTO(item.GetItemId(), item.GetCount(), ResSourceType.ChallengeMainLineReward);
+				DYItemDTO itemDto = DataMgr.DYDropMgr.DropGoldNewItemDTO(item.GetItemId(), item.GetCount(), DYBehaviorTypeConstVal.ChallengeFirstWin);
 				Global.gApp.gGameItemFactory.AddItem(itemDto, mItemDTOS, false);
 			}
 

@@ -24,12 +24,12 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Enter only runs from NotInit or Exit, so re-entering an active state does nothing.
-        /// Reused states must go through Exit first.
+        /// Enter only runs from None (not yet entered) or Exit, so re-entering an active state does
+        /// nothing. Reused states must go through Exit first.
         /// </summary>
         public void Enter()
         {
-            if (m_State == DYAIState.NotInit || m_State == DYAIState.Exit)
+            if (m_State == DYAIState.None || m_State == DYAIState.Exit)
             {
                 m_State = DYAIState.Enter;
                 EnterImp();

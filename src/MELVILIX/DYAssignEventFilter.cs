@@ -30,7 +30,7 @@ namespace MELVILIX
 
         public override string GetUnFinishTips(float[] condition, int tipsId)
         {
-            PribeLorData gData = Global.gApp.gGameData;
+            Data.GameDatas gData = Global.gApp.gGameData;
             return gData.GetTipsInCurLanguage(tipsId);
         }
 

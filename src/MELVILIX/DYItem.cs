@@ -40,6 +40,13 @@ namespace MELVILIX
     [Serializable]
     public class DYItemItem
     {
+        /// <summary>
+        /// Showtypes that CommonGetItemAniUI sends to a menu button: boxes (packages) to the pack,
+        /// general materials and equipment to the bag.
+        /// </summary>
+        public const int PACKAGETYPE = DYItemTypeConstVal.GoldBox;
+        public const int MATTYPE = DYItemTypeConstVal.General;
+        public const int EQUIPTYPE = DYItemTypeConstVal.Equipment;
         [SerializeField, HideInInspector] int _Id;
         [SerializeField, HideInInspector] string _Note;
         [SerializeField, HideInInspector] int _Sort;

@@ -266,9 +266,9 @@ namespace MELVILIX
 
         protected float GetSkillDuration()
         {
-            if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.BuffPetSkillDuration))
+            if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.PetSkillDurationInc))
             {
-                var buffVal = mPetBase.BuffMgr.GetBuffVal(DYBuffType.BuffPetSkillDuration);
+                var buffVal = mPetBase.BuffMgr.GetBuffVal(DYBuffType.PetSkillDurationInc);
                 // Example: duration 5 with a buff of 0.2 gives 6.
                 return mTab.duration * (1 + buffVal);
             }
@@ -285,7 +285,7 @@ namespace MELVILIX
 
             // A positive buff divides and a negative one multiplies. Example: cd 10 with 0.25
             // gives 8, and with -0.25 gives 12.5.
-            var buffVal = mPetBase.BuffMgr.GetBuffVal(DYBuffType.BuffSkill1CD);
+            var buffVal = mPetBase.BuffMgr.GetBuffVal(DYBuffType.PetSkillCooldownAcceleration);
             if (buffVal >= 0)
             {
                 return mTab.skillCD / (1 + buffVal);

@@ -21,6 +21,11 @@ namespace MELVILIX
 
         ///////////////////////////////////////////公共通用UI
         public static string CommonUI = "CommonPanel";
+        /// <summary>
+        /// Sorting order CommonGetItemAniUI lifts the target menu buttons to, one above its own
+        /// Order (88), so the buttons show over the flying rewards.
+        /// </summary>
+        public static int OrderEffectMenu = 89;
 
         /// <summary>
         /// This and the other resident paths are prefab paths, not window keys. None of them is a

@@ -206,7 +206,7 @@ namespace MELVILIX
             drawEquipOnceResultCompent.SetCloseCallback(() =>
             {
                 // The pool state is checked when the panel closes, not when the draw happened.
-                if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)AID.equUpRoleVal))
+                if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)DataMgr.ActivityType.ShopDrawUpPool))
                 {
                     ShopUI shopUI = Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.ShopUI) as ShopUI;
 
@@ -358,8 +358,8 @@ namespace MELVILIX
         /// </summary>
         public void RefreshPoolTips()
         {
-            m_PoolTips.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)AID.equUpRoleVal));
-            m_img_title.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)AID.equUpRoleVal) == false);
+            m_PoolTips.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)DataMgr.ActivityType.ShopDrawUpPool));
+            m_img_title.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)DataMgr.ActivityType.ShopDrawUpPool) == false);
         }
         private void Update()
         {

@@ -114,7 +114,7 @@ namespace MELVILIX
             if (rewards != null)
             {
                 CommonGetItemUI commonGetItemUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
-                commonGetItemUI.ShowReward(rewards, GetWay.Parachute);
+                commonGetItemUI.ShowReward(rewards, DYBehaviorTypeConstVal.ParachuteReward);
             }
         }
         private void InitNode1(DYItemItem itemItem, DYItemDTO itemDTO)

@@ -45,7 +45,7 @@ namespace MELVILIX
 			mPetBase.SetFollow(false);
 			mPetBase.SetMoveEnable(false);
 			// Clearing the bonus makes GetBeHeadMax start from the base count for this cast.
-			mPetBase.BuffMgr.RemoveBuffByType(DYBuffType.PetBeHeadCount);
+			mPetBase.BuffMgr.RemoveBuffByType(DYBuffType.PetSkillBeheadTimeInc);
 			_actDirector.ReStart();
 		}
 
@@ -88,9 +88,9 @@ namespace MELVILIX
 		private int GetBeHeadMax()
 		{
 			int result = (mSkillParam.Length != 0) ? EZMath.IDFloatToInt(mSkillParam[0]) : 0;
-			if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.PetBeHeadCount))
+			if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.PetSkillBeheadTimeInc))
 			{
-				result += mPetBase.BuffMgr.GetBuffValInt(DYBuffType.PetBeHeadCount);
+				result += mPetBase.BuffMgr.GetBuffValInt(DYBuffType.PetSkillBeheadTimeInc);
 			}
 			
 			return result;

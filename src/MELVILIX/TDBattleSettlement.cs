@@ -789,7 +789,7 @@ namespace MELVILIX
 			Global.gApp.gUiMgr.AddRewardEffect(7001, gold);
 
 			DYItemDTO reward = DYItemDTO.GetItemDto(7001, gold,
-			                DYItemDTO.ItemSrc.BattleAdDouble);
+			                DYBehaviorTypeConstVal.BattleClearAD);
 
 			Global.gApp.gGameItemFactory.AddItem(reward);
 
@@ -860,7 +860,7 @@ namespace MELVILIX
 			var rewardGroup = Global.gApp.CurBattleScene.PassInfo.GetReward();
 
 			// 本局内马上发放的物品，要通过发放渠道统一领取到
-			rewardGroup.GiveRewardToPlayer(DYItemDTO.ItemSrc.BattleReward);
+			rewardGroup.GiveRewardToPlayer(DYBehaviorTypeConstVal.BattleClear);
 
 			RewardItems.CacheInstanceList();
 			var rewards = rewardGroup.GetRewards(SortFunc.RewardDefault);

@@ -173,7 +173,7 @@ namespace MELVILIX
 	    void Update()
 	    {
 	        m_time.text.text =
-	           Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt((int)DYEnum.BoutiqueGiftType.WeaponPay);
+	           Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 	    }
 
 	
