@@ -111,6 +111,7 @@ namespace MELVILIX
         HeroPutBullet = 132,
         HeroProtection = 140,
         TimeBullet = 133,
+        EnemyTrackBullet = 134,
         MagicCrystal = 0xc9,
         ShockSwitch = 0x12d
     }
