@@ -299,7 +299,7 @@ namespace MELVILIX
             m_RootNode.gameObject.SetActive(false);
 
             HeroPlayer player = Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer;
-            EffectNode showEffect = Global.gApp.CurBattleScene.EffectCacheMgr.GetEffectNode(1003, player.transform.position);
+            DYEffectNode showEffect = Global.gApp.CurBattleScene.EffectCacheMgr.GetEffectNode(1003, player.transform.position);
             showEffect.ZMWave_SetTimeScale(1);
         }
 

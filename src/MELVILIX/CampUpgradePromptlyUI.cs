@@ -80,7 +80,7 @@ namespace MELVILIX
             {
                 int itemId = EZMath.IDDoubleToInt(campsiteBuildingCfgItem.itemCost[i]);
                 double itemCount = campsiteBuildingCfgItem.itemCost[i + 1];
-                DYItemDTO dYItemDTO = DYItemDTO.GetItemDto(itemId, itemCount, (int)GameItemBehavior.GIB_52_FastSetScore_Entrance_CampUpgrade);
+                DYItemDTO dYItemDTO = DYItemDTO.GetItemDto(itemId, itemCount, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
 
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(dYItemDTO))
                 {
@@ -121,7 +121,7 @@ namespace MELVILIX
             int xfdim = (int)m_CampsiteMgr.GetBuildingDiamondCountByLvlUp(m_BuildingTag);//完成需要的钻石
 
             m_ExchangePrice.SetText(xfdim);
-            var cost = DYItemDTO.GetItemDto((int)ItemConst.Item_Diamonds, xfdim, (int)GameItemBehavior.GIB_52_FastSetScore_Entrance_CampUpgrade);
+            var cost = DYItemDTO.GetItemDto((int)ItemConst.Item_Diamonds, xfdim, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
             m_ExchangePrice.SetTextColor(dmcount >= xfdim ? DYColorUtil.Common : DYColorUtil.RedColor);
         }
 
@@ -137,7 +137,7 @@ namespace MELVILIX
 
             double xfdim = m_CampsiteMgr.GetBuildingDiamondCountByLvlUp(m_BuildingDto.Tag);//完成需要的钻石
 
-            DYItemDTO dYItemDTO = DYItemDTO.GetItemDto((int)ItemConst.Item_Diamonds, xfdim, (int)GameItemBehavior.GIB_52_FastSetScore_Entrance_CampUpgrade);
+            DYItemDTO dYItemDTO = DYItemDTO.GetItemDto((int)ItemConst.Item_Diamonds, xfdim, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
             // Short of diamonds: opens the purchase prompt, and a successful purchase only
             // refreshes the price and colour. The player must press again.
             if (!Global.gApp.gGameItemFactory.CanReduceItem(dYItemDTO))

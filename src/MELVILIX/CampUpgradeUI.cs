@@ -7,8 +7,6 @@ using UnityEngine.Events;
 using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
-using DYText = MELVILIX.DataMgr.DYText;
-using DYText_Image_Button = MELVILIX.DataMgr.DYText_Image_Button;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
@@ -256,7 +254,7 @@ namespace MELVILIX
 		{
 			// Conditions come from the manager's current upgrade building, not from m_BuildingDto.
 			// OnCampsiteBuildingStateChange closes the screen when the two differ.
-			MELVILIX.DataMgr.DYCampsiteBuilding buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingDto();
+			DYCampsiteBuilding buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingDto();
 			if (buildNowData == null)
 			{
 				TouchClose();
@@ -276,7 +274,7 @@ namespace MELVILIX
 
 		void UpdateItemNode()
 		{
-			MELVILIX.DataMgr.DYCampsiteBuildingCfgItem buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingCfgItem(m_BuildingTag, m_BuildingDto.Lv);
+			DYCampsiteBuildingCfgItem buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingCfgItem(m_BuildingTag, m_BuildingDto.Lv);
 			if (buildNowData == null)
 			{
 				TouchClose();

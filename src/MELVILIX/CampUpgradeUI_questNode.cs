@@ -36,7 +36,7 @@ namespace MELVILIX
         /// </summary>
         private float[] m_CurCondition = new float[5];
 
-        MELVILIX.DataMgr.DYCampsiteQuestsCfgItem m_QuestsItem;
+        DYCampsiteQuestsCfgItem m_QuestsItem;
 
         CampUpgradeUI m_CampUpgradeUI;
 
@@ -54,7 +54,7 @@ namespace MELVILIX
 
         public RectTransform_Image_Container img_questOK => this.m_img_questOK;
 
-        public void InitUiByQuest(CampUpgradeUI ui, MELVILIX.DataMgr.DYCampsiteQuest campsiteQuest)
+        public void InitUiByQuest(CampUpgradeUI ui, DYCampsiteQuest campsiteQuest)
         {
             m_QuestsItem = Global.gApp.gGameData.CampsiteQuestsCfg.Get(campsiteQuest.Id);
             // An unknown quest id returns early, so the row is not activated and gets no handler.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
-using DYPrice;
 
 namespace MELVILIX
 {

@@ -1,5 +1,4 @@
 using MELVILIX.DataMgr;
-using DYUIFunc;
 using System;
 using UnityEngine;
 

@@ -2101,14 +2101,14 @@ namespace MELVILIX
                 PreWeaponAni.gameObject.SetActive(true);
                 // The icon flies to the shop menu button of CommonUI over 1 s. Without CommonUI,
                 // the animation is skipped and cb runs at once.
-                Vector3 target = ui.GetMenuItemPos((int)DYCommonUIMenu.ShopUI);
+                Vector3 target = ui.GetMenuItemPos((int)eHomeMenu.enMenu_shop);
                 float duringTime = 1.0f;
                 PreWeaponAniIcon.rectTransform.DOMove(target, duringTime).SetEase(Ease.InBack).OnComplete(() =>
                 {
                     CommonUI comUi = Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.CommonUI) as CommonUI;
                     if (comUi != null)
                     {
-                        comUi.ShowOnlock((int)DYCommonUIMenu.ShopUI);
+                        comUi.ShowOnlock((int)eHomeMenu.enMenu_shop);
                     }
                     PreWeaponAni.gameObject.SetActive(false);
                     // The refresh without just-unlocked weapons moves the preview on to the next

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using DYFavorite;
 using DYUI;
 using GFW;
 using IGG.Ad.SDK;

@@ -1,6 +1,5 @@
 using AStar;
 using config;
-using DialogUI;
 using DG.Tweening;
 using GpuSkine;
 using message;

@@ -249,7 +249,7 @@ namespace MELVILIX.DataMgr
             // for each pack.
             int dropId = itemItem.dropID[0];
 
-            DYDropCfgItem dropItem = Global.gApp.gGameData.DropData.Get(dropId);
+            DYDropItem dropItem = Global.gApp.gGameData.DropData.Get(dropId);
 
             if (dropItem.type == (int)DropType.RandomShard)
             {

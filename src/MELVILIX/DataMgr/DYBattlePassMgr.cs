@@ -29,7 +29,7 @@ namespace MELVILIX.DataMgr
         
         public bool SystemIsOpen()
         {
-            if (!DYUnlockSystemUtils.IsUnlockSystem(DYUnlockSystemDefine.PassSystem, false))
+            if (!DYUnlockSystemUtils.IsUnlockSystem(DYUnlockSystemUtils.BattlePass, false))
             {
                 return false;
             }

@@ -1,0 +1,13 @@
+namespace MELVILIX
+{
+    /// <summary>
+    /// Values of WndUICfg.UILevel. Panels that set none keep the default 2, the standard page
+    /// level that jumps close with ClossAllUI(2). NORMAL is for the base screens that stay open
+    /// under everything (CommonUI, MainUI...), TOOLTIP for pop-ups.
+    /// </summary>
+    public class WndAttribute
+    {
+        public const int NORMAL = 1;
+        public const int TOOLTIP = 3;
+    }
+}
