@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DragonU3DSDK;
 using MELVILIX.DataMgr;
 
 namespace MELVILIX
@@ -149,7 +148,7 @@ namespace MELVILIX
                 m_ArmbandObj = null;
             }
 
-            EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetEquipByPos((int)EquipPosition.ARMBAND);
+            EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetEquipByPos((int)DYEquipPos.RingLeft);
             if (equipInfo == null)
             {
                 return;

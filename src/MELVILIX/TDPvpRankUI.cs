@@ -1,9 +1,4 @@
-using AStar;
-using config;
 using DG.Tweening;
-using GpuSkine;
-using message;
-using packet;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +6,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 
 namespace MELVILIX
 {

@@ -205,7 +205,7 @@ namespace MELVILIX.DataMgr
                 return;
             }
 
-            if (itemItem.showtype == (int)DYItemType.TypeItemUse)
+            if (itemItem.showtype == (int)DYItemTypeConstVal.OptionalBox)
             {
                 ChooseItemUI chooseItemUi = Global.gApp.gUiMgr.OpenUI(DYUICfg.ChooseItemUI) as ChooseItemUI;
 

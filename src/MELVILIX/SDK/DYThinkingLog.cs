@@ -1,13 +1,10 @@
 using com.zw.sdk;
 using com.zw.utils;
 using DG.Tweening;
-using GrapesFramework.NVN.Cloud;
 using System.Collections.Generic;
 using ThinkingAnalytics;
 using UnityEngine;
 using UnityEngine.UI;
-using ZJYFrameWork.ObjectPool;
-using ZJYFrameWork.UI;
 
 namespace MELVILIX.SDK
 {
@@ -226,7 +223,7 @@ namespace MELVILIX.SDK
 
             //无限攀登关卡上报距离
             int distance = 0;
-            if (info.GetPassType() == (int)PassTypeEx.Climb)
+            if (info.GetPassType() == (int)DataMgr.PassType.Shock)
             {
                 distance = Global.gApp.CurBattleScene.ShockMapMgr.GetDistance();
             }
