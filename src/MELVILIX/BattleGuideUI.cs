@@ -61,7 +61,7 @@ namespace MELVILIX
         /// </summary>
         private void LvUp(int lv)
         {
-            Global.gApp.gSystemMgr.gGuideMgr.GuidFinished((int)DataMgr.DYGuidType.BattleProp);
+            Global.gApp.gSystemMgr.gGuideMgr.GuidFinished((int)GuideStep.KillingWeak);
             TouchClose();
         }
         /// <summary>
