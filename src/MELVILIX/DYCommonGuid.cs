@@ -15,6 +15,26 @@ namespace MELVILIX
     }
 
     /// <summary>
+    /// Guide steps of the weapon upgrade guide that NMainUi adds and removes after the weapon
+    /// screen's steps (0 to 3).
+    /// </summary>
+    public enum DYWeaponUpGuid
+    {
+        WeaponUpSecond = 3,
+        WeaponUp = 4
+    }
+
+    /// <summary>
+    /// Guide steps of the weapon draw guide: step 2 is the reward screen's close button, step 3
+    /// the shop tab, step 4 the shop's single-draw button.
+    /// </summary>
+    public enum DYWeaponDrawGuid
+    {
+        WeaponDrawSecond = 2,
+        Weapon = 3
+    }
+
+    /// <summary>
     /// Guide steps used by WeaponUI: step 0 is the menu tab that started the guide, step 1 the
     /// first target on the weapon screen.
     /// </summary>

@@ -8,4 +8,23 @@ namespace MELVILIX
     {
         V3 = 3
     }
+
+    /// <summary>
+    /// Messages broadcast as ushort ids; no MsgIds entry shares these numbers.
+    /// </summary>
+    public enum DYMessage : ushort
+    {
+        /// <summary>
+        /// A screen that a guide waits on has been closed.
+        /// </summary>
+        DYGuideAccept = 9601
+    }
+
+    /// <summary>
+    /// Buff sources for DYBuffMgr: DYBuffFactory makes pet buffs for source 2.
+    /// </summary>
+    public class DYCamp2D
+    {
+        public const int Friend_Camp = 2;
+    }
 }
