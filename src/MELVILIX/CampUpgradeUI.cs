@@ -254,7 +254,7 @@ namespace MELVILIX
 		{
 			// Conditions come from the manager's current upgrade building, not from m_BuildingDto.
 			// OnCampsiteBuildingStateChange closes the screen when the two differ.
-			MELVILIX.DataMgr.DYCampsiteBuilding buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingDto();
+			DYCampsiteBuilding buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingDto();
 			if (buildNowData == null)
 			{
 				TouchClose();
@@ -274,7 +274,7 @@ namespace MELVILIX
 
 		void UpdateItemNode()
 		{
-			MELVILIX.DataMgr.DYCampsiteBuildingCfgItem buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingCfgItem(m_BuildingTag, m_BuildingDto.Lv);
+			DYCampsiteBuildingCfgItem buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingCfgItem(m_BuildingTag, m_BuildingDto.Lv);
 			if (buildNowData == null)
 			{
 				TouchClose();
