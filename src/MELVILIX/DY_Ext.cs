@@ -30,7 +30,7 @@ namespace MELVILIX
 
         //===========================================_外部接口_==================================
 
-		DYTowerPvpSeasonMgr m_TowerPvpRankMgr;
+		DataMgr.DYTowerPvpSeasonMgr m_TowerPvpRankMgr;
 		VerticalLayoutGroup m_VerticalLayoutGroup;
 		List<TDSettlementRankUp_rankItem> m_RankItemUiList = new List<TDSettlementRankUp_rankItem>();
 		/// <summary>

@@ -1199,7 +1199,7 @@ namespace MELVILIX.DataMgr
                     yield return webRequest.SendWebRequest();
                     if (webRequest.result == UnityWebRequest.Result.Success)
                     {
-                        DYSeasonReceiveRewardsServerResp resp = DYSeasonReceiveRewardsServer.GetResp(webRequest.downloadHandler.text);
+                        DYSeasonRespData resp = DYSeasonReceiveRewardsServer.GetResp(webRequest.downloadHandler.text);
                         if (resp.code == 0)
                         {
                             isSuccess = true;
