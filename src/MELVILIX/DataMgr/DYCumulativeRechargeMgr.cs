@@ -1,4 +1,3 @@
-using DYTLog;
 using GameCommon.EventArgs;
 using System;
 using System.Collections.Generic;

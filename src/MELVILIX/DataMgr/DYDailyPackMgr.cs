@@ -1,4 +1,3 @@
-using DYTLog;
 using System;
 using System.Collections.Generic;
 

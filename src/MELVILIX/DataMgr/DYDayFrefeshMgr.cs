@@ -1,4 +1,3 @@
-using DYTLog;
 using GameCommon;
 using System;
 using UnityEngine;

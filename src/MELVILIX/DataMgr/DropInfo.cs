@@ -1,4 +1,3 @@
-using DYTLog;
 namespace MELVILIX.DataMgr
 {
     /// <summary>
