@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameCommon.Utility;
-using XClientCore.Manager;
 
 namespace MELVILIX
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EZUiExt;
 using UnityEngine.UI;
 using MELVILIX.DataMgr;
 using MELVILIX.SDK;
@@ -114,7 +113,7 @@ namespace MELVILIX
             if (rewards != null)
             {
                 CommonGetItemUI commonGetItemUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
-                commonGetItemUI.ShowReward(rewards, GetWay.Parachute);
+                commonGetItemUI.ShowReward(rewards, DYBehaviorTypeConstVal.ParachuteReward);
             }
         }
         private void InitNode1(DYItemItem itemItem, DYItemDTO itemDTO)
@@ -159,7 +158,7 @@ namespace MELVILIX
         {
             // The part layout applies only to chip items while the equipped weapon is below the
             // top quality.
-            if (equipWeapon.GetQuality() < DYWeaponMgr.WeaponMaxQualityLv && itemItem.showtype == (int)ShowType.chip)
+            if (equipWeapon.GetQuality() < DYWeaponMgr.WeaponMaxQualityLv && itemItem.showtype == (int)DYItemTypeConstVal.WeaponQuality)
             {
                 DYWeaponCfgItem weaponCfgItem = Global.gApp.gGameData.WeaponData.Get(equipWeapon.Id);
                 DYItemItem sameItemItem = Global.gApp.gGameData.ItemDataN.Get(weaponCfgItem.sameItem);

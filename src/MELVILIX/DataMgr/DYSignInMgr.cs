@@ -1,8 +1,6 @@
 using System;
-using Framework;
 using System.Collections.Generic;
 using DG.Tweening;
-using GameCommon;
 using MainApp;
 
 namespace MELVILIX.DataMgr

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using GameCommon;
 using LitJson;
-using MainData;
 using UnityEngine;
 
 namespace MELVILIX.DataMgr

@@ -1,6 +1,4 @@
 using System;
-using EZReviveFree;
-using GameCommon;
 using DYProto;
 
 namespace MELVILIX.DataMgr
