@@ -377,7 +377,7 @@ namespace MELVILIX
 		}
 		void OnBtnDetail()
 		{
-			if (m_BuildingDto.Tag == (int)DYBuildingTag.Main)
+			if (m_BuildingDto.Tag == (int)DataMgr.CampsiteBuildingTag.MainHome)
 			{
 				var detail = Global.gApp.gUiMgr.OpenUI(DYUICfg.CampInfoMain) as CampInfoMain;
 				detail.ShowUi(m_BuildingDto.Tag);

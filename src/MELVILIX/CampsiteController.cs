@@ -120,7 +120,7 @@ namespace MELVILIX
 
             GameObject effect = null;
             // The main home uses its own upgrade effect. Every other tag shares the second one.
-            if (buildingDto.Tag == CampsiteBuildingTag.MainHome)
+            if (buildingDto.Tag == (int)CampsiteBuildingTag.MainHome)
             {
                 effect = UiTools.GetEffectNoUi("PrefabsN/Effect/UI/yingdi_shengji1", EffectNode.transform);
             }

@@ -15,12 +15,4 @@ namespace MELVILIX
     {
         god_orange_weapon = 1
     }
-
-    /// <summary>
-    /// Campsite building tags; 1 is the main base.
-    /// </summary>
-    public enum DYBuildingTag
-    {
-        Main = 1
-    }
 }

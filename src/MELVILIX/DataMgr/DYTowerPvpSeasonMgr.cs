@@ -51,7 +51,7 @@ namespace MELVILIX.DataMgr
         public void ReceiveQuestRewards(int id)
         {
             DYTowerPvpQuest towerPvpQuest = m_GameData.TowerPvpQuest;
-            TowerPvpQuestState state = towerPvpQuest.GetQuestItemState(id);
+            int state = towerPvpQuest.GetQuestItemState(id);
             // Only a Finished quest pays out. Its state moves to Get even if the quest config is
             // missing, so it can never be claimed twice.
             if (state == TowerPvpQuestState.Finished)
