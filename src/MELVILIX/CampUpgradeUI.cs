@@ -7,8 +7,6 @@ using UnityEngine.Events;
 using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
-using DYText = MELVILIX.DataMgr.DYText;
-using DYText_Image_Button = MELVILIX.DataMgr.DYText_Image_Button;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
@@ -256,7 +254,7 @@ namespace MELVILIX
 		{
 			// Conditions come from the manager's current upgrade building, not from m_BuildingDto.
 			// OnCampsiteBuildingStateChange closes the screen when the two differ.
-			MELVILIX.DataMgr.DYCampsiteBuilding buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingDto();
+			DYCampsiteBuilding buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingDto();
 			if (buildNowData == null)
 			{
 				TouchClose();
@@ -276,7 +274,7 @@ namespace MELVILIX
 
 		void UpdateItemNode()
 		{
-			MELVILIX.DataMgr.DYCampsiteBuildingCfgItem buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingCfgItem(m_BuildingTag, m_BuildingDto.Lv);
+			DYCampsiteBuildingCfgItem buildNowData = m_CampsiteMgr.GetCurLvlUpBuildingCfgItem(m_BuildingTag, m_BuildingDto.Lv);
 			if (buildNowData == null)
 			{
 				TouchClose();
@@ -323,7 +321,7 @@ namespace MELVILIX
 			{
 				CurrencyExchangeUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.CurrencyExchangeUI) as CurrencyExchangeUI;
 				// When the exchange completes, only the condition and item lists are refreshed.
-				ui.DiamondsForItems(GetExchangeItems(), (int)DYScoreExchangeType.CampUpgrade, BuyExchangeFreshUi);
+				ui.DiamondsForItems(GetExchangeItems(), (int)DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item, BuyExchangeFreshUi);
 				Global.gApp.gSystemMgr.gGuideMgr.ForceEndGuid(DataMgr.DYGuidType.CampGuid);
 			}
 			else if (ret == -2)
@@ -379,7 +377,7 @@ namespace MELVILIX
 		}
 		void OnBtnDetail()
 		{
-			if (m_BuildingDto.Tag == (int)DYBuildingTag.Main)
+			if (m_BuildingDto.Tag == (int)DataMgr.CampsiteBuildingTag.MainHome)
 			{
 				var detail = Global.gApp.gUiMgr.OpenUI(DYUICfg.CampInfoMain) as CampInfoMain;
 				detail.ShowUi(m_BuildingDto.Tag);
@@ -410,7 +408,7 @@ namespace MELVILIX
 					double hasNum = Global.gApp.gGameItemFactory.GetItemCount(EZMath.IDDoubleToInt(buildCfg.itemCost[i])) - buildCfg.itemCost[i + 1];
 					if (hasNum < 0)
 					{
-						var item = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(buildCfg.itemCost[i]), System.Math.Abs(hasNum), (int)DYScoreExchangeType.Campaign);
+						var item = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(buildCfg.itemCost[i]), System.Math.Abs(hasNum), (int)DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item);
 						exChangeItemList.Add(item);
 					}
 				}

@@ -86,13 +86,6 @@ namespace MELVILIX
         WaitReload
     }
 
-    public enum DYInputOrder
-    {
-        None,
-        Direction,
-        Skill
-    }
-
     /// <summary>
     /// Hero, enemy and all bullets are 12, 13, 14; their Put forms are 132, 131, 130.
     /// </summary>
@@ -111,6 +104,7 @@ namespace MELVILIX
         HeroPutBullet = 132,
         HeroProtection = 140,
         TimeBullet = 133,
+        EnemyTrackBullet = 134,
         MagicCrystal = 0xc9,
         ShockSwitch = 0x12d
     }
@@ -130,12 +124,6 @@ namespace MELVILIX
         Type1 = 0,
         Type2 = 1,
         Type3 = 3
-    }
-
-    public enum MoveCtroller
-    {
-        AI = 0,
-        AtkSoldier = 1
     }
 
     public enum NpcState

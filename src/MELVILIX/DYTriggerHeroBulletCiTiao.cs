@@ -1,6 +1,4 @@
-using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
 
 
 namespace MELVILIX

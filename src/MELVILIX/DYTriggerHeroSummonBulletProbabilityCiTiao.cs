@@ -1,7 +1,4 @@
-using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
-using XClientCore.Table;
 
 namespace MELVILIX
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using GameCommon.Utility;
 using UnityEngine;
-using XClientCore.Manager;
 
 
 namespace MELVILIX

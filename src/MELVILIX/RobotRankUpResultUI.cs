@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DYCsScript;
 
 namespace MELVILIX
 {
@@ -379,7 +378,7 @@ namespace MELVILIX
         {
             m_Property.CacheInstanceList();
             List<int> propertyListShow = mRobotInfo.GetPropertyList();
-            propertyListShow.Insert(0,(int)EXProperty.RoleLevelLimit);
+            propertyListShow.Insert(0,(int)DataMgr.RobotPropertyId.Level);
             var delay = 0f;
             foreach (int propertyId in propertyListShow)
             { 

@@ -1,6 +1,3 @@
-using GameCommon;
-using GameCommon.Timer;
-using GameProtocol;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MELVILIX.SDK;
-using com.ff.product;
 using MELVILIX.Skip;
 
 namespace MELVILIX.DataMgr
@@ -29,7 +28,7 @@ namespace MELVILIX.DataMgr
         
         public bool SystemIsOpen()
         {
-            if (!DYUnlockSystemUtils.IsUnlockSystem(DYUnlockSystemDefine.PassSystem, false))
+            if (!DYUnlockSystemUtils.IsUnlockSystem(DYUnlockSystemUtils.BattlePass, false))
             {
                 return false;
             }
