@@ -65,7 +65,15 @@ namespace com.zw.sdk
             }
             foreach (Action a in run)
             {
-                a();
+                // As in the engine, a callback that throws is logged and the others still run.
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogException(e);
+                }
             }
         }
 
