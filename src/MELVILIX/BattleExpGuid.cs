@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using DG.Tweening;
 using System.Collections.Generic;
 using System.Collections;
-using System.Numerics;
 using Color = UnityEngine.Color;
 using Screen = UnityEngine.Screen;
 
