@@ -493,6 +493,7 @@ namespace UnityEngine
             public MinMaxCurve startRotation { get => S.startRotation; set => S.startRotation = value; }
             public MinMaxGradient startColor { get => S.startColor; set => S.startColor = value; }
             public MinMaxCurve gravityModifier { get => S.gravityModifier; set => S.gravityModifier = value; }
+            public float gravityModifierMultiplier { get => S.gravityModifier.constantMax; set => S.gravityModifier = value; }
             public float simulationSpeed { get => S.simulationSpeed; set => S.simulationSpeed = value; }
             public bool useUnscaledTime { get => S.useUnscaledTime; set => S.useUnscaledTime = value; }
             public int maxParticles { get => S.maxParticles; set => S.maxParticles = value; }
