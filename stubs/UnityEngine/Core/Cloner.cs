@@ -221,26 +221,30 @@ namespace UnityEngine
             lock (s_Cache)
             {
                 if (s_Cache.TryGetValue(key, out Type cached)) return cached;
-                Type found = null;
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                {
-                    if (a.IsDynamic) continue;
-                    Type[] types;
-                    try { types = a.GetTypes(); }
-                    catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
-                    foreach (Type t in types)
-                    {
-                        if (t.Name != name && t.FullName != name) continue;
-                        if (mustDeriveFrom != null && !mustDeriveFrom.IsAssignableFrom(t)) continue;
-                        if (t.IsAbstract || t.IsGenericTypeDefinition) continue;
-                        found = t;
-                        break;
-                    }
-                    if (found != null) break;
-                }
+                Type found = Search(name, mustDeriveFrom, StringComparison.Ordinal)
+                    ?? Search(name, mustDeriveFrom, StringComparison.OrdinalIgnoreCase);
                 s_Cache[key] = found;
                 return found;
             }
+        }
+
+        static Type Search(string name, Type mustDeriveFrom, StringComparison cmp)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a.IsDynamic) continue;
+                Type[] types;
+                try { types = a.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
+                foreach (Type t in types)
+                {
+                    if (!string.Equals(t.Name, name, cmp) && !string.Equals(t.FullName, name, cmp)) continue;
+                    if (mustDeriveFrom != null && !mustDeriveFrom.IsAssignableFrom(t)) continue;
+                    if (t.IsAbstract || t.IsGenericTypeDefinition) continue;
+                    return t;
+                }
+            }
+            return null;
         }
     }
 }
