@@ -82,9 +82,9 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal static AddressableOp Immediate(string name, object result)
         {
             var op = new AddressableOp { DebugName = name, Result = result };
-            op.Status = result != null ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.Failed;
             if (result == null)
             {
+                op.Status = AsyncOperationStatus.Failed;
                 op.Exception = new InvalidKeyException(name);
                 op.IsDone = true;
                 Debug.LogError("Addressables: " + op.Exception.Message);

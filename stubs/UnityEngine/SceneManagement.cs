@@ -252,6 +252,9 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetAll()
         {
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
             s_Loaded.Clear();
             s_Loaded.Add(1);
             s_Active = 1;

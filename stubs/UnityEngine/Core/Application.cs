@@ -125,6 +125,13 @@ namespace UnityEngine
         public static bool CanStreamedLevelBeLoaded(string levelName) => true;
         public static bool CanStreamedLevelBeLoaded(int levelIndex) => true;
 
+        internal static void ResetEvents()
+        {
+            quitting = null;
+            focusChanged = null;
+            lowMemory = null;
+        }
+
         internal static void RaiseFocus(bool focus) => focusChanged?.Invoke(focus);
         internal static void RaiseLowMemory() => lowMemory?.Invoke();
     }

@@ -195,6 +195,7 @@ namespace UnityEngine
             Physics2D.ResetAll();
             SceneManagement.SceneManager.ResetAll();
             Assets.ResetAll();
+            Application.ResetEvents();
         }
     }
 }

@@ -171,7 +171,7 @@ namespace UnityEngine
         {
             if (Object.IsNull(obj)) return;
             if (obj is GameObject go) DestroyGameObject(go);
-            else if (obj is Transform t) DestroyGameObject(t.gameObject);
+            else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
             else if (obj is Component c) DestroyComponent(c, true);
             else obj.m_Destroyed = true;
         }
