@@ -486,8 +486,11 @@ namespace UnityEngine
         static readonly Dictionary<Type, Type> s_Concrete = new Dictionary<Type, Type>();
 
         /// <summary>The type itself, or for an abstract engine/UI type the first concrete one of its assembly (by name).</summary>
-        static Type Concrete(Type t)
+        internal static Type Concrete(Type t)
         {
+            if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Object)) return null;
+            if (t == typeof(Collider2D)) return typeof(CircleCollider2D);
+            if (t == typeof(Renderer)) return typeof(SpriteRenderer);
             if (!t.IsAbstract && !t.IsInterface) return t;
             lock (s_Concrete)
             {

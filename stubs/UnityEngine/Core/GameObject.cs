@@ -205,8 +205,9 @@ namespace UnityEngine
         internal Component PlaceholderAnswer(Type type)
         {
             if (!isPlaceholder || m_Destroyed) return null;
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            return AddComponentFilled(type, 1);
+            if (!typeof(Component).IsAssignableFrom(type)) return null;
+            Type concrete = Placeholders.Concrete(type);
+            return concrete != null ? AddComponentFilled(concrete, 1) : null;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
