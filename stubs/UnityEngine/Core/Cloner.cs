@@ -44,6 +44,12 @@ namespace UnityEngine
                     t.rotation = srcT.rotation;
                 }
             }
+            else if (position == null && srcT.m_Parent != null)
+            {
+                // a copy without a parent stands where the original stands in the world
+                t.m_LocalPosition = srcT.position;
+                t.m_LocalRotation = srcT.rotation;
+            }
             if (position != null) t.position = position.Value;
             if (rotation != null) t.rotation = rotation.Value;
 

@@ -100,6 +100,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             if (!(c is MonoBehaviour mb)) return;
+            if (mb.gameObject.m_IsAsset) return; // a prefab asset's behaviours never run
             Behaviours.Add(mb);
             if (mb.gameObject.activeInHierarchy) AwakeAndEnable(mb);
         }
