@@ -361,19 +361,23 @@ namespace UnityEngine
     public static class Placeholders
     {
         const int MaxDepth = 5;
+        const int Budget = 20000;
+        static int s_Created;
+
+        internal static void BeginBuild() => s_Created = 0;
 
         /// <summary>A new blank placeholder child (RectTransform, no components) under parent.</summary>
         public static GameObject CreateChild(Transform parent, string name)
         {
             var go = new GameObject(name, true, null);
             go.isPlaceholder = true;
+            s_Created++;
             if (parent != null)
             {
                 if (parent.m_GameObject.m_IsAsset) { go.m_IsAsset = true; go.Unregister(); }
                 go.m_Transform.m_Parent = parent;
                 parent.m_Children.Add(go.m_Transform);
                 go.m_Transform.gameObject.layer = parent.gameObject.layer;
-                if (go.activeInHierarchy != false || !parent.m_GameObject.activeInHierarchy) { }
             }
             return go;
         }
@@ -392,6 +396,7 @@ namespace UnityEngine
         internal static GameObject BuildPrefab(string key)
         {
             string name = Assets.AssetName(key);
+            s_Created = 0;
             var go = new GameObject(name, true, null);
             go.Unregister();
             go.m_IsAsset = true;
@@ -413,7 +418,7 @@ namespace UnityEngine
         /// <summary>Fills the serialized reference fields of a component on a placeholder object.</summary>
         internal static void FillComponent(Component c, int depth)
         {
-            if (depth > MaxDepth) return;
+            if (depth > MaxDepth || s_Created > Budget) return;
             if (IsStandIn(c.GetType()) && c.GetType().Assembly == typeof(Object).Assembly) return;
             FillFields(c, c.gameObject, depth, false);
         }

@@ -207,7 +207,9 @@ namespace UnityEngine
             if (!isPlaceholder || m_Destroyed) return null;
             if (!typeof(Component).IsAssignableFrom(type)) return null;
             Type concrete = Placeholders.Concrete(type);
-            return concrete != null ? AddComponentFilled(concrete, 1) : null;
+            if (concrete == null) return null;
+            Placeholders.BeginBuild();
+            return AddComponentFilled(concrete, 1);
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
