@@ -110,6 +110,7 @@ namespace UnityEngine
             Scheduler.Tick(true);
 
             RunDestroys();
+            PlayerPrefs.Flush();
 
             Action tickers = Tickers;
             if (tickers != null)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): PlayerPrefs, kept in a JSON file (playerprefs.json)
-// under EngineLoop.DataDir (env GAME_DATA_DIR).
+// under EngineLoop.DataDir (env GAME_DATA_DIR); changes are written at the end of each frame and on Save.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,7 +56,8 @@ namespace UnityEngine
 
         static void Write()
         {
-            var values = Values;
+            var values = s_Values;
+            if (values == null || s_File == null) return;
             using var ms = new MemoryStream();
             using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = true }))
             {
@@ -77,12 +78,25 @@ namespace UnityEngine
             File.WriteAllBytes(s_File, ms.ToArray());
         }
 
+        static bool s_Dirty;
+
         static void Set(string key, object value)
         {
             lock (s_Lock)
             {
                 Values[key] = value;
+                s_Dirty = true;
+            }
+        }
+
+        /// <summary>Writes pending changes (called at the end of every frame and by Save).</summary>
+        internal static void Flush()
+        {
+            lock (s_Lock)
+            {
+                if (!s_Dirty || s_Values == null) return;
                 Write();
+                s_Dirty = false;
             }
         }
 
@@ -117,7 +131,7 @@ namespace UnityEngine
         {
             lock (s_Lock)
             {
-                if (Values.Remove(key)) Write();
+                if (Values.Remove(key)) s_Dirty = true;
             }
         }
 
@@ -126,7 +140,7 @@ namespace UnityEngine
             lock (s_Lock)
             {
                 Values.Clear();
-                Write();
+                s_Dirty = true;
             }
         }
 
@@ -136,6 +150,7 @@ namespace UnityEngine
             {
                 _ = Values;
                 Write();
+                s_Dirty = false;
             }
         }
 
@@ -143,6 +158,8 @@ namespace UnityEngine
         {
             lock (s_Lock)
             {
+                if (s_Dirty && s_Values != null) Write();
+                s_Dirty = false;
                 s_Values = null;
                 s_File = null;
             }
