@@ -205,8 +205,11 @@ namespace UnityEngine
         internal Component PlaceholderAnswer(Type type)
         {
             if (!isPlaceholder || m_Destroyed) return null;
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            return AddComponentFilled(type, 1);
+            if (!typeof(Component).IsAssignableFrom(type)) return null;
+            Type concrete = Placeholders.Concrete(type);
+            if (concrete == null) return null;
+            Placeholders.BeginBuild();
+            return AddComponentFilled(concrete, 1);
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

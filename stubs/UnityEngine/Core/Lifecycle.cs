@@ -100,6 +100,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             if (!(c is MonoBehaviour mb)) return;
+            if (mb.gameObject.m_IsAsset) return; // a prefab asset's behaviours never run
             Behaviours.Add(mb);
             if (mb.gameObject.activeInHierarchy) AwakeAndEnable(mb);
         }
@@ -171,7 +172,7 @@ namespace UnityEngine
         {
             if (Object.IsNull(obj)) return;
             if (obj is GameObject go) DestroyGameObject(go);
-            else if (obj is Transform t) DestroyGameObject(t.gameObject);
+            else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
             else if (obj is Component c) DestroyComponent(c, true);
             else obj.m_Destroyed = true;
         }
