@@ -382,12 +382,24 @@ namespace DG.Tweening
             {
                 if (renderedLoop >= 0)
                 {
+                    // Finish the loop that was left (its last children and callbacks), then
+                    // start the new one from the beginning.
+                    RenderTime(duration, true);
+                    if (!active)
+                    {
+                        return;
+                    }
                     OnRewind();
                 }
                 renderedLoop = loopIndex;
             }
             float p = LoopProgress(position, loopIndex);
             float time = isLastFrame ? duration * (p >= 1f ? 1f : 0f) : duration * EaseValue(p);
+            RenderTime(time, isLastFrame);
+        }
+
+        private void RenderTime(float time, bool isLastFrame)
+        {
             foreach (var item in items.ToArray())
             {
                 if (!active)
