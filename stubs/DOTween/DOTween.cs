@@ -16,20 +16,10 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, Lerps.Float, (a, b) => a + b, null);
-        }
-
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return Make(getter, setter, endValue, duration,
                 (a, b, t) => (int)System.Math.Round(a + (b - a) * (double)t), (a, b) => a + b, null);
-        }
-
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, Lerps.Vector3, (a, b) => a + b, null);
         }
 
         public static Sequence Sequence()
@@ -39,13 +29,13 @@ namespace DG.Tweening
             return s;
         }
 
-        /// <summary>Pauses every tween whose target or id is the given object; returns how many.</summary>
-        public static int Pause(object targetOrId)
+        /// <summary>Pauses every tween whose target is the given object; returns how many.</summary>
+        public static int Pause(object target)
         {
             int n = 0;
             foreach (var t in TweenManager.All)
             {
-                if (t.active && Matches(t, targetOrId) && t.isPlaying)
+                if (t.active && Matches(t, target) && t.isPlaying)
                 {
                     t.isPlaying = false;
                     n++;
@@ -54,18 +44,14 @@ namespace DG.Tweening
             return n;
         }
 
-        /// <summary>Restarts every tween whose target or id is the given object; returns how many.</summary>
-        public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1)
+        /// <summary>Restarts every tween whose target is the given object; returns how many.</summary>
+        public static int Restart(object target, bool includeDelay = true)
         {
             int n = 0;
             foreach (var t in TweenManager.All)
             {
-                if (t.active && Matches(t, targetOrId))
+                if (t.active && Matches(t, target))
                 {
-                    if (changeDelayTo >= 0)
-                    {
-                        t.delay = changeDelayTo;
-                    }
                     t.RestartNow(includeDelay);
                     n++;
                 }
@@ -73,13 +59,13 @@ namespace DG.Tweening
             return n;
         }
 
-        /// <summary>Kills every tween whose target or id is the given object; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        /// <summary>Kills every tween whose target is the given object; returns how many.</summary>
+        internal static int Kill(object target, bool complete = false)
         {
             int n = 0;
             foreach (var t in TweenManager.All)
             {
-                if (t.active && Matches(t, targetOrId))
+                if (t.active && Matches(t, target))
                 {
                     t.Kill(complete);
                     n++;
@@ -88,13 +74,13 @@ namespace DG.Tweening
             return n;
         }
 
-        private static bool Matches(Tween t, object targetOrId)
+        private static bool Matches(Tween t, object target)
         {
-            if (targetOrId == null)
+            if (target == null)
             {
                 return false;
             }
-            return Equals(t.target, targetOrId) || Equals(t.id, targetOrId);
+            return Equals(t.target, target);
         }
     }
 }

@@ -28,7 +28,6 @@ namespace DG.Tweening
         public Ease easeType = Ease.OutQuad;
         public AnimationCurve easeCurve;
         public int loops = 1;
-        public LoopType loopType = LoopType.Restart;
         public bool autoPlay = true;
         public bool autoKill;
 
@@ -63,7 +62,7 @@ namespace DG.Tweening
                 duration = duration,
                 target = gameObject,
             };
-            t.SetDelay(delay).SetLoops(loops, loopType).SetEase(easeType);
+            t.SetDelay(delay).SetLoops(loops).SetEase(easeType);
             if (easeCurve != null)
             {
                 t.SetEase(easeCurve);
@@ -77,13 +76,13 @@ namespace DG.Tweening
         public override void DOPlay()
         {
             CreateTween();
-            tween.Play();
+            tween.isPlaying = true;
         }
 
         public override void DOPause()
         {
             CreateTween();
-            tween.Pause();
+            tween.isPlaying = false;
         }
 
         public override void DORestart()

@@ -4,25 +4,13 @@ namespace DG.Tweening
     /// <summary>Easing curves, evaluated by <see cref="DG.Tweening.Core.Easing.EaseManager"/>.</summary>
     public enum Ease
     {
-        Unset,
         Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce,
-    }
-
-    /// <summary>How a looping tween starts its next loop.</summary>
-    public enum LoopType
-    {
-        Restart,
-        Yoyo,
+        InQuad,
+        OutQuad,
+        InCubic,
+        OutCubic,
+        OutQuint,
+        InBack,
     }
 
     /// <summary>How DORotate reaches its end angles.</summary>
@@ -32,9 +20,6 @@ namespace DG.Tweening
         Fast,
         /// <summary>The euler angles move straight to the given values, whole turns included.</summary>
         FastBeyond360,
-        /// <summary>The given angles are added to the current ones.</summary>
-        WorldAxisAdd,
-        LocalAxisAdd,
     }
 
     public delegate void TweenCallback();

@@ -14,9 +14,6 @@ namespace DG.Tweening.Plugins.Core
 
         internal static Vector3 Vector3(Vector3 a, Vector3 b, float t) =>
             new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-
-        internal static Color Color(Color a, Color b, float t) =>
-            new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }
 }
 
@@ -31,9 +28,6 @@ namespace DG.Tweening.Plugins.Options
             {
                 case RotateMode.FastBeyond360:
                     return end;
-                case RotateMode.WorldAxisAdd:
-                case RotateMode.LocalAxisAdd:
-                    return new Vector3(start.x + end.x, start.y + end.y, start.z + end.z);
                 default:
                     return new Vector3(start.x + DeltaAngle(start.x, end.x), start.y + DeltaAngle(start.y, end.y),
                         start.z + DeltaAngle(start.z, end.z));

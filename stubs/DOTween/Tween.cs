@@ -15,19 +15,15 @@ namespace DG.Tweening
         internal float delay;
         internal float duration;
         internal int loops = 1;
-        internal LoopType loopType = LoopType.Restart;
         internal Ease easeType = Ease.OutQuad;
         internal AnimationCurve customEase;
         internal UpdateClock clock = UpdateClock.Scaled;
         internal bool autoKill = true;
         internal bool isRelative;
         internal object target;
-        internal object id;
 
-        internal TweenCallback onStart;
         internal TweenCallback onUpdate;
         internal TweenCallback onComplete;
-        internal TweenCallback onKill;
 
         // Run state.
         internal bool active = true;     // false once killed
@@ -36,7 +32,6 @@ namespace DG.Tweening
         internal float elapsedDelay;
         internal float elapsed;          // time run since the delay ended, all loops
         internal bool startedUp;         // start values taken
-        internal bool onStartFired;
         internal bool isComplete;
 
         internal bool IsInfinite => loops < 0;
@@ -107,15 +102,6 @@ namespace DG.Tweening
                 startedUp = true;
                 Startup();
             }
-            if (!onStartFired)
-            {
-                onStartFired = true;
-                onStart?.Invoke();
-                if (!active)
-                {
-                    return;
-                }
-            }
 
             bool ends = !IsInfinite && time >= FullDuration;
             elapsed = ends ? FullDuration : time;
@@ -153,15 +139,10 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Linear progress for a position within a loop, yoyo loops running backwards.</summary>
-        internal float LoopProgress(float position, int loopIndex)
+        /// <summary>Linear progress for a position within a loop.</summary>
+        internal float LoopProgress(float position)
         {
-            float p = duration > 0f ? position / duration : 1f;
-            if (loopType == LoopType.Yoyo && (loopIndex & 1) == 1)
-            {
-                p = 1f - p;
-            }
-            return p;
+            return duration > 0f ? position / duration : 1f;
         }
 
         internal void Kill(bool complete)
@@ -180,7 +161,6 @@ namespace DG.Tweening
             }
             active = false;
             TweenManager.Remove(this);
-            onKill?.Invoke();
         }
 
         internal void CompleteNow()
@@ -273,7 +253,7 @@ namespace DG.Tweening
 
         internal override void Render(float position, int loopIndex, bool isLastFrame)
         {
-            float p = LoopProgress(position, loopIndex);
+            float p = LoopProgress(position);
             float eased;
             if (isLastFrame && customEase == null)
             {
@@ -298,7 +278,6 @@ namespace DG.Tweening
         }
 
         private readonly List<Item> items = new List<Item>();
-        private float lastAppendAt;
         private int renderedLoop = -1;
 
         internal Sequence()
@@ -322,30 +301,18 @@ namespace DG.Tweening
 
         internal void Append(Tween t)
         {
-            lastAppendAt = duration;
             AddTween(duration, t);
         }
 
-        internal void Join(Tween t)
+        internal void AppendInterval(float interval)
         {
-            AddTween(lastAppendAt, t);
-        }
-
-        internal void Insert(float at, Tween t)
-        {
-            AddTween(at, t);
+            duration += interval;
         }
 
         internal void AddCallback(float at, TweenCallback cb)
         {
             items.Add(new Item { at = at, callback = cb });
             duration = Math.Max(duration, at);
-        }
-
-        internal void AppendInterval(float interval)
-        {
-            lastAppendAt = duration;
-            duration += interval;
         }
 
         internal override void RewindValues()
@@ -393,7 +360,7 @@ namespace DG.Tweening
                 }
                 renderedLoop = loopIndex;
             }
-            float p = LoopProgress(position, loopIndex);
+            float p = LoopProgress(position);
             float time = isLastFrame ? duration * (p >= 1f ? 1f : 0f) : duration * EaseValue(p);
             RenderTime(time, isLastFrame);
         }

@@ -54,16 +54,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            SetLoops(t, loops);
-            if (t != null && t.active && !t.startedUp)
-            {
-                t.loopType = loopType;
-            }
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null && t.active)
@@ -107,24 +97,7 @@ namespace DG.Tweening
             return s;
         }
 
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            if (s != null && s.active && !s.startedUp)
-            {
-                s.Join(t);
-            }
-            return s;
-        }
-
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t)
-        {
-            if (s != null && s.active && !s.startedUp)
-            {
-                s.Insert(atPosition, t);
-            }
-            return s;
-        }
-
+        /// <summary>Adds a wait at the end of the sequence.</summary>
         public static Sequence AppendInterval(this Sequence s, float interval)
         {
             if (s != null && s.active && !s.startedUp)
@@ -139,15 +112,6 @@ namespace DG.Tweening
             if (s != null && s.active && !s.startedUp && callback != null)
             {
                 s.AddCallback(s.duration, callback);
-            }
-            return s;
-        }
-
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
-        {
-            if (s != null && s.active && !s.startedUp && callback != null)
-            {
-                s.AddCallback(atPosition, callback);
             }
             return s;
         }

@@ -8,14 +8,14 @@ namespace Spine
     /// <summary>An animation of a skeleton, by name and length in seconds.</summary>
     public class Animation
     {
-        public Animation(string name, float duration)
+        internal Animation(string name, float duration)
         {
             Name = name;
             Duration = duration;
         }
 
         public string Name { get; }
-        public float Duration { get; set; }
+        public float Duration { get; }
     }
 
     /// <summary>A named event keyed in an animation (named by the game, not read).</summary>
@@ -40,23 +40,18 @@ namespace Spine
             Loop = loop;
         }
 
-        public int TrackIndex { get; }
+        internal int TrackIndex { get; }
         public Animation Animation { get; }
         public bool Loop { get; set; }
-        public float TimeScale { get; set; } = 1f;
 
         /// <summary>Seconds this entry has played.</summary>
         public float TrackTime { get; set; }
-
-        public bool IsComplete => !Loop && TrackTime >= Animation.Duration;
 
         public event TrackEntryDelegate Complete;
         public event TrackEntryDelegate End;
 
         internal void RaiseComplete() => Complete?.Invoke(this);
         internal void RaiseEnd() => End?.Invoke(this);
-
-        public override string ToString() => Animation.Name;
     }
 
     /// <summary>The tracks of a skeleton and what plays on each.</summary>
@@ -70,9 +65,6 @@ namespace Spine
 
         public float TimeScale { get; set; } = 1f;
 
-        public event TrackEntry.TrackEntryDelegate Complete;
-        public event TrackEntry.TrackEntryDelegate End;
-
         /// <summary>Plays the named animation on a track now, replacing what played there.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
@@ -80,7 +72,6 @@ namespace Spine
             {
                 tracks.Remove(trackIndex);
                 old.RaiseEnd();
-                End?.Invoke(old);
             }
             var entry = new TrackEntry(trackIndex, FindAnimation(animationName), loop);
             tracks[trackIndex] = entry;
@@ -109,7 +100,7 @@ namespace Spine
                 }
                 float duration = entry.Animation.Duration;
                 float before = entry.TrackTime;
-                float after = before + delta * TimeScale * entry.TimeScale;
+                float after = before + delta * TimeScale;
                 entry.TrackTime = after;
                 if (duration <= 0f)
                 {
@@ -135,10 +126,9 @@ namespace Spine
             }
         }
 
-        private void FireComplete(TrackEntry entry)
+        private static void FireComplete(TrackEntry entry)
         {
             entry.RaiseComplete();
-            Complete?.Invoke(entry);
         }
     }
 }
