@@ -5,7 +5,7 @@ using MELVILIX;
 /// base count as stars. The tiers are White 1, Green 2, Blue 3, Purple 4-7, Orange 8-12 and Red 13
 /// and up. The base values must stay ascending, because every lookup below tests from Red downward.
 /// </summary>
-public class RankId
+public static class RankId
 {
     /// <summary>
     /// 白绿蓝紫橙红
@@ -167,7 +167,7 @@ public class RankId
     }
 
     //品级转换 - 品级转品质(1-6)
-    public static int ToQuality(int rank)
+    public static int ToQuality(this int rank)
     {
         // Checks run from the highest tier down. Rank 10 -> orange (5), and anything under Green
         // -> white.

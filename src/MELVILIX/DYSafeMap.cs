@@ -56,6 +56,16 @@ namespace MELVILIX
             return m_AddCache.TryGetValue(key, out val);
         }
 
+        public TVal this[Tkey key]
+        {
+            get
+            {
+                TVal val;
+                TryGetValue(key, out val);
+                return val;
+            }
+        }
+
         public bool ZMWave_ContainsKey(Tkey key)
         {
             TVal val;

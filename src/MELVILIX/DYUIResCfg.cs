@@ -5,7 +5,7 @@ namespace MELVILIX
 	/// <summary>
 	/// Static table of resource paths. Most getters fill {0} in a pattern with a number.
 	/// </summary>
-	public class DYUIResCfg
+	public static class DYUIResCfg
 	{
 		static string WeaponRank = "UI/Weapon/rank/propl{0}";
 		static string WeaponSkillRank = "UI/Icon/Weapon/equip_quaAtt_{0}";
@@ -168,7 +168,7 @@ namespace MELVILIX
 		/// its base rank. For example, rank 7, base rank 5 and star max 3 give "&lt;name&gt;+2".
 		/// QuaTipsName must have an entry for every quality.
 		/// </summary>
-		public static string GetQualityString(int rank, int rankMax)
+		public static string GetQualityString(this int rank, int rankMax)
 		{
 			int quality = RankId.ToQuality(rank);
 			string txt = Global.gApp.gGameData.GetTipsInCurLanguage(PribeLorConstVal.QuaTipsName[quality]);

@@ -11,12 +11,12 @@ namespace MELVILIX
     {
         public const double DoubleEpsilon = 0.000001d;
 
-        public static int IDDoubleToInt(double val)
+        public static int IDDoubleToInt(this double val)
         {
             return (int)Math.Round(val, MidpointRounding.AwayFromZero);
         }
 
-        public static int IDFloatToInt(float val)
+        public static int IDFloatToInt(this float val)
         {
             return (int)Math.Round(val, MidpointRounding.AwayFromZero);
         }

@@ -236,7 +236,7 @@ namespace MELVILIX
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.WeaponDataChange, new Callback(DynamicUiInfo), addListener);
         }
 
-        public void ShowWeaponInfo(DYWeaponCfgItem weaponCfg, Action closeCallBack)
+        public void ShowWeaponInfo(DYWeaponCfgItem weaponCfg, Action closeCallBack = null)
         {
             m_CloseCallBack = closeCallBack;
             m_WeaponMgr = Global.gApp.gSystemMgr.gWeaponMgr;

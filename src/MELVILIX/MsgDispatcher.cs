@@ -96,7 +96,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent(int eventType, Callback handler, bool addListener)
+        public void RegEvent(int eventType, Callback handler, bool addListener = true)
         {
             if (addListener)
             {
@@ -147,7 +147,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent<T>(int eventType, Callback<T> handler, bool addListener)
+        public void RegEvent<T>(int eventType, Callback<T> handler, bool addListener = true)
         {
             if (addListener)
             {
@@ -198,7 +198,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent<T, U>(int eventType, Callback<T, U> handler, bool addListener)
+        public void RegEvent<T, U>(int eventType, Callback<T, U> handler, bool addListener = true)
         {
             if (addListener)
             {
@@ -249,7 +249,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent<T, U, V>(int eventType, Callback<T, U, V> handler, bool addListener)
+        public void RegEvent<T, U, V>(int eventType, Callback<T, U, V> handler, bool addListener = true)
         {
             if (addListener)
             {
@@ -300,7 +300,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent<T, U, V, W>(int eventType, Callback<T, U, V, W> handler, bool addListener)
+        public void RegEvent<T, U, V, W>(int eventType, Callback<T, U, V, W> handler, bool addListener = true)
         {
             if (addListener)
             {
@@ -351,7 +351,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent<T, U, V, W, X>(int eventType, Callback<T, U, V, W, X> handler, bool addListener)
+        public void RegEvent<T, U, V, W, X>(int eventType, Callback<T, U, V, W, X> handler, bool addListener = true)
         {
             if (addListener)
             {
@@ -402,7 +402,7 @@ namespace MELVILIX
         /// <summary>
         /// Adds handler when addListener is true, else removes it.
         /// </summary>
-        public void RegEvent<T, U, V, W, X, Y>(int eventType, Callback<T, U, V, W, X, Y> handler, bool addListener)
+        public void RegEvent<T, U, V, W, X, Y>(int eventType, Callback<T, U, V, W, X, Y> handler, bool addListener = true)
         {
             if (addListener)
             {

@@ -26,6 +26,11 @@ namespace MELVILIX
             SetNightModeActive(true);
         }
 
+        public void SetViewRange(float viewRange)
+        {
+            m_ViewRange = viewRange;
+        }
+
         public void EndNightMode()
         {
             SetNightModeActive(false);

@@ -19,7 +19,7 @@ namespace MELVILIX
         /// <summary>
         /// The tip text of id in the current language, formatted with args when there are any.
         /// </summary>
-        public static string Localize(int id, params object[] args)
+        public static string Localize(this int id, params object[] args)
         {
             string tips = Global.gApp.gGameData.GetTipsInCurLanguage(id);
             if (args == null || args.Length == 0)
@@ -27,6 +27,19 @@ namespace MELVILIX
                 return tips;
             }
             return string.Format(tips, args);
+        }
+
+        /// <summary>
+        /// A tip id kept as text in a table; text that is not a number is shown as it is.
+        /// </summary>
+        public static string Localize(string id, params object[] args)
+        {
+            int tipsId;
+            if (int.TryParse(id, NumberStyles.Integer, CultureInfo.InvariantCulture, out tipsId))
+            {
+                return Localize(tipsId, args);
+            }
+            return id;
         }
 
         public static void Tips(int id)
@@ -70,7 +83,7 @@ namespace MELVILIX
         /// Whole numbers below 10000 as they are; larger ones in K, M, B, T with two decimals cut,
         /// e.g. 12345 gives "12.34K".
         /// </summary>
-        public static string FormateMoney(double money)
+        public static string FormateMoney(this double money)
         {
             double val = Math.Floor(money);
             bool negative = val < 0;
@@ -95,6 +108,11 @@ namespace MELVILIX
                 result = val.ToString("0.##", CultureInfo.InvariantCulture) + m_MoneyUnits[unit];
             }
             return negative ? "-" + result : result;
+        }
+
+        public static string FormateMoney(this int money)
+        {
+            return FormateMoney((double)money);
         }
 
         /// <summary>

@@ -60,8 +60,8 @@ namespace MELVILIX.DataMgr
         public override void InitDataImp()
         {
             // Remove before Add keeps a single listener if init runs more than once.
-            Global.gApp.gMsgDispatcher.RemoveListener(MsgIds.FilterDataChange, QuestChange);
-            Global.gApp.gMsgDispatcher.AddListener(MsgIds.FilterDataChange, QuestChange);
+            Global.gApp.gMsgDispatcher.RemoveListener<FilterDataChange>(MsgIds.FilterDataChange, QuestChange);
+            Global.gApp.gMsgDispatcher.AddListener<FilterDataChange>(MsgIds.FilterDataChange, QuestChange);
             Global.gApp.gMsgDispatcher.MarkAsPermanent(MsgIds.FilterDataChange);
             DYEvent_EventListItem event_EventListItem;
             // The daily refresh is hooked here only when the event is already open. Otherwise
@@ -75,12 +75,12 @@ namespace MELVILIX.DataMgr
 
         public void InitActivity()
         {
-            Global.gApp.gMsgDispatcher.RemoveListener(MsgIds.ActivityClosed, ReissueReward);
-            Global.gApp.gMsgDispatcher.AddListener(MsgIds.ActivityClosed, ReissueReward);
+            Global.gApp.gMsgDispatcher.RemoveListener<List<int>>(MsgIds.ActivityClosed, ReissueReward);
+            Global.gApp.gMsgDispatcher.AddListener<List<int>>(MsgIds.ActivityClosed, ReissueReward);
             Global.gApp.gMsgDispatcher.MarkAsPermanent(MsgIds.ActivityClosed);
 
-            Global.gApp.gMsgDispatcher.RemoveListener(MsgIds.ActivityOpen, OnActivityOpen);
-            Global.gApp.gMsgDispatcher.AddListener(MsgIds.ActivityOpen, OnActivityOpen);
+            Global.gApp.gMsgDispatcher.RemoveListener<List<int>>(MsgIds.ActivityOpen, OnActivityOpen);
+            Global.gApp.gMsgDispatcher.AddListener<List<int>>(MsgIds.ActivityOpen, OnActivityOpen);
             Global.gApp.gMsgDispatcher.MarkAsPermanent(MsgIds.ActivityOpen);
         }
         /// <summary>
