@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameResource;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MELVILIX.Loading;
 using UnityEngine.UI;
 
 namespace MELVILIX
