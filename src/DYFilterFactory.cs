@@ -85,6 +85,14 @@ public class DYFilterFactory
     }
 
     /// <summary>
+    /// The condition of one filter type with one value, e.g. (PASS_INDEX, passId).
+    /// </summary>
+    public bool Filter(int filterType, float val)
+    {
+        return Filter(new float[] { filterType, val });
+    }
+
+    /// <summary>
     /// 条件筛选，返回是否达成该条件
     /// </summary>
     public bool Filter(float[] condition)

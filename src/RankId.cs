@@ -53,6 +53,11 @@ public static class RankId
     /// run upward, so the last tier that matches wins. Orange: 13 - 8 = 5 -&gt; 4. Red with max 18:
     /// 18 + 1 - 13 = 6 -&gt; 5. Green or Blue: width 1 -&gt; 0.
     /// </summary>
+    public static int GetStarMax(int rank)
+    {
+        return GetStarMax(rank, Max);
+    }
+
     public static int GetStarMax(int rank, int max)
     {
         int starMax = 0;

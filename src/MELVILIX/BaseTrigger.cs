@@ -95,7 +95,7 @@ namespace MELVILIX
             }
             if (sx != 0 || sy != 0)
             {
-                float angle = EZMath.SignedAngleBetween(new Vector3(sx, sy, 0), Vector3.up);
+                float angle = DYMath.SignedAngleBetween(new Vector3(sx, sy, 0), Vector3.up);
                 float selfAngle = m_RotateRoleNode.eulerAngles.z;
                 // The move angle relative to facing is wrapped into 0..360; for example -30
                 // becomes 330 and plays Run. Bands: up to 45 or 315+ plays Run, 45–135 plays

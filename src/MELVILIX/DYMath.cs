@@ -15,12 +15,12 @@ namespace MELVILIX
             return Vector3.Angle(from_, to_);
         }
 
-        public static float CalcAngle(Vector3 dstV, float curAngleZ, float Speed, float dt, bool foceFace)
+        public static float CalcAngle(Vector3 dstV, float curAngleZ, float Speed, float dt, bool foceFace = false)
         {
             float toAnge = SignedAngleBetween(dstV, Vector3.up);//dst方向的角度
             return CalcAngle(toAnge, curAngleZ, Speed, dt, foceFace);
         }
-        public static float CalcAngle(float angleZ, float curAngleZ, float Speed, float dt, bool foceFace)
+        public static float CalcAngle(float angleZ, float curAngleZ, float Speed, float dt, bool foceFace = false)
         {
             float dtAngle = GetDtAngle(angleZ, curAngleZ);
             if (!foceFace)

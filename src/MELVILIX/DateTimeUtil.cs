@@ -92,12 +92,12 @@ namespace MELVILIX
         /// <summary>
         /// Calendar days from last to now: yesterday 23:00 to today 01:00 is 1.
         /// </summary>
-        public static double SubDays(DateTime now, DateTime last)
+        public static int SubDays(DateTime now, DateTime last)
         {
             return (now.Date - last.Date).Days;
         }
 
-        public static double SubDays(double nowMills, double lastMills)
+        public static int SubDays(double nowMills, double lastMills)
         {
             return SubDays(GetDate(nowMills), GetDate(lastMills));
         }

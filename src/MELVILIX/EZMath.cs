@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace MELVILIX
 {
@@ -41,17 +40,6 @@ namespace MELVILIX
                 seconds = 0;
             }
             return string.Format("{0:D2}:{1:D2}", seconds / 60, seconds % 60);
-        }
-
-        /// <summary>
-        /// The angle in degrees that turns b onto a in the x-y plane, counter-clockwise positive:
-        /// (-1, 0) against up gives 90.
-        /// </summary>
-        public static float SignedAngleBetween(Vector3 a, Vector3 b)
-        {
-            double cross = b.x * a.y - b.y * a.x;
-            double dot = b.x * a.x + b.y * a.y;
-            return (float)(Math.Atan2(cross, dot) * 180d / Math.PI);
         }
     }
 }

@@ -304,6 +304,19 @@ namespace MELVILIX
         }
 
         /// <summary>
+        /// As GetEffect, placed at localPosition under parent.
+        /// </summary>
+        public static GameObject GetEffect(string path, Transform parent, int order, Vector3 localPosition)
+        {
+            GameObject effect = GetEffect(path, parent, order);
+            if (effect != null)
+            {
+                effect.transform.localPosition = localPosition;
+            }
+            return effect;
+        }
+
+        /// <summary>
         /// An effect in the scene, under parent, keeping its own sorting.
         /// </summary>
         public static GameObject GetEffectNoUi(string path, Transform parent)
