@@ -56,7 +56,7 @@ namespace MELVILIX
 			return string.Format(WeaponSkillRankLock, quality.ToString());
 		}
 
-		public static ItemIconNode GetItemIconNode(Transform parent)
+		public static ItemIconNode GetItemIconNode(this Transform parent)
 		{
 			return ResId.InstanceNode<ItemIconNode>("PrefabsN/UI/Item/ItemIconNode", parent);
 		}
