@@ -38,7 +38,7 @@ public class DYItemDTO : DYBaseDTO
         return aItemDTO;
     }
 
-    public static DYItemDTO GetItemDto(int itemId, double num, int type)
+    public static DYItemDTO GetItemDto(int itemId, double num, int type = 0)
     {
         DYItemDTO aItemDTO = new DYItemDTO();
         aItemDTO.Clear();

@@ -23,9 +23,9 @@ namespace MELVILIX
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_transform;
 
-        public void SetActive(bool val)
+        public void SetActive(bool isActive)
         {
-            m_GameObject.SetActive(val);
+            m_GameObject.SetActive(isActive);
         }
     }
 
@@ -43,9 +43,9 @@ namespace MELVILIX
         public GameObject gameObject => m_GameObject;
         public RectTransform rectTransform => m_rectTransform;
 
-        public void SetActive(bool val)
+        public void SetActive(bool isActive)
         {
-            m_GameObject.SetActive(val);
+            m_GameObject.SetActive(isActive);
         }
     }
 
@@ -75,9 +75,9 @@ namespace MELVILIX
             m_button.AddOnClick(action);
         }
 
-        public void SetActive(bool val)
+        public void SetActive(bool isActive)
         {
-            m_GameObject.SetActive(val);
+            m_GameObject.SetActive(isActive);
         }
 
         public void SetSprite(Sprite sprite, bool withActive = false)
@@ -115,9 +115,9 @@ namespace MELVILIX
         public RectTransform rectTransform => m_rectTransform;
         public Image image => m_image;
 
-        public void SetActive(bool val)
+        public void SetActive(bool isActive)
         {
-            m_GameObject.SetActive(val);
+            m_GameObject.SetActive(isActive);
         }
 
         public void SetSprite(Sprite sprite, bool withActive = false)
@@ -192,9 +192,9 @@ namespace MELVILIX
         public RectTransform rectTransform => m_rectTransform;
         public Text text => m_text;
 
-        public void SetActive(bool val)
+        public void SetActive(bool isActive)
         {
-            m_GameObject.SetActive(val);
+            m_GameObject.SetActive(isActive);
         }
 
         public void SetText(string val)
@@ -282,9 +282,9 @@ namespace MELVILIX
             m_button.AddOnClick(action);
         }
 
-        public void SetActive(bool val)
+        public void SetActive(bool isActive)
         {
-            m_GameObject.SetActive(val);
+            m_GameObject.SetActive(isActive);
         }
     }
 

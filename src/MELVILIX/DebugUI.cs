@@ -383,7 +383,7 @@ namespace MELVILIX
                 // The mail carries a single item id mapped to its count.
                 Dictionary<int, double> addItemDto = new Dictionary<int, double>();
                 addItemDto.Add(itemId, num);
-                mailMgr.AddMailByLocal(addItemDto);
+                mailMgr.AddMailByLocal(addItemDto, 605, 606);
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShowGameTipsByStr, "成功发送本地邮件 ");
 			}
 			else

@@ -841,7 +841,7 @@ namespace MELVILIX {
             mSlotIndex = -1;
         }
 
-        public void MarkNewFlag(bool isNew) {
+        public void MarkNewFlag(bool isNew = true) {
             mNewState = isNew ? 1 : 0;
         }
 

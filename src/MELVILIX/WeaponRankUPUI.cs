@@ -194,7 +194,7 @@ namespace MELVILIX
         private void UpdateStars(int oldRank, int newRank)
         {
             m_Oldstar.CacheInstanceList(m_AllOldStars);
-            int maxStar = RankId.GetStarMax(oldRank);
+            int maxStar = RankId.GetStarMax(oldRank, RankId.Max);
             if (maxStar > 1)
             {
                 string iconstar = DYUIResCfg.GetItemStarIcon(oldRank);
@@ -215,7 +215,7 @@ namespace MELVILIX
             }
 
             m_Newstar.CacheInstanceList(m_AllNewStars);
-            maxStar = RankId.GetStarMax(newRank);
+            maxStar = RankId.GetStarMax(newRank, RankId.Max);
             if (maxStar > 1)
             {
                 string iconstar = DYUIResCfg.GetItemStarIcon(newRank);

@@ -158,7 +158,7 @@ namespace MELVILIX.DataMgr
                 for (int i = 0; i < binItem.award.Length; i += 2)
                 {
                     var gold = DYDropMgr.DropGoldNewItemDTO(EZMath.IDFloatToInt(binItem.award[i]), binItem.award[i + 1],
-                        LogType.HeroDrawQuestReward);
+                        DYBehaviorTypeConstVal.HeroDraw_Reward);
                     Global.gApp.gGameItemFactory.AddItem(gold, itemDTOList);
                 }
 

@@ -153,14 +153,14 @@ namespace MELVILIX.DataMgr
             }
 
             // reward[0] and reward[1] are passed as the item ID and count.
-            DYItemDTO gold = DYDropMgr.DropGoldNewItemDTO(lottery_contentItem.reward[0], lottery_contentItem.reward[1], LogType.Lottery);
+            DYItemDTO gold = DYDropMgr.DropGoldNewItemDTO(lottery_contentItem.reward[0], lottery_contentItem.reward[1], DYBehaviorTypeConstVal.LotteryReward);
             Global.gApp.gGameItemFactory.AddItem(gold, CurLottery);
 
             //完成之后发送邮件
             if (this.GetDrawCount() >= Global.gApp.gGameData.Lottery_data.items.Length)
             {
                 var strings = Global.gApp.gGameData.GeneralConfigData.Get(DYGeneralConfigConstVal.LOTTERY_REWARD).contents;
-                gold = DYItemDTO.GetItemDto(Global.gApp.IntParse(strings[0]), Global.gApp.IntParse(strings[1]), LogType.Lottery);
+                gold = DYItemDTO.GetItemDto(Global.gApp.IntParse(strings[0]), Global.gApp.IntParse(strings[1]), DYBehaviorTypeConstVal.LotteryReward);
                 Global.gApp.gGameItemFactory.AddItem(gold, null);
             }
         }

@@ -736,7 +736,7 @@ namespace MELVILIX.DataMgr
                         
             if (commonGetItemUI != null)
             {
-                commonGetItemUI.ShowReward(rewardGroup.GetItemDTOs(104), getItemType: 2006);
+                commonGetItemUI.ShowReward(rewardGroup.GetItemDTOs(104), titleTipsId: 2006);
             }
         }
 

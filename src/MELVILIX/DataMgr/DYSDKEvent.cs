@@ -257,7 +257,7 @@ namespace MELVILIX.DataMgr
         public int GetDay()
         {
             // Adding 1 makes the install day itself day 1.
-            return DateTimeUtil.SubDays(DateTimeUtil.GetMills(DateTime.Now), m_GameData.InstallTime) + 1;
+            return (int)DateTimeUtil.SubDays(DateTimeUtil.GetMills(DateTime.Now), m_GameData.InstallTime) + 1;
         }
 
         /// <summary>

@@ -265,7 +265,7 @@ namespace MELVILIX.DataMgr
         
 
         
-        public DYItemDTO SignIn(int day, bool forMail)
+        public DYItemDTO SignIn(int day, bool forMail = false)
         {
             
             if (GetLoginDay()>=day)

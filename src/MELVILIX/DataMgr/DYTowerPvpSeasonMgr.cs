@@ -986,7 +986,7 @@ namespace MELVILIX.DataMgr
             callBack?.Invoke(isSuccess);
         }
 
-        public void UpdatePlayerScore(int newScore, Action<string, bool, long> callBack)
+        public void UpdatePlayerScore(int newScore, Action<string, bool, long> callBack = null)
         {
             if (!IsExistSeason())
             {
