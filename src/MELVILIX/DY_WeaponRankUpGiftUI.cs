@@ -146,7 +146,7 @@ namespace MELVILIX
             m_countdown.text.text = Global.gApp.gGameData.GetTimeLongInCurLanguageOut((endTimeSpan - nowTimeSpan));
         }
 
-        public void FreshUi(int weaponId, int weaponLv, TriggerGiftPackItem giftPackDto, Action closeCallBack)
+        public void FreshUi(int weaponId, int weaponLv, TriggerGiftPackItem giftPackDto, Action closeCallBack = null)
         {
             // The callback is stored before the type check so the caller is still notified when
             // the window closes early here.

@@ -128,7 +128,7 @@ namespace MELVILIX
 
             StartCoroutine(ForceRebuildLayoutImmediate());
 
-            Activity.ActivityButton[] arrs = gameObject.GetComponentsInChildren<Activity.ActivityButton>(true);
+            ActivityButton[] arrs = gameObject.GetComponentsInChildren<ActivityButton>(true);
             foreach (var a in arrs)
             {
                 a.InitListener(Global.gApp.gSystemMgr.gFlyingChessMgr.NowActiveId);

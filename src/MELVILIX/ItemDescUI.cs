@@ -47,7 +47,7 @@ namespace MELVILIX
             m_UseBtn.button.onClick.AddListener(OnUseItem);
         }
 
-        public void ShowDes(int itemID, double num)
+        public void ShowDes(int itemID, double num = 0)
         {
             var itemNode = m_itemNode.GetInstance();
             // Passing ShowDes as the reward callback makes a tapped reward open another page on

@@ -180,7 +180,7 @@ namespace MELVILIX
         /// </summary>
         /// <param name="itemId"></param>
         /// <param name="num"></param>
-        public void Init(int itemId, double num)
+        public void Init(int itemId, double num = 1)
         {
             // Looks up the item record by id, then runs the same setup as the record overload.
             var itemItem = Global.gApp.gGameData.ItemDataN.Get(itemId);
