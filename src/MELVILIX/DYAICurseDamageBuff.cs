@@ -19,7 +19,7 @@ namespace MELVILIX
             m_CurDamageTime = m_DamageDtTime;
             if (m_DamageType == 2)
             {
-                m_ValParam *= Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer.BattleWpnMgr.GetWpnAtk();
+                m_ValParam *= (float)Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer.BattleWpnMgr.GetWpnAtk();
             }
         }
         public void ResetDamageInfo(float damageVal, float curTime, float dtTime, float keepTime)

@@ -28,7 +28,7 @@ namespace MELVILIX
         /// Sets up a bullet each time it is taken from the pool; the lifetime comes back from
         /// config each time.
         /// </summary>
-        public virtual void Init(Transform firePoint, float dtAngleZ, float offset)
+        public virtual void Init(Transform firePoint, float dtAngleZ = 0, float offset = 0)
         {
             LockObjLive();
             tsf = this.transform;

@@ -5,7 +5,7 @@ namespace MELVILIX
     public class DYNormalBullet : DYTrackBullet
     {
 
-        public override void Init(Transform firePoint, float dtAngleZ, float offset)
+        public override void Init(Transform firePoint, float dtAngleZ = 0, float offset = 0)
         {
             base.Init(firePoint, dtAngleZ, offset);
             // Move mode comes from the bullet's config item and is applied after base

@@ -14,7 +14,7 @@ namespace MELVILIX
         /// externTimeBullet is [interval, starting timer, bullet ids...]; at least three entries
         /// turn it on.
         /// </summary>
-        public override void Init(Transform firePoint, float dtAngleZ, float offset)
+        public override void Init(Transform firePoint, float dtAngleZ = 0, float offset = 0)
         {
             base.Init(firePoint, dtAngleZ, offset);
             InitBullet(firePoint, dtAngleZ, offset);
