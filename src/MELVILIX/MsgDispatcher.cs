@@ -1,19 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 namespace MELVILIX
 {
     /// <summary>
     /// Messages by int id (MsgIds) to Callback listeners. A broadcast reaches every listener of
-    /// the id whose Callback type matches the broadcast's argument types. Cleanup, run on scene
+    /// the id whose parameters take the broadcast's values, in the order they were added. Cleanup, run on scene
     /// changes, drops every id's listeners except the ids marked permanent or always-keep;
     /// ForceCleanup, run when going back to login, also drops the permanent ones and their
     /// marks. Always-keep ids survive both.
     /// </summary>
     public class MsgDispatcher
     {
-        private readonly Dictionary<int, Delegate> m_EventTable = new Dictionary<int, Delegate>();
+        private readonly Dictionary<int, List<Delegate>> m_EventTable = new Dictionary<int, List<Delegate>>();
         private readonly HashSet<int> m_PermanentMsgs = new HashSet<int>();
         private readonly HashSet<int> m_AlwayKeepMsgs = new HashSet<int>();
 
@@ -49,48 +50,111 @@ namespace MELVILIX
             Cleanup();
         }
 
-        private void OnListenerAdding(int eventType, Delegate listenerBeingAdded)
+        private void AddDelegate(int eventType, Delegate handler)
         {
-            if (!m_EventTable.ContainsKey(eventType))
+            List<Delegate> list;
+            if (!m_EventTable.TryGetValue(eventType, out list))
             {
-                m_EventTable.Add(eventType, null);
+                list = new List<Delegate>();
+                m_EventTable.Add(eventType, list);
             }
+            list.Add(handler);
         }
 
-        private bool OnListenerRemoving(int eventType, Delegate listenerBeingRemoved)
+        /// <summary>
+        /// Removes one registration of handler (the same method on the same object).
+        /// </summary>
+        private void RemoveDelegate(int eventType, Delegate handler)
         {
-            return m_EventTable.ContainsKey(eventType) && m_EventTable[eventType] != null;
-        }
-
-        private void OnListenerRemoved(int eventType)
-        {
-            if (m_EventTable.ContainsKey(eventType) && m_EventTable[eventType] == null)
+            List<Delegate> list;
+            if (m_EventTable.TryGetValue(eventType, out list))
             {
-                m_EventTable.Remove(eventType);
+                for (int i = list.Count - 1; i >= 0; i--)
+                {
+                    if (list[i].Equals(handler))
+                    {
+                        list.RemoveAt(i);
+                        break;
+                    }
+                }
+                if (list.Count == 0)
+                {
+                    m_EventTable.Remove(eventType);
+                }
             }
         }
 
         /// <summary>
-        /// A listener of another Callback type under the same id does not get this broadcast.
+        /// The listeners of eventType as they are when the broadcast starts, so a listener added or
+        /// removed by a listener does not change this broadcast.
         /// </summary>
-        private void LogTypeError(int eventType, Delegate d)
+        private Delegate[] GetListeners(int eventType)
         {
+            List<Delegate> list;
+            if (!m_EventTable.TryGetValue(eventType, out list) || list.Count == 0)
+            {
+                return null;
+            }
+            return list.ToArray();
+        }
+
+        /// <summary>
+        /// A listener of another Callback type under the same id gets the broadcast when its
+        /// parameters accept the values (a base class of the value's type, a wider number);
+        /// otherwise it is skipped with an error.
+        /// </summary>
+        private void InvokeOther(int eventType, Delegate d, params object[] args)
+        {
+            ParameterInfo[] parameters = d.Method.GetParameters();
+            if (parameters.Length == args.Length)
+            {
+                bool accepts = true;
+                for (int i = 0; i < args.Length; i++)
+                {
+                    if (!Accepts(parameters[i].ParameterType, args[i]))
+                    {
+                        accepts = false;
+                        break;
+                    }
+                }
+                if (accepts)
+                {
+                    try
+                    {
+                        d.DynamicInvoke(args);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    }
+                    return;
+                }
+            }
             Debug.LogError("MsgDispatcher Broadcast " + eventType + " listener type is " + d.GetType());
+        }
+
+        private static bool Accepts(Type paramType, object arg)
+        {
+            if (arg == null)
+            {
+                return !paramType.IsValueType || Nullable.GetUnderlyingType(paramType) != null;
+            }
+            if (paramType.IsInstanceOfType(arg))
+            {
+                return true;
+            }
+            // Reflection widens numbers as the compiler would, e.g. an int for a double.
+            return paramType.IsPrimitive && arg.GetType().IsPrimitive && paramType != typeof(bool) && arg.GetType() != typeof(bool);
         }
 
         public void AddListener(int eventType, Callback handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener(int eventType, Callback handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -110,12 +174,12 @@ namespace MELVILIX
 
         public void Broadcast(int eventType)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback callback = item as Callback;
                 if (callback != null)
@@ -124,24 +188,19 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item);
                 }
             }
         }
 
         public void AddListener<T>(int eventType, Callback<T> handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener<T>(int eventType, Callback<T> handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -161,12 +220,12 @@ namespace MELVILIX
 
         public void Broadcast<T>(int eventType, T arg1)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback<T> callback = item as Callback<T>;
                 if (callback != null)
@@ -175,24 +234,19 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item, arg1);
                 }
             }
         }
 
         public void AddListener<T, U>(int eventType, Callback<T, U> handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener<T, U>(int eventType, Callback<T, U> handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -212,12 +266,12 @@ namespace MELVILIX
 
         public void Broadcast<T, U>(int eventType, T arg1, U arg2)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback<T, U> callback = item as Callback<T, U>;
                 if (callback != null)
@@ -226,24 +280,19 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item, arg1, arg2);
                 }
             }
         }
 
         public void AddListener<T, U, V>(int eventType, Callback<T, U, V> handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener<T, U, V>(int eventType, Callback<T, U, V> handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -263,12 +312,12 @@ namespace MELVILIX
 
         public void Broadcast<T, U, V>(int eventType, T arg1, U arg2, V arg3)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback<T, U, V> callback = item as Callback<T, U, V>;
                 if (callback != null)
@@ -277,24 +326,19 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item, arg1, arg2, arg3);
                 }
             }
         }
 
         public void AddListener<T, U, V, W>(int eventType, Callback<T, U, V, W> handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener<T, U, V, W>(int eventType, Callback<T, U, V, W> handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -314,12 +358,12 @@ namespace MELVILIX
 
         public void Broadcast<T, U, V, W>(int eventType, T arg1, U arg2, V arg3, W arg4)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback<T, U, V, W> callback = item as Callback<T, U, V, W>;
                 if (callback != null)
@@ -328,24 +372,19 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item, arg1, arg2, arg3, arg4);
                 }
             }
         }
 
         public void AddListener<T, U, V, W, X>(int eventType, Callback<T, U, V, W, X> handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener<T, U, V, W, X>(int eventType, Callback<T, U, V, W, X> handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -365,12 +404,12 @@ namespace MELVILIX
 
         public void Broadcast<T, U, V, W, X>(int eventType, T arg1, U arg2, V arg3, W arg4, X arg5)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback<T, U, V, W, X> callback = item as Callback<T, U, V, W, X>;
                 if (callback != null)
@@ -379,24 +418,19 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item, arg1, arg2, arg3, arg4, arg5);
                 }
             }
         }
 
         public void AddListener<T, U, V, W, X, Y>(int eventType, Callback<T, U, V, W, X, Y> handler)
         {
-            OnListenerAdding(eventType, handler);
-            m_EventTable[eventType] = Delegate.Combine(m_EventTable[eventType], handler);
+            AddDelegate(eventType, handler);
         }
 
         public void RemoveListener<T, U, V, W, X, Y>(int eventType, Callback<T, U, V, W, X, Y> handler)
         {
-            if (OnListenerRemoving(eventType, handler))
-            {
-                m_EventTable[eventType] = Delegate.Remove(m_EventTable[eventType], handler);
-                OnListenerRemoved(eventType);
-            }
+            RemoveDelegate(eventType, handler);
         }
 
         /// <summary>
@@ -416,12 +450,12 @@ namespace MELVILIX
 
         public void Broadcast<T, U, V, W, X, Y>(int eventType, T arg1, U arg2, V arg3, W arg4, X arg5, Y arg6)
         {
-            Delegate d;
-            if (!m_EventTable.TryGetValue(eventType, out d) || d == null)
+            Delegate[] listeners = GetListeners(eventType);
+            if (listeners == null)
             {
                 return;
             }
-            foreach (Delegate item in d.GetInvocationList())
+            foreach (Delegate item in listeners)
             {
                 Callback<T, U, V, W, X, Y> callback = item as Callback<T, U, V, W, X, Y>;
                 if (callback != null)
@@ -430,7 +464,7 @@ namespace MELVILIX
                 }
                 else
                 {
-                    LogTypeError(eventType, item);
+                    InvokeOther(eventType, item, arg1, arg2, arg3, arg4, arg5, arg6);
                 }
             }
         }
