@@ -80,21 +80,17 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Whole numbers below 10000 as they are; larger ones in K, M, B, T with two decimals cut,
-        /// e.g. 12345 gives "12.34K".
+        /// Below 10000 the number with at most two decimals (1000 gives "1000", 12.5 gives
+        /// "12.5"); larger ones in K, M, B, T with two decimals cut, e.g. 12345 gives "12.34K".
         /// </summary>
         public static string FormateMoney(this double money)
         {
-            double val = Math.Floor(money);
-            bool negative = val < 0;
-            if (negative)
-            {
-                val = -val;
-            }
+            bool negative = money < 0;
+            double val = negative ? -money : money;
             string result;
             if (val < 10000)
             {
-                result = val.ToString("0", CultureInfo.InvariantCulture);
+                result = val.ToString("0.##", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -104,10 +100,10 @@ namespace MELVILIX
                     val /= 1000;
                     unit++;
                 }
-                val = Math.Floor(val * 100) / 100;
+                val = Math.Floor(val * 100 + 0.000001) / 100;
                 result = val.ToString("0.##", CultureInfo.InvariantCulture) + m_MoneyUnits[unit];
             }
-            return negative ? "-" + result : result;
+            return negative && result != "0" ? "-" + result : result;
         }
 
         public static string FormateMoney(this int money)
