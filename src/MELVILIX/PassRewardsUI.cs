@@ -310,7 +310,7 @@ namespace MELVILIX
             {
                 List<DYItemDTO> items = Global.gApp.gSystemMgr.gPassRewardsMgr.ReceiveRewardVB(passId, index);
                 (Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI)
-                    .ShowReward(items,null,MELVILIX.EAdType.Pass_Chest_Award_Extra);
+                    .ShowReward(items,null,DYBehaviorTypeConstVal.PASS_REWARDS);
 
                 UpdateSelPassRewards(index);
             }
