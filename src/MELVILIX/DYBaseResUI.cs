@@ -149,13 +149,13 @@ namespace MELVILIX
 
 		}
 
-		public void InternalInit()
+		public virtual void InternalInit()
 		{
 			OnInit();
 		}
 
 
-		public void InternalRelease()
+		public virtual void InternalRelease()
 		{
 			// Order: subclass release, then list release, then the cached effects are destroyed.
 			OnRelease();

@@ -1,0 +1,12 @@
+// Stand-in for Unity's engine (Addressables): the stream converter interface that an
+// asset-bundle provider hands each bundle's data through.
+using System.IO;
+
+namespace UnityEngine.ResourceManagement.ResourceProviders
+{
+    public interface IDataConverter
+    {
+        Stream CreateReadStream(Stream input, string id);
+        Stream CreateWriteStream(Stream input, string id);
+    }
+}
