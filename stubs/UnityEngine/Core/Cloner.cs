@@ -160,8 +160,8 @@ namespace UnityEngine
                 bool standIn = IsStandInAssembly(f.DeclaringType.Assembly);
                 if (standIn && !IsSerializableType(f.FieldType) && !(v is IList))
                 {
-                    // an engine stand-in's own state that is not serializable data: shared as-is
-                    f.SetValue(dst, v is Object o0 && map.TryGetValue(o0, out object m0) ? m0 : v);
+                    // an engine stand-in's own state that is not serializable data
+                    f.SetValue(dst, CopyStandInState(v, map, depth));
                     continue;
                 }
                 f.SetValue(dst, CopyValue(v, map, depth));
@@ -200,6 +200,38 @@ namespace UnityEngine
             object copy = CreateInstance(t);
             CopySerializedFields(v, copy, map, depth + 1);
             return copy;
+        }
+
+        /// <summary>Copies the private state of an engine stand-in: collections and the stand-in's own
+        /// state classes get copies of their own, objects inside the copied tree are remapped,
+        /// anything else (delegates, system objects) is shared.</summary>
+        static object CopyStandInState(object v, Dictionary<object, object> map, int depth)
+        {
+            if (v == null) return null;
+            if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
+            Type t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType || v is Delegate || depth > 10) return v;
+            if (v is IDictionary dict)
+            {
+                var nd = (IDictionary)CreateInstance(t);
+                foreach (DictionaryEntry e in dict) nd[e.Key] = CopyStandInState(e.Value, map, depth + 1);
+                return nd;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(HashSet<>))
+                return Activator.CreateInstance(t, v);
+            if (IsStandInAssembly(t.Assembly))
+            {
+                object copy = CreateInstance(t);
+                for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
+                    foreach (FieldInfo f in bt.GetFields(InstanceFields))
+                    {
+                        if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsLiteral) continue;
+                        object fv = f.GetValue(v);
+                        f.SetValue(copy, fv is IList ? CopyValue(fv, map, depth + 1) : CopyStandInState(fv, map, depth + 1));
+                    }
+                return copy;
+            }
+            return v;
         }
 
         internal static object CreateInstance(Type t)
