@@ -167,12 +167,45 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        static readonly List<Renderer> s_All = new List<Renderer>();
+
+        public Renderer() { lock (s_All) s_All.Add(this); }
+
+        [NonSerialized] bool m_WasVisible;
+
+        /// <summary>Nothing is drawn: a renderer counts as seen when it is enabled on an active object
+        /// and some active camera's culling mask takes its layer. OnBecameVisible / OnBecameInvisible
+        /// are sent to the object's behaviours when that changes (once a frame, by EngineLoop).</summary>
+        internal static void TickVisibility()
+        {
+            Renderer[] all;
+            lock (s_All)
+            {
+                s_All.RemoveAll(r => r.m_Destroyed);
+                all = s_All.ToArray();
+            }
+            Camera[] cams = Camera.allCameras;
+            foreach (Renderer r in all)
+            {
+                GameObject go = r.gameObject;
+                if (go == null || go.m_IsAsset) continue;
+                bool visible = r.enabled && go.activeInHierarchy && Array.Exists(cams, c => (c.cullingMask & (1 << go.layer)) != 0);
+                if (visible == r.m_WasVisible) continue;
+                r.m_WasVisible = visible;
+                string msg = visible ? "OnBecameVisible" : "OnBecameInvisible";
+                foreach (Component c in go.ComponentList.ToArray())
+                    if (c is MonoBehaviour mb && !IsNull(mb)) Lifecycle.Call(mb, msg);
+            }
+        }
+
+        internal static void ResetAll() { lock (s_All) s_All.Clear(); }
+
         Material m_SharedMaterial;
         Material m_Material;
         Material[] m_SharedMaterials;
 
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
+        public bool isVisible => m_WasVisible;
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): the frame loop that the engine would run. Called by the
 // start program and by tests: Step(dt) runs one frame (Time, Start, FixedUpdate/physics, Update,
-// coroutines, Invoke, LateUpdate, end-of-frame coroutines, deferred Destroy, then the plug-ins' tickers).
+// coroutines, Invoke, LateUpdate, renderer visibility, end-of-frame coroutines, deferred Destroy, then
+// the plug-ins' tickers).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,6 +108,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Lifecycle.Behaviours.ToArray())
                 if (Runs(mb)) Lifecycle.Call(mb, "LateUpdate");
 
+            Renderer.TickVisibility();
             Scheduler.Tick(true);
 
             RunDestroys();
@@ -194,6 +196,7 @@ namespace UnityEngine
             Input.ResetAll();
             PlayerPrefs.ResetCache();
             Physics2D.ResetAll();
+            Renderer.ResetAll();
             SceneManagement.SceneManager.ResetAll();
             Assets.ResetAll();
             Application.ResetEvents();
