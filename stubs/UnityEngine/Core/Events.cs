@@ -31,8 +31,7 @@ namespace UnityEngine.Events
         protected void RemoveDelegate(Delegate d)
         {
             if (d == null) return;
-            int i = m_Listeners.FindLastIndex(x => x.Equals(d));
-            if (i >= 0) m_Listeners.RemoveAt(i);
+            m_Listeners.RemoveAll(x => x.Equals(d));
         }
 
         protected Delegate[] Snapshot() => m_Listeners.ToArray();
