@@ -268,9 +268,7 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            Component found = FindInChildren(this, type, includeInactive);
-            if (found == null && (includeInactive || activeInHierarchy)) found = PlaceholderAnswer(type);
-            return found;
+            return FindInChildren(this, type, includeInactive);
         }
 
         static Component FindInChildren(GameObject go, Type type, bool includeInactive)
@@ -333,7 +331,7 @@ namespace UnityEngine
                 Component c = t.m_GameObject.GetComponentNoPlaceholder(type);
                 if (c != null) return c;
             }
-            return PlaceholderAnswer(type);
+            return null;
         }
 
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
