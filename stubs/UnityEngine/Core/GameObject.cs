@@ -268,7 +268,10 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            return FindInChildren(this, type, includeInactive);
+            Component found = FindInChildren(this, type, includeInactive);
+            // a placeholder's children are its own parts: a missing one is answered on the object itself
+            if (found == null && (includeInactive || activeInHierarchy)) found = PlaceholderAnswer(type);
+            return found;
         }
 
         static Component FindInChildren(GameObject go, Type type, bool includeInactive)
