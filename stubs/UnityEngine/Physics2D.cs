@@ -738,16 +738,24 @@ namespace UnityEngine
 
             List<Collider2D> live = LiveColliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < live.Count; i++)
+            // sweep along x over the colliders' bounding boxes, then test the shapes that may touch
+            int n = live.Count;
+            var boxes = new (Collider2D c, Bounds b, Rigidbody2D rb)[n];
+            for (int i = 0; i < n; i++) boxes[i] = (live[i], live[i].bounds, live[i].attachedRigidbody);
+            Array.Sort(boxes, (x, y) => x.b.min.x.CompareTo(y.b.min.x));
+            for (int i = 0; i < n; i++)
             {
-                Collider2D a = live[i];
-                for (int j = i + 1; j < live.Count; j++)
+                var (a, ab, ra) = boxes[i];
+                float maxX = ab.max.x;
+                for (int j = i + 1; j < n; j++)
                 {
-                    Collider2D b = live[j];
+                    var (b, bb, rbb) = boxes[j];
+                    if (bb.min.x > maxX) break;
+                    if (bb.min.y > ab.max.y || bb.max.y < ab.min.y) continue;
                     if (a.gameObject == b.gameObject) continue;
-                    if (s_IgnoredPairs.Contains((a, b)) || s_IgnoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
                     if (ra != null && ra == rbb) continue;
+                    if (s_IgnoredPairs.Count > 0 && s_IgnoredPairs.Contains((a, b))) continue;
+                    if (s_IgnoredLayers.Count > 0 && s_IgnoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (!Shapes.Overlap(a, b)) continue;
                     now.Add(Key(a, b));
                 }
