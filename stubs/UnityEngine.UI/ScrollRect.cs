@@ -22,17 +22,29 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private RectTransform m_Viewport;
 
-        /// <summary>The rect that scrolls.</summary>
+        /// <summary>The rect that scrolls. On a placeholder object (a prefab that is not written)
+        /// it is the child Viewport/Content, as a scroll view made for the code would hold.</summary>
         public RectTransform content
         {
-            get => m_Content;
+            get
+            {
+                if (m_Content == null && gameObject.isPlaceholder)
+                    m_Content = transform.Find("Viewport/Content") as RectTransform;
+                return m_Content;
+            }
             set => m_Content = value;
         }
 
-        /// <summary>The visible window; the ScrollRect's own rect when unset.</summary>
+        /// <summary>The visible window; the ScrollRect's own rect when unset. On a placeholder
+        /// object it is the child Viewport.</summary>
         public RectTransform viewport
         {
-            get => m_Viewport;
+            get
+            {
+                if (m_Viewport == null && gameObject.isPlaceholder)
+                    m_Viewport = transform.Find("Viewport") as RectTransform;
+                return m_Viewport;
+            }
             set => m_Viewport = value;
         }
 
@@ -75,18 +87,19 @@ namespace UnityEngine.UI
         /// content is larger than the window.</summary>
         private void MoveContent()
         {
-            if (content == null)
+            RectTransform c = content;
+            if (c == null)
                 return;
             RectTransform view = viewport != null ? viewport : transform as RectTransform;
             if (view == null)
                 return;
-            Vector2 hidden = content.rect.size - view.rect.size;
-            Vector2 p = content.anchoredPosition;
+            Vector2 hidden = c.rect.size - view.rect.size;
+            Vector2 p = c.anchoredPosition;
             if (hidden.x > 0f)
                 p.x = -hidden.x * m_NormalizedPosition.x;
             if (hidden.y > 0f)
                 p.y = hidden.y * (1f - m_NormalizedPosition.y);
-            content.anchoredPosition = p;
+            c.anchoredPosition = p;
         }
     }
 }
