@@ -1,7 +1,9 @@
 // Stand-in for Unity's UI (uGUI): layout groups, ContentSizeFitter and LayoutRebuilder.
 // A layout group places its active children plainly, from its top-left corner inward by the
-// padding, one after another with the spacing (a grid in cells); it does so every frame while
-// enabled and when LayoutRebuilder asks. Children keep their own sizes (grid cells get cellSize).
+// padding, one after another with the spacing (a grid in cells); it does so in the frame's
+// layout pass while enabled, when its size, settings or children (count, activity, sizes)
+// changed, and whenever LayoutRebuilder asks. Children keep their own sizes (grid cells get
+// cellSize).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -48,9 +50,50 @@ namespace UnityEngine.UI
             child.anchoredPosition = new Vector2(x + size.x * pivot.x, -(y + size.y * (1f - pivot.y)));
         }
 
+        private int m_LastLayoutKey;
+        private bool m_LaidOut;
+
+        /// <summary>What the placing depends on: the group's size and settings and the children's
+        /// count, activity and sizes (not their positions, which the code may animate).</summary>
+        private int LayoutKey()
+        {
+            var hash = new System.HashCode();
+            if (transform is RectTransform rt)
+                hash.Add(rt.rect.size);
+            hash.Add(padding.left);
+            hash.Add(padding.right);
+            hash.Add(padding.top);
+            hash.Add(padding.bottom);
+            AddSettings(ref hash);
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                Transform child = transform.GetChild(i);
+                hash.Add(child.gameObject.activeSelf);
+                if (child is RectTransform crt)
+                    hash.Add(crt.rect.size);
+            }
+            return hash.ToHashCode();
+        }
+
+        /// <summary>Adds the subclass's own settings to the layout key.</summary>
+        internal abstract void AddSettings(ref System.HashCode hash);
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            m_LaidOut = false;
+        }
+
+        /// <summary>Once a frame, as the engine's layout pass: places the children again when
+        /// something they depend on changed since the last time.</summary>
         protected virtual void LateUpdate()
         {
+            int key = LayoutKey();
+            if (m_LaidOut && key == m_LastLayoutKey)
+                return;
             LayOut();
+            m_LastLayoutKey = LayoutKey();
+            m_LaidOut = true;
         }
     }
 
@@ -84,12 +127,14 @@ namespace UnityEngine.UI
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
         internal override void LayOut() => LayOutAlong(true);
+        internal override void AddSettings(ref System.HashCode hash) => hash.Add(spacing);
     }
 
     /// <summary>Places children top to bottom.</summary>
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
         internal override void LayOut() => LayOutAlong(false);
+        internal override void AddSettings(ref System.HashCode hash) => hash.Add(spacing);
     }
 
     /// <summary>Places children in equal cells.</summary>
@@ -130,6 +175,15 @@ namespace UnityEngine.UI
 
         /// <summary>Which way cells are filled first.</summary>
         public Axis startAxis { get; set; } = Axis.Horizontal;
+
+        internal override void AddSettings(ref System.HashCode hash)
+        {
+            hash.Add(cellSize);
+            hash.Add(spacing);
+            hash.Add(constraint);
+            hash.Add(m_ConstraintCount);
+            hash.Add(startAxis);
+        }
 
         internal override void LayOut()
         {
