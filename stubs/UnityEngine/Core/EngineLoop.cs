@@ -110,6 +110,7 @@ namespace UnityEngine
             Scheduler.Tick(true);
 
             RunDestroys();
+            PlayerPrefs.Flush();
 
             Action tickers = Tickers;
             if (tickers != null)
@@ -195,6 +196,7 @@ namespace UnityEngine
             Physics2D.ResetAll();
             SceneManagement.SceneManager.ResetAll();
             Assets.ResetAll();
+            Application.ResetEvents();
         }
     }
 }
