@@ -19,7 +19,7 @@ namespace MELVILIX
         /// <summary>
         /// The tip text of id in the current language, formatted with args when there are any.
         /// </summary>
-        public static string Localize(int id, params object[] args)
+        public static string Localize(this int id, params object[] args)
         {
             string tips = Global.gApp.gGameData.GetTipsInCurLanguage(id);
             if (args == null || args.Length == 0)
@@ -27,6 +27,19 @@ namespace MELVILIX
                 return tips;
             }
             return string.Format(tips, args);
+        }
+
+        /// <summary>
+        /// A tip id kept as text in a table; text that is not a number is shown as it is.
+        /// </summary>
+        public static string Localize(string id, params object[] args)
+        {
+            int tipsId;
+            if (int.TryParse(id, NumberStyles.Integer, CultureInfo.InvariantCulture, out tipsId))
+            {
+                return Localize(tipsId, args);
+            }
+            return id;
         }
 
         public static void Tips(int id)
@@ -67,21 +80,17 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Whole numbers below 10000 as they are; larger ones in K, M, B, T with two decimals cut,
-        /// e.g. 12345 gives "12.34K".
+        /// Below 10000 the number with at most two decimals (1000 gives "1000", 12.5 gives
+        /// "12.5"); larger ones in K, M, B, T with two decimals cut, e.g. 12345 gives "12.34K".
         /// </summary>
-        public static string FormateMoney(double money)
+        public static string FormateMoney(this double money)
         {
-            double val = Math.Floor(money);
-            bool negative = val < 0;
-            if (negative)
-            {
-                val = -val;
-            }
+            bool negative = money < 0;
+            double val = negative ? -money : money;
             string result;
             if (val < 10000)
             {
-                result = val.ToString("0", CultureInfo.InvariantCulture);
+                result = val.ToString("0.##", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -91,10 +100,15 @@ namespace MELVILIX
                     val /= 1000;
                     unit++;
                 }
-                val = Math.Floor(val * 100) / 100;
+                val = Math.Floor(val * 100 + 0.000001) / 100;
                 result = val.ToString("0.##", CultureInfo.InvariantCulture) + m_MoneyUnits[unit];
             }
-            return negative ? "-" + result : result;
+            return negative && result != "0" ? "-" + result : result;
+        }
+
+        public static string FormateMoney(this int money)
+        {
+            return FormateMoney((double)money);
         }
 
         /// <summary>
@@ -282,6 +296,19 @@ namespace MELVILIX
         {
             GameObject effect = Global.gApp.gResMgr.InstantiateObj(path, parent);
             AdaptParticlesLayer(effect, order);
+            return effect;
+        }
+
+        /// <summary>
+        /// As GetEffect, placed at localPosition under parent.
+        /// </summary>
+        public static GameObject GetEffect(string path, Transform parent, int order, Vector3 localPosition)
+        {
+            GameObject effect = GetEffect(path, parent, order);
+            if (effect != null)
+            {
+                effect.transform.localPosition = localPosition;
+            }
             return effect;
         }
 
