@@ -4,7 +4,6 @@ using DG.Tweening;
 using DYProto;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace MELVILIX
 {

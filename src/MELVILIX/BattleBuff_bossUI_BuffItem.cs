@@ -1,7 +1,6 @@
 using DYProto;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace MELVILIX
 {

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using MELVILIX.DataMgr;
 using MELVILIX.Shop;
-using MELVILIX.Achieve;
 using MELVILIX.SDK;
 
 namespace MELVILIX

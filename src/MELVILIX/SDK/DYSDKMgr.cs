@@ -1,5 +1,4 @@
 using com.zw.sdk;
-using com.zw.utils;
 using UnityEngine;
 
 namespace MELVILIX.SDK
