@@ -1,0 +1,156 @@
+// Unity's part of the start: the start scene's nodes, the frame loop and the commands of the
+// player and the screen. Used by Program and by the tests.
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+using MELVILIX;
+
+namespace Start
+{
+    public static class Boot
+    {
+        public const float FrameTime = 1f / 60f;
+        public static bool QuitRequested => EngineLoop.QuitRequested;
+
+        /// <summary>Starts the game-server stand-in on a free port and points GAME_SERVER at it.</summary>
+        public static GameServer.Server StartServer()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = GameServer.Server.Start(port);
+            Environment.SetEnvironmentVariable("GAME_SERVER", server.BaseUrl);
+            return server;
+        }
+
+        /// <summary>The start scene: the nodes App.InitNode looks up under one root.</summary>
+        public static GameObject BuildScene()
+        {
+            var root = new GameObject("Root");
+            new GameObject("RoleNode").transform.SetParent(root.transform, false);
+            var global = new GameObject("Global");
+            global.transform.SetParent(root.transform, false);
+            var cameraNode = new GameObject("CameraNode");
+            cameraNode.transform.SetParent(root.transform, false);
+            var shake = new GameObject("ShakeNode");
+            shake.transform.SetParent(cameraNode.transform, false);
+            shake.AddComponent<ShakecameraControl>();
+            var ctrl = new GameObject("CameraCtrlNode");
+            ctrl.transform.SetParent(shake.transform, false);
+            ctrl.AddComponent<AutoCam>();
+            new GameObject("AnimNode").transform.SetParent(ctrl.transform, false);
+            var uiCamera = new GameObject("UICamera");
+            uiCamera.transform.SetParent(cameraNode.transform, false);
+            uiCamera.AddComponent<Camera>();
+            new GameObject("MapNode").transform.SetParent(root.transform, false);
+            new GameObject("BulletNode").transform.SetParent(root.transform, false);
+            var light = new GameObject("DireLight");
+            light.transform.SetParent(root.transform, false);
+            light.AddComponent<Light>();
+            // Global's Awake needs its sibling nodes in place, so it is added last, as the scene
+            // would hold it when loaded.
+            global.AddComponent<AudioSourceController>();
+            global.AddComponent<Global>();
+            return root;
+        }
+
+        public static void Frame() => EngineLoop.Step(FrameTime);
+
+        public static void Run(float seconds)
+        {
+            for (float t = 0; t < seconds && !QuitRequested; t += FrameTime) Frame();
+        }
+
+        /// <summary>Runs one command line; returns the seconds to wait before the next.</summary>
+        public static float Command(string line)
+        {
+            var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return 0;
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "wait":
+                    return float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
+                case "click":
+                    var go = Find(arg);
+                    if (go == null) Console.WriteLine("click: no active object at " + arg);
+                    else if (!ClickDispatcher.Click(go)) Console.WriteLine("click: nothing took the click on " + arg);
+                    return 0;
+                case "axis":
+                    var xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    ETCInput.SetAxis("Horizontal", float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture));
+                    ETCInput.SetAxis("Vertical", float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture));
+                    return 0;
+                case "key":
+                    if (Enum.TryParse<KeyCode>(arg, true, out var key))
+                    {
+                        Input.SetKey(key, true);
+                        Frame();
+                        Input.SetKey(key, false);
+                    }
+                    else Console.WriteLine("key: unknown key " + arg);
+                    return 0;
+                case "screen":
+                    Console.Write(Screen());
+                    return 0;
+                case "quit":
+                    Application.Quit();
+                    return 0;
+                default:
+                    Console.WriteLine("unknown command: " + parts[0]);
+                    return 0;
+            }
+        }
+
+        /// <summary>The active object at PATH: a full path from a root, or a path that starts at any active object (a panel).</summary>
+        public static GameObject Find(string path)
+        {
+            string first = path.Split('/')[0];
+            string rest = path.Contains('/') ? path.Substring(first.Length + 1) : null;
+            foreach (var go in AllActive())
+            {
+                if (go.name != first) continue;
+                var t = rest == null ? go.transform : go.transform.Find(rest);
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            }
+            return null;
+        }
+
+        static System.Collections.Generic.IEnumerable<GameObject> AllActive()
+        {
+            var stack = new System.Collections.Generic.Stack<Transform>(
+                UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform).Reverse());
+            while (stack.Count > 0)
+            {
+                var t = stack.Pop();
+                if (!t.gameObject.activeSelf) continue;
+                yield return t.gameObject;
+                for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+            }
+        }
+
+        /// <summary>The active UI tree: each object under a Canvas, each Text's content and each Image's sprite.</summary>
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            foreach (var root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+                Dump(root.transform, 0, sb);
+            return sb.ToString();
+        }
+
+        static void Dump(Transform t, int depth, StringBuilder sb)
+        {
+            if (!t.gameObject.activeSelf) return;
+            sb.Append(' ', depth * 2).Append(t.name);
+            var text = t.GetComponent<Text>();
+            if (text != null) sb.Append(" text=\"").Append(text.text).Append('"');
+            var image = t.GetComponent<Image>();
+            if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+            sb.AppendLine();
+            for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);
+        }
+    }
+}
