@@ -41,7 +41,12 @@ namespace Start
             var ctrl = new GameObject("CameraCtrlNode");
             ctrl.transform.SetParent(shake.transform, false);
             ctrl.AddComponent<AutoCam>();
-            new GameObject("AnimNode").transform.SetParent(ctrl.transform, false);
+            var anim = new GameObject("AnimNode");
+            anim.transform.SetParent(ctrl.transform, false);
+            // The rig's camera sits directly under its pivot (PivotBasedCameraRig).
+            var mainCamera = new GameObject("MainCamera");
+            mainCamera.transform.SetParent(anim.transform, false);
+            mainCamera.AddComponent<Camera>();
             var uiCamera = new GameObject("UICamera");
             uiCamera.transform.SetParent(cameraNode.transform, false);
             uiCamera.AddComponent<Camera>();
@@ -121,8 +126,7 @@ namespace Start
 
         static System.Collections.Generic.IEnumerable<GameObject> AllActive()
         {
-            var stack = new System.Collections.Generic.Stack<Transform>(
-                UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform).Reverse());
+            var stack = new System.Collections.Generic.Stack<Transform>(Roots().Reverse());
             while (stack.Count > 0)
             {
                 var t = stack.Pop();
@@ -132,12 +136,16 @@ namespace Start
             }
         }
 
+        // Every active root object, the ones kept across scene loads included.
+        static System.Collections.Generic.IEnumerable<Transform> Roots() =>
+            UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+
         /// <summary>The active UI tree: each object under a Canvas, each Text's content and each Image's sprite.</summary>
         public static string Screen()
         {
             var sb = new StringBuilder();
-            foreach (var root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
-                Dump(root.transform, 0, sb);
+            foreach (var root in Roots())
+                Dump(root, 0, sb);
             return sb.ToString();
         }
 
@@ -145,10 +153,10 @@ namespace Start
         {
             if (!t.gameObject.activeSelf) return;
             sb.Append(' ', depth * 2).Append(t.name);
-            var text = t.GetComponent<Text>();
-            if (text != null) sb.Append(" text=\"").Append(text.text).Append('"');
-            var image = t.GetComponent<Image>();
-            if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+            // GetComponents does not make the blank parts a placeholder answers GetComponent with.
+            foreach (var text in t.GetComponents<Text>()) sb.Append(" text=\"").Append(text.text).Append('"');
+            foreach (var image in t.GetComponents<Image>())
+                if (image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
             sb.AppendLine();
             for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);
         }

@@ -23,8 +23,14 @@ namespace Start
                 lines.CompleteAdding();
             });
             float waitLeft = 0;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            long frames = 0;
             while (!Boot.QuitRequested)
             {
+                // 60 frames a second of real time, so what the game waits for outside the
+                // frame loop (its server, the SDK) answers within the frames it expects.
+                long ahead = (long)(++frames * 1000 / 60) - clock.ElapsedMilliseconds;
+                if (ahead > 0) Thread.Sleep((int)ahead);
                 Boot.Frame();
                 if (waitLeft > 0) { waitLeft -= Boot.FrameTime; continue; }
                 if (lines.IsCompleted) break;

@@ -212,7 +212,9 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+        // The current state plays one clip; no controller data exists here, so it is a blank clip.
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
+            new[] { new AnimatorClipInfo { clip = new AnimationClip { name = gameObject.name }, weight = 1f } };
         public bool IsInTransition(int layerIndex) => false;
         public bool HasState(int layerIndex, int stateID) => true;
 
