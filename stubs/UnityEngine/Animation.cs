@@ -212,7 +212,21 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+        AnimationClip m_BlankClip;
+
+        /// <summary>The clip playing on the layer: the controller's first clip; on a placeholder object
+        /// without a controller, a blank clip of one second named after the object (as the prefab's own
+        /// animator would have had one); otherwise none.</summary>
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            AnimationClip clip = null;
+            if (runtimeAnimatorController != null && runtimeAnimatorController.m_Clips.Count > 0) clip = runtimeAnimatorController.m_Clips[0];
+            else if (gameObject != null && gameObject.isPlaceholder)
+                clip = m_BlankClip ??= new AnimationClip { name = gameObject.name, length = 1f };
+            return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = clip, weight = 1f } };
+        }
+
+        public int GetCurrentAnimatorClipInfoCount(int layerIndex) => GetCurrentAnimatorClipInfo(layerIndex).Length;
         public bool IsInTransition(int layerIndex) => false;
         public bool HasState(int layerIndex, int stateID) => true;
 
