@@ -73,8 +73,42 @@ namespace UnityEngine
             if (touches != null) s_Touches.AddRange(touches);
         }
 
+        static readonly List<Vector2> s_PendingTaps = new List<Vector2>();
+        static readonly List<int> s_EndingTaps = new List<int>();
+
+        /// <summary>A tap: one touch that begins in the next frame and ends (phase Ended) in the frame
+        /// after, then is gone; the left mouse button follows it.</summary>
+        public static void Tap(Vector2 position) => s_PendingTaps.Add(position);
+
         internal static void BeginFrame()
         {
+            // taps: Began -> Ended -> removed
+            foreach (int id in s_EndingTaps)
+            {
+                int i = s_Touches.FindIndex(t => t.fingerId == id);
+                if (i >= 0) s_Touches.RemoveAt(i);
+            }
+            s_EndingTaps.Clear();
+            for (int i = 0; i < s_Touches.Count; i++)
+            {
+                Touch t = s_Touches[i];
+                if (t.fingerId < 1000) continue;
+                t.phase = TouchPhase.Ended;
+                t.tapCount = 1;
+                s_Touches[i] = t;
+                s_EndingTaps.Add(t.fingerId);
+                s_Down.Remove(KeyCode.Mouse0);
+                s_PendingRelease.Add(KeyCode.Mouse0);
+            }
+            foreach (Vector2 p in s_PendingTaps)
+            {
+                s_Touches.Add(new Touch { fingerId = 1000 + s_Touches.Count, position = p, rawPosition = p, phase = TouchPhase.Began, tapCount = 1 });
+                mousePosition = new Vector3(p.x, p.y, 0f);
+                s_Down.Add(KeyCode.Mouse0);
+                s_PendingPress.Add(KeyCode.Mouse0);
+            }
+            s_PendingTaps.Clear();
+
             s_PressedThisFrame.Clear();
             s_ReleasedThisFrame.Clear();
             foreach (KeyCode k in s_PendingPress) s_PressedThisFrame.Add(k);
@@ -92,6 +126,8 @@ namespace UnityEngine
             s_ReleasedThisFrame.Clear();
             s_Axes.Clear();
             s_Touches.Clear();
+            s_PendingTaps.Clear();
+            s_EndingTaps.Clear();
             mousePosition = Vector3.zero;
         }
 
