@@ -532,7 +532,9 @@ namespace UnityEngine
         public const int AllLayers = -1;
 
         public static SimulationMode2D simulationMode { get; set; } = SimulationMode2D.FixedUpdate;
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        /// <summary>The game is seen from above: its project keeps 2D gravity at zero (bodies fall
+        /// otherwise, as nothing in the code counters it).</summary>
+        public static Vector2 gravity { get; set; } = Vector2.zero;
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
         public static bool callbacksOnDisable { get; set; } = true;
@@ -833,6 +835,7 @@ namespace UnityEngine
             s_IgnoredLayers.Clear();
             lock (Collider2D.s_All) Collider2D.s_All.Clear();
             simulationMode = SimulationMode2D.FixedUpdate;
+            gravity = Vector2.zero;
         }
     }
 
