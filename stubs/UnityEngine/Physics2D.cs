@@ -233,7 +233,26 @@ namespace UnityEngine
 
         void IDestroyNotified.OnEngineDestroy() => Physics2D.ColliderGone(this);
 
-        public bool isTrigger { get; set; }
+        bool m_IsTrigger;
+        bool m_IsTriggerSet;
+
+        /// <summary>As set by the code. On a placeholder object (a prefab not written) that the code has
+        /// not set: a trigger when a behaviour of the object (or of its body's object) reacts to
+        /// OnTrigger*2D messages, as the prefab made for that code would have been.</summary>
+        public bool isTrigger
+        {
+            get
+            {
+                if (m_IsTriggerSet || gameObject == null || !gameObject.isPlaceholder) return m_IsTrigger;
+                return Physics2D.HasTriggerHandlers(gameObject) || (attachedRigidbody is Rigidbody2D rb && rb.gameObject != gameObject && Physics2D.HasTriggerHandlers(rb.gameObject));
+            }
+            set
+            {
+                m_IsTrigger = value;
+                m_IsTriggerSet = true;
+            }
+        }
+
         public Vector2 offset { get; set; }
         public float density { get; set; } = 1f;
         public bool usedByEffector { get; set; }
@@ -546,6 +565,18 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
         static readonly HashSet<(Collider2D, Collider2D)> s_IgnoredPairs = new HashSet<(Collider2D, Collider2D)>();
         static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
+
+        internal static bool HasTriggerHandlers(GameObject go)
+        {
+            foreach (Component c in go.ComponentList)
+            {
+                if (!(c is MonoBehaviour mb) || Object.IsNull(mb)) continue;
+                Type t = mb.GetType();
+                if (Lifecycle.FindMethod(t, "OnTriggerEnter2D", 1) != null || Lifecycle.FindMethod(t, "OnTriggerExit2D", 1) != null || Lifecycle.FindMethod(t, "OnTriggerStay2D", 1) != null)
+                    return true;
+            }
+            return false;
+        }
 
         internal static List<Collider2D> LiveColliders()
         {
