@@ -532,7 +532,9 @@ namespace UnityEngine
         public const int AllLayers = -1;
 
         public static SimulationMode2D simulationMode { get; set; } = SimulationMode2D.FixedUpdate;
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        /// <summary>The game is seen from above: its project keeps 2D gravity at zero (bodies fall
+        /// otherwise, as nothing in the code counters it).</summary>
+        public static Vector2 gravity { get; set; } = Vector2.zero;
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
         public static bool callbacksOnDisable { get; set; } = true;
@@ -738,16 +740,24 @@ namespace UnityEngine
 
             List<Collider2D> live = LiveColliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < live.Count; i++)
+            // sweep along x over the colliders' bounding boxes, then test the shapes that may touch
+            int n = live.Count;
+            var boxes = new (Collider2D c, Bounds b, Rigidbody2D rb)[n];
+            for (int i = 0; i < n; i++) boxes[i] = (live[i], live[i].bounds, live[i].attachedRigidbody);
+            Array.Sort(boxes, (x, y) => x.b.min.x.CompareTo(y.b.min.x));
+            for (int i = 0; i < n; i++)
             {
-                Collider2D a = live[i];
-                for (int j = i + 1; j < live.Count; j++)
+                var (a, ab, ra) = boxes[i];
+                float maxX = ab.max.x;
+                for (int j = i + 1; j < n; j++)
                 {
-                    Collider2D b = live[j];
+                    var (b, bb, rbb) = boxes[j];
+                    if (bb.min.x > maxX) break;
+                    if (bb.min.y > ab.max.y || bb.max.y < ab.min.y) continue;
                     if (a.gameObject == b.gameObject) continue;
-                    if (s_IgnoredPairs.Contains((a, b)) || s_IgnoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
                     if (ra != null && ra == rbb) continue;
+                    if (s_IgnoredPairs.Count > 0 && s_IgnoredPairs.Contains((a, b))) continue;
+                    if (s_IgnoredLayers.Count > 0 && s_IgnoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (!Shapes.Overlap(a, b)) continue;
                     now.Add(Key(a, b));
                 }
@@ -825,6 +835,7 @@ namespace UnityEngine
             s_IgnoredLayers.Clear();
             lock (Collider2D.s_All) Collider2D.s_All.Clear();
             simulationMode = SimulationMode2D.FixedUpdate;
+            gravity = Vector2.zero;
         }
     }
 

@@ -269,6 +269,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component found = FindInChildren(this, type, includeInactive);
+            // a placeholder's children are its own parts: a missing one is answered on the object itself
             if (found == null && (includeInactive || activeInHierarchy)) found = PlaceholderAnswer(type);
             return found;
         }
@@ -333,7 +334,7 @@ namespace UnityEngine
                 Component c = t.m_GameObject.GetComponentNoPlaceholder(type);
                 if (c != null) return c;
             }
-            return PlaceholderAnswer(type);
+            return null;
         }
 
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
