@@ -205,8 +205,11 @@ namespace UnityEngine
         internal Component PlaceholderAnswer(Type type)
         {
             if (!isPlaceholder || m_Destroyed) return null;
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            return AddComponentFilled(type, 1);
+            if (!typeof(Component).IsAssignableFrom(type)) return null;
+            Type concrete = Placeholders.Concrete(type);
+            if (concrete == null) return null;
+            Placeholders.BeginBuild();
+            return AddComponentFilled(concrete, 1);
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -266,6 +269,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component found = FindInChildren(this, type, includeInactive);
+            // a placeholder's children are its own parts: a missing one is answered on the object itself
             if (found == null && (includeInactive || activeInHierarchy)) found = PlaceholderAnswer(type);
             return found;
         }
@@ -330,7 +334,7 @@ namespace UnityEngine
                 Component c = t.m_GameObject.GetComponentNoPlaceholder(type);
                 if (c != null) return c;
             }
-            return PlaceholderAnswer(type);
+            return null;
         }
 
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
