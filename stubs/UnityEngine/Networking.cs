@@ -1,8 +1,9 @@
 // Stand-in for Unity's engine (UnityEngine.Networking): UnityWebRequest doing real HTTP through HttpClient.
 // SendWebRequest starts the request in the background and returns an operation that completes on a later
-// frame of the EngineLoop (yield-able in coroutines). With the setting GAME_SERVER (e.g.
-// http://127.0.0.1:5057), requests for the hosts named in the game's DYServerUrl class (and any host under
-// the reserved ".example" domain) are sent to that server instead, path and query kept.
+// frame of the EngineLoop (yield-able in coroutines). Only this machine is ever asked: with the setting
+// GAME_SERVER (e.g. http://127.0.0.1:5057) a request for any other host (the game's server hosts in
+// DYServerUrl, the addresses the shell names) goes to that server, path and query kept; without it such a
+// request fails as a connection error, as the game's servers cannot be reached from here.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -211,6 +212,7 @@ namespace UnityEngine.Networking
         {
             try
             {
+                if (target == null) throw new HttpRequestException("Cannot connect to destination host");
                 using var msg = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), target);
                 if (uploadHandler != null && uploadHandler.data != null)
                 {
@@ -270,38 +272,15 @@ namespace UnityEngine.Networking
         }
     }
 
-    /// <summary>Where requests for the game server's hosts go when GAME_SERVER is set.</summary>
+    /// <summary>Where a request goes: loopback addresses as they are, any other host to GAME_SERVER
+    /// (null when it is not set).</summary>
     internal static class Redirect
     {
-        static HashSet<string> s_Hosts;
-
-        static HashSet<string> Hosts
-        {
-            get
-            {
-                if (s_Hosts != null) return s_Hosts;
-                var hosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-                Type t = TypeFinder.Find("DYServerUrl");
-                if (t != null)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
-                    {
-                        if (f.FieldType != typeof(string)) continue;
-                        if (f.GetValue(null) is string s && Uri.TryCreate(s, UriKind.Absolute, out Uri u)) hosts.Add(u.Host);
-                    }
-                }
-                s_Hosts = hosts;
-                return hosts;
-            }
-        }
-
         internal static string Apply(string url)
         {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri u) || u.IsLoopback) return url;
             string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-            if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out Uri u)) return url;
-            bool ours = Hosts.Contains(u.Host) || u.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase) || u.Host.Equals("example", StringComparison.OrdinalIgnoreCase);
-            if (!ours) return url;
-            return server.TrimEnd('/') + u.PathAndQuery;
+            return string.IsNullOrEmpty(server) ? null : server.TrimEnd('/') + u.PathAndQuery;
         }
     }
 }
