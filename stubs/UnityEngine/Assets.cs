@@ -448,6 +448,14 @@ namespace UnityEngine
                 if (IsStandIn(f.DeclaringType)) continue;
                 Type t = f.FieldType;
                 object cur = f.GetValue(target);
+                // A container the class already made (a field initialiser) is filled in place, as
+                // the prefab's data would overwrite it.
+                if (cur != null && !(cur is Object) && !(cur is string) && !t.IsArray && !t.IsValueType
+                    && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && HasReferenceFields(t))
+                {
+                    if (depth <= MaxDepth) FillFields(cur, Child(host, f.Name), depth + 1, true);
+                    continue;
+                }
                 if (cur != null && !(cur is Object o && Object.IsNull(o))) continue;
                 try
                 {
