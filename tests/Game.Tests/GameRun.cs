@@ -1,0 +1,93 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using MELVILIX;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The program booted in this process through the start program's own code (Start.Boot), on a
+    /// data folder of its own, with frames run at 60 a second of real time as the start does.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        readonly GameServer.Server m_Server;
+        public string DataDir { get; }
+
+        public GameRun(string dataDir = null)
+        {
+            DataDir = dataDir ?? NewDataDir();
+            EngineLoop.Reset();
+            com.zw.sdk.CPSSDK.Reset();
+            EngineLoop.DataDir = DataDir;
+            Global.gApp = new App();
+            m_Server = Start.Boot.StartServer();
+            Start.Boot.BuildScene();
+        }
+
+        public static string NewDataDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>Runs frames until the condition holds; false after the given seconds.</summary>
+        public bool RunUntil(Func<bool> done, double seconds = 60)
+        {
+            var clock = Stopwatch.StartNew();
+            long frames = 0;
+            while (clock.Elapsed.TotalSeconds < seconds)
+            {
+                long ahead = ++frames * 1000 / 60 - clock.ElapsedMilliseconds;
+                if (ahead > 0) Thread.Sleep((int)ahead);
+                Start.Boot.Frame();
+                if (done()) return true;
+            }
+            return false;
+        }
+
+        public void Run(double seconds) => RunUntil(() => false, seconds);
+
+        public static bool PanelOpen(string name) => Start.Boot.Find(name) != null;
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            com.zw.sdk.CPSSDK.Reset();
+            m_Server.Stop();
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    /// <summary>The start program run as its own process, as README starts it.</summary>
+    public static class StartProcess
+    {
+        /// <summary>Feeds the command lines to the start program on a data folder; returns what it printed.</summary>
+        public static string Run(string dataDir, params string[] commands)
+        {
+            var psi = new ProcessStartInfo("dotnet", typeof(Start.Boot).Assembly.Location)
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            psi.Environment["GAME_DATA_DIR"] = dataDir;
+            using var process = Process.Start(psi);
+            var output = process.StandardOutput.ReadToEndAsync();
+            process.StandardError.ReadToEndAsync();
+            foreach (string line in commands) process.StandardInput.WriteLine(line);
+            process.StandardInput.Close();
+            Assert.True(process.WaitForExit(120_000), "the start program did not quit");
+            return output.Result;
+        }
+    }
+}
