@@ -25,6 +25,11 @@ namespace Game.Tests
             EngineLoop.Reset();
             com.zw.sdk.CPSSDK.Reset();
             EngineLoop.DataDir = DataDir;
+            // A launch: the game keeps its save folders in statics set once per process.
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            typeof(MELVILIX.Skip.IoUtils).GetField("PersitentPath", flags).SetValue(null, Path.Combine(DataDir, "gad") + "/");
+            typeof(MELVILIX.Skip.IoUtils).GetField("BundlePath", flags).SetValue(null, Path.Combine(DataDir, "bundle") + "/");
+            Directory.CreateDirectory(Path.Combine(DataDir, "gad"));
             Global.gApp = new App();
             m_Server = Start.Boot.StartServer();
             Start.Boot.BuildScene();
