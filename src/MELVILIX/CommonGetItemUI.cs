@@ -43,6 +43,28 @@ namespace MELVILIX
         }
 
         /// <summary>
+        /// Opened with item entries ("itemId|count"), it shows them; counts go through
+        /// DropGoldCount as the granting side does.
+        /// </summary>
+        public override void OnShow(IEventArgs args)
+        {
+            base.OnShow(args);
+            var itemArgs = args as CommonGetItemUI_CommonGetItemUI_Tips_itemOpenEventArgs;
+            if (itemArgs == null || itemArgs.Items == null)
+            {
+                return;
+            }
+            var itemList = new List<DYItemDTO>();
+            foreach (var entry in itemArgs.Items)
+            {
+                var parts = entry.Split('|');
+                int itemId = int.Parse(parts[0]);
+                itemList.Add(DYItemDTO.CreateItemDto(itemId, DataMgr.DYDropMgr.DropGoldCount(itemId, double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)), 0));
+            }
+            ShowReward(itemList);
+        }
+
+        /// <summary>
         /// A non-null action replaces the close callback; null keeps the callback already set.
         /// </summary>
         public void ShowReward(List<DYItemDTO> itemList, Action action = null, int titleTipsId = 2006)

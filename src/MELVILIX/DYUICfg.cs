@@ -143,6 +143,17 @@ namespace MELVILIX
         public static string BeHitted = "BeHitted";
         public static string UnlockSystemUI = "UnlockSystemUI";//解锁新系统
         public static string CommonGetItemUI = "CommonGetItemUI"; // 获取道具过程界面
+        /// <summary>
+        /// CommonGetItemUI opened with a CommonGetItemUI_CommonGetItemUI_Tips_itemOpenEventArgs: it
+        /// shows the "itemId|count" entries it carries.
+        /// </summary>
+        public static string CommonGetItemUI_CommonGetItemUI_Tips_itemOpen = "CommonGetItemUI_CommonGetItemUI_Tips_itemOpen";
+        /// <summary>
+        /// Parts of the daily shop's special offer, loaded through DYUiMgr.GetUiPrefab and never
+        /// opened as panels.
+        /// </summary>
+        public static string DailyShopNode_DailyOldShop_DailyOldShopOpen = "DailyShopNode_DailyOldShop_DailyOldShopOpen";
+        public static string DailyShopNode_DailyOldShop_DailyOldShopClose = "DailyShopNode_DailyOldShop_DailyOldShopClose";
         public static string ChooseItemUI = "ChooseItemUI"; // 挑选道具界面
         /// <summary>
         /// Unlike CommonGetItemUI, which is masked at Order -1000, this animated variant has no
@@ -642,6 +653,24 @@ namespace MELVILIX
                 Order=-1000,
                 TouchMaskName="Canvas1",
                 TouchEmptyClose=true,
+            }},
+            {CommonGetItemUI_CommonGetItemUI_Tips_itemOpen, new WndUICfg()
+            {
+                ResPath="PrefabsN/UI/CommonGetItemUI/CommonGetItemUI",
+                NoTouchMask=false,
+                UILevel=WndAttribute.TOOLTIP,
+                AddRoot=true,
+                Order=-1000,
+                TouchMaskName="Canvas1",
+                TouchEmptyClose=true,
+            }},
+            {DailyShopNode_DailyOldShop_DailyOldShopOpen, new WndUICfg()
+            {
+                ResPath="PrefabsN/UI/Shop/DailyShopNode_DailyOldShop_DailyOldShopOpen",
+            }},
+            {DailyShopNode_DailyOldShop_DailyOldShopClose, new WndUICfg()
+            {
+                ResPath="PrefabsN/UI/Shop/DailyShopNode_DailyOldShop_DailyOldShopClose",
             }},
             {ChooseItemUI, new WndUICfg()//挑选道具界面
             {

@@ -96,6 +96,20 @@ namespace MELVILIX
             return OpenUIImp(uiCfg,panelName,args);
         }
 
+        /// <summary>
+        /// The prefab of a configured key, loaded but not instantiated; null for an unknown key.
+        /// </summary>
+        public GameObject GetUiPrefab(string panelName)
+        {
+            WndUICfg uiCfg;
+            if (!DYUICfg.gUIInfo.TryGetValue(panelName, out uiCfg))
+            {
+                Debug.LogError("error ====== ui not exit ==== " + panelName);
+                return null;
+            }
+            return Global.gApp.gResMgr.LoadAssets<GameObject>(uiCfg.ResPath, ResMgr.ResType.Prefab);
+        }
+
         private DYBaseUI CreateUI(WndUICfg uiInfo,string name)
         {
             return Global.gApp.gResMgr.InstantiateObj(uiInfo.ResPath).GetComponent<DYBaseUI>(); 

@@ -83,7 +83,7 @@ namespace MELVILIX
         {
             // Loads the offer row that InitUI and the buy button read. Calling InitUI before
             // InitOnce would hit a null dailyOldShopItem.
-            dailyOldShopItem = Global.gApp.gGameData.Shop_DailyOld.Get(PribeLorData.SHOP_DAILY_OLD_ID);
+            dailyOldShopItem = Global.gApp.gGameData.Shop_DailyOld.Get(Data.GameDatas.SHOP_DAILY_OLD_ID);
             btn_dosShop_buy.button.onClick.RemoveListener(OnBtnClickBuy);
             btn_dosShop_buy.button.onClick.AddListener(OnBtnClickBuy);
             btn_dosShop_buy.text.text = UiTools.GetCurrencyIconText(dailyOldShopItem.package);

@@ -142,6 +142,13 @@ namespace MELVILIX.Data
         public DYShop_Dailyshop Shop_Dailyshop { get; private set; }
 
         /// <summary>
+        /// 商店-老玩家每日特惠, and the id of the row the daily shop offers.
+        /// </summary>
+        public DYShop_DailyOld Shop_DailyOld { get; private set; }
+
+        public const int SHOP_DAILY_OLD_ID = 1;
+
+        /// <summary>
         /// 商店-钻石商店
         /// </summary>
         public DYShop_DiamondsSale Shop_DiamondsSale { get; private set; }
@@ -433,6 +440,7 @@ namespace MELVILIX.Data
             Shop_DailyShopGroup = Global.gApp.gResMgr.LoadGameDataN<DYShop_DailyShopGroup>("DYShop_DailyShopGroup");
             Shop_DiamondsSale = Global.gApp.gResMgr.LoadGameDataN<DYShop_DiamondsSale>("DYShop_DiamondsSale");
             Shop_Dailyshop = Global.gApp.gResMgr.LoadGameDataN<DYShop_Dailyshop>("DYShop_Dailyshop");
+            Shop_DailyOld = Global.gApp.gResMgr.LoadGameDataN<DYShop_DailyOld>("DYShop_DailyOld");
             Shop_GoldsSale = Global.gApp.gResMgr.LoadGameDataN<DYShop_GoldsSale>("DYShop_GoldsSale");
             DropData = Global.gApp.gResMgr.LoadGameDataN<DYDrop>("DYDrop");
             QuestsData = Global.gApp.gResMgr.LoadGameDataN<DYQuests>("DYQuests");

@@ -350,6 +350,28 @@ namespace MELVILIX.DataMgr
                    <= 0;
         }
 
+        /// <summary>
+        /// Buys the one-time special offer: pays its package ("itemId|price"), grants its content
+        /// ("itemId|count") and ends the offer's countdown, so HasClickDailyold turns true.
+        /// Returns the granted item, or null when the price cannot be paid.
+        /// </summary>
+        public DYItemDTO DailyShopSpecialFirstBuy(DYShopDailyOldItem dailyOldItem)
+        {
+            string[] price = dailyOldItem.package.Split('|');
+            DYItemDTO reduceItemDto = DYItemDTO.GetItemDto(int.Parse(price[0]), double.Parse(price[1], System.Globalization.CultureInfo.InvariantCulture), 4);
+            if (!Global.gApp.gGameItemFactory.ReduceItem(reduceItemDto))
+            {
+                return null;
+            }
+
+            string[] content = dailyOldItem.content.Split('|');
+            DYItemDTO itemDto = DYDropMgr.DropGoldNewItemDTO(int.Parse(content[0]), int.Parse(content[1]), 4);
+            Global.gApp.gGameItemFactory.AddItem(itemDto);
+            Global.gApp.gSystemMgr.gTimeFreshMgr.UnRegister(20002, TimeFreshCallBack);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShopStateChange);
+            return itemDto;
+        }
+
         public string GetDailySaleCountString(DYShop_DailyshopItem dailyshopItem)
         {
             return (ADDailyShopCount-GetDailySaleCount(dailyshopItem.id)).ToString()+"/"+ADDailyShopCount.ToString();
