@@ -67,7 +67,7 @@ namespace Game.Tests
                 Assert.Equal($"{shop.ADShopGoldCount - 1}/{shop.ADShopGoldCount}", GoldTile(ad).txt_goldFree.text.text);
                 gold = Items.GetItemCount(Gold);
                 diamonds = Items.GetItemCount(Diamond);
-                game.Run(0.2);
+                game.Run(0.2); // the managers write their saves on the next frames
             }
 
             // Saved: a third start reads the same currencies and the used view back.
