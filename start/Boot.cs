@@ -15,13 +15,13 @@ namespace Start
         public static bool QuitRequested => EngineLoop.QuitRequested;
 
         /// <summary>Starts the game-server stand-in on a free port and points GAME_SERVER at it.</summary>
-        public static GameServer.Server StartServer()
+        public static GameServer.Server StartServer(GameServer.ServerOptions options = null)
         {
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             listener.Start();
             int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var server = GameServer.Server.Start(port);
+            var server = GameServer.Server.Start(port, options ?? GameServer.ServerOptions.FromEnvironment());
             Environment.SetEnvironmentVariable("GAME_SERVER", server.BaseUrl);
             return server;
         }

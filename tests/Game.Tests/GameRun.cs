@@ -18,8 +18,10 @@ namespace Game.Tests
     {
         readonly GameServer.Server m_Server;
         public string DataDir { get; }
+        /// <summary>The game-server stand-in this launch talks to.</summary>
+        public GameServer.Server Server => m_Server;
 
-        public GameRun(string dataDir = null)
+        public GameRun(string dataDir = null, GameServer.ServerOptions serverOptions = null)
         {
             DataDir = dataDir ?? NewDataDir();
             EngineLoop.Reset();
@@ -31,7 +33,7 @@ namespace Game.Tests
             typeof(MELVILIX.Skip.IoUtils).GetField("BundlePath", flags).SetValue(null, Path.Combine(DataDir, "bundle") + "/");
             Directory.CreateDirectory(Path.Combine(DataDir, "gad"));
             Global.gApp = new App();
-            m_Server = Start.Boot.StartServer();
+            m_Server = Start.Boot.StartServer(serverOptions);
             Start.Boot.BuildScene();
         }
 

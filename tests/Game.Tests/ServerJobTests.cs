@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using MELVILIX;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The jobs that talk to the game's server: mail, the tower PvP season, web time.</summary>
+    public class ServerJobTests
+    {
+        /// <summary>A data folder whose first start (the first pass's battle) is behind it.</summary>
+        static string PlayedOnce()
+        {
+            string dir = GameRun.NewDataDir();
+            using (var first = new GameRun(dir))
+            {
+                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
+            }
+            return dir;
+        }
+
+        static void Click(string path)
+        {
+            var go = Start.Boot.Find(path);
+            Assert.True(go != null, "no active object at " + path);
+            Assert.True(ClickDispatcher.Click(go), "nothing took the click on " + path);
+        }
+
+        [Fact]
+        public void AMailHeldOnTheServerShowsInTheMailPanelAndItsRewardIsDrawn()
+        {
+            string dir = PlayedOnce();
+            using var game = new GameRun(dir);
+            game.Server.AddMail(null, new GameServer.Mail
+            {
+                MailUid = 501,
+                Title = "Gift",
+                Content = "For you",
+                Rewards = { new KeyValuePair<string, double>("7002", 30) },
+            });
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+            var mails = Global.gApp.gSystemMgr.gMailMgr;
+            Assert.True(game.RunUntil(() => mails.IsValid("501"), 10));
+            string uid = mails.GetLocalData().UID;
+            Assert.True(game.Server.IsMailDrawn(uid, 501));
+
+            double diamonds = Global.gApp.gGameItemFactory.GetItemCount(7002);
+            Click("NMainUi(Clone)/m_Mail");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("MailUI(Clone)"), 5));
+            Assert.Equal("Gift", Start.Boot.Find("MailUI(Clone)/m_mailitem(Clone)/m_Title").GetComponent<Text>().text);
+
+            Click("MailUI(Clone)/m_mailitem(Clone)/m_Btn");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("MailUIDetails(Clone)"), 5));
+            Assert.Equal("For you", Start.Boot.Find("MailUIDetails(Clone)/m_txt_mailContent").GetComponent<Text>().text);
+            Click("MailUIDetails(Clone)/m_btn_claim");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            Assert.Equal(diamonds + 30, Global.gApp.gGameItemFactory.GetItemCount(7002));
+            Assert.False(mails.IsValid("501"));
+        }
+    }
+}
