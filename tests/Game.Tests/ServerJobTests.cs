@@ -57,5 +57,34 @@ namespace Game.Tests
             Assert.Equal(diamonds + 30, Global.gApp.gGameItemFactory.GetItemCount(7002));
             Assert.False(mails.IsValid("501"));
         }
+
+        [Fact]
+        public void AServerClockFarFromTheDevicesTimeOpensTheTimeErrorAndStopsTheStart()
+        {
+            var clock = new GameServer.ServerOptions { Clock = () => System.DateTimeOffset.UtcNow.AddDays(2) };
+            using var game = new GameRun(null, clock);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("TimeErrorUI(Clone)"), 20));
+            game.Run(1);
+            Assert.Null(Global.gApp.CurBattleScene);
+
+            // Its one button quits the game.
+            Click("TimeErrorUI(Clone)/m_Confirm");
+            Assert.True(UnityEngine.EngineLoop.QuitRequested);
+        }
+
+        [Fact]
+        public void TheTowerSeasonOpensFromTheServerAndTheRankComesFromItsAnswer()
+        {
+            string dir = PlayedOnce();
+            using var game = new GameRun(dir);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+            var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            bool? opened = null;
+            Global.gApp.gGlobal.StartCoroutine(season.GetSeasonDataByServer(true, ok => opened = ok));
+            Assert.True(game.RunUntil(() => opened != null, 10));
+            Assert.True(opened);
+            Assert.Equal(1, season.GetSeason());
+            Assert.Equal(1, season.GetRank());
+        }
     }
 }
