@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using MELVILIX;
 using UnityEngine.UI;
 using Xunit;
@@ -77,14 +78,54 @@ namespace Game.Tests
         {
             string dir = PlayedOnce();
             using var game = new GameRun(dir);
+            // Another player of the same tier already scored on the server.
+            Send(game, DYSeasonDataServer.GetReq(new DYSeasonDataServerReq("Rival", "rival", 0, 100, 0, 0)));
+            Send(game, DYSeasonChangeScoreServer.GetReq(new DYSeasonChangeScoreServerReq("rival", 0, 900)));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+
+            // The season panel's own call (OpenTowerPvpUi) while the system is still locked.
+            var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            Open(game, season);
+            Assert.Equal(1, season.GetSeason());
+            Assert.Equal(2, season.GetRank());
+        }
+
+        [Fact]
+        public void AFinishedStageIsSettledWithTheServersRankOnTheNextOpen()
+        {
+            string dir = PlayedOnce();
+            var later = System.TimeSpan.Zero;
+            using var game = new GameRun(dir, new GameServer.ServerOptions { Clock = () => System.DateTimeOffset.UtcNow + later });
+            Send(game, DYSeasonDataServer.GetReq(new DYSeasonDataServerReq("Rival", "rival", 0, 100, 0, 0)));
+            Send(game, DYSeasonChangeScoreServer.GetReq(new DYSeasonChangeScoreServerReq("rival", 0, 900)));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
             var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            Open(game, season);
+            Assert.Equal(1, season.GetLocalData().Stage);
+            Assert.False(season.IsShowRankSettlement());
+
+            // A week later on the server the first stage is over: its rewards are received.
+            later = System.TimeSpan.FromDays(7);
+            Open(game, season);
+            var settled = season.GetLocalData().PvpSettlement;
+            Assert.True(season.IsShowRankSettlement());
+            Assert.Equal((1, 1, 2), (settled.SeasonId, settled.SeasonStage, settled.RankNum));
+            Assert.Equal(2, season.GetLocalData().Stage);
+        }
+
+        static void Open(GameRun game, MELVILIX.DataMgr.DYTowerPvpSeasonMgr season)
+        {
             bool? opened = null;
             Global.gApp.gGlobal.StartCoroutine(season.GetSeasonDataByServer(true, ok => opened = ok));
             Assert.True(game.RunUntil(() => opened != null, 10));
             Assert.True(opened);
-            Assert.Equal(1, season.GetSeason());
-            Assert.Equal(1, season.GetRank());
+        }
+
+        static void Send(GameRun game, UnityEngine.Networking.UnityWebRequest request)
+        {
+            var op = request.SendWebRequest();
+            Assert.True(game.RunUntil(() => op.isDone, 5));
+            Assert.Equal(0, DYSeasonChangeScoreServer.GetResp(request.downloadHandler.text).code);
         }
     }
 }
