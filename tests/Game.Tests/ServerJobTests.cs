@@ -60,6 +60,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MailsTheConditionsRuleOutAreNotKeptAndOnlyThoseOfAnotherNationAreSentBack()
+        {
+            string dir = PlayedOnce();
+            using var game = new GameRun(dir);
+            game.Server.AddMail(null, new GameServer.Mail { MailUid = 601, Title = "Plain" });
+            game.Server.AddMail(null, new GameServer.Mail { MailUid = 602, Title = "Elsewhere", Conditions = { ["nation"] = "zz" } });
+            game.Server.AddMail(null, new GameServer.Mail { MailUid = 603, Title = "Newer", Conditions = { ["version"] = "v_unseen" } });
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+            var mails = Global.gApp.gSystemMgr.gMailMgr;
+            string uid = mails.GetLocalData().UID;
+            Assert.True(game.RunUntil(() => game.Server.IsMailDrawn(uid, 601), 10));
+
+            Assert.Equal(new[] { "601" }, mails.GetAllMails().Keys);
+            Assert.True(game.Server.IsMailDrawn(uid, 602));
+            Assert.False(game.Server.IsMailDrawn(uid, 603));
+        }
+
+        [Fact]
         public void AServerClockFarFromTheDevicesTimeOpensTheTimeErrorAndStopsTheStart()
         {
             var clock = new GameServer.ServerOptions { Clock = () => System.DateTimeOffset.UtcNow.AddDays(2) };
