@@ -101,11 +101,16 @@ namespace Game.Tests
             Send(game, DYSeasonChangeScoreServer.GetReq(new DYSeasonChangeScoreServerReq("rival", 0, 900)));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
 
-            // The season panel's own call (OpenTowerPvpUi) while the system is still locked.
+            // The season panel's own call (OpenTowerPvpUi), made while the system is still locked.
             var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
-            Open(game, season);
+            Assert.True(Open(game, season));
             Assert.Equal(1, season.GetSeason());
             Assert.Equal(2, season.GetRank());
+
+            // With the server out of reach the open fails and the season kept stays.
+            game.Server.Stop();
+            Assert.False(Open(game, season));
+            Assert.Equal((1, 2), (season.GetSeason(), season.GetRank()));
         }
 
         [Fact]
@@ -118,25 +123,26 @@ namespace Game.Tests
             Send(game, DYSeasonChangeScoreServer.GetReq(new DYSeasonChangeScoreServerReq("rival", 0, 900)));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
             var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
-            Open(game, season);
+            Assert.True(Open(game, season));
             Assert.Equal(1, season.GetLocalData().Stage);
             Assert.False(season.IsShowRankSettlement());
 
             // A week later on the server the first stage is over: its rewards are received.
             later = System.TimeSpan.FromDays(7);
-            Open(game, season);
+            Assert.True(Open(game, season));
             var settled = season.GetLocalData().PvpSettlement;
             Assert.True(season.IsShowRankSettlement());
             Assert.Equal((1, 1, 2), (settled.SeasonId, settled.SeasonStage, settled.RankNum));
             Assert.Equal(2, season.GetLocalData().Stage);
         }
 
-        static void Open(GameRun game, MELVILIX.DataMgr.DYTowerPvpSeasonMgr season)
+        /// <summary>The season panel's own call (OpenTowerPvpUi): whether the server answered.</summary>
+        static bool Open(GameRun game, MELVILIX.DataMgr.DYTowerPvpSeasonMgr season)
         {
             bool? opened = null;
             Global.gApp.gGlobal.StartCoroutine(season.GetSeasonDataByServer(true, ok => opened = ok));
             Assert.True(game.RunUntil(() => opened != null, 10));
-            Assert.True(opened);
+            return opened.Value;
         }
 
         static void Send(GameRun game, UnityEngine.Networking.UnityWebRequest request)
