@@ -43,6 +43,10 @@ namespace Start
             ctrl.AddComponent<AutoCam>();
             var anim = new GameObject("AnimNode");
             anim.transform.SetParent(ctrl.transform, false);
+            // The camera's boss and vehicle shows (DYAIMonster, the ShockPlay steps) find their
+            // mover here, with the animator it plays.
+            anim.AddComponent<Animator>();
+            anim.AddComponent<MoveToBoss>();
             // The rig's camera sits directly under its pivot (PivotBasedCameraRig).
             var mainCamera = new GameObject("MainCamera");
             mainCamera.transform.SetParent(anim.transform, false);
