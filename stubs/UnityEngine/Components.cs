@@ -189,6 +189,9 @@ namespace UnityEngine
             {
                 GameObject go = r.gameObject;
                 if (go == null || go.m_IsAsset) continue;
+                // A behaviour gets its Start before any message of the render: an object made this
+                // frame is judged once its behaviours have started.
+                if (go.ComponentList.Exists(c => c is MonoBehaviour mb && !IsNull(mb) && mb.m_Awoken && !mb.m_Started && mb.isActiveAndEnabled)) continue;
                 bool visible = r.enabled && go.activeInHierarchy && Array.Exists(cams, c => (c.cullingMask & (1 << go.layer)) != 0);
                 if (visible == r.m_WasVisible) continue;
                 r.m_WasVisible = visible;
