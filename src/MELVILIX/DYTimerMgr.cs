@@ -5,7 +5,7 @@ namespace MELVILIX
 {
     /// <summary>
     /// Timers ticked by DUpdate. AddTimer(interval, times, callBack) calls callBack every interval
-    /// seconds, times times in all; callBack gets the time since its last call and whether this is
+    /// seconds, times times in all (0 or less: until the timer is removed); callBack gets the time since its last call and whether this is
     /// the last call. Ids start at 1, so -1 and 0 never name a timer. Timers may be added or
     /// removed from inside a callback.
     /// </summary>
@@ -31,7 +31,7 @@ namespace MELVILIX
             TimerItem item = new TimerItem();
             item.Id = ++m_NextId;
             item.Interval = interval > 0 ? interval : 0;
-            item.LeftTimes = times;
+            item.LeftTimes = times > 0 ? times : int.MaxValue;
             item.Elapsed = 0;
             item.CallBack = callBack;
             if (m_Updating)

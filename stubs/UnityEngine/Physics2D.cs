@@ -2,7 +2,8 @@
 // transform's z rotation), Rigidbody2D moved by its velocity, overlap and ray queries computed against the
 // colliders that exist, and Physics2D.Simulate raising OnTriggerEnter2D / OnTriggerStay2D / OnTriggerExit2D
 // on the behaviours of both objects (by message name, as the engine does). LayerMask gives layer numbers
-// to names: the engine's built-in names, then new names in the order they are asked for from layer 8 on.
+// to names: the engine's built-in names and the project's (assets/ProjectSettings/TagManager.json), then
+// new names in the order they are asked for from layer 8 on.
 using System;
 using System.Collections.Generic;
 
@@ -71,6 +72,26 @@ namespace UnityEngine
             s_Names[2] = "Ignore Raycast";
             s_Names[4] = "Water";
             s_Names[5] = "UI";
+            // The project's own layers, as its settings (TagManager) name them:
+            // <AssetsDir>/ProjectSettings/TagManager.json, {"layers": ["Default", ..., 32 names]}.
+            try
+            {
+                string file = System.IO.Path.Combine(EngineLoop.AssetsDir, "ProjectSettings", "TagManager.json");
+                if (!System.IO.File.Exists(file)) return;
+                using var doc = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file));
+                int i = 0;
+                foreach (var e in doc.RootElement.GetProperty("layers").EnumerateArray())
+                {
+                    if (i >= 32) break;
+                    string n = e.GetString();
+                    if (!string.IsNullOrEmpty(n)) s_Names[i] = n;
+                    i++;
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("LayerMask: project layers not read: " + e.Message);
+            }
         }
 
         int m_Mask;
