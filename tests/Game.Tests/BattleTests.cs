@@ -1,0 +1,50 @@
+using MELVILIX;
+using MELVILIX.DataMgr;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BattleTests
+    {
+        [Fact]
+        public void TheFirstPassIsWonByFightingItsWavesAndLeadsBackToTheMainScene()
+        {
+            using var game = new GameRun();
+            // The first pass opens with the control tutorial, which holds the battle until a touch.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
+            var battle = Global.gApp.CurBattleScene;
+            Assert.True(battle.IsPausing());
+            Input.Tap(new Vector2(360, 640));
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("BattleControlGuid(Clone)") && !battle.IsPausing(), 2));
+
+            // The joystick moves the hero.
+            var hero = battle.PlayerMgr.HeroPlayer;
+            float startX = hero.transform.position.x;
+            ETCInput.SetAxis("Horizontal", 1f);
+            game.Run(0.3);
+            ETCInput.SetAxis("Horizontal", 0f);
+            Assert.True(hero.transform.position.x > startX + 0.1f);
+
+            // The hero fires at the monsters of both waves on its own; the exp tutorial is closed
+            // by its button when it shows. The pass is won when its time runs out.
+            double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
+            Assert.True(game.RunUntil(() =>
+            {
+                var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
+                if (close != null) ClickDispatcher.Click(close);
+                return GameRun.PanelOpen("BattleWin(Clone)");
+            }, 40));
+            Assert.Equal(DYBattleResult.Win, battle.Result);
+            // Waves 1001 and 1002 bring 3 monsters each, all shot down before the time ran out.
+            Assert.Equal(6, battle.WaveMgr.GetKilledMonsterCount());
+            Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(DYPassMgr.FirstPass));
+            Assert.True(Global.gApp.gSystemMgr.gGuideMgr.IsFinished(DYGuidType.BattleProp));
+            Assert.True(Global.gApp.gGameItemFactory.GetItemCount(7001) > gold);
+
+            ClickDispatcher.Click(Start.Boot.Find("BattleWin(Clone)/m_Btn2"));
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
+        }
+    }
+}
