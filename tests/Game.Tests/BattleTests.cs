@@ -27,13 +27,16 @@ namespace Game.Tests
             ETCInput.SetAxis("Horizontal", 0f);
             Assert.True(hero.transform.position.x > startX + 0.1f);
 
-            // The hero fires at the monsters of both waves on its own; the exp tutorial is closed
-            // by its button when it shows. The pass is won when its time runs out.
+            // The hero fires at the monsters of both waves on its own. The player closes the exp
+            // tutorial by its button and, on each level up, takes the perk shown first. The pass
+            // is won when its time runs out.
             double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
             Assert.True(game.RunUntil(() =>
             {
                 var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
                 if (close != null) ClickDispatcher.Click(close);
+                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
+                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
                 return GameRun.PanelOpen("BattleWin(Clone)");
             }, 40));
             Assert.Equal(DYBattleResult.Win, battle.Result);
@@ -41,6 +44,7 @@ namespace Game.Tests
             Assert.Equal(6, battle.WaveMgr.GetKilledMonsterCount());
             Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(DYPassMgr.FirstPass));
             Assert.True(Global.gApp.gSystemMgr.gGuideMgr.IsFinished(DYGuidType.BattleProp));
+            Assert.NotEmpty(battle.PassInfo.AllSelectCiTiaoGroup);
             Assert.True(Global.gApp.gGameItemFactory.GetItemCount(7001) > gold);
 
             ClickDispatcher.Click(Start.Boot.Find("BattleWin(Clone)/m_Btn2"));
