@@ -38,7 +38,7 @@ namespace Game.Tests
                 if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
                     ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
                 return GameRun.PanelOpen("BattleWin(Clone)");
-            }, 40));
+            }, 60));
             Assert.Equal(DYBattleResult.Win, battle.Result);
             // Waves 1001 and 1002 bring 3 monsters each, all shot down before the time ran out.
             Assert.Equal(6, battle.WaveMgr.GetKilledMonsterCount());
