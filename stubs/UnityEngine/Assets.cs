@@ -417,34 +417,9 @@ namespace UnityEngine
             go.Unregister();
             go.m_IsAsset = true;
             go.isPlaceholder = true;
-            AddDescribedNodes(go, key);
             Type t = TypeFinder.Find(name, typeof(MonoBehaviour));
             if (t != null) go.AddComponentFilled(t, 0);
             return go;
-        }
-
-        /// <summary>The parts of a prefab that no code asks for by name (a renderer with its listener on
-        /// a model node), as its .prefab file would hold them: &lt;AssetsDir&gt;/&lt;key&gt;.prefab.json,
-        /// {"nodes": [{"path": "ModelNode/hero", "components": ["MeshRenderer", "DYVisibleListener"]}]}.</summary>
-        static void AddDescribedNodes(GameObject root, string key)
-        {
-            string file = Path.Combine(EngineLoop.AssetsDir, Assets.StripExtension(key.Replace('\\', '/')) + ".prefab.json");
-            if (!File.Exists(file)) return;
-            using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
-            foreach (JsonElement node in doc.RootElement.GetProperty("nodes").EnumerateArray())
-            {
-                GameObject host = root;
-                string path = node.TryGetProperty("path", out JsonElement p) ? p.GetString() : "";
-                foreach (string part in (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries))
-                    host = Child(host, part);
-                if (!node.TryGetProperty("components", out JsonElement comps)) continue;
-                foreach (JsonElement c in comps.EnumerateArray())
-                {
-                    Type ct = TypeFinder.Find(c.GetString(), typeof(Component));
-                    if (ct == null) { Debug.LogWarning("Asset stand-in: " + file + ": no component class " + c.GetString()); continue; }
-                    if (host.GetComponentNoPlaceholder(ct) == null) host.AddComponentFilled(ct, 1);
-                }
-            }
         }
 
         static GameObject Child(GameObject host, string name)
