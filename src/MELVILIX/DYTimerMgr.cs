@@ -6,8 +6,9 @@ namespace MELVILIX
     /// <summary>
     /// Timers ticked by DUpdate. AddTimer(interval, times, callBack) calls callBack every interval
     /// seconds, times times in all; callBack gets the time since its last call and whether this is
-    /// the last call. Ids start at 1, so -1 and 0 never name a timer. Timers may be added or
-    /// removed from inside a callback.
+    /// the last call. Times of 0 or less call it until the timer is removed (a wave's spawn timer).
+    /// Ids start at 1, so -1 and 0 never name a timer. Timers may be added or removed from inside
+    /// a callback.
     /// </summary>
     public class DYTimerMgr
     {
@@ -31,7 +32,7 @@ namespace MELVILIX
             TimerItem item = new TimerItem();
             item.Id = ++m_NextId;
             item.Interval = interval > 0 ? interval : 0;
-            item.LeftTimes = times;
+            item.LeftTimes = times > 0 ? times : int.MaxValue;
             item.Elapsed = 0;
             item.CallBack = callBack;
             if (m_Updating)

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+using MELVILIX;
+using MELVILIX.Data;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>One boot to the first pass's battle, shared by the rule tests that need a running program.</summary>
+    public sealed class FirstBattleBoot : IDisposable
+    {
+        public GameRun Game { get; }
+
+        public FirstBattleBoot()
+        {
+            Game = new GameRun();
+            Assert.True(Game.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
+        }
+
+        public void Dispose() => Game.Dispose();
+    }
+
+    /// <summary>Rules of the tables, the item factory and the panel manager, in a booted program.</summary>
+    public class BootedRuleTests : IClassFixture<FirstBattleBoot>
+    {
+        readonly GameRun m_Game;
+
+        public BootedRuleTests(FirstBattleBoot boot)
+        {
+            m_Game = boot.Game;
+        }
+
+        // ---- Tables: every table shares one binary-search Get over rows sorted by their key.
+
+        [Fact]
+        public void EveryLoadedTableFindsEachOfItsRowsByKeyAndAnAbsentKeyGivesNull()
+        {
+            GameDatas data = Global.gApp.gGameData;
+            int tables = 0;
+            foreach (var prop in typeof(GameDatas).GetProperties())
+            {
+                var get = prop.PropertyType.GetMethod("Get", new[] { typeof(int) });
+                var itemsProp = prop.PropertyType.GetProperty("items");
+                object table = get == null || itemsProp == null ? null : prop.GetValue(data);
+                if (!(table != null && itemsProp.GetValue(table) is Array rows) || rows.Length == 0) continue;
+                // The key is the row member the Get compares with its parameter (id, tag, ID).
+                string keyName = get.GetParameters()[0].Name;
+                var keyProp = rows.GetType().GetElementType().GetProperties()
+                    .FirstOrDefault(p => p.PropertyType == typeof(int) && string.Equals(p.Name, keyName, StringComparison.OrdinalIgnoreCase));
+                Assert.True(keyProp != null, prop.Name + ": no row key " + keyName);
+
+                var keys = new HashSet<int>();
+                foreach (object row in rows)
+                {
+                    int key = (int)keyProp.GetValue(row);
+                    keys.Add(key);
+                    // A row out of order (or a repeated key) is missed by the search: the rows must
+                    // stay sorted ascending, as the tables' merges add them.
+                    Assert.True(ReferenceEquals(row, get.Invoke(table, new object[] { key })), prop.Name + ": Get(" + key + ") misses its row");
+                }
+                int min = keys.Min(), max = keys.Max();
+                Assert.Null(get.Invoke(table, new object[] { min - 1 }));
+                Assert.Null(get.Invoke(table, new object[] { max + 1 }));
+                int gap = Enumerable.Range(min, max - min + 1).FirstOrDefault(k => !keys.Contains(k), min - 1);
+                Assert.Null(get.Invoke(table, new object[] { gap }));
+                tables++;
+            }
+            Assert.True(tables >= 30, "only " + tables + " tables were checked");
+        }
+
+        // ---- Item factory: currencies are added and reduced by positive amounts only, never below zero.
+
+        [Fact]
+        public void TheItemFactoryAddsAndReducesCurrencyAndRefusesNonPositiveInsufficientAndUnknownItems()
+        {
+            var items = Global.gApp.gGameItemFactory;
+            const int diamond = 7002;
+            var changes = new List<double>();
+            Callback<int, double> onChanged = (id, after) => { if (id == diamond) changes.Add(after); };
+            Global.gApp.gMsgDispatcher.AddListener(MsgIds.DiamondChanged, onChanged);
+            try
+            {
+                double start = items.GetItemCount(diamond);
+
+                Assert.False(items.AddItem(DYItemDTO.GetItemDto(diamond, 0)));
+                Assert.False(items.AddItem(DYItemDTO.GetItemDto(diamond, -5)));
+                Assert.Equal(start, items.GetItemCount(diamond));
+
+                var add = DYItemDTO.GetItemDto(diamond, 25);
+                Assert.True(items.AddItem(add));
+                Assert.Equal(start + 25, items.GetItemCount(diamond));
+                Assert.Equal(start + 25, add.after);
+
+                // More than is held, or a negative amount (which would add), is refused and changes nothing.
+                Assert.False(items.ReduceItem(DYItemDTO.GetItemDto(diamond, start + 26)));
+                Assert.False(items.ReduceItem(DYItemDTO.GetItemDto(diamond, -10)));
+                Assert.Equal(start + 25, items.GetItemCount(diamond));
+
+                // Exactly what is held may be spent; the DTO then reports a positive amount and 0 left.
+                var spend = DYItemDTO.GetItemDto(diamond, start + 25);
+                Assert.True(items.ReduceItem(spend));
+                Assert.Equal(0, items.GetItemCount(diamond));
+                Assert.Equal(start + 25, spend.num);
+                Assert.Equal(0, spend.after);
+
+                // Only the changes that happened were announced, each with the count after it.
+                Assert.Equal(new[] { start + 25, 0d }, changes);
+
+                // An id the item table lacks counts as zero and cannot be added or reduced.
+                Assert.Equal(0, items.GetItemCount(424242));
+                Assert.False(items.AddItem(DYItemDTO.GetItemDto(424242, 1)));
+                Assert.False(items.CanReduceItem(DYItemDTO.GetItemDto(424242, 1)));
+
+                // The change reaches the saved data on the next frame.
+                int version = Global.gApp.gSystemMgr.gCommonItemMgr.GetLocalData().Version;
+                Assert.True(items.AddItem(DYItemDTO.GetItemDto(diamond, start)));
+                m_Game.RunUntil(() => true);
+                Assert.Equal(version + 1, Global.gApp.gSystemMgr.gCommonItemMgr.GetLocalData().Version);
+            }
+            finally
+            {
+                Global.gApp.gMsgDispatcher.RemoveListener(MsgIds.DiamondChanged, onChanged);
+            }
+        }
+
+        // ---- Panels: one open panel a name; the loading circle counts its callers.
+
+        [Fact]
+        public void APanelOpenedTwiceIsShownOnceAndClosingItTwiceLeavesNothing()
+        {
+            var ui = Global.gApp.gUiMgr;
+            ui.OpenUI(DYUICfg.TimeErrorUI);
+            var second = ui.OpenUI(DYUICfg.TimeErrorUI);
+            m_Game.RunUntil(() => true);
+            Assert.Same(second, ui.GetOpenPanelCompent(DYUICfg.TimeErrorUI));
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<TimeErrorUI>());
+
+            ui.CloseUI(DYUICfg.TimeErrorUI);
+            ui.CloseUI(DYUICfg.TimeErrorUI);
+            m_Game.RunUntil(() => true);
+            Assert.Null(ui.GetOpenPanelCompent(DYUICfg.TimeErrorUI));
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<TimeErrorUI>());
+
+            // Two requests in flight keep the loading circle until both are over; an extra close
+            // does not stop the next request from showing it.
+            ui.OpenNetWorkingUI();
+            ui.OpenNetWorkingUI();
+            ui.CloseNetWorkingUI();
+            Assert.NotNull(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
+            ui.CloseNetWorkingUI();
+            Assert.Null(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
+            ui.CloseNetWorkingUI();
+            ui.OpenNetWorkingUI();
+            Assert.NotNull(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
+            ui.CloseNetWorkingUI();
+            Assert.Null(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
+        }
+    }
+
+    /// <summary>Rules that need no booted program, or a launch of their own.</summary>
+    public class RuleTests
+    {
+        // ---- Timers: a count of calls, or (0) until removed, as a wave's spawn timer is.
+
+        [Fact]
+        public void ATimerCallsBackItsCountOfTimesAndATimerOfZeroTimesUntilItIsRemoved()
+        {
+            var timers = new DYTimerMgr();
+            var ends = new List<bool>();
+            timers.AddTimer(0.5f, 3, (dt, end) => ends.Add(end));
+            timers.DUpdate(0.4f);
+            Assert.Empty(ends);
+            // Two intervals pass in one frame: two calls.
+            timers.DUpdate(0.7f);
+            Assert.Equal(new[] { false, false }, ends);
+            timers.DUpdate(1f);
+            timers.DUpdate(1f);
+            Assert.Equal(new[] { false, false, true }, ends);
+
+            int spawns = 0;
+            int id = 0;
+            id = timers.AddTimer(0.5f, 0, (dt, end) =>
+            {
+                if (++spawns == 4) timers.ZMWave_RemoveTimer(id);
+            });
+            for (int i = 0; i < 10; i++) timers.DUpdate(0.5f);
+            Assert.Equal(4, spawns);
+        }
+
+        // ---- Cloud save: at login each save is the newer of the local one and the cloud's.
+
+        [Fact]
+        public void AtLoginACloudSaveNewerThanTheLocalOneIsTakenAndAnOlderOneIsNot()
+        {
+            string dir = GameRun.NewDataDir();
+            using (var first = new GameRun(dir))
+            {
+                // No cloud record yet (50001): the local save is used and the first start goes on.
+                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
+                var sys = Global.gApp.gSystemMgr;
+                var cloud = Global.gApp.gSdkMgr.RomateDataSDKMgr;
+
+                // Wait for the game's own upload after login, so what follows is not overwritten.
+                bool asked = false, uploaded = false;
+                Assert.True(first.RunUntil(() =>
+                {
+                    if (!asked)
+                    {
+                        asked = true;
+                        cloud.SendGetDataHeader("miscdyy", r => { asked = false; uploaded = r.Code == 0; });
+                    }
+                    return uploaded;
+                }, 10));
+
+                // Another device saved more diamonds since (a higher version)...
+                var items = JsonMapper.ToObject<DYCommonItemDTO>(JsonMapper.ToJson(sys.gCommonItemMgr.GetLocalData()));
+                items.SetItemCount(7002, 777);
+                items.Version += 100;
+                int? code = null;
+                cloud.UpdateData("commonitemdyy", JsonMapper.ToJson(items), items.Version, r => code = r.Code);
+                Assert.True(first.RunUntil(() => code != null, 5));
+                Assert.Equal(0, code);
+
+                // ...and an older save, from before the first start, says it is still to come.
+                var misc = JsonMapper.ToObject<DYMiscDTO>(JsonMapper.ToJson(sys.gMiscMgr.GetLocalData()));
+                misc.MiscData.Remove(GameConstVal.FirstEnterGame);
+                misc.Version--;
+                code = null;
+                com.zw.sdk.CpsStorageWrapper.Save_Profile(com.zw.sdk.CPSSDK.Instance, sys.gAccountMgr.GetDataUID(), string.Empty,
+                    sys.gAccountMgr.GetRoleId(), "miscdyy", string.Empty, JsonMapper.ToJson(misc), false, misc.Version, r => code = r.Code);
+                Assert.True(first.RunUntil(() => code != null, 5));
+            }
+
+            using var second = new GameRun(dir);
+            Assert.True(second.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+            Assert.Equal(777, Global.gApp.gGameItemFactory.GetItemCount(7002));
+            Assert.Equal(1, Global.gApp.gSystemMgr.gMiscMgr.GetIntVal(GameConstVal.FirstEnterGame, 0));
+            Assert.Null(Global.gApp.CurBattleScene);
+        }
+    }
+}
