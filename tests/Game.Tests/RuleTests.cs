@@ -157,6 +157,35 @@ namespace Game.Tests
             ui.CloseNetWorkingUI();
             Assert.Null(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
         }
+        // ---- Season: a request the server never answers.
+
+        [Fact]
+        public void ASeasonRequestThatGetsNoAnswerReportsFailureKeepsTheSeasonAndClosesTheLoadingCircle()
+        {
+            var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            var ui = Global.gApp.gUiMgr;
+            int before = season.GetSeason();
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int closedPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+            Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + closedPort);
+            try
+            {
+                bool? ok = null;
+                Global.gApp.gGlobal.StartCoroutine(season.GetSeasonDataByServer(true, r => ok = r));
+                Assert.NotNull(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
+                Assert.True(m_Game.RunUntil(() => ok != null, 10));
+                Assert.False(ok);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER", server);
+            }
+            Assert.Equal(before, season.GetSeason());
+            Assert.Null(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
+        }
     }
 
     /// <summary>Rules that need no booted program, or a launch of their own.</summary>
