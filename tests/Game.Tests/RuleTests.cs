@@ -220,6 +220,70 @@ namespace Game.Tests
 
         // ---- Cloud save: at login each save is the newer of the local one and the cloud's.
 
+        /// <summary>Waits for the game's own upload after login, so what a test stores next is not overwritten.</summary>
+        static void WaitForTheGamesUpload(GameRun game)
+        {
+            bool asked = false, uploaded = false;
+            Assert.True(game.RunUntil(() =>
+            {
+                if (!asked)
+                {
+                    asked = true;
+                    Global.gApp.gSdkMgr.RomateDataSDKMgr.SendGetDataHeader("miscdyy", r => { asked = false; uploaded = r.Code == 0; });
+                }
+                return uploaded;
+            }, 10));
+        }
+
+        /// <summary>Stores in the cloud, through the game's client, the local item save with the given
+        /// diamonds, its record's version and its content's version that many above the local one.</summary>
+        static int UploadItems(GameRun game, double diamonds, int recordAhead, int contentAhead)
+        {
+            var local = Global.gApp.gSystemMgr.gCommonItemMgr.GetLocalData();
+            var items = JsonMapper.ToObject<DYCommonItemDTO>(JsonMapper.ToJson(local));
+            items.SetItemCount(7002, diamonds);
+            items.Version = local.Version + contentAhead;
+            int? code = null;
+            Global.gApp.gSdkMgr.RomateDataSDKMgr.UpdateData("commonitemdyy", JsonMapper.ToJson(items), local.Version + recordAhead, r => code = r.Code);
+            Assert.True(game.RunUntil(() => code != null, 5));
+            return code.Value;
+        }
+
+        [Fact]
+        public void ACloudSaveWhoseContentIsOlderThanItsRecordFailsTheLoginUntilARetryFindsItMended()
+        {
+            string dir = GameRun.NewDataDir();
+            int localVersion;
+            using (var first = new GameRun(dir))
+            {
+                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
+                WaitForTheGamesUpload(first);
+                localVersion = Global.gApp.gSystemMgr.gCommonItemMgr.GetLocalData().Version;
+                Assert.Equal(0, UploadItems(first, 999, 100, 0));
+            }
+
+            using var second = new GameRun(dir);
+            // The login tries three rounds, then says the sync failed and does not enter the game.
+            Assert.True(second.RunUntil(() => GameRun.PanelOpen("SyncDataFailedUI(Clone)"), 30));
+            second.Run(0.5);
+            Assert.False(GameRun.PanelOpen("NMainUi(Clone)"));
+            Assert.Null(Global.gApp.CurBattleScene);
+
+            // Once the cloud holds a whole save, the popup's retry logs in with it.
+            var sys = Global.gApp.gSystemMgr;
+            int? code = null;
+            var mended = JsonMapper.ToObject<DYCommonItemDTO>(JsonMapper.ToJson(sys.gCommonItemMgr.GetLocalData()));
+            mended.SetItemCount(7002, 888);
+            mended.Version = localVersion + 100;
+            Global.gApp.gSdkMgr.RomateDataSDKMgr.UpdateData("commonitemdyy", JsonMapper.ToJson(mended), mended.Version, r => code = r.Code);
+            Assert.True(second.RunUntil(() => code != null, 5));
+            Assert.Equal(0, code);
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(Start.Boot.Find("SyncDataFailedUI(Clone)/m_RetryBtn")));
+            Assert.True(second.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)"), 20));
+            Assert.Equal(888, Global.gApp.gGameItemFactory.GetItemCount(7002));
+        }
+
+
         [Fact]
         public void AtLoginACloudSaveNewerThanTheLocalOneIsTakenAndAnOlderOneIsNot()
         {
@@ -229,34 +293,16 @@ namespace Game.Tests
                 // No cloud record yet (50001): the local save is used and the first start goes on.
                 Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
                 var sys = Global.gApp.gSystemMgr;
-                var cloud = Global.gApp.gSdkMgr.RomateDataSDKMgr;
-
-                // Wait for the game's own upload after login, so what follows is not overwritten.
-                bool asked = false, uploaded = false;
-                Assert.True(first.RunUntil(() =>
-                {
-                    if (!asked)
-                    {
-                        asked = true;
-                        cloud.SendGetDataHeader("miscdyy", r => { asked = false; uploaded = r.Code == 0; });
-                    }
-                    return uploaded;
-                }, 10));
+                WaitForTheGamesUpload(first);
 
                 // Another device saved more diamonds since (a higher version)...
-                var items = JsonMapper.ToObject<DYCommonItemDTO>(JsonMapper.ToJson(sys.gCommonItemMgr.GetLocalData()));
-                items.SetItemCount(7002, 777);
-                items.Version += 100;
-                int? code = null;
-                cloud.UpdateData("commonitemdyy", JsonMapper.ToJson(items), items.Version, r => code = r.Code);
-                Assert.True(first.RunUntil(() => code != null, 5));
-                Assert.Equal(0, code);
+                Assert.Equal(0, UploadItems(first, 777, 100, 100));
 
                 // ...and an older save, from before the first start, says it is still to come.
                 var misc = JsonMapper.ToObject<DYMiscDTO>(JsonMapper.ToJson(sys.gMiscMgr.GetLocalData()));
                 misc.MiscData.Remove(GameConstVal.FirstEnterGame);
                 misc.Version--;
-                code = null;
+                int? code = null;
                 com.zw.sdk.CpsStorageWrapper.Save_Profile(com.zw.sdk.CPSSDK.Instance, sys.gAccountMgr.GetDataUID(), string.Empty,
                     sys.gAccountMgr.GetRoleId(), "miscdyy", string.Empty, JsonMapper.ToJson(misc), false, misc.Version, r => code = r.Code);
                 Assert.True(first.RunUntil(() => code != null, 5));
