@@ -125,6 +125,36 @@ namespace Game.Tests
             }
         }
 
+        // ---- Energy (what entering a pass costs): spent only when there is enough, bought only with the diamonds for it.
+
+        [Fact]
+        public void EnergyIsSpentOnlyWhenThereIsEnoughAndIsBoughtOnlyWithTheDiamondsItCosts()
+        {
+            var power = Global.gApp.gSystemMgr.gPhysicalPowerMgr;
+            var items = Global.gApp.gGameItemFactory;
+            const int energy = 7006, diamond = 7002;
+            double held = items.GetItemCount(energy);
+            Assert.True(held > 0);
+            Assert.False(power.ReducePhysicalPower((int)held + 1));
+            Assert.Equal(held, items.GetItemCount(energy));
+            Assert.True(power.ReducePhysicalPower((int)held));
+            Assert.Equal(0, items.GetItemCount(energy));
+            // Below the limit the refill countdown runs.
+            Assert.True(Global.gApp.gSystemMgr.gTimeFreshMgr.GetLeftMillisecond(20010) > 0);
+
+            // Without the diamonds a buy gives nothing and does not count (the price stays)...
+            items.ReduceItem(DYItemDTO.GetItemDto(diamond, items.GetItemCount(diamond)));
+            int price = power.GetDiamondBuyPhysicalPowerPrice();
+            Assert.Null(power.AddPhysicalPower(power.DiamondBuyPhysicalPowerCount, 2));
+            Assert.Equal(0, items.GetItemCount(energy));
+            Assert.Equal(price, power.GetDiamondBuyPhysicalPowerPrice());
+            // ...with them the price is taken and the energy given.
+            Assert.True(items.AddItem(DYItemDTO.GetItemDto(diamond, price)));
+            Assert.NotNull(power.AddPhysicalPower(power.DiamondBuyPhysicalPowerCount, 2));
+            Assert.Equal(0, items.GetItemCount(diamond));
+            Assert.Equal(power.DiamondBuyPhysicalPowerCount, items.GetItemCount(energy));
+        }
+
         // ---- Panels: one open panel a name; the loading circle counts its callers.
 
         [Fact]
