@@ -155,6 +155,31 @@ namespace Game.Tests
             Assert.Equal(power.DiamondBuyPhysicalPowerCount, items.GetItemCount(energy));
         }
 
+        // ---- Numbers kept as text: read back the same on a device whose locale writes a decimal comma.
+
+        [Fact]
+        public void TheMusicVolumeReadsBackAsSetUnderADecimalCommaLocale()
+        {
+            var device = System.Globalization.CultureInfo.CurrentCulture;
+            var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            var audio = Global.gApp.gAudioSource;
+            System.Globalization.CultureInfo.CurrentCulture = comma;
+            try
+            {
+                audio.BGMVolum = 0.25f;
+                // What the next start does: the saved volume is read back.
+                audio.LoadData();
+                Assert.Equal(0.25f, audio.BGMVolum);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = device;
+                audio.BGMVolum = 1f;
+            }
+        }
+
         // ---- Panels: one open panel a name; the loading circle counts its callers.
 
         [Fact]

@@ -92,7 +92,7 @@ namespace MELVILIX.DataMgr
 
         public void SetFloatVal(string key, float val)
         {
-            SetVal(key, val.ToString());
+            SetVal(key, val.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public bool HasKey(string key)
