@@ -5,10 +5,9 @@ namespace MELVILIX
 {
     /// <summary>
     /// Timers ticked by DUpdate. AddTimer(interval, times, callBack) calls callBack every interval
-    /// seconds, times times in all; callBack gets the time since its last call and whether this is
-    /// the last call. Times of 0 or less call it until the timer is removed (a wave's spawn timer).
-    /// Ids start at 1, so -1 and 0 never name a timer. Timers may be added or removed from inside
-    /// a callback.
+    /// seconds, times times in all (0 or less: until the timer is removed); callBack gets the time since its last call and whether this is
+    /// the last call. Ids start at 1, so -1 and 0 never name a timer. Timers may be added or
+    /// removed from inside a callback.
     /// </summary>
     public class DYTimerMgr
     {
