@@ -22,7 +22,8 @@ namespace Game.Tests
         public void Dispose() => Game.Dispose();
     }
 
-    /// <summary>Rules of the tables, the item factory and the panel manager, in a booted program.</summary>
+    /// <summary>Rules the jobs rest on, in one program booted to the first battle: tables, items, mail,
+    /// energy, saved numbers, panels, the season request.</summary>
     public class BootedRuleTests : IClassFixture<FirstBattleBoot>
     {
         readonly GameRun m_Game;
@@ -256,6 +257,7 @@ namespace Game.Tests
             ui.CloseNetWorkingUI();
             Assert.Null(ui.GetOpenPanelCompent(DYUICfg.NetWorkingUI));
         }
+
         // ---- Season: a request the server never answers.
 
         [Fact]
