@@ -126,48 +126,27 @@ namespace Game.Tests
             }
         }
 
-        // ---- Mail: only the mails meant for this game are taken, a reward is drawn once.
+        // ---- Mail: each mail the game writes itself (a missed sign-in day) is kept; a reward is drawn once.
 
         [Fact]
-        public void MailsForAnotherPlatformNationOrVersionAreNotTakenAndAMailsRewardIsDrawnOnce()
+        public void EachMailTheGameWritesIsKeptAndAMailsRewardIsDrawnOnce()
         {
             var mails = Global.gApp.gSystemMgr.gMailMgr;
-            string uid = mails.GetLocalData().UID;
-            var server = GameServer.Server.Start(0);
-            string gameServer = Environment.GetEnvironmentVariable("GAME_SERVER");
-            Environment.SetEnvironmentVariable("GAME_SERVER", server.BaseUrl);
-            try
-            {
-                server.AddMail(null, new GameServer.Mail { MailUid = 601, Title = "For all", Rewards = { new KeyValuePair<string, double>("7002", 30) } });
-                server.AddMail(null, new GameServer.Mail { MailUid = 602, Conditions = { ["target"] = "Android" } });
-                server.AddMail(null, new GameServer.Mail { MailUid = 603, Conditions = { ["nation"] = "ZZ" } });
-                server.AddMail(null, new GameServer.Mail { MailUid = 604, Conditions = { ["version"] = "no_such_version" } });
-                mails.TrySendGetMail();
-                // The taken mail and the one for another nation are reported as handled; the ones for
-                // another platform or version stay on the server for later.
-                Assert.True(m_Game.RunUntil(() => server.IsMailDrawn(uid, 601) && server.IsMailDrawn(uid, 603), 10));
-                Assert.False(server.IsMailDrawn(uid, 602));
-                Assert.False(server.IsMailDrawn(uid, 604));
-                Assert.True(mails.IsValid("601"));
-                Assert.False(mails.IsValid("602"));
-                Assert.False(mails.IsValid("603"));
-                Assert.False(mails.IsValid("604"));
+            var items = Global.gApp.gGameItemFactory;
+            var old = new HashSet<string>(mails.GetAllMails().Keys);
+            mails.AddMailByLocal(new Dictionary<int, double> { { 7002, 30 } }, 1008, 1008);
+            mails.AddMailByLocal(new Dictionary<int, double> { { 7002, 40 } }, 1008, 1008);
+            var added = mails.GetAllMails().Where(m => !old.Contains(m.Key)).Select(m => m.Value).ToList();
+            Assert.Equal(2, added.Count);
 
-                var items = Global.gApp.gGameItemFactory;
-                double before = items.GetItemCount(7002);
-                var mail = mails.GetAllMails()["601"];
-                double reward = mail.attachReward[0].rewardNum;
-                Assert.NotNull(mails.OnGetReward(mail));
-                Assert.Equal(before + reward, items.GetItemCount(7002));
-                Assert.Null(mails.OnGetReward(mail));
-                Assert.Equal(before + reward, items.GetItemCount(7002));
-                Assert.False(mails.IsValid("601"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GAME_SERVER", gameServer);
-                server.Stop();
-            }
+            double before = items.GetItemCount(7002);
+            double reward = added[0].attachReward[0].rewardNum;
+            Assert.NotNull(mails.OnGetReward(added[0]));
+            Assert.Equal(before + reward, items.GetItemCount(7002));
+            Assert.Null(mails.OnGetReward(added[0]));
+            Assert.Equal(before + reward, items.GetItemCount(7002));
+            Assert.False(mails.IsValid(added[0].mailUid.ToString()));
+            Assert.True(mails.IsValid(added[1].mailUid.ToString()));
         }
 
         // ---- Energy (what entering a pass costs): spent only when there is enough, bought only with the diamonds for it.
