@@ -15,7 +15,6 @@ namespace DG.Tweening.Core
         public abstract void DOPause();
         public abstract void DORestart();
         public abstract void DOComplete();
-        public abstract void DOKill();
     }
 }
 
@@ -95,15 +94,6 @@ namespace DG.Tweening
         {
             CreateTween();
             tween.CompleteNow();
-        }
-
-        public override void DOKill()
-        {
-            if (tween != null)
-            {
-                tween.Kill(false);
-                tween = null;
-            }
         }
     }
 }

@@ -113,11 +113,6 @@ namespace GameServer
             }
         }
 
-        public bool IsDrawn(string userId, int mailUid)
-        {
-            return m_Drawn.Contains((userId ?? string.Empty, mailUid));
-        }
-
         /// <summary>get_user_mail_info: the mails held for the player that were not drawn yet.</summary>
         public JsonObject List(JsonNode req)
         {

@@ -25,6 +25,5 @@ namespace Pathfinding.RVO
     public enum RVOLayer
     {
         DefaultAgent = 1 << 0,
-        DefaultObstacle = 1 << 1,
     }
 }

@@ -6,7 +6,6 @@ namespace ThinkingAnalytics
 {
     public interface IDynamicSuperProperties
     {
-        Dictionary<string, object> GetDynamicSuperProperties();
     }
 
     public static class ThinkingAnalyticsAPI

@@ -18,11 +18,6 @@ namespace Spine
         public float Duration { get; }
     }
 
-    /// <summary>A named event keyed in an animation (named by the game, not read).</summary>
-    public class EventData
-    {
-    }
-
     /// <summary>An event fired by an animation (named by the game, not read).</summary>
     public class Event
     {

@@ -13,7 +13,6 @@ namespace UnityEngine.UI
         {
             ConstantPixelSize,
             ScaleWithScreenSize,
-            ConstantPhysicalSize
         }
 
         /// <summary>How the canvas follows the screen size.</summary>

@@ -152,7 +152,6 @@ namespace UnityEngine.UI
         public enum Axis
         {
             Horizontal,
-            Vertical
         }
 
         private int m_ConstraintCount = 2;

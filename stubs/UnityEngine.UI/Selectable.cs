@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         {
             None,
             ColorTint,
-            SpriteSwap,
-            Animation
         }
 
         private bool m_Interactable = true;

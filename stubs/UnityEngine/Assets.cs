@@ -382,30 +382,6 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>A new blank placeholder object with no parent, as a live object of the scene, with the
-        /// given components added and their serialized references filled as a prefab's would be
-        /// (for the start program building the start scene's nodes).</summary>
-        public static GameObject Create(string name, params Type[] components)
-        {
-            var go = new GameObject(name, true, null);
-            go.isPlaceholder = true;
-            if (components != null)
-                foreach (Type t in components) AddComponent(go, t);
-            return go;
-        }
-
-        /// <summary>Adds a component whose serialized references are filled with placeholder parts
-        /// (before its Awake), and marks the object a placeholder.</summary>
-        public static Component AddComponent(GameObject go, Type componentType)
-        {
-            if (go == null || componentType == null) return null;
-            go.isPlaceholder = true;
-            BeginBuild();
-            return go.AddComponentFilled(componentType, 0);
-        }
-
-        public static T AddComponent<T>(GameObject go) where T : Component => (T)AddComponent(go, typeof(T));
-
         /// <summary>Builds the prefab asset of a key: a placeholder named after the key's last segment
         /// with the MonoBehaviour of that class name (if one exists) and its references filled.
         /// The asset is not part of the scene (inactive, not found); Instantiate makes live copies.</summary>

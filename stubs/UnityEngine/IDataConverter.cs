@@ -6,7 +6,5 @@ namespace UnityEngine.ResourceManagement.ResourceProviders
 {
     public interface IDataConverter
     {
-        Stream CreateReadStream(Stream input, string id);
-        Stream CreateWriteStream(Stream input, string id);
     }
 }

@@ -18,31 +18,18 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_Data;
         public bool isDone { get; internal set; }
-        public byte[] data => m_Data;
         public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
-        public string error { get; internal set; }
         public virtual void Dispose() { }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www) => www?.downloadHandler?.text;
     }
 
     public sealed class DownloadHandlerFile : DownloadHandler
     {
         readonly string m_Path;
-        public DownloadHandlerFile(string path) { m_Path = path; }
-        public bool removeFileOnAbort { get; set; }
         internal void Save() { if (m_Data != null) System.IO.File.WriteAllBytes(m_Path, m_Data); }
-    }
-
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
-        public Texture2D texture => new Texture2D(4, 4);
-        public static Texture2D GetContent(UnityWebRequest www) => new Texture2D(4, 4);
     }
 
     public class UploadHandler : IDisposable
@@ -50,7 +37,6 @@ namespace UnityEngine.Networking
         internal byte[] m_Data;
         public byte[] data => m_Data;
         public string contentType { get; set; }
-        public float progress => 1f;
         public virtual void Dispose() { }
     }
 
@@ -59,23 +45,9 @@ namespace UnityEngine.Networking
         public UploadHandlerRaw(byte[] data) { m_Data = data ?? new byte[0]; }
     }
 
-    public class CertificateHandler : IDisposable
-    {
-        protected virtual bool ValidateCertificate(byte[] certificateData) => true;
-        public void Dispose() { }
-    }
-
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
         public UnityWebRequest webRequest { get; internal set; }
-    }
-
-    public interface IMultipartFormSection
-    {
-        string sectionName { get; }
-        byte[] sectionData { get; }
-        string fileName { get; }
-        string contentType { get; }
     }
 
     public class UnityWebRequest : IDisposable
@@ -86,15 +58,10 @@ namespace UnityEngine.Networking
             Success = 1,
             ConnectionError = 2,
             ProtocolError = 3,
-            DataProcessingError = 4,
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
 
         static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler
         {
@@ -109,89 +76,25 @@ namespace UnityEngine.Networking
         CancellationTokenSource m_Cancel;
 
         public UnityWebRequest() { method = kHttpVerbGET; }
-        public UnityWebRequest(string url) : this() { this.url = url; }
-        public UnityWebRequest(Uri uri) : this(uri?.ToString()) { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(Uri uri, string method) : this(uri?.ToString(), method) { }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-        {
-            this.url = url;
-            this.method = method;
-            this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
-        }
 
         public string url { get; set; }
-        public Uri uri { get => new Uri(url); set => url = value?.ToString(); }
         public string method { get; set; }
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public CertificateHandler certificateHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
-        public bool disposeCertificateHandlerOnDispose { get; set; } = true;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
-        public int redirectLimit { get; set; } = 32;
 
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public bool isDone { get; private set; }
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-        public bool isModifiable => !m_Sent;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
-        public ulong downloadedBytes => (ulong)(downloadHandler?.data?.Length ?? 0);
-        public ulong uploadedBytes => (ulong)(uploadHandler?.data?.Length ?? 0);
 
         public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
         public string GetRequestHeader(string name) => m_Headers.TryGetValue(name, out string v) ? v : null;
-        public string GetResponseHeader(string name) => m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out string v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => m_ResponseHeaders;
 
         // ---- factories ----
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Get(Uri uri) => Get(uri.ToString());
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
-            r.uploadHandler.contentType = "application/x-www-form-urlencoded";
-            return r;
-        }
-
-        public static UnityWebRequest Post(string uri, string postData, string contentType)
-        {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
-            r.uploadHandler.contentType = contentType;
-            return r;
-        }
-
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData?.data ?? new byte[0]));
-            r.uploadHandler.contentType = "application/x-www-form-urlencoded";
-            return r;
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var form = new WWWForm();
-            if (formFields != null) foreach (var kv in formFields) form.AddField(kv.Key, kv.Value);
-            return Post(uri, form);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-
-        public static string EscapeURL(string s) => s == null ? null : Uri.EscapeDataString(s);
-        public static string UnEscapeURL(string s) => s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' '));
 
         // ---- sending ----
 
@@ -205,8 +108,6 @@ namespace UnityEngine.Networking
             m_Task = Task.Run(() => Run(target, m_Cancel.Token));
             return AsyncOperation.Schedule(op, 1, () => m_Task.IsCompleted, () => isDone = true);
         }
-
-        public UnityWebRequestAsyncOperation Send() => SendWebRequest();
 
         async Task Run(string target, CancellationToken token)
         {
@@ -259,12 +160,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public void Abort()
-        {
-            m_Aborted = true;
-            m_Cancel?.Cancel();
-        }
-
         public void Dispose()
         {
             if (disposeDownloadHandlerOnDispose) downloadHandler?.Dispose();
@@ -287,29 +182,4 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
-
-        public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public void AddBinaryData(string fieldName, byte[] contents) => AddField(fieldName, Convert.ToBase64String(contents ?? new byte[0]));
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => AddBinaryData(fieldName, contents);
-        public Dictionary<string, string> headers => m_Headers;
-
-        public byte[] data
-        {
-            get
-            {
-                var sb = new StringBuilder();
-                foreach (var kv in m_Fields)
-                {
-                    if (sb.Length > 0) sb.Append('&');
-                    sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value));
-                }
-                return Encoding.UTF8.GetBytes(sb.ToString());
-            }
-        }
-    }
 }

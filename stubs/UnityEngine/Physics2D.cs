@@ -18,14 +18,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
         Static = 2,
-    }
-
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1,
     }
 
     [Flags]
@@ -35,28 +28,6 @@ namespace UnityEngine
         FreezePositionX = 1,
         FreezePositionY = 2,
         FreezeRotation = 4,
-        FreezePosition = 3,
-        FreezeAll = 7,
-    }
-
-    public enum CollisionDetectionMode2D
-    {
-        Discrete = 0,
-        Continuous = 1,
-    }
-
-    public enum RigidbodySleepMode2D
-    {
-        NeverSleep = 0,
-        StartAwake = 1,
-        StartAsleep = 2,
-    }
-
-    public enum RigidbodyInterpolation2D
-    {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2,
     }
 
     [Serializable]
@@ -73,13 +44,6 @@ namespace UnityEngine
             s_Names[5] = "UI";
         }
 
-        int m_Mask;
-
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
@@ -92,24 +56,6 @@ namespace UnityEngine
                 return -1;
             }
         }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= 32) return "";
-            lock (s_Names) return s_Names[layer] ?? "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            if (layerNames == null) return 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
-        }
     }
 
     public struct RaycastHit2D
@@ -120,29 +66,12 @@ namespace UnityEngine
         public float distance { get; set; }
         public float fraction { get; set; }
         public Collider2D collider { get; set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
-    }
-
-    public struct ContactFilter2D
-    {
-        public bool useTriggers;
-        public bool useLayerMask;
-        public LayerMask layerMask;
-        public ContactFilter2D NoFilter() { useTriggers = true; useLayerMask = false; layerMask = -1; return this; }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public class Rigidbody2D : Component
@@ -150,22 +79,12 @@ namespace UnityEngine
         Vector2 m_Velocity;
 
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public bool simulated { get; set; } = true;
-        public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public float gravityScale { get; set; } = 1f;
         public float angularVelocity { get; set; }
-        public float inertia { get; set; } = 1f;
         public bool freezeRotation { get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
-        public bool useFullKinematicContacts { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
-        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-        public RigidbodySleepMode2D sleepMode { get; set; } = RigidbodySleepMode2D.StartAwake;
-        public RigidbodyInterpolation2D interpolation { get; set; }
-        public Vector2 centerOfMass { get; set; }
-        public Vector2 worldCenterOfMass => position + centerOfMass;
 
         public Vector2 velocity
         {
@@ -190,27 +109,7 @@ namespace UnityEngine
             set { if (transform != null) { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
         }
 
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void MoveRotation(Quaternion q) => rotation = q.eulerAngles.z;
-
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            float m = mass > 0f ? mass : 1f;
-            velocity += mode == ForceMode2D.Impulse ? force / m : force / m * Time.fixedDeltaTime;
-        }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { }
-        public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode = ForceMode2D.Force)
-            => AddForce(transform != null ? (Vector2)transform.TransformDirection(relativeForce) : relativeForce, mode);
-
         bool m_Sleeping;
-        public bool IsSleeping() => m_Sleeping;
-        public bool IsAwake() => !m_Sleeping;
-        public void Sleep() => m_Sleeping = true;
-        public void WakeUp() => m_Sleeping = false;
-        public bool IsTouching(Collider2D collider) => Physics2D.AreTouching(this, collider);
 
         internal void Integrate(float dt)
         {
@@ -254,10 +153,6 @@ namespace UnityEngine
         }
 
         public Vector2 offset { get; set; }
-        public float density { get; set; } = 1f;
-        public bool usedByEffector { get; set; }
-        public bool usedByComposite { get; set; }
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody
         {
             get
@@ -267,7 +162,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public int shapeCount => 1;
 
         internal bool Live => !m_Destroyed && gameObject != null && enabled && gameObject.activeInHierarchy;
 
@@ -307,17 +201,6 @@ namespace UnityEngine
                 return new Bounds(c, new Vector3(2f * (h.x * cs + h.y * sn), 2f * (h.x * sn + h.y * cs), 0f));
             }
         }
-
-        public bool OverlapPoint(Vector2 point) => Shapes.ContainsPoint(this, point);
-        public bool IsTouching(Collider2D collider) => collider != null && Live && collider.Live && Shapes.Overlap(this, collider);
-        public bool IsTouchingLayers() => IsTouchingLayers(-1);
-        public bool IsTouchingLayers(int layerMask)
-        {
-            foreach (Collider2D c in Physics2D.LiveColliders())
-                if (c != this && ((1 << c.gameObject.layer) & layerMask) != 0 && Shapes.Overlap(this, c)) return true;
-            return false;
-        }
-        public Vector2 ClosestPoint(Vector2 position) => Shapes.ClosestPoint(this, position);
     }
 
     public class CircleCollider2D : Collider2D
@@ -331,72 +214,8 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = Vector2.one;
         public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
         internal override bool IsCircle => false;
         internal override Vector2 WorldHalfExtents { get { Vector2 s = AbsScale; return new Vector2(size.x * s.x / 2f + edgeRadius, size.y * s.y / 2f + edgeRadius); } }
-    }
-
-    public enum CapsuleDirection2D
-    {
-        Vertical = 0,
-        Horizontal = 1,
-    }
-
-    /// <summary>Treated as its bounding box.</summary>
-    public class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = new Vector2(0.5f, 1f);
-        public CapsuleDirection2D direction { get; set; }
-        internal override bool IsCircle => false;
-        internal override Vector2 WorldHalfExtents { get { Vector2 s = AbsScale; return new Vector2(size.x * s.x / 2f, size.y * s.y / 2f); } }
-    }
-
-    /// <summary>Treated as the bounding box of its points.</summary>
-    public class PolygonCollider2D : Collider2D
-    {
-        Vector2[] m_Points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-        public Vector2[] points { get => m_Points; set => m_Points = value ?? new Vector2[0]; }
-        public int pathCount { get; set; } = 1;
-        public Vector2[] GetPath(int index) => m_Points;
-        public void SetPath(int index, Vector2[] points) => this.points = points;
-        internal override bool IsCircle => false;
-        internal override Vector2 WorldHalfExtents
-        {
-            get
-            {
-                if (m_Points.Length == 0) return Vector2.zero;
-                Vector2 mn = m_Points[0], mx = m_Points[0];
-                foreach (Vector2 p in m_Points) { mn = Vector2.Min(mn, p); mx = Vector2.Max(mx, p); }
-                Vector2 s = AbsScale;
-                return new Vector2((mx.x - mn.x) * s.x / 2f, (mx.y - mn.y) * s.y / 2f);
-            }
-        }
-    }
-
-    /// <summary>Treated as the bounding box of its points.</summary>
-    public class EdgeCollider2D : Collider2D
-    {
-        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-        public float edgeRadius { get; set; }
-        internal override bool IsCircle => false;
-        internal override Vector2 WorldHalfExtents
-        {
-            get
-            {
-                Vector2[] pts = points ?? new Vector2[0];
-                if (pts.Length == 0) return Vector2.zero;
-                Vector2 mn = pts[0], mx = pts[0];
-                foreach (Vector2 p in pts) { mn = Vector2.Min(mn, p); mx = Vector2.Max(mx, p); }
-                Vector2 s = AbsScale;
-                return new Vector2((mx.x - mn.x) * s.x / 2f + edgeRadius, (mx.y - mn.y) * s.y / 2f + edgeRadius);
-            }
-        }
-    }
-
-    public sealed class PhysicsMaterial2D : Object
-    {
-        public float friction { get; set; } = 0.4f;
-        public float bounciness { get; set; }
     }
 
     internal static class Shapes
@@ -405,15 +224,6 @@ namespace UnityEngine
         {
             float c = (float)Math.Cos(a), s = (float)Math.Sin(a);
             return new Vector2(v.x * c - v.y * s, v.x * s + v.y * c);
-        }
-
-        internal static bool ContainsPoint(Collider2D c, Vector2 p)
-        {
-            Vector2 center = c.WorldCenter;
-            if (c.IsCircle) return (p - center).sqrMagnitude <= c.WorldRadius * c.WorldRadius;
-            Vector2 local = Rot(p - center, -c.WorldAngle);
-            Vector2 h = c.WorldHalfExtents;
-            return Math.Abs(local.x) <= h.x && Math.Abs(local.y) <= h.y;
         }
 
         internal static Vector2 ClosestPoint(Collider2D c, Vector2 p)
@@ -475,26 +285,6 @@ namespace UnityEngine
             return BoxOverlapsBox(Corners(a), Corners(b));
         }
 
-        internal static bool OverlapsBox(Collider2D c, Vector2 point, Vector2 size, float angleDeg)
-        {
-            float a = angleDeg * Mathf.Deg2Rad;
-            Vector2 h = size / 2f;
-            var box = new[]
-            {
-                point + Rot(new Vector2(-h.x, -h.y), a),
-                point + Rot(new Vector2(h.x, -h.y), a),
-                point + Rot(new Vector2(h.x, h.y), a),
-                point + Rot(new Vector2(-h.x, h.y), a),
-            };
-            if (c.IsCircle)
-            {
-                Vector2 local = Rot(c.WorldCenter - point, -a);
-                var cl = new Vector2(Mathf.Clamp(local.x, -h.x, h.x), Mathf.Clamp(local.y, -h.y, h.y));
-                return (cl - local).sqrMagnitude <= c.WorldRadius * c.WorldRadius;
-            }
-            return BoxOverlapsBox(Corners(c), box);
-        }
-
         /// <summary>Ray against a shape: distance along the (normalised) direction, or -1.</summary>
         internal static float Ray(Collider2D c, Vector2 origin, Vector2 dir, out Vector2 normal)
         {
@@ -546,10 +336,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4;
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-
         public static SimulationMode2D simulationMode { get; set; } = SimulationMode2D.FixedUpdate;
         /// <summary>The game is seen from above: its project keeps 2D gravity at zero (bodies fall
         /// otherwise, as nothing in the code counters it).</summary>
@@ -557,10 +343,6 @@ namespace UnityEngine
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
         public static bool callbacksOnDisable { get; set; } = true;
-        public static bool autoSyncTransforms { get; set; }
-        public static bool reuseCollisionCallbacks { get; set; } = true;
-        public static int velocityIterations { get; set; } = 8;
-        public static int positionIterations { get; set; } = 3;
 
         static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
         static readonly HashSet<(Collider2D, Collider2D)> s_IgnoredPairs = new HashSet<(Collider2D, Collider2D)>();
@@ -600,7 +382,6 @@ namespace UnityEngine
 
         // ---- overlap ----
 
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircle(point, radius, layerMask, float.NegativeInfinity, float.PositiveInfinity);
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask, float minDepth, float maxDepth = float.PositiveInfinity)
         {
@@ -609,16 +390,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            var list = new List<Collider2D>();
-            foreach (Collider2D c in LiveColliders())
-                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.CircleOverlaps(c, point, radius)) list.Add(c);
-            return list.ToArray();
-        }
-
-        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results) => OverlapCircleNonAlloc(point, radius, results, DefaultRaycastLayers);
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             int n = 0;
@@ -630,52 +401,6 @@ namespace UnityEngine
             }
             return n;
         }
-
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            foreach (Collider2D c in LiveColliders())
-                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.ContainsPoint(c, point)) return c;
-            return null;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            var list = new List<Collider2D>();
-            foreach (Collider2D c in LiveColliders())
-                if (Passes(c, layerMask, float.NegativeInfinity, float.PositiveInfinity) && Shapes.ContainsPoint(c, point)) list.Add(c);
-            return list.ToArray();
-        }
-
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle) => OverlapBox(point, size, angle, DefaultRaycastLayers);
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            foreach (Collider2D c in LiveColliders())
-                if (Passes(c, layerMask, minDepth, maxDepth) && Shapes.OverlapsBox(c, point, size, angle)) return c;
-            return null;
-        }
-
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
-        {
-            var list = new List<Collider2D>();
-            foreach (Collider2D c in LiveColliders())
-                if (Passes(c, layerMask, float.NegativeInfinity, float.PositiveInfinity) && Shapes.OverlapsBox(c, point, size, angle)) list.Add(c);
-            return list.ToArray();
-        }
-
-        public static int OverlapBoxNonAlloc(Vector2 point, Vector2 size, float angle, Collider2D[] results, int layerMask = DefaultRaycastLayers)
-        {
-            int n = 0;
-            foreach (Collider2D c in LiveColliders())
-            {
-                if (n >= results.Length) break;
-                if (Passes(c, layerMask, float.NegativeInfinity, float.PositiveInfinity) && Shapes.OverlapsBox(c, point, size, angle)) results[n++] = c;
-            }
-            return n;
-        }
-
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers)
-            => OverlapBox((pointA + pointB) / 2f, new Vector2(Math.Abs(pointA.x - pointB.x), Math.Abs(pointA.y - pointB.y)), 0f, layerMask);
 
         // ---- rays ----
 
@@ -704,60 +429,10 @@ namespace UnityEngine
             return hits;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            var hits = RayHits(origin, direction, distance, layerMask, minDepth, maxDepth);
-            return hits.Count > 0 ? hits[0] : default;
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
             => RayHits(origin, direction, distance, layerMask, minDepth, maxDepth).ToArray();
 
-        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = RayHits(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity);
-            int n = Math.Min(hits.Count, results.Length);
-            for (int i = 0; i < n; i++) results[i] = hits[i];
-            return n;
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
-            => Raycast(start, end - start, (end - start).magnitude, layerMask);
-
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
-            => RaycastAll(start, end - start, (end - start).magnitude, layerMask);
-
         // ---- ignore ----
-
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
-        {
-            if (ignore) { s_IgnoredPairs.Add((a, b)); s_IgnoredPairs.Add((b, a)); }
-            else { s_IgnoredPairs.Remove((a, b)); s_IgnoredPairs.Remove((b, a)); }
-        }
-
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => s_IgnoredPairs.Contains((a, b));
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { s_IgnoredLayers.Add((layer1, layer2)); s_IgnoredLayers.Add((layer2, layer1)); }
-            else { s_IgnoredLayers.Remove((layer1, layer2)); s_IgnoredLayers.Remove((layer2, layer1)); }
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_IgnoredLayers.Contains((layer1, layer2));
-
-        internal static bool AreTouching(Rigidbody2D rb, Collider2D c)
-        {
-            if (rb == null || c == null) return false;
-            foreach (Collider2D own in rb.GetComponentsInChildren<Collider2D>())
-                if (own.IsTouching(c)) return true;
-            return false;
-        }
-
-        public static void SyncTransforms() { }
 
         // ---- simulation ----
 
@@ -870,39 +545,9 @@ namespace UnityEngine
         }
     }
 
-    public struct RaycastHit
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-    }
-
-    public struct Ray
-    {
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
-    }
-
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-    }
-
     /// <summary>3D physics: no 3D colliders are simulated here; queries find nothing.</summary>
     public static class Physics
     {
         public static bool reuseCollisionCallbacks { get; set; } = true;
-        public static bool autoSimulation { get; set; } = true;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) => false;
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) => new RaycastHit[0];
     }
 }

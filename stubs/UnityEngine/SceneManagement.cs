@@ -19,19 +19,7 @@ namespace UnityEngine
         internal Action m_OnFinish;
 
         public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_Done) value?.Invoke(this);
-                else m_Completed += value;
-            }
-            remove => m_Completed -= value;
-        }
 
         internal AsyncOperation() { }
 
@@ -73,12 +61,6 @@ namespace UnityEngine
 
         internal static void ClearAll() => s_Pending.Clear();
     }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => m_Asset;
-    }
 }
 
 namespace UnityEngine.SceneManagement
@@ -89,50 +71,16 @@ namespace UnityEngine.SceneManagement
         Additive = 1,
     }
 
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1,
-    }
-
-    public struct LoadSceneParameters
-    {
-        public LoadSceneMode loadSceneMode { get; set; }
-        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; }
-    }
-
     public struct Scene : IEquatable<Scene>
     {
         internal int m_Handle;
 
-        public int handle => m_Handle;
-        public string name => SceneManager.NameOf(m_Handle);
-        public string path => "Assets/Scenes/" + name + ".unity";
-        public int buildIndex => m_Handle - 1;
         public bool isLoaded => SceneManager.IsLoaded(m_Handle);
         public bool IsValid() => m_Handle > 0;
-        public int rootCount => GetRootGameObjects().Length;
-        public bool isDirty => false;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in GameObject.AllObjects())
-                if (go.transform.parent == null && !go.m_DontDestroyOnLoad) list.Add(go);
-            return list.ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
-        }
 
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
         public override int GetHashCode() => m_Handle;
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
     }
 
     public static class SceneManager
@@ -145,7 +93,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
         public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
 
-        internal static string NameOf(int handle) => handle > 0 && handle <= s_Names.Count ? s_Names[handle - 1] : "";
         internal static bool IsLoaded(int handle) => s_Loaded.Contains(handle);
 
         static int HandleOf(string name)
@@ -159,9 +106,6 @@ namespace UnityEngine.SceneManagement
             s_Names.Add(n);
             return s_Names.Count;
         }
-
-        public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => s_Names.Count;
 
         public static Scene GetActiveScene() => new Scene { m_Handle = s_Active };
         public static bool SetActiveScene(Scene scene)
@@ -177,13 +121,6 @@ namespace UnityEngine.SceneManagement
             int i = s_Names.IndexOf(name);
             return new Scene { m_Handle = i >= 0 ? i + 1 : 0 };
         }
-        public static Scene GetSceneAt(int index)
-        {
-            var list = new List<int>(s_Loaded);
-            list.Sort();
-            return new Scene { m_Handle = index >= 0 && index < list.Count ? list[index] : 0 };
-        }
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene { m_Handle = buildIndex + 1 };
 
         internal static Scene DoLoad(string name, LoadSceneMode mode)
         {
@@ -210,18 +147,6 @@ namespace UnityEngine.SceneManagement
             return scene;
         }
 
-        public static void LoadScene(string sceneName) => DoLoad(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => DoLoad(sceneName, mode);
-        public static void LoadScene(int sceneBuildIndex) => DoLoad(NameOf(sceneBuildIndex + 1), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => DoLoad(NameOf(sceneBuildIndex + 1), mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-            => AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoLoad(sceneName, mode));
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) => LoadSceneAsync(sceneName, parameters.loadSceneMode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex + 1), LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex + 1), mode);
-
         internal static void DoUnload(int handle)
         {
             if (!s_Loaded.Remove(handle)) return;
@@ -230,25 +155,7 @@ namespace UnityEngine.SceneManagement
                 foreach (int h in s_Loaded) { s_Active = h; break; }
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            int i = s_Names.IndexOf(sceneName);
-            return AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoUnload(i + 1));
-        }
         public static AsyncOperation UnloadSceneAsync(Scene scene) => AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoUnload(scene.m_Handle));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => AsyncOperation.Schedule(new AsyncOperation(), 1, null, () => DoUnload(sceneBuildIndex + 1));
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go != null) go.m_DontDestroyOnLoad = false;
-        }
-
-        public static Scene CreateScene(string sceneName)
-        {
-            int h = HandleOf(sceneName);
-            s_Loaded.Add(h);
-            return new Scene { m_Handle = h };
-        }
 
         internal static void ResetAll()
         {

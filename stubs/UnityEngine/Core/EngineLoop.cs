@@ -168,17 +168,6 @@ namespace UnityEngine
                 if (!Object.IsNull(mb)) Lifecycle.Call(mb, "OnApplicationQuit");
         }
 
-        /// <summary>Sends OnApplicationPause(paused) / OnApplicationFocus(!paused) to every behaviour.</summary>
-        public static void SendPause(bool paused)
-        {
-            foreach (MonoBehaviour mb in Lifecycle.Behaviours.ToArray())
-            {
-                if (Object.IsNull(mb)) continue;
-                Lifecycle.Call(mb, "OnApplicationPause", paused, true);
-                Lifecycle.Call(mb, "OnApplicationFocus", !paused, true);
-            }
-        }
-
         /// <summary>Destroys every object and resets Time, input, scheduler and caches (for tests).</summary>
         public static void Reset()
         {

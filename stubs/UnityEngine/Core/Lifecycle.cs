@@ -37,8 +37,6 @@ namespace UnityEngine
             return mi;
         }
 
-        internal static bool HasMethod(MonoBehaviour mb, string name, int argCount = 0) => FindMethod(mb.GetType(), name, argCount) != null;
-
         /// <summary>Calls the named message on the behaviour; exceptions are logged as the engine does.
         /// Returns true when the behaviour has such a method.</summary>
         internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool withArg = false)
@@ -60,19 +58,6 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             return true;
-        }
-
-        internal static bool SendMessageTo(MonoBehaviour mb, string name, object value)
-        {
-            if (value != null)
-            {
-                MethodInfo mi = FindMethod(mb.GetType(), name, 1);
-                if (mi != null && (mi.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
-                    return Call(mb, name, value, true);
-            }
-            if (FindMethod(mb.GetType(), name, 0) != null) return Call(mb, name);
-            if (value == null && FindMethod(mb.GetType(), name, 1) != null) return Call(mb, name, null, true);
-            return false;
         }
 
         /// <summary>Calls a message (Awake, OnEnable...) on a non-behaviour object such as a ScriptableObject.</summary>

@@ -6,20 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61,
-    }
-
     public class Object
     {
         static int s_NextId = 1;
@@ -27,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] string m_Name = "";
         [NonSerialized] internal bool m_Destroyed;
         [NonSerialized] internal int m_InstanceId;
-        [NonSerialized] HideFlags m_HideFlags;
 
         public Object()
         {
@@ -42,8 +27,6 @@ namespace UnityEngine
 
         internal virtual string GetNameInternal() => m_Name;
         internal virtual void SetNameInternal(string value) => m_Name = value ?? "";
-
-        public HideFlags hideFlags { get => m_HideFlags; set => m_HideFlags = value; }
 
         public int GetInstanceID() => m_InstanceId;
 
@@ -104,43 +87,10 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
             => (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Cloner.Instantiate(original, null, false, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Cloner.Instantiate(original, parent, false, position, rotation);
-
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-            => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-            => Cloner.Instantiate(original, null, false, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-            => Cloner.Instantiate(original, parent, false, position, rotation);
-
         // ---- find ----
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-
-        public static Object FindObjectOfType(Type type, bool includeInactive)
-        {
-            foreach (Object o in FindAll(type, includeInactive)) return o;
-            return null;
-        }
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
@@ -150,8 +100,6 @@ namespace UnityEngine
             foreach (Object o in FindAll(typeof(T), includeInactive)) list.Add((T)o);
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(FindAll(type, false)).ToArray();
 
         static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {

@@ -9,8 +9,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { s_Rng = new System.Random(seed); }
 
-        public static int seed { set => InitState(value); }
-
         /// <summary>Float range: min and max both inclusive.</summary>
         public static float Range(float minInclusive, float maxInclusive)
             => minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
@@ -21,8 +19,6 @@ namespace UnityEngine
             if (maxExclusive <= minInclusive) return minInclusive;
             return s_Rng.Next(minInclusive, maxExclusive);
         }
-
-        public static float value => (float)s_Rng.NextDouble();
 
         public static Vector2 insideUnitCircle
         {
@@ -46,9 +42,5 @@ namespace UnityEngine
         }
 
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(s_Rng.NextDouble(), 1.0 / 3.0);
-
-        public static Quaternion rotation => Quaternion.Euler(value * 360f, value * 360f, value * 360f);
-
-        public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
     }
 }
