@@ -1,5 +1,5 @@
 // Stand-in for the game's server: operator mail (get_user_mail_info, draw_user_mail_reward).
-// Holds mails per player in memory (none unless added or loaded from a file) and which were drawn.
+// Holds mails per player in memory (none unless loaded from a file) and which were drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,5 @@
 // Stand-in for the ThinkingAnalytics SDK: the distinct id (made once, kept under
 // UnityEngine.EngineLoop.DataDir) and the dynamic super properties interface.
-using System.Collections.Generic;
 
 namespace ThinkingAnalytics
 {

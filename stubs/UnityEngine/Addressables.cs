@@ -7,9 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine.AddressableAssets;
-using UnityEngine.ResourceManagement;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.ResourceManagement.ResourceLocations;
 using UnityEngine.ResourceManagement.ResourceProviders;
 using UnityEngine.SceneManagement;
 
@@ -34,7 +32,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal Action<AddressableOp> Completed;
         internal Func<object> Work;
         internal TaskCompletionSource<object> Tcs;
-        internal AsyncOperation Ticker;
 
         /// <summary>Runs the deferred work (if any) and completes.</summary>
         internal void Complete()
@@ -94,7 +91,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         void Schedule()
         {
-            Ticker = AsyncOperation.Schedule(new AsyncOperation(), 1, null, Complete);
+            AsyncOperation.Schedule(new AsyncOperation(), 1, null, Complete);
         }
     }
 

@@ -115,8 +115,6 @@ namespace UnityEngine
         }
 
         public bool IsInTransition(int layerIndex) => false;
-
-        public void Update(float deltaTime) { m_StateStart -= deltaTime; }
     }
 
     public enum PlayMode
@@ -145,7 +143,6 @@ namespace UnityEngine
     public sealed class Animation : Behaviour, IEnumerable
     {
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
-        AnimationState m_Playing;
 
         public AnimationClip clip { get; set; }
 
@@ -166,7 +163,6 @@ namespace UnityEngine
         {
             AnimationState s = State(animation);
             if (s == null) return false;
-            m_Playing = s;
             s.enabled = true;
             s.time = 0f;
             return true;

@@ -2,7 +2,6 @@
 // components. They keep the state the code sets and reads; nothing is drawn or played. Audio and
 // animation report "playing" until the clip's length has passed on the frame clock.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine

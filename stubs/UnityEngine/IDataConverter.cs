@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (Addressables): the stream converter interface that an
 // asset-bundle provider hands each bundle's data through.
-using System.IO;
 
 namespace UnityEngine.ResourceManagement.ResourceProviders
 {

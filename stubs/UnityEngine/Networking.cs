@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -69,13 +68,11 @@ namespace UnityEngine.Networking
         }) { Timeout = Timeout.InfiniteTimeSpan };
 
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        Dictionary<string, string> m_ResponseHeaders;
         Task m_Task;
         bool m_Sent;
         bool m_Aborted;
         CancellationTokenSource m_Cancel;
 
-        public UnityWebRequest() { method = kHttpVerbGET; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public string url { get; set; }
@@ -130,10 +127,6 @@ namespace UnityEngine.Networking
                 using HttpResponseMessage resp = await s_Client.SendAsync(msg, token).ConfigureAwait(false);
                 byte[] body = await resp.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
                 responseCode = (long)resp.StatusCode;
-                var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                foreach (var h in resp.Headers) headers[h.Key] = string.Join(", ", h.Value);
-                foreach (var h in resp.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
-                m_ResponseHeaders = headers;
                 if (downloadHandler != null)
                 {
                     downloadHandler.m_Data = body;

@@ -1,6 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine): Resources, answered by the asset stand-in (see Assets.cs).
-using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

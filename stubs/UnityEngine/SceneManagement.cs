@@ -134,7 +134,6 @@ namespace UnityEngine.SceneManagement
                 s_Loaded.Clear();
                 foreach (int o in old)
                     if (o != h) sceneUnloaded?.Invoke(new Scene { m_Handle = o });
-                Time.LevelLoadTime = Time.time;
             }
             s_Loaded.Add(h);
             Scene prev = GetActiveScene();

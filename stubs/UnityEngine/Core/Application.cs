@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Application (paths under EngineLoop's folders, version,
-// platform, Quit), SystemInfo and QualitySettings keeping what the code sets.
+// platform, Quit) and QualitySettings keeping what the code sets.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {

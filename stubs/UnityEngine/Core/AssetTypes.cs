@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): asset objects (ScriptableObject, TextAsset, Sprite, Texture,
-// Texture2D, RenderTexture, Material, Shader, Font, AudioClip, Mesh). They keep the state the code sets
+// Texture2D, RenderTexture, Material, Shader, Font, AudioClip). They keep the state the code sets
 // and reads; nothing is drawn or played.
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -42,21 +41,15 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        internal int m_Width, m_Height;
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
     {
-        Color[] m_Pixels;
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            m_Width = width;
-            m_Height = height;
             format = textureFormat;
-            m_Pixels = new Color[Math.Max(0, width * height)];
         }
 
         public TextureFormat format { get; private set; }
@@ -67,8 +60,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
-            m_Width = width;
-            m_Height = height;
             this.depth = depth;
             this.format = format;
         }

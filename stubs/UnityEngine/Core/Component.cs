@@ -1,9 +1,8 @@
 // Stand-in for Unity's engine (UnityEngine): Component, Behaviour and MonoBehaviour.
 // MonoBehaviour's messages (Awake, OnEnable, Start, Update, ...) are found by name, as the engine does,
-// and run by EngineLoop; coroutines and Invoke are kept by the Scheduler.
+// and run by EngineLoop; coroutines are kept by the Scheduler.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -77,7 +76,5 @@ namespace UnityEngine
         }
 
         public void StopAllCoroutines() => Scheduler.StopAll(this);
-
-        // ---- invoke ----
     }
 }

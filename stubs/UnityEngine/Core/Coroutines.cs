@@ -1,6 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): coroutines (yield null, WaitForSeconds, WaitForSecondsRealtime,
-// WaitForEndOfFrame, WaitUntil/WaitWhile, nested IEnumerator, Coroutine, AsyncOperation) and Invoke,
-// stepped by EngineLoop once a frame.
+// Stand-in for Unity's engine (UnityEngine): coroutines (yield null, WaitForSeconds, WaitForEndOfFrame,
+// nested IEnumerator, Coroutine, AsyncOperation), stepped by EngineLoop once a frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,17 +48,6 @@ namespace UnityEngine
     internal static class Scheduler
     {
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-
-        sealed class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public float Time;
-            public float Repeat;
-            public bool Cancelled;
-        }
-
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -169,35 +157,10 @@ namespace UnityEngine
             s_Coroutines.Remove(co);
         }
 
-        // ---- invoke ----
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (e.Owner == (object)owner && (method == null || e.Method == method)) e.Cancelled = true;
-            s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static void TickInvokes()
-        {
-            foreach (InvokeEntry e in s_Invokes.ToArray())
-            {
-                if (e.Cancelled) continue;
-                if (Object.IsNull(e.Owner)) { e.Cancelled = true; continue; }
-                if (Time.time < e.Time) continue;
-                if (e.Repeat > 0f) e.Time += e.Repeat;
-                else e.Cancelled = true;
-                if (e.Owner.gameObject != null && e.Owner.gameObject.activeInHierarchy || e.Repeat <= 0f)
-                    Lifecycle.Call(e.Owner, e.Method);
-            }
-            s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
         internal static void Clear()
         {
             foreach (Coroutine co in s_Coroutines) co.m_Done = true;
             s_Coroutines.Clear();
-            s_Invokes.Clear();
         }
     }
 }

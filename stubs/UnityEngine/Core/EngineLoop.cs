@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): the frame loop that the engine would run. Called by the
 // start program and by tests: Step(dt) runs one frame (Time, Start, FixedUpdate/physics, Update,
-// coroutines, Invoke, LateUpdate, renderer visibility, end-of-frame coroutines, deferred Destroy, then
+// coroutines, LateUpdate, renderer visibility, end-of-frame coroutines, deferred Destroy, then
 // the plug-ins' tickers).
 using System;
 using System.Collections.Generic;
@@ -100,7 +100,6 @@ namespace UnityEngine
             if (Physics2D.simulationMode == SimulationMode2D.Update) Physics2D.Simulate(Time.deltaTime);
 
             Scheduler.Tick(false);
-            Scheduler.TickInvokes();
             AsyncOperation.TickAll();
             Video.VideoPlayer.TickAll();
             Playables.PlayableDirector.TickAll();

@@ -1,9 +1,8 @@
 // Stand-in for Unity's engine (UnityEngine.EventSystems): the handler interfaces, event data types,
-// UIBehaviour, EventSystem, EventTrigger and ExecuteEvents. Nothing is raycast from a screen: clicks are
+// UIBehaviour, EventSystem and ExecuteEvents. Nothing is raycast from a screen: clicks are
 // sent to a named object (see UnityEngine.UI's ClickDispatcher), which runs these handlers.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -20,8 +19,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public struct RaycastResult

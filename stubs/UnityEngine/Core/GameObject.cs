@@ -3,7 +3,6 @@
 // GetComponent for a missing component with a new one; ordinary objects answer null as the engine does.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {

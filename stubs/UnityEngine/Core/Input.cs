@@ -1,33 +1,18 @@
-// Stand-in for Unity's engine (UnityEngine): Input, fed by the start program (SetKey, SetMouse,
-// SetTouch) instead of a device; KeyCode; Screen with a fixed portrait resolution.
-using System;
+// Stand-in for Unity's engine (UnityEngine): Input, fed by the start program (SetKey) instead of a
+// device; KeyCode; Screen with a fixed portrait resolution.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began = 0,
-        Ended = 3,
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_PendingPress = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_PendingRelease = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_PressedThisFrame = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_ReleasedThisFrame = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static readonly List<Touch> s_Touches = new List<Touch>();
 
         public static Vector3 mousePosition { get; private set; }
@@ -38,60 +23,22 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down)
         {
             if (down) { s_Down.Add(key); s_PendingPress.Add(key); }
-            else { s_Down.Remove(key); s_PendingRelease.Add(key); }
+            else s_Down.Remove(key);
         }
-
-        static readonly List<Vector2> s_PendingTaps = new List<Vector2>();
-        static readonly List<int> s_EndingTaps = new List<int>();
 
         internal static void BeginFrame()
         {
-            // taps: Began -> Ended -> removed
-            foreach (int id in s_EndingTaps)
-            {
-                int i = s_Touches.FindIndex(t => t.fingerId == id);
-                if (i >= 0) s_Touches.RemoveAt(i);
-            }
-            s_EndingTaps.Clear();
-            for (int i = 0; i < s_Touches.Count; i++)
-            {
-                Touch t = s_Touches[i];
-                if (t.fingerId < 1000) continue;
-                t.phase = TouchPhase.Ended;
-                t.tapCount = 1;
-                s_Touches[i] = t;
-                s_EndingTaps.Add(t.fingerId);
-                s_Down.Remove(KeyCode.Mouse0);
-                s_PendingRelease.Add(KeyCode.Mouse0);
-            }
-            foreach (Vector2 p in s_PendingTaps)
-            {
-                s_Touches.Add(new Touch { fingerId = 1000 + s_Touches.Count, position = p, rawPosition = p, phase = TouchPhase.Began, tapCount = 1 });
-                mousePosition = new Vector3(p.x, p.y, 0f);
-                s_Down.Add(KeyCode.Mouse0);
-                s_PendingPress.Add(KeyCode.Mouse0);
-            }
-            s_PendingTaps.Clear();
-
             s_PressedThisFrame.Clear();
-            s_ReleasedThisFrame.Clear();
             foreach (KeyCode k in s_PendingPress) s_PressedThisFrame.Add(k);
-            foreach (KeyCode k in s_PendingRelease) s_ReleasedThisFrame.Add(k);
             s_PendingPress.Clear();
-            s_PendingRelease.Clear();
         }
 
         internal static void ResetAll()
         {
             s_Down.Clear();
             s_PendingPress.Clear();
-            s_PendingRelease.Clear();
             s_PressedThisFrame.Clear();
-            s_ReleasedThisFrame.Clear();
-            s_Axes.Clear();
             s_Touches.Clear();
-            s_PendingTaps.Clear();
-            s_EndingTaps.Clear();
             mousePosition = Vector3.zero;
         }
 
@@ -114,7 +61,6 @@ namespace UnityEngine
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        Mouse0 = 323,
     }
 
     public static class Screen

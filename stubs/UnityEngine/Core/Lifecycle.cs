@@ -184,7 +184,6 @@ namespace UnityEngine
             {
                 Disable(mb);
                 Scheduler.StopAll(mb);
-                Scheduler.CancelInvoke(mb, null);
                 if (mb.m_Awoken) Call(mb, "OnDestroy");
                 Behaviours.Remove(mb);
             }

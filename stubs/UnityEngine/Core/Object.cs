@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Object, the base of every engine object.
 // Keeps a name, an instance id and a destroyed flag; == null is true for destroyed objects
-// (as the engine does); Instantiate/Destroy/DontDestroyOnLoad/FindObjectOfType work on the real hierarchy.
+// (as the engine does); Instantiate/Destroy/DontDestroyOnLoad/FindObjectsOfType work on the real hierarchy.
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@
 // under EngineLoop.DataDir (env GAME_DATA_DIR); changes are written at the end of each frame and on Save.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): RectTransform with anchors, pivot and size; the rect is
 // computed from the parent's rect as the engine lays it out (no drawing). RectTransformUtility too.
-using System;
 
 namespace UnityEngine
 {

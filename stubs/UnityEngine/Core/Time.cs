@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        internal static float LevelLoadTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
@@ -39,7 +38,6 @@ namespace UnityEngine
             time = 0f;
             unscaledTime = 0f;
             realtimeSinceStartup = 0f;
-            LevelLoadTime = 0f;
             frameCount = 0;
             fixedDeltaTime = 0.02f;
         }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): AnimationCurve / Keyframe (Hermite evaluation between
-// keys using their tangents) and Gradient (linear colour/alpha keys).
+// keys using their tangents).
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Vector2 / Vector2Int, plain 2D vector math.
+// Stand-in for Unity's engine (UnityEngine): Vector2, plain 2D vector math.
 using System;
 using System.Globalization;
 

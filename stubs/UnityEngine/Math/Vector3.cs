@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Vector3 / Vector3Int, plain 3D vector math.
+// Stand-in for Unity's engine (UnityEngine): Vector3, plain 3D vector math.
 using System;
 using System.Globalization;
 
