@@ -1,5 +1,5 @@
 // Stand-in for the game's server: operator mail (get_user_mail_info, draw_user_mail_reward).
-// Holds mails per player in memory (none unless loaded from a file) and which were drawn.
+// Holds mails per player in memory (none unless added or loaded from a file) and which were drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -111,6 +111,11 @@ namespace GameServer
                     Add(uid == "*" ? null : uid, Mail.FromJson(n));
                 }
             }
+        }
+
+        public bool IsDrawn(string userId, int mailUid)
+        {
+            return m_Drawn.Contains((userId ?? string.Empty, mailUid));
         }
 
         /// <summary>get_user_mail_info: the mails held for the player that were not drawn yet.</summary>

@@ -68,6 +68,24 @@ namespace GameServer
             return new Server(port, options ?? new ServerOptions());
         }
 
+        /// <summary>Holds a mail for a player (userId null: for every player).</summary>
+        public void AddMail(string userId, Mail mail)
+        {
+            lock (m_Lock)
+            {
+                m_Mail.Add(userId, mail);
+            }
+        }
+
+        /// <summary>True once the player sent draw_user_mail_reward for that mail.</summary>
+        public bool IsMailDrawn(string userId, int mailUid)
+        {
+            lock (m_Lock)
+            {
+                return m_Mail.IsDrawn(userId, mailUid);
+            }
+        }
+
         public void Stop()
         {
             if (m_Stopped)
