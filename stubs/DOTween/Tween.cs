@@ -19,7 +19,6 @@ namespace DG.Tweening
         internal AnimationCurve customEase;
         internal UpdateClock clock = UpdateClock.Scaled;
         internal bool autoKill = true;
-        internal bool isRelative;
         internal object target;
 
         internal TweenCallback onUpdate;
@@ -230,10 +229,6 @@ namespace DG.Tweening
                 return;
             }
             startValue = getter();
-            if (isRelative && add != null)
-            {
-                endValue = add(startValue, endValue);
-            }
             if (adjustEnd != null)
             {
                 endValue = adjustEnd(startValue, endValue);

@@ -1,6 +1,5 @@
 // Stand-in for the Spine runtime (namespace Spine): the animation state of a skeleton, its track
-// entries and events. A set animation runs for its duration, then fires Complete; a looping one
-// goes on and fires Complete at the end of every loop; a replaced one fires End.
+// entries and events. Each track's entry counts the time it has played.
 using System.Collections.Generic;
 
 namespace Spine
@@ -26,8 +25,6 @@ namespace Spine
     /// <summary>One animation playing on one track.</summary>
     public class TrackEntry
     {
-        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
-
         internal TrackEntry(int trackIndex, Animation animation, bool loop)
         {
             TrackIndex = trackIndex;
@@ -41,12 +38,6 @@ namespace Spine
 
         /// <summary>Seconds this entry has played.</summary>
         public float TrackTime { get; set; }
-
-        public event TrackEntryDelegate Complete;
-        public event TrackEntryDelegate End;
-
-        internal void RaiseComplete() => Complete?.Invoke(this);
-        internal void RaiseEnd() => End?.Invoke(this);
     }
 
     /// <summary>The tracks of a skeleton and what plays on each.</summary>
@@ -63,11 +54,6 @@ namespace Spine
         /// <summary>Plays the named animation on a track now, replacing what played there.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            if (tracks.TryGetValue(trackIndex, out var old))
-            {
-                tracks.Remove(trackIndex);
-                old.RaiseEnd();
-            }
             var entry = new TrackEntry(trackIndex, FindAnimation(animationName), loop);
             tracks[trackIndex] = entry;
             return entry;
@@ -84,46 +70,13 @@ namespace Spine
             return animation;
         }
 
-        /// <summary>Advances every track by delta seconds (times the state's and entries' scales).</summary>
+        /// <summary>Advances every track by delta seconds (times the state's scale).</summary>
         internal void Update(float delta)
         {
-            foreach (var entry in new List<TrackEntry>(tracks.Values))
+            foreach (var entry in tracks.Values)
             {
-                if (!tracks.TryGetValue(entry.TrackIndex, out var current) || current != entry)
-                {
-                    continue;
-                }
-                float duration = entry.Animation.Duration;
-                float before = entry.TrackTime;
-                float after = before + delta * TimeScale;
-                entry.TrackTime = after;
-                if (duration <= 0f)
-                {
-                    if (before <= 0f && after > 0f)
-                    {
-                        FireComplete(entry);
-                    }
-                    continue;
-                }
-                if (entry.Loop)
-                {
-                    int loopsBefore = (int)(before / duration);
-                    int loopsAfter = (int)(after / duration);
-                    for (int i = loopsBefore; i < loopsAfter && tracks.TryGetValue(entry.TrackIndex, out current) && current == entry; i++)
-                    {
-                        FireComplete(entry);
-                    }
-                }
-                else if (before < duration && after >= duration)
-                {
-                    FireComplete(entry);
-                }
+                entry.TrackTime += delta * TimeScale;
             }
-        }
-
-        private static void FireComplete(TrackEntry entry)
-        {
-            entry.RaiseComplete();
         }
     }
 }

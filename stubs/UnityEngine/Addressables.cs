@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;
@@ -31,7 +30,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal string DebugName;
         internal Action<AddressableOp> Completed;
         internal Func<object> Work;
-        internal TaskCompletionSource<object> Tcs;
 
         /// <summary>Runs the deferred work (if any) and completes.</summary>
         internal void Complete()
@@ -55,7 +53,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             }
             else if (Status == AsyncOperationStatus.None) Status = AsyncOperationStatus.Succeeded;
             IsDone = true;
-            Tcs?.TrySetResult(Result);
             Action<AddressableOp> c = Completed;
             Completed = null;
             if (c != null)

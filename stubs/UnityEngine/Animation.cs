@@ -207,7 +207,6 @@ namespace UnityEngine
             public MinMaxCurve startSize = 1f;
             public MinMaxCurve gravityModifier = 0f;
             public float simulationSpeed = 1f;
-            public bool useUnscaledTime;
         }
 
         internal readonly State m_State = new State();
@@ -215,7 +214,7 @@ namespace UnityEngine
         float m_PausedAt = -1f;
         bool m_Emitting;
 
-        float Now => m_State.useUnscaledTime ? Time.unscaledTime : Time.time;
+        float Now => Time.time;
 
         public struct MainModule
         {

@@ -25,12 +25,6 @@ namespace UnityEngine.Networking
     {
     }
 
-    public sealed class DownloadHandlerFile : DownloadHandler
-    {
-        readonly string m_Path;
-        internal void Save() { if (m_Data != null) System.IO.File.WriteAllBytes(m_Path, m_Data); }
-    }
-
     public class UploadHandler : IDisposable
     {
         internal byte[] m_Data;
@@ -70,7 +64,6 @@ namespace UnityEngine.Networking
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         Task m_Task;
         bool m_Sent;
-        bool m_Aborted;
         CancellationTokenSource m_Cancel;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
@@ -131,7 +124,6 @@ namespace UnityEngine.Networking
                 {
                     downloadHandler.m_Data = body;
                     downloadHandler.isDone = true;
-                    (downloadHandler as DownloadHandlerFile)?.Save();
                 }
                 if (responseCode >= 400)
                 {
@@ -143,7 +135,7 @@ namespace UnityEngine.Networking
             catch (OperationCanceledException)
             {
                 result = Result.ConnectionError;
-                error = m_Aborted ? "Request aborted" : "Request timeout";
+                error = "Request timeout";
             }
             catch (Exception e)
             {

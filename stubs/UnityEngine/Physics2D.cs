@@ -109,11 +109,9 @@ namespace UnityEngine
             set { if (transform != null) { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
         }
 
-        bool m_Sleeping;
-
         internal void Integrate(float dt)
         {
-            if (!simulated || m_Sleeping || bodyType == RigidbodyType2D.Static || gameObject == null || !gameObject.activeInHierarchy) return;
+            if (!simulated || bodyType == RigidbodyType2D.Static || gameObject == null || !gameObject.activeInHierarchy) return;
             if (bodyType == RigidbodyType2D.Dynamic && gravityScale != 0f) velocity += Physics2D.gravity * gravityScale * dt;
             if (bodyType == RigidbodyType2D.Dynamic && drag > 0f) velocity *= Mathf.Clamp01(1f - drag * dt);
             if (m_Velocity != Vector2.zero) position += m_Velocity * dt;

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         static readonly List<AsyncOperation> s_Pending = new List<AsyncOperation>();
 
-        Action<AsyncOperation> m_Completed;
         bool m_Done;
         float m_Progress;
         internal int m_FramesLeft = 1;
@@ -41,8 +40,6 @@ namespace UnityEngine
             m_Done = true;
             m_Progress = 1f;
             s_Pending.Remove(this);
-            try { m_Completed?.Invoke(this); }
-            catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void TickAll()
@@ -89,10 +86,6 @@ namespace UnityEngine.SceneManagement
         static readonly HashSet<int> s_Loaded = new HashSet<int> { 1 };
         static int s_Active = 1;
 
-        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
-        public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
-
         internal static bool IsLoaded(int handle) => s_Loaded.Contains(handle);
 
         static int HandleOf(string name)
@@ -107,13 +100,10 @@ namespace UnityEngine.SceneManagement
             return s_Names.Count;
         }
 
-        public static Scene GetActiveScene() => new Scene { m_Handle = s_Active };
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
             s_Active = scene.m_Handle;
-            activeSceneChanged?.Invoke(old, scene);
             return true;
         }
         public static Scene GetSceneByName(string name)
@@ -130,26 +120,19 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (GameObject go in GameObject.AllObjects())
                     if (!Object.IsNull(go) && go.transform.parent == null && !go.m_DontDestroyOnLoad) Lifecycle.DestroyNow(go);
-                var old = new List<int>(s_Loaded);
                 s_Loaded.Clear();
-                foreach (int o in old)
-                    if (o != h) sceneUnloaded?.Invoke(new Scene { m_Handle = o });
             }
             s_Loaded.Add(h);
-            Scene prev = GetActiveScene();
             if (mode == LoadSceneMode.Single)
             {
                 s_Active = h;
-                activeSceneChanged?.Invoke(prev, scene);
             }
-            sceneLoaded?.Invoke(scene, mode);
             return scene;
         }
 
         internal static void DoUnload(int handle)
         {
             if (!s_Loaded.Remove(handle)) return;
-            sceneUnloaded?.Invoke(new Scene { m_Handle = handle });
             if (s_Active == handle)
                 foreach (int h in s_Loaded) { s_Active = h; break; }
         }
@@ -158,9 +141,6 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetAll()
         {
-            sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
             s_Loaded.Clear();
             s_Loaded.Add(1);
             s_Active = 1;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine.Video, UnityEngine.Playables): VideoPlayer and
 // PlayableDirector keep their state; playing runs on the frame clock for the clip's length and then
-// raises loopPointReached / stopped. Nothing is decoded or shown.
+// stops (a director raises stopped). Nothing is decoded or shown.
 using System;
 using System.Collections.Generic;
 
@@ -20,8 +20,6 @@ namespace UnityEngine.Video
         double m_Start = -1;
         double m_PausedAt = -1;
 
-        public event EventHandler prepareCompleted;
-        public event EventHandler loopPointReached;
         public event EventHandler started;
 
         public VideoClip clip { get; set; }
@@ -39,7 +37,6 @@ namespace UnityEngine.Video
         public void Prepare()
         {
             isPrepared = true;
-            prepareCompleted?.Invoke(this);
         }
 
         public void Play()
@@ -53,7 +50,7 @@ namespace UnityEngine.Video
 
         public void Stop() { m_Start = -1; m_PausedAt = -1; s_Playing.Remove(this); }
 
-        /// <summary>Raises loopPointReached when a clip's length has passed (called once a frame by EngineLoop).</summary>
+        /// <summary>Ends or loops a clip when its length has passed (called once a frame by EngineLoop).</summary>
         internal static void TickAll()
         {
             foreach (VideoPlayer vp in s_Playing.ToArray())
@@ -62,7 +59,6 @@ namespace UnityEngine.Video
                 if (!vp.isPlaying || vp.length <= 0 || vp.time < vp.length) continue;
                 if (vp.isLooping) vp.m_Start += vp.length / Math.Max(0.0001f, vp.playbackSpeed);
                 else { vp.m_PausedAt = vp.length; s_Playing.Remove(vp); }
-                vp.loopPointReached?.Invoke(vp);
             }
         }
     }

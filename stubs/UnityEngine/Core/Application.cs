@@ -13,21 +13,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public delegate void LowMemoryCallback();
-
-        public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
-        public static event Action<bool> focusChanged;
-        public static event LowMemoryCallback lowMemory;
-
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
-        }
-
         /// <summary>The engine's project Assets folder: here the stand-in's assets folder.</summary>
         public static string dataPath => EngineLoop.AssetsDir;
         public static string persistentDataPath => EngineLoop.DataDir;
@@ -54,15 +39,7 @@ namespace UnityEngine
             EngineLoop.QuitRequested = true;
             Debug.Log("Application.Quit(" + exitCode + ")");
             EngineLoop.SendQuit();
-            quitting?.Invoke();
             PlayerPrefs.Save();
-        }
-
-        internal static void ResetEvents()
-        {
-            quitting = null;
-            focusChanged = null;
-            lowMemory = null;
         }
     }
 

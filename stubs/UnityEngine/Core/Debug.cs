@@ -1,5 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Debug and its logger; messages go to standard output
-// and to Application.logMessageReceived.
+// Stand-in for Unity's engine (UnityEngine): Debug and its logger; messages go to standard output.
 using System;
 
 namespace UnityEngine
@@ -40,7 +39,6 @@ namespace UnityEngine
                 _ => text,
             };
             lock (s_Lock) Console.Out.WriteLine(line);
-            Application.RaiseLog(text, stackTrace, type);
         }
 
         public static void Log(object message) => Write(LogType.Log, message);

@@ -187,7 +187,6 @@ namespace UnityEngine
             Renderer.ResetAll();
             SceneManagement.SceneManager.ResetAll();
             Assets.ResetAll();
-            Application.ResetEvents();
         }
     }
 }

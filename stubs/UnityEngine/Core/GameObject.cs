@@ -114,7 +114,7 @@ namespace UnityEngine
             foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 var req = (RequireComponent)attr;
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0 })
                 {
                     if (t == null || t == componentType) continue;
                     if (t == typeof(RectTransform)) { if (!(m_Transform is RectTransform)) ReplaceTransformWithRect(); continue; }
@@ -135,7 +135,7 @@ namespace UnityEngine
             foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 var req = (RequireComponent)attr;
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0 })
                 {
                     if (t == null || t == componentType) continue;
                     if (t == typeof(RectTransform)) { if (!(m_Transform is RectTransform)) ReplaceTransformWithRect(); continue; }
