@@ -1,0 +1,50 @@
+using MELVILIX;
+using MELVILIX.DataMgr;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BattleTests
+    {
+        [Fact]
+        public void TheFirstPassIsWonWhenItsTimeRunsOutAndLeadsBackToTheMainScene()
+        {
+            using var game = new GameRun();
+            // The first pass opens with the control tutorial, which holds the battle until a touch.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
+            var battle = Global.gApp.CurBattleScene;
+            Assert.True(battle.IsPausing());
+            Input.Tap(new Vector2(360, 640));
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("BattleControlGuid(Clone)") && !battle.IsPausing(), 2));
+
+            // The joystick moves the hero.
+            var hero = battle.PlayerMgr.HeroPlayer;
+            float startX = hero.transform.position.x;
+            ETCInput.SetAxis("Horizontal", 1f);
+            game.Run(0.3);
+            ETCInput.SetAxis("Horizontal", 0f);
+            Assert.True(hero.transform.position.x > startX + 0.1f);
+
+            // The hero holds out against both waves. The player closes the exp tutorial by its
+            // button and, on a level up, takes the perk shown first. The pass is won when its time
+            // runs out.
+            double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
+            Assert.True(game.RunUntil(() =>
+            {
+                var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
+                if (close != null) ClickDispatcher.Click(close);
+                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
+                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
+                return GameRun.PanelOpen("BattleWin(Clone)");
+            }, 60));
+            Assert.Equal(DYBattleResult.Win, battle.Result);
+            Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(DYPassMgr.FirstPass));
+            Assert.True(Global.gApp.gGameItemFactory.GetItemCount(7001) > gold);
+
+            ClickDispatcher.Click(Start.Boot.Find("BattleWin(Clone)/m_Btn2"));
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
+        }
+    }
+}
