@@ -1,11 +1,22 @@
-// Stand-in for Unity's engine (UnityEngine): Input, fed by the start program (SetKey) instead of a
-// device; KeyCode; Screen with a fixed portrait resolution.
+// Stand-in for Unity's engine (UnityEngine): Input, fed by the start program and tests (SetKey, Tap)
+// instead of a device; KeyCode; Screen with a fixed portrait resolution.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum TouchPhase
+    {
+        Began = 0,
+        Ended = 3,
+    }
+
     public struct Touch
     {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -26,8 +37,41 @@ namespace UnityEngine
             else s_Down.Remove(key);
         }
 
+        static readonly List<Vector2> s_PendingTaps = new List<Vector2>();
+        static readonly List<int> s_EndingTaps = new List<int>();
+
+        /// <summary>A tap: one touch that begins in the next frame and ends (phase Ended) in the frame
+        /// after, then is gone; the left mouse button follows it.</summary>
+        public static void Tap(Vector2 position) => s_PendingTaps.Add(position);
+
         internal static void BeginFrame()
         {
+            // taps: Began -> Ended -> removed
+            foreach (int id in s_EndingTaps)
+            {
+                int i = s_Touches.FindIndex(t => t.fingerId == id);
+                if (i >= 0) s_Touches.RemoveAt(i);
+            }
+            s_EndingTaps.Clear();
+            for (int i = 0; i < s_Touches.Count; i++)
+            {
+                Touch t = s_Touches[i];
+                if (t.fingerId < 1000) continue;
+                t.phase = TouchPhase.Ended;
+                t.tapCount = 1;
+                s_Touches[i] = t;
+                s_EndingTaps.Add(t.fingerId);
+                s_Down.Remove(KeyCode.Mouse0);
+            }
+            foreach (Vector2 p in s_PendingTaps)
+            {
+                s_Touches.Add(new Touch { fingerId = 1000 + s_Touches.Count, position = p, rawPosition = p, phase = TouchPhase.Began, tapCount = 1 });
+                mousePosition = new Vector3(p.x, p.y, 0f);
+                s_Down.Add(KeyCode.Mouse0);
+                s_PendingPress.Add(KeyCode.Mouse0);
+            }
+            s_PendingTaps.Clear();
+
             s_PressedThisFrame.Clear();
             foreach (KeyCode k in s_PendingPress) s_PressedThisFrame.Add(k);
             s_PendingPress.Clear();
@@ -39,6 +83,8 @@ namespace UnityEngine
             s_PendingPress.Clear();
             s_PressedThisFrame.Clear();
             s_Touches.Clear();
+            s_PendingTaps.Clear();
+            s_EndingTaps.Clear();
             mousePosition = Vector3.zero;
         }
 
@@ -61,6 +107,7 @@ namespace UnityEngine
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
+        Mouse0 = 323,
     }
 
     public static class Screen
