@@ -1,12 +1,10 @@
 // Stand-in for the ThinkingAnalytics SDK: the distinct id (made once, kept under
 // UnityEngine.EngineLoop.DataDir) and the dynamic super properties interface.
-using System.Collections.Generic;
 
 namespace ThinkingAnalytics
 {
     public interface IDynamicSuperProperties
     {
-        Dictionary<string, object> GetDynamicSuperProperties();
     }
 
     public static class ThinkingAnalyticsAPI

@@ -1,6 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): coroutines (yield null, WaitForSeconds, WaitForSecondsRealtime,
-// WaitForEndOfFrame, WaitUntil/WaitWhile, nested IEnumerator, Coroutine, AsyncOperation) and Invoke,
-// stepped by EngineLoop once a frame.
+// Stand-in for Unity's engine (UnityEngine): coroutines (yield null, WaitForSeconds, WaitForEndOfFrame,
+// nested IEnumerator, Coroutine, AsyncOperation), stepped by EngineLoop once a frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,48 +20,12 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntil;
-                if (!wait) m_WaitUntil = -1f;
-                return wait;
-            }
-        }
-        public override void Reset() { m_WaitUntil = -1f; }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -86,17 +49,6 @@ namespace UnityEngine
     {
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 
-        sealed class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public float Time;
-            public float Repeat;
-            public bool Cancelled;
-        }
-
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
@@ -110,18 +62,6 @@ namespace UnityEngine
         {
             co.m_Done = true;
             s_Coroutines.Remove(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Coroutines.ToArray())
-                if (co.m_Owner == (object)owner && co.m_Routine == routine) Stop(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_Coroutines.ToArray())
-                if (co.m_Owner == (object)owner && co.m_MethodName == methodName) Stop(co);
         }
 
         internal static void StopAll(MonoBehaviour owner)
@@ -217,47 +157,10 @@ namespace UnityEngine
             s_Coroutines.Remove(co);
         }
 
-        // ---- invoke ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + Math.Max(0f, time), Repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (e.Owner == (object)owner && (method == null || e.Method == method)) e.Cancelled = true;
-            s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (!e.Cancelled && e.Owner == (object)owner && (method == null || e.Method == method)) return true;
-            return false;
-        }
-
-        internal static void TickInvokes()
-        {
-            foreach (InvokeEntry e in s_Invokes.ToArray())
-            {
-                if (e.Cancelled) continue;
-                if (Object.IsNull(e.Owner)) { e.Cancelled = true; continue; }
-                if (Time.time < e.Time) continue;
-                if (e.Repeat > 0f) e.Time += e.Repeat;
-                else e.Cancelled = true;
-                if (e.Owner.gameObject != null && e.Owner.gameObject.activeInHierarchy || e.Repeat <= 0f)
-                    Lifecycle.Call(e.Owner, e.Method);
-            }
-            s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
         internal static void Clear()
         {
             foreach (Coroutine co in s_Coroutines) co.m_Done = true;
             s_Coroutines.Clear();
-            s_Invokes.Clear();
         }
     }
 }
