@@ -131,16 +131,10 @@ namespace GameServer
 
         private JsonObject UserSeasonJson(StageEntry e)
         {
-            return new JsonObject
-            {
-                ["seasonId"] = e.SeasonId,
-                ["stage"] = e.Stage,
-                ["duan"] = e.Duan,
-                ["rank"] = RankOf(e),
-                ["score"] = e.Score,
-                ["stageStartTime"] = e.StageStart,
-                ["stageEndTime"] = e.StageEnd,
-            };
+            JsonObject json = StageRowJson(e);
+            json["stageStartTime"] = e.StageStart;
+            json["stageEndTime"] = e.StageEnd;
+            return json;
         }
 
         private JsonObject StageRowJson(StageEntry e)
