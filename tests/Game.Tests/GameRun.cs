@@ -63,6 +63,36 @@ namespace Game.Tests
 
         public static bool PanelOpen(string name) => Start.Boot.Find(name) != null;
 
+        /// <summary>A data folder whose first start (the first pass's battle) is behind it.</summary>
+        public static string PlayedOnce(string dir = null)
+        {
+            dir ??= NewDataDir();
+            using (var first = new GameRun(dir))
+                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && PanelOpen("BattleUI(Clone)")));
+            return dir;
+        }
+
+        /// <summary>A start on a played folder, run until the main panel and the sign-in popup are open.</summary>
+        public static GameRun OpenMainPanel(string dir)
+        {
+            var game = new GameRun(dir);
+            Assert.True(game.RunUntil(() => PanelOpen("NMainUi(Clone)") && PanelOpen("CommonUI(Clone)") && PanelOpen("SignInUI(Clone)"), 30));
+            return game;
+        }
+
+        /// <summary>A second start on a fresh folder: the main panel with the first start's items.</summary>
+        public static GameRun BootToMainPanel(string dir = null) => OpenMainPanel(PlayedOnce(dir));
+
+        /// <summary>A player's click on the active object at the path.</summary>
+        public static void Click(string path)
+        {
+            var go = Start.Boot.Find(path);
+            Assert.True(go != null, "no active object at " + path);
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(go), "nothing took the click on " + path);
+        }
+
+        public static string TextAt(string path) => Start.Boot.Find(path)?.GetComponent<UnityEngine.UI.Text>()?.text;
+
         public void Dispose()
         {
             EngineLoop.Reset();

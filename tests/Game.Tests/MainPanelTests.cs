@@ -9,40 +9,16 @@ namespace Game.Tests
     /// <summary>The main panel: a second start on a data folder whose first start entered the battle.</summary>
     public class MainPanelTests
     {
-        static GameRun BootToMainPanel(string dir = null)
-        {
-            dir ??= GameRun.NewDataDir();
-            using (var first = new GameRun(dir))
-                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI(Clone)")));
-            return OpenMainPanel(dir);
-        }
-
-        static GameRun OpenMainPanel(string dir)
-        {
-            var game = new GameRun(dir);
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)") && GameRun.PanelOpen("SignInUI(Clone)"), 30));
-            return game;
-        }
-
-        static void Click(string path)
-        {
-            var go = Start.Boot.Find(path);
-            Assert.True(go != null, "no active object at " + path);
-            Assert.True(ClickDispatcher.Click(go), "nothing took the click on " + path);
-        }
-
-        static string TextAt(string path) => Start.Boot.Find(path)?.GetComponent<Text>()?.text;
-
         [Fact]
         public void TheSignInPopupGivesTodaysRewardOnceADay()
         {
-            using var game = BootToMainPanel();
+            using var game = GameRun.BootToMainPanel();
             var items = Global.gApp.gGameItemFactory;
             var signIn = Global.gApp.gSystemMgr.gSignInMgr;
             double gold = items.GetItemCount(7001);
-            Assert.Equal("100", TextAt("SignInUI(Clone)/m_Rewards/day1/img_numBG/num"));
+            Assert.Equal("100", GameRun.TextAt("SignInUI(Clone)/m_Rewards/day1/img_numBG/num"));
 
-            Click("SignInUI(Clone)/m_btn_collect");
+            GameRun.Click("SignInUI(Clone)/m_btn_collect");
             game.Run(0.1);
             // Day 1 of DYSignInCfg: 7001 x100 (the first pass scales gold by 1).
             Assert.Equal(gold + 100, items.GetItemCount(7001));
@@ -51,29 +27,29 @@ namespace Game.Tests
             Assert.True(GameRun.PanelOpen("CommonGetItemUI(Clone)"));
             Assert.True(GameRun.PanelOpen("SignInUI(Clone)/m_Rewards/day1/collected"));
 
-            Click("SignInUI(Clone)/m_btn_collect");
+            GameRun.Click("SignInUI(Clone)/m_btn_collect");
             game.Run(0.1);
             Assert.Equal(gold + 100, items.GetItemCount(7001));
-            Assert.Equal("Not available yet", TextAt("GameTipsUi(Clone)/m_txt_tips"));
+            Assert.Equal("Not available yet", GameRun.TextAt("GameTipsUi(Clone)/m_txt_tips"));
         }
 
         [Fact]
         public void TheQuestPanelClaimsTheLoginQuestTheFirstStartFulfilled()
         {
-            using var game = BootToMainPanel();
+            using var game = GameRun.BootToMainPanel();
             var items = Global.gApp.gGameItemFactory;
-            Click("SignInUI(Clone)/m_CloseBtn");
-            Click("NMainUi(Clone)/m_quests");
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            GameRun.Click("NMainUi(Clone)/m_quests");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("DailyQuestsUI(Clone)"), 5));
-            Click("DailyQuestsUI(Clone)/m_Dailies");
+            GameRun.Click("DailyQuestsUI(Clone)/m_Dailies");
 
             // Claimable rows sort first: quest 1, "log in today" (7001 x100, 20 activity).
-            Assert.Equal("Log in today", TextAt("DailyQuestsUI(Clone)/m_task(Clone)/m_Title"));
+            Assert.Equal("Log in today", GameRun.TextAt("DailyQuestsUI(Clone)/m_task(Clone)/m_Title"));
             double gold = items.GetItemCount(7001);
-            Click("DailyQuestsUI(Clone)/m_task(Clone)/m_btn_collect");
+            GameRun.Click("DailyQuestsUI(Clone)/m_task(Clone)/m_btn_collect");
             Assert.Equal(gold + 100, items.GetItemCount(7001));
             Assert.Equal(QuestState.EndGet, Global.gApp.gSystemMgr.gQuestsMgr.GetQuestItemState(1));
-            Assert.True(game.RunUntil(() => TextAt("DailyQuestsUI(Clone)/m_txt_curValue") == "20", 5));
+            Assert.True(game.RunUntil(() => GameRun.TextAt("DailyQuestsUI(Clone)/m_txt_curValue") == "20", 5));
             // The 20-activity box of DYQuestsRewards is now claimable.
             Assert.Equal(QuestState.CanGet, Global.gApp.gSystemMgr.gQuestsMgr.GetQuestBoxState(1));
         }
@@ -82,7 +58,7 @@ namespace Game.Tests
         public void OnTheNextLoginDayTheUnclaimedDayIsMailedAndTheNextDayIsOffered()
         {
             string dir = GameRun.NewDataDir();
-            using (var game = BootToMainPanel(dir))
+            using (var game = GameRun.BootToMainPanel(dir))
             {
                 // Day 1 left unclaimed; the player comes back the next calendar day.
                 var data = Global.gApp.gSystemMgr.gSignInMgr.GetLocalData();
@@ -91,7 +67,7 @@ namespace Game.Tests
                 game.Run(0.1);
             }
 
-            using var next = OpenMainPanel(dir);
+            using var next = GameRun.OpenMainPanel(dir);
             var signIn = Global.gApp.gSystemMgr.gSignInMgr;
             Assert.Equal(2, signIn.GetLoginDay());
             Assert.True(signIn.CurDayHasSignIn(1));
@@ -99,7 +75,7 @@ namespace Game.Tests
                 m => m.attachReward.Count == 1 && m.attachReward[0].rewardId == "7001" && m.attachReward[0].rewardNum == 100);
 
             double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
-            Click("SignInUI(Clone)/m_btn_collect");
+            GameRun.Click("SignInUI(Clone)/m_btn_collect");
             Assert.Equal(gold + 200, Global.gApp.gGameItemFactory.GetItemCount(7001));
             Assert.True(signIn.CurDayHasSignIn(2));
         }

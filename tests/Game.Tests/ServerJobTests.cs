@@ -9,28 +9,10 @@ namespace Game.Tests
     /// <summary>The jobs that talk to the game's server: mail, the tower PvP season, web time.</summary>
     public class ServerJobTests
     {
-        /// <summary>A data folder whose first start (the first pass's battle) is behind it.</summary>
-        static string PlayedOnce()
-        {
-            string dir = GameRun.NewDataDir();
-            using (var first = new GameRun(dir))
-            {
-                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
-            }
-            return dir;
-        }
-
-        static void Click(string path)
-        {
-            var go = Start.Boot.Find(path);
-            Assert.True(go != null, "no active object at " + path);
-            Assert.True(ClickDispatcher.Click(go), "nothing took the click on " + path);
-        }
-
         [Fact]
         public void AMailHeldOnTheServerShowsInTheMailPanelAndItsRewardIsDrawn()
         {
-            string dir = PlayedOnce();
+            string dir = GameRun.PlayedOnce();
             using var game = new GameRun(dir);
             game.Server.AddMail(null, new GameServer.Mail
             {
@@ -46,14 +28,14 @@ namespace Game.Tests
             Assert.True(game.Server.IsMailDrawn(uid, 501));
 
             double diamonds = Global.gApp.gGameItemFactory.GetItemCount(7002);
-            Click("NMainUi(Clone)/m_Mail");
+            GameRun.Click("NMainUi(Clone)/m_Mail");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("MailUI(Clone)"), 5));
             Assert.Equal("Gift", Start.Boot.Find("MailUI(Clone)/m_mailitem(Clone)/m_Title").GetComponent<Text>().text);
 
-            Click("MailUI(Clone)/m_mailitem(Clone)/m_Btn");
+            GameRun.Click("MailUI(Clone)/m_mailitem(Clone)/m_Btn");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("MailUIDetails(Clone)"), 5));
             Assert.Equal("For you", Start.Boot.Find("MailUIDetails(Clone)/m_txt_mailContent").GetComponent<Text>().text);
-            Click("MailUIDetails(Clone)/m_btn_claim");
+            GameRun.Click("MailUIDetails(Clone)/m_btn_claim");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
             Assert.Equal(diamonds + 30, Global.gApp.gGameItemFactory.GetItemCount(7002));
             Assert.False(mails.IsValid("501"));
@@ -62,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void MailsTheConditionsRuleOutAreNotKeptAndOnlyThoseOfAnotherNationAreSentBack()
         {
-            string dir = PlayedOnce();
+            string dir = GameRun.PlayedOnce();
             using var game = new GameRun(dir);
             game.Server.AddMail(null, new GameServer.Mail { MailUid = 601, Title = "Plain" });
             game.Server.AddMail(null, new GameServer.Mail { MailUid = 602, Title = "Elsewhere", Conditions = { ["nation"] = "zz" } });
@@ -87,14 +69,14 @@ namespace Game.Tests
             Assert.Null(Global.gApp.CurBattleScene);
 
             // Its one button quits the game.
-            Click("TimeErrorUI(Clone)/m_Confirm");
+            GameRun.Click("TimeErrorUI(Clone)/m_Confirm");
             Assert.True(UnityEngine.EngineLoop.QuitRequested);
         }
 
         [Fact]
         public void TheTowerSeasonOpensFromTheServerAndTheRankComesFromItsAnswer()
         {
-            string dir = PlayedOnce();
+            string dir = GameRun.PlayedOnce();
             using var game = new GameRun(dir);
             // Another player of the same tier already scored on the server.
             Send(game, DYSeasonDataServer.GetReq(new DYSeasonDataServerReq("Rival", "rival", 0, 100, 0, 0)));
@@ -116,7 +98,7 @@ namespace Game.Tests
         [Fact]
         public void AFinishedStageIsSettledWithTheServersRankOnTheNextOpen()
         {
-            string dir = PlayedOnce();
+            string dir = GameRun.PlayedOnce();
             var later = System.TimeSpan.Zero;
             using var game = new GameRun(dir, new GameServer.ServerOptions { Clock = () => System.DateTimeOffset.UtcNow + later });
             Send(game, DYSeasonDataServer.GetReq(new DYSeasonDataServerReq("Rival", "rival", 0, 100, 0, 0)));

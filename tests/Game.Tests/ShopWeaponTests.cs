@@ -13,16 +13,6 @@ namespace Game.Tests
 
         static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
-        /// <summary>A second start on one data folder: the main panel with the first start's items.</summary>
-        static GameRun MainPanel(string dir)
-        {
-            using (var first = new GameRun(dir))
-                Assert.True(first.RunUntil(() => GameRun.PanelOpen("BattleUI(Clone)")));
-            var game = new GameRun(dir);
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)") && GameRun.PanelOpen("NMainUi(Clone)")));
-            return game;
-        }
-
         static void OpenTab(GameRun game, string tab, string panel)
         {
             Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/" + tab + "/icon")));
@@ -43,7 +33,7 @@ namespace Game.Tests
             string dir = GameRun.NewDataDir();
             double gold, diamonds;
             DYShop_GoldsSaleItem pack, ad;
-            using (var game = MainPanel(dir))
+            using (var game = GameRun.BootToMainPanel(dir))
             {
                 OpenTab(game, "m_shop", "ShopUI(Clone)");
                 var rows = Global.gApp.gGameData.Shop_GoldsSale.items;
@@ -84,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void ADiamondPackForRealMoneyStaysUnpaidAndGrantsNothing()
         {
-            using var game = MainPanel(GameRun.NewDataDir());
+            using var game = GameRun.BootToMainPanel();
             OpenTab(game, "m_shop", "ShopUI(Clone)");
             double diamonds = Items.GetItemCount(Diamond);
             var tile = UnityEngine.Object.FindObjectsOfType<DiamondSaleNode_diamondSale>()
@@ -114,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void TheWeaponPanelLevelsTheStartingWeaponUpForGold()
         {
-            using var game = MainPanel(GameRun.NewDataDir());
+            using var game = GameRun.BootToMainPanel();
             OpenTab(game, "m_weapon", "WeaponUI(Clone)");
             var weapon = Global.gApp.gSystemMgr.gWeaponMgr.GetEquipWeapon();
             var card = WeaponCard(weapon.Id);
@@ -134,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void WithTooLittleGoldTheLevelUpIsRefusedAndDiamondsAreOffered()
         {
-            using var game = MainPanel(GameRun.NewDataDir());
+            using var game = GameRun.BootToMainPanel();
             OpenTab(game, "m_weapon", "WeaponUI(Clone)");
             var weapon = Global.gApp.gSystemMgr.gWeaponMgr.GetEquipWeapon();
             int lv = weapon.Lv;
