@@ -1,0 +1,121 @@
+using System.Linq;
+using MELVILIX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The battle pass and the monthly card, opened from the main panel's left icons.</summary>
+    public class GiftTests
+    {
+        const int Gold = 7001, Diamond = 7002;
+
+        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+
+        static BattlePassReward_PassItem Tier(int id) =>
+            Object.FindObjectsOfType<BattlePassReward_PassItem>()
+                .Single(t => t.gameObject.activeInHierarchy && t.PassItemCfg?.id == id);
+
+        /// <summary>The first start's battle played to its win, then back to the main scene.</summary>
+        static void WinTheFirstPass(GameRun game)
+        {
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
+            Input.Tap(new Vector2(360, 640));
+            Assert.True(game.RunUntil(() =>
+            {
+                var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
+                if (close != null) ClickDispatcher.Click(close);
+                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
+                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
+                return GameRun.PanelOpen("BattleWin(Clone)");
+            }, 60));
+            GameRun.Click("BattleWin(Clone)/m_Btn2");
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
+        }
+
+        [Fact]
+        public void WinningThePassUnlocksTheBattlePassFreeTierWhileThePaidTierStaysLocked()
+        {
+            using var game = new GameRun();
+            Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.SystemIsOpen());
+            WinTheFirstPass(game);
+
+            // Pass 1 cleared: the battle pass opens with its first tier (condition 1) reached.
+            Assert.True(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
+            GameRun.Click("NMainUi(Clone)/m_BattlePass");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattlePassReward(Clone)"), 5));
+            var row = Global.gApp.gGameData.BattlePass.Get(1);
+            Assert.Equal("1", GameRun.TextAt("BattlePassReward(Clone)/m_CurPassText"));
+            Assert.False(Tier(1).chapterBgClose.gameObject.activeSelf);
+            Assert.True(Tier(2).chapterBgClose.gameObject.activeSelf);
+
+            // The free reward of tier 1 comes once.
+            double gold = Items.GetItemCount(Gold), diamonds = Items.GetItemCount(Diamond);
+            double freeGold = MELVILIX.DataMgr.DYDropMgr.DropGoldCount(Gold, row.freeReward[1]);
+            Assert.True(ClickDispatcher.Click(Tier(1).ItemNodeFree.gameObject));
+            Assert.Equal(gold + freeGold, Items.GetItemCount(Gold));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            Assert.True(ClickDispatcher.Click(Tier(1).ItemNodeFree.gameObject));
+            Assert.Equal(gold + freeGold, Items.GetItemCount(Gold));
+            Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
+
+            // Tier 2 is not reached yet: its free reward does not come.
+            Assert.True(ClickDispatcher.Click(Tier(2).ItemNodeFree.gameObject));
+            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+            Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.GetPassItemDTOById(1).GetRewardDTO(0).IsReceives(2));
+
+            // The paid reward offers the token; the store answers unpaid and nothing comes.
+            Assert.True(ClickDispatcher.Click(Tier(1).ItemNodePaid.gameObject));
+            Assert.True(GameRun.PanelOpen("BattlePassReward(Clone)/m_BuyTokenNode"));
+            GameRun.Click("BattlePassReward(Clone)/m_PaidBuyTokenSure");
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.3);
+            var dto = Global.gApp.gSystemMgr.gBattlePassMgr.GetPassItemDTOById(1);
+            Assert.False(dto.GetRewardDTO(1).IsBuyToken());
+            Assert.False(dto.GetRewardDTO(1).IsReceives(row.id));
+            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+        }
+
+        [Fact]
+        public void TheMonthlyCardGrantsNothingUnpaidAndItsDiamondsAndDailyRewardWhenPaid()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            GameRun.Click("NMainUi(Clone)/m_monthlycard");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("MonthCardUi(Clone)"), 5));
+            var card = Global.gApp.gGameData.MonthlyCard.Get(1001);
+            var cards = Global.gApp.gSystemMgr.gMonthCardMgr;
+            double diamonds = Items.GetItemCount(Diamond);
+
+            // No store: the purchase fails and the card stays unbought.
+            GameRun.Click("MonthCardUi(Clone)/m_DiamondBuyBtn");
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.3);
+            Assert.False(cards.IsExistCommonMonthCard());
+            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+
+            // The test's own word makes it paid: the card's diamonds come and it runs 30 days.
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try
+            {
+                GameRun.Click("MonthCardUi(Clone)/m_DiamondBuyBtn");
+                Assert.True(game.RunUntil(() => cards.IsExistCommonMonthCard(), 5));
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+            }
+            Assert.Equal(diamonds + card.reward, Items.GetItemCount(Diamond));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("MonthCardUi(Clone)/m_DiamondReceiveBtn"), 5));
+            Assert.Equal("Claim", GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtnText"));
+
+            // Today's reward once.
+            GameRun.Click("MonthCardUi(Clone)/m_DiamondReceiveBtn");
+            Assert.Equal(diamonds + card.reward + card.dailyreward, Items.GetItemCount(Diamond));
+            Assert.True(game.RunUntil(() => GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtnText") == "Claimed today", 5));
+            GameRun.Click("MonthCardUi(Clone)/m_DiamondReceiveBtn");
+            Assert.Equal(diamonds + card.reward + card.dailyreward, Items.GetItemCount(Diamond));
+        }
+    }
+}
