@@ -37,44 +37,62 @@ namespace Game.Tests
         [Fact]
         public void WinningThePassUnlocksTheBattlePassFreeTierWhileThePaidTierStaysLocked()
         {
-            using var game = new GameRun();
-            Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.SystemIsOpen());
-            WinTheFirstPass(game);
+            string dir = GameRun.NewDataDir();
+            var row = default(DYFF_BattlePassItem);
+            double gold;
+            using (var game = new GameRun(dir))
+            {
+                Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.SystemIsOpen());
+                WinTheFirstPass(game);
 
-            // Pass 1 cleared: the battle pass opens with its first tier (condition 1) reached.
-            Assert.True(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
-            GameRun.Click("NMainUi(Clone)/m_BattlePass");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattlePassReward(Clone)"), 5));
-            var row = Global.gApp.gGameData.BattlePass.Get(1);
-            Assert.Equal("1", GameRun.TextAt("BattlePassReward(Clone)/m_CurPassText"));
-            Assert.False(Tier(1).chapterBgClose.gameObject.activeSelf);
-            Assert.True(Tier(2).chapterBgClose.gameObject.activeSelf);
+                // Pass 1 cleared: the battle pass opens with its first tier (condition 1) reached.
+                Assert.True(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
+                GameRun.Click("NMainUi(Clone)/m_BattlePass");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattlePassReward(Clone)"), 5));
+                row = Global.gApp.gGameData.BattlePass.Get(1);
+                Assert.Equal("1", GameRun.TextAt("BattlePassReward(Clone)/m_CurPassText"));
+                Assert.False(Tier(1).chapterBgClose.gameObject.activeSelf);
+                Assert.True(Tier(2).chapterBgClose.gameObject.activeSelf);
 
-            // The free reward of tier 1 comes once.
-            double gold = Items.GetItemCount(Gold), diamonds = Items.GetItemCount(Diamond);
-            double freeGold = MELVILIX.DataMgr.DYDropMgr.DropGoldCount(Gold, row.freeReward[1]);
-            Assert.True(ClickDispatcher.Click(Tier(1).ItemNodeFree.gameObject));
-            Assert.Equal(gold + freeGold, Items.GetItemCount(Gold));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
-            Assert.True(ClickDispatcher.Click(Tier(1).ItemNodeFree.gameObject));
-            Assert.Equal(gold + freeGold, Items.GetItemCount(Gold));
-            Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
+                // The free reward of tier 1 comes once.
+                gold = Items.GetItemCount(Gold);
+                double diamonds = Items.GetItemCount(Diamond);
+                double freeGold = MELVILIX.DataMgr.DYDropMgr.DropGoldCount(Gold, row.freeReward[1]);
+                Assert.True(ClickDispatcher.Click(Tier(1).ItemNodeFree.gameObject));
+                Assert.Equal(gold + freeGold, Items.GetItemCount(Gold));
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+                Assert.True(ClickDispatcher.Click(Tier(1).ItemNodeFree.gameObject));
+                Assert.Equal(gold + freeGold, Items.GetItemCount(Gold));
+                Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
+                gold += freeGold;
 
-            // Tier 2 is not reached yet: its free reward does not come.
-            Assert.True(ClickDispatcher.Click(Tier(2).ItemNodeFree.gameObject));
-            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
-            Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.GetPassItemDTOById(1).GetRewardDTO(0).IsReceives(2));
+                // Tier 2 is not reached yet: its free reward does not come.
+                Assert.True(ClickDispatcher.Click(Tier(2).ItemNodeFree.gameObject));
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                var dto = Global.gApp.gSystemMgr.gBattlePassMgr.GetPassItemDTOById(1);
+                Assert.False(dto.GetRewardDTO(0).IsReceives(2));
 
-            // The paid reward offers the token; the store answers unpaid and nothing comes.
-            Assert.True(ClickDispatcher.Click(Tier(1).ItemNodePaid.gameObject));
-            Assert.True(GameRun.PanelOpen("BattlePassReward(Clone)/m_BuyTokenNode"));
-            GameRun.Click("BattlePassReward(Clone)/m_PaidBuyTokenSure");
-            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
-            game.Run(0.3);
-            var dto = Global.gApp.gSystemMgr.gBattlePassMgr.GetPassItemDTOById(1);
-            Assert.False(dto.GetRewardDTO(1).IsBuyToken());
-            Assert.False(dto.GetRewardDTO(1).IsReceives(row.id));
-            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                // The paid reward offers the token; the store answers unpaid and nothing comes.
+                Assert.True(ClickDispatcher.Click(Tier(1).ItemNodePaid.gameObject));
+                Assert.True(GameRun.PanelOpen("BattlePassReward(Clone)/m_BuyTokenNode"));
+                GameRun.Click("BattlePassReward(Clone)/m_PaidBuyTokenSure");
+                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+                game.Run(0.3);
+                Assert.False(dto.GetRewardDTO(1).IsBuyToken());
+                Assert.False(dto.GetRewardDTO(1).IsReceives(row.id));
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                Assert.Equal(gold, Items.GetItemCount(Gold));
+            }
+
+            // Saved: on the next start tier 1's free reward stays claimed and does not come again.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)") && GameRun.PanelOpen("CommonUI(Clone)"), 30));
+                again.Run(0.5);
+                Assert.True(Global.gApp.gSystemMgr.gBattlePassMgr.GetPassItemDTOById(1).GetRewardDTO(0).IsReceives(row.id));
+                Assert.Equal(gold, Items.GetItemCount(Gold));
+                Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());
+            }
         }
 
         [Fact]
