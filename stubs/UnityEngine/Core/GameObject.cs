@@ -290,6 +290,14 @@ namespace UnityEngine
                 Component c = t.m_GameObject.GetComponentNoPlaceholder(type);
                 if (c != null) return c;
             }
+            // a placeholder sits inside the engine parts a prefab made for the code would hold around
+            // it (a list cell in its scroll view and layout): a missing one is answered on its
+            // placeholder parent, or on itself at the prefab's root
+            if (isPlaceholder && Placeholders.IsStandIn(type) && (includeInactive || activeInHierarchy))
+            {
+                Transform p = m_Transform.m_Parent;
+                return (p != null && p.m_GameObject.isPlaceholder ? p.m_GameObject : this).PlaceholderAnswer(type);
+            }
             return null;
         }
 
