@@ -28,10 +28,9 @@ namespace Game.Tests
         public void TheRenamePanelOffersARandomNameRefusesAForbiddenOneAndChargesFromTheSecondRename()
         {
             string dir = GameRun.NewDataDir();
-            var player = (MELVILIX.DataMgr.DYPlayerDataMgr)null;
             using (var game = GameRun.BootToMainPanel(dir))
             {
-                player = Global.gApp.gSystemMgr.gPlayerDataMgr;
+                var player = Global.gApp.gSystemMgr.gPlayerDataMgr;
                 GameRun.Click("SignInUI(Clone)/m_CloseBtn");
                 Assert.Equal("Player", GameRun.TextAt("CommonUI(Clone)/m_NickName"));
 
@@ -73,7 +72,9 @@ namespace Game.Tests
                 Assert.Equal("100", GameRun.TextAt("ChangeNameUI(Clone)/m_txt_priceTips"));
                 GameRun.Click("ChangeNameUI(Clone)/m_CofirmBtn");
                 Assert.Equal("The name is unchanged", Tip());
-                Items.AddItem(DYItemDTO.CreateItemDto(Diamond, 100 - diamonds, DYBehaviorTypeConstVal.GiftCode));
+                // The player holds exactly the price.
+                Items.ReduceItem(DYItemDTO.GetItemDto(Diamond, diamonds, DYBehaviorTypeConstVal.ReName));
+                Items.AddItem(DYItemDTO.GetItemDto(Diamond, 100, DYBehaviorTypeConstVal.GiftCode));
                 ui.enter.inputField.text = "Vega";
                 GameRun.Click("ChangeNameUI(Clone)/m_CofirmBtn");
                 Assert.Equal("Vega", player.Name);
