@@ -1,5 +1,5 @@
-// Unity's part of the start: the start scene's nodes, the frame loop and the commands of the
-// player and the screen. Used by Program and by the tests.
+// Unity's part of the start: the start scene's nodes (and the main scene's, when it loads), the frame
+// loop and the commands of the player and the screen. Used by Program and by the tests.
 using System;
 using System.Linq;
 using System.Text;
@@ -63,7 +63,37 @@ namespace Start
             // would hold it when loaded.
             global.AddComponent<AudioSourceController>();
             global.AddComponent<Global>();
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoaded;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
             return root;
+        }
+
+        static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+        {
+            if (scene.name == "MainScene") BuildMainScene();
+        }
+
+        /// <summary>
+        /// The main scene's nodes the code looks up: the campsite's world (ControllerNode with its
+        /// CampsiteController), whose UINode holds the anchor each building's label follows, and the
+        /// ad-box node.
+        /// </summary>
+        public static GameObject BuildMainScene()
+        {
+            var node = new GameObject("ControllerNode");
+            var uiNode = new GameObject("UINode");
+            uiNode.transform.SetParent(node.transform, false);
+            var buildingUi = new GameObject("BuildingUI");
+            buildingUi.transform.SetParent(uiNode.transform, false);
+            foreach (string name in new[] { "zhuting", "yanjiusuo", "junhuoku", "yuansuta", "shipinzhan", "jitan" })
+                new GameObject(name).transform.SetParent(buildingUi.transform, false);
+            var bns = new GameObject("BnsNode");
+            bns.transform.SetParent(node.transform, false);
+            var controller = node.AddComponent<CampsiteController>();
+            controller.UINode = uiNode;
+            controller.BnsNode = bns;
+            controller.AllBuilds = new System.Collections.Generic.List<GameObject>();
+            return node;
         }
 
         public static void Frame() => EngineLoop.Step(FrameTime);
