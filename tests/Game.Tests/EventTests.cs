@@ -1,0 +1,145 @@
+using System.Linq;
+using MELVILIX;
+using MELVILIX.DataMgr;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The seven-day quests and the lucky turntable event, opened from the main panel.</summary>
+    public class EventTests
+    {
+        const int Gold = 7001, Diamond = 7002, Ticket = 9201;
+        const int LoginQuest = 101, EnterStageQuest = 102, ClearStageQuest = 103;
+
+        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+        static DYSevenQuestMgr SevenDays => Global.gApp.gSystemMgr.gSevenQuestMgr;
+        static DYActivityTurntableMgr Turntable => Global.gApp.gSystemMgr.gTurntableMgr;
+
+        static SevenDailyQuestsUI_task QuestRow(int questId) =>
+            UnityEngine.Object.FindObjectsOfType<SevenDailyQuestsUI_task>()
+                .Single(t => t.gameObject.activeInHierarchy && t.QuestsItem?.id == questId);
+
+        static bool Active(string path) => Start.Boot.Find(path) != null;
+
+        static int RewardsShown(string content) => Start.Boot.Find("LuckTurntableUI(Clone)/" + content)?.transform.childCount ?? 0;
+
+        [Fact]
+        public void TheDayOneQuestsOfTheFirstStartAreClaimedAndTheirPointsOpenTheFirstChest()
+        {
+            string dir = GameRun.NewDataDir();
+            double diamonds, gold;
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                GameRun.Click("NMainUi(Clone)/m_SevenDay");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("SevenDailyQuestsUI(Clone)"), 5));
+
+                // The first start logged in and entered the first stage: both day-1 quests wait to
+                // be claimed; the stage is not cleared yet, so that one offers its way there.
+                Assert.Equal(SevenQuestState.Finished, SevenDays.GetQuestItemState(LoginQuest));
+                Assert.Equal(SevenQuestState.Finished, SevenDays.GetQuestItemState(EnterStageQuest));
+                Assert.True(QuestRow(ClearStageQuest).btn_go.gameObject.activeSelf);
+                Assert.Equal("0/1", QuestRow(ClearStageQuest).txt_Num.text.text);
+                Assert.Equal("0", GameRun.TextAt("SevenDailyQuestsUI(Clone)/m_txt_curValue"));
+
+                // A chest not reached yet only shows what it holds.
+                var chest = Global.gApp.gGameData.SevenDayQuestsRewards.items[0];
+                double gold0 = Items.GetItemCount(Gold);
+                GameRun.Click("SevenDailyQuestsUI(Clone)/m_Box1");
+                Assert.True(Active("SevenDailyQuestsUI(Clone)/m_rewardTips"));
+                Assert.Equal(gold0, Items.GetItemCount(Gold));
+                GameRun.Click("SevenDailyQuestsUI(Clone)/m_btn_touchMask");
+
+                // Claiming the login quest: its diamonds and its activity points come, the row
+                // shows it collected.
+                var login = Global.gApp.gGameData.SevenDayQuests.Get(LoginQuest);
+                double diamonds0 = Items.GetItemCount(Diamond);
+                Assert.True(ClickDispatcher.Click(QuestRow(LoginQuest).btn_collect.gameObject));
+                Assert.Equal(diamonds0 + login.rewards[1], Items.GetItemCount(Diamond));
+                Assert.Equal(SevenQuestState.Get, SevenDays.GetQuestItemState(LoginQuest));
+                Assert.Equal(login.active, SevenDays.GetLocalData().ActiveValue);
+                Assert.Equal(login.active.ToString(), GameRun.TextAt("SevenDailyQuestsUI(Clone)/m_txt_curValue"));
+                Assert.False(QuestRow(LoginQuest).btn_collect.gameObject.activeSelf);
+                Assert.True(QuestRow(LoginQuest).completed.gameObject.activeSelf);
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+
+                // The points reach the first chest: it glows, and a click opens it.
+                Assert.Equal(chest.target, login.active);
+                Assert.True(Active("SevenDailyQuestsUI(Clone)/m_light_collect1"));
+                GameRun.Click("SevenDailyQuestsUI(Clone)/m_Box1");
+                Assert.Equal(gold0 + chest.rewards[1], Items.GetItemCount(Gold));
+                Assert.True(Active("SevenDailyQuestsUI(Clone)/m_box_collected1"));
+                Assert.False(SevenDays.IsCanActiveReward(chest.id));
+
+                diamonds = Items.GetItemCount(Diamond);
+                gold = Items.GetItemCount(Gold);
+                game.Run(0.2); // the managers write their saves on the next frames
+            }
+
+            // Saved: the next start reads the claimed quest, the points and the opened chest back.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
+                Assert.Equal(SevenQuestState.Get, SevenDays.GetQuestItemState(LoginQuest));
+                Assert.Equal(SevenQuestState.Finished, SevenDays.GetQuestItemState(EnterStageQuest));
+                Assert.Equal(20, SevenDays.GetLocalData().ActiveValue);
+                Assert.Contains(1, SevenDays.GetLocalData().ActiveRewards);
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                Assert.Equal(gold, Items.GetItemCount(Gold));
+            }
+        }
+
+        [Fact]
+        public void TheOpenTurntableSpinsOnceForItsTicketAndGrantsThePrize()
+        {
+            string dir = GameRun.NewDataDir();
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                GameRun.Click("NMainUi(Clone)/m_Turntable");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("LuckTurntableUI(Clone)"), 5));
+                Assert.True(Turntable.CheckOpen(out var evt));
+                var cycle = Global.gApp.gGameData.Event_TurntableCycle.Get(evt.paramID[0]);
+                Assert.Equal(Ticket, cycle.Consumeitme[0]);
+
+                // No ticket: the wheel refuses and says why.
+                Assert.Equal(0, Items.GetItemCount(Ticket));
+                GameRun.Click("LuckTurntableUI(Clone)/m_Onelottery");
+                Assert.Equal(0, Turntable.GetCountSum());
+                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Not enough turntable tickets"), 5));
+
+                // With a ticket (as the event hands them out), one spin: the ticket goes, one
+                // prize is drawn and granted, and the wheel stops on the reward panel.
+                Items.AddItem(DYItemDTO.GetItemDto(Ticket, cycle.Consumeitme[1], DYBehaviorTypeConstVal.Eevent_Turntable));
+                Assert.Equal(cycle.Consumeitme[1].ToString(), GameRun.TextAt("LuckTurntableUI(Clone)/m_value"));
+                double gold0 = Items.GetItemCount(Gold), diamonds0 = Items.GetItemCount(Diamond);
+                GameRun.Click("LuckTurntableUI(Clone)/m_Onelottery");
+                Assert.Equal(0, Items.GetItemCount(Ticket));
+                Assert.Equal(1, Turntable.GetCountSum());
+                // A drawn jackpot would hand out the rest of the pool at once; every prize counted
+                // is granted either way.
+                double gold = gold0, diamonds = diamonds0;
+                foreach (var prize in Turntable.InvalidTurntableItemItems)
+                {
+                    double won = Turntable.GetCount(prize.id) * DYDropMgr.DropGoldCount(prize.Reward[0], prize.Reward[1]);
+                    if (prize.Reward[0] == Gold) gold += won;
+                    if (prize.Reward[0] == Diamond) diamonds += won;
+                }
+                Assert.Equal(gold, Items.GetItemCount(Gold));
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                // When the wheel stops, the drawn prize is laid out on the reward panel.
+                Assert.True(game.RunUntil(() => RewardsShown("m_commonContent") + RewardsShown("m_winContent") == 1, 10));
+                game.Run(0.2);
+            }
+
+            // Saved: the spin and the prize counts are read back on the next start.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
+                Assert.Equal(1, Turntable.GetCountSum());
+                Assert.Equal(0, Items.GetItemCount(Ticket));
+            }
+        }
+    }
+}
