@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The seven-day quests and the lucky turntable event, opened from the main panel.</summary>
+    /// <summary>The seven-day quests and the lucky turntable event with its quest list, opened from the main panel.</summary>
     public class EventTests
     {
         const int Gold = 7001, Diamond = 7002, Ticket = 9201;
@@ -91,7 +91,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheOpenTurntableSpinsOnceForItsTicketAndGrantsThePrize()
+        public void TheTurntableQuestsGiveATicketAndTheWheelSpinsOnceForIt()
         {
             string dir = GameRun.NewDataDir();
             using (var game = GameRun.BootToMainPanel(dir))
@@ -109,9 +109,24 @@ namespace Game.Tests
                 Assert.Equal(0, Turntable.GetCountSum());
                 Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Not enough turntable tickets"), 5));
 
-                // With a ticket (as the event hands them out), one spin: the ticket goes, one
-                // prize is drawn and granted, and the wheel stops on the reward panel.
-                Items.AddItem(DYItemDTO.GetItemDto(Ticket, cycle.Consumeitme[1], DYBehaviorTypeConstVal.Eevent_Turntable));
+                // The event's quest list, opened from the wheel: the login of the event's first
+                // day is done; its ticket is claimed and the chain moves on to the next login.
+                Assert.True(Active("LuckTurntableUI(Clone)/m_taskRed"));
+                GameRun.Click("LuckTurntableUI(Clone)/m_btnTask");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("QuestChangeUI(Clone)"), 5));
+                var row = UnityEngine.Object.FindObjectsOfType<QuestChangeUI_task>()
+                    .Single(t => t.gameObject.activeInHierarchy && t.Title.text.text == "Log in on 1 day(s)");
+                Assert.True(row.btn_collect.gameObject.activeSelf);
+                Assert.True(ClickDispatcher.Click(row.btn_collect.gameObject));
+                Assert.Equal(cycle.Consumeitme[1], Items.GetItemCount(Ticket));
+                Assert.Equal("Log in on 2 day(s)", row.Title.text.text);
+                Assert.Equal("1/2", row.txt_Num.text.text);
+                Assert.False(Global.gApp.gSystemMgr.gActivityQuestMgr.IsRed());
+                GameRun.Click("QuestChangeUI(Clone)/m_close");
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("QuestChangeUI(Clone)"), 5));
+
+                // One spin: the ticket goes, one prize is drawn and granted, and the wheel stops
+                // on the reward panel.
                 Assert.Equal(cycle.Consumeitme[1].ToString(), GameRun.TextAt("LuckTurntableUI(Clone)/m_value"));
                 double gold0 = Items.GetItemCount(Gold), diamonds0 = Items.GetItemCount(Diamond);
                 GameRun.Click("LuckTurntableUI(Clone)/m_Onelottery");
@@ -133,12 +148,14 @@ namespace Game.Tests
                 game.Run(0.2);
             }
 
-            // Saved: the spin and the prize counts are read back on the next start.
+            // Saved: the claimed quest, the spin and the prize counts are read back on the next start.
             using (var again = new GameRun(dir))
             {
                 Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
                 Assert.Equal(1, Turntable.GetCountSum());
                 Assert.Equal(0, Items.GetItemCount(Ticket));
+                var login = Global.gApp.gGameData.Event_QuestList.Get(1);
+                Assert.Equal(2, Global.gApp.gSystemMgr.gActivityQuestMgr.GetQuestState(login));
             }
         }
     }
