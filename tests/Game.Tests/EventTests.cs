@@ -91,6 +91,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterTheSixthDayQuestsStopButFinishedOnesAreClaimedUntilTheEventCloses()
+        {
+            string dir = GameRun.PlayedOnce();
+            // The event began seven days ago: its saved start is moved back a week.
+            using (var game = GameRun.OpenMainPanel(dir))
+            {
+                SevenDays.GetLocalData().StartTime = DateTimeUtil.GetMills(System.DateTime.Now.AddDays(-7));
+                SevenDays.SaveLocalData();
+                game.Run(0.2);
+            }
+
+            using (var game = new GameRun(dir))
+            {
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)") && GameRun.PanelOpen("CommonUI(Clone)"), 30));
+                // Quest progress ended with the sixth day; the entry stays for the two claiming days.
+                Assert.True(SevenDays.SystemTaskIsEnd());
+                Assert.True(SevenDays.SystemIsOpen());
+                Assert.Equal("Ended", GameRun.TextAt("NMainUi(Clone)/m_SevenDayTime"));
+                Assert.True(Active("NMainUi(Clone)/m_time7Node"));
+                GameRun.Click("NMainUi(Clone)/m_SevenDay");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("SevenDailyQuestsUI(Clone)"), 5));
+                Assert.Equal(Global.gApp.gGameData.GetTipsInCurLanguage(8004), GameRun.TextAt("SevenDailyQuestsUI(Clone)/m_txt_tips"));
+
+                // Day 1's tab: the stage never cleared is closed, the login quest is still paid.
+                GameRun.Click("SevenDailyQuestsUI(Clone)/m_Day1");
+                Assert.True(QuestRow(ClearStageQuest).img_closed.gameObject.activeSelf);
+                Assert.False(QuestRow(ClearStageQuest).btn_go.gameObject.activeSelf);
+                double diamonds0 = Items.GetItemCount(Diamond);
+                Assert.True(ClickDispatcher.Click(QuestRow(LoginQuest).btn_collect.gameObject));
+                Assert.Equal(diamonds0 + Global.gApp.gGameData.SevenDayQuests.Get(LoginQuest).rewards[1], Items.GetItemCount(Diamond));
+            }
+        }
+
+        [Fact]
         public void TheTurntableQuestsGiveATicketAndTheWheelSpinsOnceForIt()
         {
             string dir = GameRun.NewDataDir();
