@@ -1,0 +1,84 @@
+using System.Linq;
+using MELVILIX;
+using MELVILIX.DataMgr;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The robot tab of the role panel: a robot the player owns, its detail panel, combat slot and level.</summary>
+    public class RobotTests
+    {
+        const int Gold = 7001, RobotId = 1007;
+
+        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+        static RobotInfo Robot => Global.gApp.gSystemMgr.gRobotMgr.GetRobot(RobotId);
+
+        /// <summary>Grants the robot's item the way a reward does, then opens the role tab on the robot list.</summary>
+        static void OwnRobotAndOpenTheList(GameRun game)
+        {
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            int robotItem = Global.gApp.gGameData.PetDataN.Get(RobotId).sameItem;
+            Assert.True(Items.AddItem(DYItemDTO.GetItemDto(robotItem, 1, DYBehaviorTypeConstVal.RobotBuy)));
+            Assert.False(Robot.IsLocked());
+            GameRun.Click("CommonUI(Clone)/m_skill/icon");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_petitem(Clone)"), 5));
+        }
+
+        static void OpenDetailFromTheList(GameRun game)
+        {
+            GameRun.Click("EquipmentUI(Clone)/m_petitem(Clone)/m_icon_root/ItemIconNode(Clone)/m_ItemBg");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)"), 5));
+        }
+
+        [Fact]
+        public void AnOwnedRobotGoesIntoTheCombatSlotAndLevelsUpForGold()
+        {
+            string dir = GameRun.NewDataDir();
+            double gold;
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                OwnRobotAndOpenTheList(game);
+                Assert.Equal("0/30", GameRun.TextAt("EquipmentUI(Clone)/m_petitem(Clone)/m_shrednum"));
+                OpenDetailFromTheList(game);
+                Assert.Equal("Magnet Robot+3", GameRun.TextAt("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/m_txt_itemName"));
+
+                // Into battle: the attack robot takes the first attack slot and the panel closes.
+                GameRun.Click("RobotDetailUI(Clone)/m_btn_fight");
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("RobotDetailUI(Clone)"), 5));
+                Assert.Equal(0, Robot.GetSlotIndex());
+                Assert.Equal(new[] { RobotId }, Global.gApp.gSystemMgr.gRobotMgr.GetCombatRobots().Select(r => r.GetRobotId()));
+                Assert.True(GameRun.PanelOpen("EquipmentUI(Clone)/m_petitem(Clone)/m_txt_inbattle"));
+
+                // The slot opens the same panel; a level-up costs the gold of DYPetLevel's row for level 1.
+                GameRun.Click("EquipmentUI(Clone)/m_robot_1_root/m_robot_icon(Clone)/m_robot_icon1");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotDetailUI(Clone)/m_btn_takedown"), 5));
+                double gold0 = Items.GetItemCount(Gold);
+                var levels = Global.gApp.gGameData.PetLevel;
+                GameRun.Click("RobotDetailUI(Clone)/m_btn_lvup");
+                Assert.Equal(2, Robot.GetLevel());
+                gold = gold0 - levels.Get(1).goldCost;
+                Assert.Equal(gold, Items.GetItemCount(Gold));
+                game.Run(0.2);
+                string view = "RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/";
+                Assert.Equal($"2/{Global.gApp.gGameData.PetRank.Get(Robot.GetRank()).LvLimit}", GameRun.TextAt(view + "m_property(Clone)/m_additionNew"));
+                Assert.Equal($"{gold}/{levels.Get(2).goldCost}", GameRun.TextAt(view + "m_item(Clone)/m_itemNum"));
+                game.Run(0.2); // the managers write their saves on the next frames
+            }
+
+            // Saved: the next start reads the level, the slot and the gold back, and the battle
+            // started from the main panel takes the robot along with the hero.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)") && GameRun.PanelOpen("CommonUI(Clone)")));
+                Assert.Equal(2, Robot.GetLevel());
+                Assert.Equal(0, Robot.GetSlotIndex());
+                Assert.Equal(gold, Items.GetItemCount(Gold));
+                GameRun.Click("NMainUi(Clone)/m_StargGame");
+                Assert.True(again.RunUntil(() => Global.gApp.CurBattleScene?.PlayerMgr?.PetMgr?.GetPet(RobotId) != null, 30));
+                var pet = Global.gApp.CurBattleScene.PlayerMgr.PetMgr.GetPet(RobotId);
+                Assert.Equal(2, pet.RobotInfo.GetLevel());
+            }
+        }
+    }
+}
