@@ -80,5 +80,36 @@ namespace Game.Tests
                 Assert.Equal(2, pet.RobotInfo.GetLevel());
             }
         }
+
+        [Fact]
+        public void RankUpTakesTheRankRowsShardsRaisesTheLevelCapAndIsRefusedWhenShort()
+        {
+            using var game = GameRun.BootToMainPanel();
+            OwnRobotAndOpenTheList(game);
+            int rank = Robot.GetRank(), shard = Robot.GetShredItemId();
+            var ranks = Global.gApp.gGameData.PetRank;
+            int cost = ranks.Get(rank).cost;
+            Items.AddItem(DYItemDTO.GetItemDto(shard, cost - 1, DYBehaviorTypeConstVal.RobotBuy));
+            OpenDetailFromTheList(game);
+            var evolveTab = UnityEngine.Object.FindObjectsOfType<RobotDetailUI_tab_node>()
+                .Single(t => t.gameObject.activeInHierarchy && t.tabName.text.text == "Evolve");
+            Assert.True(ClickDispatcher.Click(evolveTab.gameObject));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotDetailUI(Clone)/m_btn_rankup"), 5));
+
+            // One shard short: nothing changes and the player is told.
+            GameRun.Click("RobotDetailUI(Clone)/m_btn_rankup");
+            Assert.Equal(rank, Robot.GetRank());
+            Assert.Equal(cost - 1, Items.GetItemCount(shard));
+            Assert.True(game.RunUntil(() => GameRun.TextAt("GameTipsUi(Clone)/m_txt_tips") == "Not enough materials", 2));
+
+            // With the last shard the rank rises, the next rank's skill wakes and its row's cap applies.
+            Items.AddItem(DYItemDTO.GetItemDto(shard, 1, DYBehaviorTypeConstVal.RobotBuy));
+            GameRun.Click("RobotDetailUI(Clone)/m_btn_rankup");
+            Assert.Equal(rank + 1, Robot.GetRank());
+            Assert.Equal(0, Items.GetItemCount(shard));
+            Assert.Equal(ranks.Get(rank + 1).LvLimit, Robot.GetLevelLimit());
+            Assert.Contains(Robot.GetActiveSkills(), s => s.GetRank() == rank + 1);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotRankUpResultUI(Clone)"), 5));
+        }
     }
 }
