@@ -111,5 +111,25 @@ namespace Game.Tests
             Assert.Contains(Robot.GetActiveSkills(), s => s.GetRank() == rank + 1);
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotRankUpResultUI(Clone)"), 5));
         }
+
+        [Fact]
+        public void APlayerWithoutTheRobotIsLentTheTrialRobotOnceInTheSecondBattle()
+        {
+            using var game = GameRun.BootToMainPanel();
+            var robots = Global.gApp.gSystemMgr.gRobotMgr;
+            Assert.True(Robot.IsLocked());
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            GameRun.Click("NMainUi(Clone)/m_StargGame");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("FightTryExpRobot(Clone)/m_ADfreeBtn"), 30));
+            Assert.True(Global.gApp.CurBattleScene.IsPausing());
+
+            // The free trial: the robot fights in this battle only; the one trial is used up.
+            GameRun.Click("FightTryExpRobot(Clone)/m_ADfreeBtn");
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene.PlayerMgr.PetMgr.GetPet(RobotId) != null, 5));
+            Assert.False(Global.gApp.CurBattleScene.IsPausing());
+            Assert.True(Robot.IsLocked());
+            Assert.False(robots.HasFreeTrialTimes());
+            Assert.False(robots.IsPopFreeTrial());
+        }
     }
 }
