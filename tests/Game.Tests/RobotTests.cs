@@ -15,12 +15,29 @@ namespace Game.Tests
         static RobotInfo Robot => Global.gApp.gSystemMgr.gRobotMgr.GetRobot(RobotId);
 
         /// <summary>Grants the robot's item the way a reward does, then opens the role tab on the robot list.</summary>
-        static void OwnRobotAndOpenTheList(GameRun game)
+        static void OwnRobotAndOpenTheList(GameRun game, bool showReward = false)
         {
             GameRun.Click("SignInUI(Clone)/m_CloseBtn");
             int robotItem = Global.gApp.gGameData.PetDataN.Get(RobotId).sameItem;
-            Assert.True(Items.AddItem(DYItemDTO.GetItemDto(robotItem, 1, DYBehaviorTypeConstVal.RobotBuy)));
+            var reward = DYItemDTO.GetItemDto(robotItem, 1, DYBehaviorTypeConstVal.RobotBuy);
+            Assert.True(Items.AddItem(reward));
             Assert.False(Robot.IsLocked());
+            if (showReward)
+            {
+                // The reward popup reveals a new robot on its own screen first.
+                (Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI).ShowReward(reward);
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("GetNewRobotUI(Clone)"), 5));
+                Assert.Equal("Magnet Robot", GameRun.TextAt("GetNewRobotUI(Clone)/m_txt_robotName"));
+                // A tap closes it once its two seconds are over; the reward popup comes back.
+                Assert.True(game.RunUntil(() =>
+                {
+                    ClickDispatcher.Click(Start.Boot.Find("GetNewRobotUI(Clone)/Canvas1/TouchMask(Clone)"));
+                    return !GameRun.PanelOpen("GetNewRobotUI(Clone)");
+                }, 5));
+                GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+                // The robot's tile flies to the menu; the menu takes clicks again when it lands.
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("CommonGetItemAniUI(Clone)"), 5));
+            }
             GameRun.Click("CommonUI(Clone)/m_skill/icon");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_petitem(Clone)"), 5));
         }
@@ -38,7 +55,7 @@ namespace Game.Tests
             double gold;
             using (var game = GameRun.BootToMainPanel(dir))
             {
-                OwnRobotAndOpenTheList(game);
+                OwnRobotAndOpenTheList(game, true);
                 Assert.Equal("0/30", GameRun.TextAt("EquipmentUI(Clone)/m_petitem(Clone)/m_shrednum"));
                 OpenDetailFromTheList(game);
                 Assert.Equal("Magnet Robot+3", GameRun.TextAt("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/m_txt_itemName"));
