@@ -148,5 +148,33 @@ namespace Game.Tests
             Assert.False(robots.HasFreeTrialTimes());
             Assert.False(robots.IsPopFreeTrial());
         }
+
+        [Fact]
+        public void QuickLevelUpGoesAsFarAsTheGoldReachesAndAShortLevelUpOffersDiamonds()
+        {
+            using var game = GameRun.BootToMainPanel();
+            OwnRobotAndOpenTheList(game);
+            OpenDetailFromTheList(game);
+            var levels = Global.gApp.gGameData.PetLevel;
+            double gold = Items.GetItemCount(Gold);
+            int level = 1;
+            while (level < Robot.GetLevelLimit() && levels.Get(level).goldCost <= gold)
+            {
+                gold -= levels.Get(level).goldCost;
+                level++;
+            }
+            Assert.True(level > 2 && level < Robot.GetLevelLimit());
+
+            // Level by level while DYPetLevel's costs add up within the gold.
+            GameRun.Click("RobotDetailUI(Clone)/m_btn_lvupFast");
+            Assert.Equal(level, Robot.GetLevel());
+            Assert.Equal(gold, Items.GetItemCount(Gold));
+
+            // The next level costs more than is left: refused, the missing gold offered for diamonds.
+            GameRun.Click("RobotDetailUI(Clone)/m_btn_lvup");
+            Assert.Equal(level, Robot.GetLevel());
+            Assert.Equal(gold, Items.GetItemCount(Gold));
+            Assert.NotNull(Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.CurrencyExchangeUI));
+        }
     }
 }
