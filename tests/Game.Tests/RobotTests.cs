@@ -39,6 +39,8 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => !GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("CommonGetItemAniUI(Clone)"), 5));
             }
             GameRun.Click("CommonUI(Clone)/m_skill/icon");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_btn_robot"), 5));
+            GameRun.Click("EquipmentUI(Clone)/m_btn_robot");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_petitem(Clone)"), 5));
         }
 
@@ -94,7 +96,11 @@ namespace Game.Tests
                 GameRun.Click("NMainUi(Clone)/m_StargGame");
                 Assert.True(again.RunUntil(() => Global.gApp.CurBattleScene?.PlayerMgr?.PetMgr?.GetPet(RobotId) != null, 30));
                 var pet = Global.gApp.CurBattleScene.PlayerMgr.PetMgr.GetPet(RobotId);
-                Assert.Equal(2, pet.RobotInfo.GetLevel());
+                // Its attack is level 2's row of DYPetLevel raised by its rank's rate, then by the battle level.
+                var cfg = Global.gApp.gGameData.PetDataN.Get(RobotId);
+                double atk = Global.gApp.gGameData.PetLevel.Get(2).petLevel1[0] * (1 + Global.gApp.gGameData.PetRank.Get(Robot.GetRank()).rankAtt1[0]);
+                int battleLv = Global.gApp.CurBattleScene.PassInfo.GetCurLv();
+                Assert.Equal(atk * (1 + cfg.petAtt * battleLv), pet.GetAtk(), 6);
             }
         }
 
