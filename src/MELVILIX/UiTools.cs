@@ -125,10 +125,12 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// name with the star count after it, e.g. "Rifle+2"; no postfix below one star.
+        /// name with the star count of the rank after it (the stars above the rank's tier base,
+        /// RankId.GetStarNum), e.g. rank 6 (purple) gives "Rifle+2"; no postfix below one star.
         /// </summary>
-        public static string GetNameStarPostfix(string name, int star)
+        public static string GetNameStarPostfix(string name, int rank)
         {
+            int star = RankId.GetStarNum(rank);
             if (star <= 0)
             {
                 return name;
