@@ -11,11 +11,16 @@ namespace Game.Tests
     public class EquipTests
     {
         const int Gloves = 12001; // DYItem 12001 -> DYEquip_Base 12001, slot 1, white (rank 1)
+        const int PurpleGloves = 12002; // the same gloves dropped at purple (rank 4)
+        const int GlovePlan = 13001; // DYEquip_Rank 4's cost item for slot 1
 
         static DYEquipmentMgr Equips => Global.gApp.gSystemMgr.gEquipMgr;
         static double Attack => Global.gApp.gSystemMgr.gPlayerAttrMgr.GetAttrValue(AttrType.Attack);
 
         static ItemIconNode Icon(UnityEngine.Component tile) => tile.GetComponentsInChildren<ItemIconNode>().First();
+        static EquipmentFuseUI_EquipItem[] FuseTiles() => UnityEngine.Object.FindObjectsOfType<EquipmentFuseUI_EquipItem>()
+            .Where(t => t.gameObject.activeInHierarchy).ToArray();
+
         static void ClickIcon(UnityEngine.Component tile) => Assert.True(ClickDispatcher.Click(Icon(tile).ItemBg.gameObject));
         static bool Worn(UnityEngine.Component tile) => Icon(tile).EquipNode.eq_apparel_flag.gameObject.activeSelf;
 
@@ -52,13 +57,11 @@ namespace Game.Tests
                 // Fuse: the worn piece is the target, the two other copies its cost (DYEquip_Rank 1: two of the same id).
                 GameRun.Click("EquipmentUI(Clone)/m_btn_fuse");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentFuseUI(Clone)"), 5));
-                EquipmentFuseUI_EquipItem[] Tiles() => UnityEngine.Object.FindObjectsOfType<EquipmentFuseUI_EquipItem>()
-                    .Where(t => t.gameObject.activeInHierarchy).ToArray();
-                Assert.Equal(3, Tiles().Length);
-                ClickIcon(Tiles().Single(Worn));
+                Assert.Equal(3, FuseTiles().Length);
+                ClickIcon(FuseTiles().Single(Worn));
                 Assert.Equal(worn.GetGuid(), UnityEngine.Object.FindObjectsOfType<EquipmentFuseUI>().Single().mEquipSelect.GetGuid());
                 Assert.False(GameRun.PanelOpen("EquipmentFuseUI(Clone)/m_btn_fuse"));
-                foreach (var tile in Tiles().Where(t => !Worn(t)).ToArray())
+                foreach (var tile in FuseTiles().Where(t => !Worn(t)).ToArray())
                     ClickIcon(tile);
                 GameRun.Click("EquipmentFuseUI(Clone)/m_btn_fuse");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentFuseResultUI(Clone)"), 5));
@@ -94,6 +97,60 @@ namespace Game.Tests
                 Assert.Equal(RankId.Green, all[0].GetRank());
                 Assert.Same(all[0], Equips.GetEquipByPos(1));
             }
+        }
+
+        [Fact]
+        public void RankingDownGivesThePurplePieceAndAPlanThatPaysTheSameRankUpAgain()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            var items = Global.gApp.gGameItemFactory;
+            items.AddItem(DYItemDTO.GetItemDto(PurpleGloves, 2, 1));
+            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_skill/icon")));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)"), 5));
+
+            // Purple to purple+1 costs one purple piece of the same slot (DYEquip_Rank 4: [1, 4, 1]).
+            GameRun.Click("EquipmentUI(Clone)/m_btn_fuse");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentFuseUI(Clone)"), 5));
+            ClickIcon(FuseTiles()[0]);
+            ClickIcon(FuseTiles()[1]);
+            GameRun.Click("EquipmentFuseUI(Clone)/m_btn_fuse");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentFuseResultUI(Clone)"), 5));
+            Assert.Equal("Leather gloves+1", GameRun.TextAt("EquipmentFuseResultUI(Clone)/m_equipname"));
+            var piece = Equips.GetEquipAll().Single();
+            Assert.Equal(RankId.Purple + 1, piece.GetRank());
+            GameRun.Click("EquipmentFuseResultUI(Clone)/Canvas1/TouchMask(Clone)");
+            GameRun.Click("EquipmentFuseUI(Clone)/m_btn_back");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)"), 5));
+
+            // The piece's detail offers the rank down (above purple only); the dialog lists what comes back.
+            ClickIcon(UnityEngine.Object.FindObjectsOfType<EquipmentUI_equip_item>().Single(t => t.gameObject.activeInHierarchy));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentDetailUI(Clone)"), 5));
+            GameRun.Click("EquipmentDetailUI(Clone)/m_btn_Downgrade");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentRankDown(Clone)"), 5));
+            var refunds = UnityEngine.Object.FindObjectsOfType<EquipmentRankDown_AwardItem>().Where(t => t.gameObject.activeInHierarchy)
+                .Select(t => Icon(t).ItemIcon.image.sprite.name).OrderBy(n => n).ToArray();
+            Assert.Equal(new[] { "item_12001", "item_13001" }, refunds);
+            GameRun.Click("EquipmentRankDown(Clone)/m_btnDowngrade");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentRankDownResultUI(Clone)"), 5));
+
+            // Back: the gloves at purple and the slot-1 purple plan instead of the copy the rank-up ate.
+            var back = Equips.GetEquipAll().Single();
+            Assert.Equal(RankId.Purple, back.GetRank());
+            Assert.Equal(1, items.GetItemCount(GlovePlan));
+            Assert.True(Equips.AbleToFuse(back));
+
+            // The plan pays the same rank-up: it is listed among the fuse tiles and fills the cost slot.
+            GameRun.Click("EquipmentRankDownResultUI(Clone)/m_CloseBtn");
+            GameRun.Click("EquipmentUI(Clone)/m_btn_fuse");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentFuseUI(Clone)"), 5));
+            Assert.Equal(2, FuseTiles().Length);
+            ClickIcon(FuseTiles().Single(t => Icon(t).ItemIcon.image.sprite.name == "item_12001"));
+            ClickIcon(FuseTiles().Single(t => Icon(t).ItemIcon.image.sprite.name == "item_13001"));
+            GameRun.Click("EquipmentFuseUI(Clone)/m_btn_fuse");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentFuseResultUI(Clone)"), 5));
+            Assert.Equal(RankId.Purple + 1, Equips.GetEquipAll().Single().GetRank());
+            Assert.Equal(0, items.GetItemCount(GlovePlan));
         }
     }
 }
