@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using MELVILIX;
 using MELVILIX.DataMgr;
