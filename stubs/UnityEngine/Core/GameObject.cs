@@ -290,7 +290,8 @@ namespace UnityEngine
                 Component c = t.m_GameObject.GetComponentNoPlaceholder(type);
                 if (c != null) return c;
             }
-            return null;
+            // as for children: on a placeholder a missing one is answered on the object itself
+            return includeInactive || activeInHierarchy ? PlaceholderAnswer(type) : null;
         }
 
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
