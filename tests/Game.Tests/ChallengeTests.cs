@@ -1,6 +1,5 @@
 using System.Linq;
 using MELVILIX;
-using MELVILIX.DataMgr;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,8 +7,11 @@ using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    /// <summary>The challenge chapters and the tower PvP season, both opened from the main panel
+    /// once the first pass is won.</summary>
     public class ChallengeTests
     {
+        const int Diamond = 7002, Energy = 7006;
         readonly ITestOutputHelper m_Out;
         public ChallengeTests(ITestOutputHelper output) { m_Out = output; }
 
@@ -18,43 +20,75 @@ namespace Game.Tests
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Input.Tap(new Vector2(360, 640));
-            Assert.True(game.RunUntil(() =>
-            {
-                var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
-                if (close != null) ClickDispatcher.Click(close);
-                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
-                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
-                return GameRun.PanelOpen("BattleWin(Clone)");
-            }, 60));
+            Assert.True(PlayTheBattle(game, "BattleWin(Clone)", 60));
             GameRun.Click("BattleWin(Clone)/m_Btn2");
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
 
+        /// <summary>Plays on until the panel opens: the player closes the robot trial offer and
+        /// the exp tutorial by their buttons and, on a level up, takes the perk shown first.</summary>
+        static bool PlayTheBattle(GameRun game, string panel, double seconds) => game.RunUntil(() =>
+        {
+            foreach (string close in new[] { "FightTryExpRobot(Clone)/m_Btn1", "BattleExpGuid(Clone)/m_CloseBtn" })
+                if (Start.Boot.Find(close) is GameObject button) ClickDispatcher.Click(button);
+            if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
+                ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
+            return GameRun.PanelOpen(panel);
+        }, seconds);
+
         [Fact]
-        public void Explore()
+        public void AChallengeWonFromItsPanelOpensTheNextPassAndItsFirstWinRewardIsClaimedOnce()
         {
             using var game = new GameRun();
             WinTheFirstPass(game);
-            game.Run(2);
-            m_Out.WriteLine(Start.Boot.Screen());
+            var challenges = Global.gApp.gSystemMgr.gChallengeMgr;
+            var chapter = challenges.GetVisibleChapters().Single();
+            Assert.False(chapter.IsLocked());
+            var (first, second) = (chapter.GetPassByIndex(0), chapter.GetPassByIndex(1));
+
             GameRun.Click("NMainUi(Clone)/m_BtnChallenge");
-            game.Run(2);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ChallengeUI(Clone)"), 5));
+            Assert.Equal("1.Land of Fog", GameRun.TextAt("ChallengeUI(Clone)/m_ChapterView(Clone)/m_ChapterName"));
+            Assert.True(chapter.IsPassLocked(second));
+
             GameRun.Click("ChallengeUI(Clone)/m_ChapterView(Clone)/m_PassView(Clone)/m_ImageIcon");
-            game.Run(1);
-            m_Out.WriteLine("=====");
-            m_Out.WriteLine(Start.Boot.Screen());
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ChallengeDetailUI(Clone)"), 5));
+            Assert.Equal("1.Land of Fog", GameRun.TextAt("ChallengeDetailUI(Clone)/m_TxtTitle"));
+            Assert.Equal("Your view is limited in the fog", GameRun.TextAt("ChallengeDetailUI(Clone)/m_ChallengeContent(Clone)/m_TxtDesc"));
+            Assert.Equal("50", GameRun.TextAt("ChallengeDetailUI(Clone)/m_RewardItem(Clone)/ItemIconNode(Clone)/m_ItemNum"));
+
+            // The start costs the challenge's energy and loads the battle of the challenge's pass.
+            var power = Global.gApp.gSystemMgr.gPhysicalPowerMgr;
+            double energy = Global.gApp.gGameItemFactory.GetItemCount(Energy);
             GameRun.Click("ChallengeDetailUI(Clone)/m_BtnStart");
-            bool done = game.RunUntil(() =>
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene?.PassInfo is DYPassInfoChallenge, 10));
+            Assert.Equal(energy - power.EnterChallengePassPhysicalPower, Global.gApp.gGameItemFactory.GetItemCount(Energy));
+            var battle = Global.gApp.CurBattleScene;
+            Assert.Equal(first.GetBattlePassId(), battle.PassInfo.PassId);
+            Assert.Equal(Global.gApp.gGameData.PassDataN.Get(first.GetBattlePassId()).waveID, battle.PassData.waveID);
+
+            // Its time runs out: won. The pass is marked passed and the next one opens.
+            Assert.True(PlayTheBattle(game, "BattleWin(Clone)", 40));
+            Assert.Equal(DYBattleResult.Win, battle.Result);
+            Assert.True(first.IsPassed());
+            Assert.False(chapter.IsPassLocked(second));
+
+            // Leaving the battle goes back to the main panel, whose popups open the challenge panel
+            // after the day's sign-in, with the reward to claim.
+            GameRun.Click("BattleWin(Clone)/m_Btn2");
+            Assert.True(game.RunUntil(() =>
             {
-                var close = Start.Boot.Find("FightTryExpRobot(Clone)/m_Btn1");
-                if (close != null) ClickDispatcher.Click(close);
-                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
-                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
-                return GameRun.PanelOpen("BattleWin(Clone)") || GameRun.PanelOpen("BattleLose(Clone)");
-            }, 40);
-            m_Out.WriteLine("done " + done + " " + Global.gApp.CurBattleScene?.Result + " " + Global.gApp.CurBattleScene?.PassInfo?.PassId);
-            m_Out.WriteLine("=====");
-            m_Out.WriteLine(Start.Boot.Screen());
+                if (Start.Boot.Find("SignInUI(Clone)/m_CloseBtn") is GameObject close) ClickDispatcher.Click(close);
+                return Global.gApp.CurBattleScene == null && GameRun.PanelOpen("ChallengeUI(Clone)");
+            }, 20));
+            double diamonds = Global.gApp.gGameItemFactory.GetItemCount(Diamond);
+            Assert.True(challenges.HasRedTips());
+            GameRun.Click("ChallengeUI(Clone)/m_ChapterView(Clone)/m_PassView(Clone)/m_ImageRewardShow");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            Assert.Equal(diamonds + 50, Global.gApp.gGameItemFactory.GetItemCount(Diamond));
+            Assert.False(first.HasReward());
+            Assert.False(challenges.HasRedTips());
+            Assert.Equal(1, challenges.GetLocalData().GetChallengeItemDTO(1).rs);
         }
     }
 }
