@@ -63,7 +63,23 @@ namespace Start
             // would hold it when loaded.
             global.AddComponent<AudioSourceController>();
             global.AddComponent<Global>();
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= BuildLoadedScene;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += BuildLoadedScene;
             return root;
+        }
+
+        /// <summary>The nodes a battle scene holds. The tower PvP scene (ShockScene): one object per
+        /// room under Rooms, found by the room's name, and the pathfinding grid under Astar/A.</summary>
+        static void BuildLoadedScene(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+        {
+            if (scene.name != "ShockScene") return;
+            var rooms = new GameObject("Rooms");
+            foreach (DYRoomItem room in Global.gApp.gGameData.RoomData.items)
+                new GameObject(room.RoomName).transform.SetParent(rooms.transform, false);
+            var astar = new GameObject("Astar");
+            var grid = new GameObject("A");
+            grid.transform.SetParent(astar.transform, false);
+            grid.AddComponent<AstarPath>();
         }
 
         public static void Frame() => EngineLoop.Step(FrameTime);

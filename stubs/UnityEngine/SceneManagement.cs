@@ -73,6 +73,7 @@ namespace UnityEngine.SceneManagement
         internal int m_Handle;
 
         public bool isLoaded => SceneManager.IsLoaded(m_Handle);
+        public string name => SceneManager.NameOf(m_Handle);
         public bool IsValid() => m_Handle > 0;
 
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
@@ -87,6 +88,10 @@ namespace UnityEngine.SceneManagement
         static int s_Active = 1;
 
         internal static bool IsLoaded(int handle) => s_Loaded.Contains(handle);
+        internal static string NameOf(int handle) => handle > 0 && handle <= s_Names.Count ? s_Names[handle - 1] : null;
+
+        /// <summary>Raised once a scene is loaded: the start program builds the nodes the scene holds.</summary>
+        public static event System.Action<Scene, LoadSceneMode> sceneLoaded;
 
         static int HandleOf(string name)
         {
@@ -127,6 +132,7 @@ namespace UnityEngine.SceneManagement
             {
                 s_Active = h;
             }
+            sceneLoaded?.Invoke(scene, mode);
             return scene;
         }
 

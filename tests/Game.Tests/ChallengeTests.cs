@@ -3,7 +3,6 @@ using MELVILIX;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -12,8 +11,6 @@ namespace Game.Tests
     public class ChallengeTests
     {
         const int Diamond = 7002, Energy = 7006;
-        readonly ITestOutputHelper m_Out;
-        public ChallengeTests(ITestOutputHelper output) { m_Out = output; }
 
         /// <summary>The first start's battle, won when its time runs out, then back on the main panel.</summary>
         static void WinTheFirstPass(GameRun game)
@@ -89,6 +86,55 @@ namespace Game.Tests
             Assert.False(first.HasReward());
             Assert.False(challenges.HasRedTips());
             Assert.Equal(1, challenges.GetLocalData().GetChallengeItemDTO(1).rs);
+        }
+
+        [Fact]
+        public void ATowerPvpRunFromItsPanelSendsItsDistanceAsTheSeasonScoreAndTheServerKeepsIt()
+        {
+            using var game = new GameRun();
+            WinTheFirstPass(game);
+            var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            Assert.True(season.SystemIsOpen());
+
+            // The panel opens once the server has answered with the running season.
+            GameRun.Click("NMainUi(Clone)/m_Btn_tdPvp");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("TDPvpRankUI(Clone)"), 10));
+            Assert.Equal(1, season.GetSeason());
+            Assert.True(season.IsInPlayableTime());
+            Assert.Equal(0, season.GetLocalData().Score);
+
+            // Play: the tier's pass is the tower run. The player closes its rules and runs ahead
+            // until its time runs out.
+            double energy = Global.gApp.gGameItemFactory.GetItemCount(Energy);
+            GameRun.Click("TDPvpRankUI(Clone)/m_Btn_play");
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene?.PassInfo is DYPassInfoShock, 10));
+            var battle = Global.gApp.CurBattleScene;
+            Assert.Equal(season.GetRankItemBySeasonIdAndRankTag(1, season.GetLocalData().CurRankTag).passId, battle.PassInfo.PassId);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleUI(Clone)/m_img_rules"), 5));
+            GameRun.Click("BattleUI(Clone)/m_rulesClose");
+            ETCInput.SetAxis("Vertical", 1f);
+            try
+            {
+                Assert.True(PlayTheBattle(game, "TDBattleSettlement(Clone)", 30));
+            }
+            finally
+            {
+                ETCInput.SetAxis("Vertical", 0f);
+            }
+
+            // The distance run is the score: kept, sent to the server, and the day's try is used.
+            int distance = battle.ShockMapMgr.GetDistance();
+            Assert.True(distance > 0);
+            Assert.Equal(distance, season.GetLocalData().Score);
+            Assert.Equal(1, season.GetLocalData().DayChallengerCount);
+            Assert.Equal(energy - season.ChallengerPhysicalUutput, Global.gApp.gGameItemFactory.GetItemCount(Energy));
+            string uid = Global.gApp.gSystemMgr.gAccountMgr.GetDataUID();
+            var request = DYSeasonDataServer.GetReq(new DYSeasonDataServerReq("Player", uid, 0, 10, 0, 0));
+            var sent = request.SendWebRequest();
+            Assert.True(game.RunUntil(() => sent.isDone, 5));
+            var record = DYSeasonDataServer.GetResp(request.downloadHandler.text).UserSeason;
+            Assert.Equal(distance, record.score);
+            Assert.Equal(1, record.rank);
         }
     }
 }
