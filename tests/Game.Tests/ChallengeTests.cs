@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATowerPvpRunFromItsPanelSendsItsDistanceAsTheSeasonScoreAndTheServerKeepsIt()
+        public void ATowerPvpRunSendsItsDistanceAsTheSeasonScoreTheServerKeepsAndFinishesTheDaysQuest()
         {
             using var game = new GameRun();
             WinTheFirstPass(game);
@@ -102,6 +102,8 @@ namespace Game.Tests
             Assert.Equal(1, season.GetSeason());
             Assert.True(season.IsInPlayableTime());
             Assert.Equal(0, season.GetLocalData().Score);
+            const string quest = "TDPvpRankUI(Clone)/m_dayrewards(Clone)";
+            Assert.Equal("Play 1 ranked run(s)", GameRun.TextAt(quest + "/m_txt_quest"));
 
             // Play: the tier's pass is the tower run. The player closes its rules and runs ahead
             // until its time runs out.
@@ -135,6 +137,20 @@ namespace Game.Tests
             var record = DYSeasonDataServer.GetResp(request.downloadHandler.text).UserSeason;
             Assert.Equal(distance, record.score);
             Assert.Equal(1, record.rank);
+
+            // Back on the season panel (after the day's sign-in), the day's run quest is done and
+            // its reward is claimed from its icon.
+            Assert.Equal(TowerPvpQuestState.Finished, season.GetLocalData().TowerPvpQuest.GetQuestItemState(1));
+            GameRun.Click("TDBattleSettlement(Clone)/m_Btn2");
+            Assert.True(game.RunUntil(() =>
+            {
+                if (Start.Boot.Find("SignInUI(Clone)/m_CloseBtn") is GameObject close) ClickDispatcher.Click(close);
+                return Global.gApp.CurBattleScene == null && GameRun.PanelOpen(quest);
+            }, 20));
+            double diamonds = Global.gApp.gGameItemFactory.GetItemCount(Diamond);
+            GameRun.Click(quest + "/ItemIconNode(Clone)/m_ItemBg");
+            Assert.Equal(diamonds + 20, Global.gApp.gGameItemFactory.GetItemCount(Diamond));
+            Assert.Equal(TowerPvpQuestState.Get, season.GetLocalData().TowerPvpQuest.GetQuestItemState(1));
         }
     }
 }
