@@ -86,6 +86,9 @@ namespace Game.Tests
             Assert.False(first.HasReward());
             Assert.False(challenges.HasRedTips());
             Assert.Equal(1, challenges.GetLocalData().GetChallengeItemDTO(1).rs);
+            // Its icon now shows the reward received; a second tap gives nothing.
+            GameRun.Click("ChallengeUI(Clone)/m_ChapterView(Clone)/m_PassView(Clone)/m_ImageRewardGet");
+            Assert.Equal(diamonds + 50, Global.gApp.gGameItemFactory.GetItemCount(Diamond));
         }
 
         [Fact]
