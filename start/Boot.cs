@@ -71,6 +71,7 @@ namespace Start
         static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
         {
             if (scene.name == "MainScene") BuildMainScene();
+            if (scene.name == "ShockScene") BuildShockScene();
         }
 
         /// <summary>
@@ -94,6 +95,19 @@ namespace Start
             controller.BnsNode = bns;
             controller.AllBuilds = new System.Collections.Generic.List<GameObject>();
             return node;
+        }
+
+        /// <summary>The tower PvP scene's nodes: one object per room under Rooms, found by the
+        /// room's name, and the pathfinding grid under Astar/A.</summary>
+        static void BuildShockScene()
+        {
+            var rooms = new GameObject("Rooms");
+            foreach (DYRoomItem room in Global.gApp.gGameData.RoomData.items)
+                new GameObject(room.RoomName).transform.SetParent(rooms.transform, false);
+            var astar = new GameObject("Astar");
+            var grid = new GameObject("A");
+            grid.transform.SetParent(astar.transform, false);
+            grid.AddComponent<AstarPath>();
         }
 
         public static void Frame() => EngineLoop.Step(FrameTime);
