@@ -6,10 +6,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The shop's weapon-chip draw, paid with chip tickets (7003), opened from the shop tab.</summary>
+    /// <summary>
+    /// The draws: the shop's weapon-chip draw, paid with chip tickets (7003), and the hero draw's
+    /// slot machine, paid with recruit tickets (7005), opened from the main panel.
+    /// </summary>
     public class DrawTests
     {
-        const int Gold = 7001, ChipTicket = 7003, Chip = 2101;
+        const int Gold = 7001, ChipTicket = 7003, Chip = 2101, RecruitTicket = 7005, HeroShard = 7007;
 
         static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
@@ -58,6 +61,84 @@ namespace Game.Tests
                 n => n.gameObject.activeInHierarchy);
             Assert.Equal("item_" + Chip, tile.ItemIcon.image.sprite.name);
             Assert.Equal(reward.num.ToString(), tile.ItemNum.text.text);
+        }
+
+        static ItemIconNode[] RewardTiles() =>
+            Start.Boot.Find("CommonGetItemUI(Clone)").GetComponentsInChildren<ItemIconNode>()
+                .Where(n => n.gameObject.activeInHierarchy).ToArray();
+
+        /// <summary>One spin of the slot machine, through to the reward panel; returns what it showed.</summary>
+        static (int item, double num)[] Spin(GameRun game)
+        {
+            GameRun.Click("HeroDrawUI(Clone)/m_SpinBtn");
+            // Tiers 1 and 2 stop on a win and wait for the collect button; tier 3 goes straight on.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("HeroDrawUI(Clone)/m_CollectBtn") || GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            if (!GameRun.PanelOpen("CommonGetItemUI(Clone)"))
+                GameRun.Click("HeroDrawUI(Clone)/m_CollectBtn");
+            Assert.True(GameRun.PanelOpen("CommonGetItemUI(Clone)"));
+            var shown = RewardTiles()
+                .Select(t => (int.Parse(t.ItemIcon.image.sprite.name.Substring("item_".Length)), double.Parse(t.ItemNum.text.text)))
+                .ToArray();
+            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            return shown;
+        }
+
+        static void OpenHeroDraw(GameRun game, double tickets)
+        {
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            Items.AddItem(DYItemDTO.GetItemDto(RecruitTicket, tickets));
+            GameRun.Click("NMainUi(Clone)/m_HeroDraw");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("HeroDrawUI(Clone)"), 5));
+            game.Run(1); // the spin button wakes 0.9 s after the panel opens
+        }
+
+        [Fact]
+        public void ARecruitTicketPaysForOneHeroDrawWhoseRewardsComeFromTheRowsAndAreInTheBag()
+        {
+            using var game = GameRun.BootToMainPanel();
+            OpenHeroDraw(game, 1);
+            Assert.Equal("1", GameRun.TextAt("HeroDrawUI(Clone)/m_ItemsNum"));
+            int[] ids = { Gold, DYSpecialItemIdConstVal.Diamond, DYSpecialItemIdConstVal.EquipTickets, RecruitTicket, HeroShard };
+            var before = ids.ToDictionary(id => id, id => Items.GetItemCount(id));
+
+            var shown = Spin(game);
+
+            var draw = Global.gApp.gSystemMgr.gHeroDrawMgr;
+            Assert.Equal(1, draw.GetTotalLotteryCount(HeroDrawIndex.OneHero));
+            // One to three rewards, each one of the rows' prizes (gold scaled by the pass reached,
+            // the first pass's scale being 1) times the tier's ratio.
+            Assert.InRange(shown.Length, 1, 3);
+            var rows = Global.gApp.gGameData.HeroDraw_Rewards.items;
+            int[] ratio = draw.LotteryRewardRatio1;
+            foreach (var (item, num) in shown)
+                Assert.Contains(rows, r => new[] { r.prize1, r.prize2, r.prize3 }.Select((p, i) => (p, i))
+                    .Any(x => x.p[0] == item && x.p[1] * ratio[x.i] == num));
+            // The bag holds exactly what was shown, less the ticket paid.
+            foreach (int id in ids)
+                Assert.Equal(before[id] + shown.Where(s => s.item == id).Sum(s => s.num) - (id == RecruitTicket ? 1 : 0), Items.GetItemCount(id));
+            Assert.Equal(Items.GetItemCount(RecruitTicket).ToString(), GameRun.TextAt("HeroDrawUI(Clone)/m_ItemsNum"));
+        }
+
+        [Fact]
+        public void TheTenthHeroDrawIsTheFloorDrawGivingTheTopPrizeOfTheHeroShards()
+        {
+            using var game = GameRun.BootToMainPanel();
+            OpenHeroDraw(game, 10);
+            var draw = Global.gApp.gSystemMgr.gHeroDrawMgr;
+            for (int i = 0; i < 9; i++)
+                Spin(game);
+            Assert.Equal(9, draw.GetTotalLotteryCount(HeroDrawIndex.OneHero));
+            double shards = Items.GetItemCount(HeroShard);
+            Assert.False(GameRun.PanelOpen("HeroDrawUI(Clone)/m_skipAni"));
+
+            // Config 1061 "10,1,1001": the tenth draw is tier 1 of reward 1001 alone.
+            var shown = Spin(game);
+            var row = Global.gApp.gGameData.HeroDraw_Rewards.Get(1001);
+            Assert.Equal(new[] { (HeroShard, (double)row.prize1[1] * draw.LotteryRewardRatio1[0]) }, shown);
+            Assert.Equal(shards + row.prize1[1] * draw.LotteryRewardRatio1[0], Items.GetItemCount(HeroShard));
+            // After ten draws the panel offers to skip the reels.
+            Assert.True(GameRun.PanelOpen("HeroDrawUI(Clone)/m_skipAni"));
         }
     }
 }
