@@ -61,6 +61,9 @@ namespace Game.Tests
                 n => n.gameObject.activeInHierarchy);
             Assert.Equal("item_" + Chip, tile.ItemIcon.image.sprite.name);
             Assert.Equal(reward.num.ToString(), tile.ItemNum.text.text);
+
+            // The hero draw's day-1 quest "draw once in the shop" is now done.
+            Assert.Equal(HeroDrawQuestState.CanGet, Global.gApp.gSystemMgr.gHeroDrawQuestMgr.GetState("1", "2"));
         }
 
         static ItemIconNode[] RewardTiles() =>
@@ -84,20 +87,32 @@ namespace Game.Tests
             return shown;
         }
 
-        static void OpenHeroDraw(GameRun game, double tickets)
+        static void OpenHeroDraw(GameRun game)
         {
             GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-            Items.AddItem(DYItemDTO.GetItemDto(RecruitTicket, tickets));
             GameRun.Click("NMainUi(Clone)/m_HeroDraw");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("HeroDrawUI(Clone)"), 5));
             game.Run(1); // the spin button wakes 0.9 s after the panel opens
         }
 
         [Fact]
-        public void ARecruitTicketPaysForOneHeroDrawWhoseRewardsComeFromTheRowsAndAreInTheBag()
+        public void ARecruitTicketFromTheLoginQuestPaysForOneHeroDrawWhoseRewardsComeFromTheRows()
         {
             using var game = GameRun.BootToMainPanel();
-            OpenHeroDraw(game, 1);
+            OpenHeroDraw(game);
+            Assert.Equal("0", GameRun.TextAt("HeroDrawUI(Clone)/m_ItemsNum"));
+
+            // The draw's quests: day 1's login quest is done and gives a recruit ticket.
+            GameRun.Click("HeroDrawUI(Clone)/m_btn_quests");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("HeroDrawQuestUI(Clone)"), 5));
+            var quest = UnityEngine.Object.FindObjectsOfType<HeroDrawQuestUI_QuestUI>()
+                .Single(q => q.gameObject.activeInHierarchy && q.QuestInfoTxt.text.text == "Log in on 1 day(s)");
+            Assert.True(ClickDispatcher.Click(quest.BtnCollect.gameObject));
+            Assert.Equal(1, Items.GetItemCount(RecruitTicket));
+            Assert.False(quest.BtnCollect.gameObject.activeInHierarchy);
+            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+            GameRun.Click("HeroDrawQuestUI(Clone)/m_BtnC");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("HeroDrawQuestUI(Clone)"), 5));
             Assert.Equal("1", GameRun.TextAt("HeroDrawUI(Clone)/m_ItemsNum"));
             int[] ids = { Gold, DYSpecialItemIdConstVal.Diamond, DYSpecialItemIdConstVal.EquipTickets, RecruitTicket, HeroShard };
             var before = ids.ToDictionary(id => id, id => Items.GetItemCount(id));
@@ -124,7 +139,8 @@ namespace Game.Tests
         public void TheTenthHeroDrawIsTheFloorDrawGivingTheTopPrizeOfTheHeroShards()
         {
             using var game = GameRun.BootToMainPanel();
-            OpenHeroDraw(game, 10);
+            Items.AddItem(DYItemDTO.GetItemDto(RecruitTicket, 10));
+            OpenHeroDraw(game);
             var draw = Global.gApp.gSystemMgr.gHeroDrawMgr;
             for (int i = 0; i < 9; i++)
                 Spin(game);
