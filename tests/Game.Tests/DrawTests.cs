@@ -136,12 +136,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTenthHeroDrawIsTheFloorDrawGivingTheTopPrizeOfTheHeroShards()
+        public void TheTenPackOfTicketsPaysForTenDrawsAndTheTenthIsTheFloorDrawOfTheHeroShards()
         {
             using var game = GameRun.BootToMainPanel();
-            Items.AddItem(DYItemDTO.GetItemDto(RecruitTicket, 10));
             OpenHeroDraw(game);
             var draw = Global.gApp.gSystemMgr.gHeroDrawMgr;
+
+            // The panel's ticket shop: the ten-pack (pay id 21002) gives 10 tickets and config
+            // 1060's one more, once the store answers paid (only this test's word makes it so).
+            GameRun.Click("HeroDrawUI(Clone)/m_ShopBtn");
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try
+            {
+                GameRun.Click("HeroDrawUI(Clone)/m_ShopBuy2Btn");
+                Assert.True(game.RunUntil(() => Items.GetItemCount(RecruitTicket) > 0, 5));
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+            }
+            Assert.Equal(10 + draw.RobotLotteryExtraReward, Items.GetItemCount(RecruitTicket));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+            GameRun.Click("HeroDrawUI(Clone)/m_RobotLotteryShopClose");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("HeroDrawUI(Clone)/m_ShopUI"), 5));
+
             for (int i = 0; i < 9; i++)
                 Spin(game);
             Assert.Equal(9, draw.GetTotalLotteryCount(HeroDrawIndex.OneHero));
