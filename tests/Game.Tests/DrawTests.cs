@@ -175,5 +175,44 @@ namespace Game.Tests
             // After ten draws the panel offers to skip the reels.
             Assert.True(GameRun.PanelOpen("HeroDrawUI(Clone)/m_skipAni"));
         }
+
+        [Fact]
+        public void TheLotteryEventsFreeFirstRoundDrawsOneSlotOfTheRingAndGrantsItsReward()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            GameRun.Click("NMainUi(Clone)/m_LotteryEvent");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("LotteryEventUI(Clone)"), 5));
+            var lottery = Global.gApp.gSystemMgr.gLotteryDataMgr;
+            var slots = Global.gApp.gGameData.Lottery_content.items;
+            var before = slots.Select(c => c.reward[0]).Distinct().ToDictionary(id => id, id => Items.GetItemCount(id));
+            // Each slot of the ring shows its reward's count.
+            Assert.Equal(slots[0].reward[1].ToString(), GameRun.TextAt("LotteryEventUI(Clone)/m_lotteryNode/reward0/img_reward/txt_rewardNum"));
+
+            // Round 1 of DYLottery_data has no pay id: the draw button draws at once, unpaid.
+            GameRun.Click("LotteryEventUI(Clone)/m_btn_draw");
+            Assert.Equal(1, lottery.GetDrawCount());
+            var won = lottery.CurLottery_contentItem;
+            Assert.Contains(won, slots);
+            Assert.True(lottery.HasDraw(won.id));
+            double count = DYDropMgr.DropGoldCount(won.reward[0], won.reward[1]);
+            foreach (var id in before.Keys)
+                Assert.Equal(before[id] + (id == won.reward[0] ? count : 0), Items.GetItemCount(id));
+
+            // The ring spins, slows and stops on the slot won; then the reward panel shows it.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 30));
+            var tile = Assert.Single(RewardTiles());
+            Assert.Equal("item_" + won.reward[0], tile.ItemIcon.image.sprite.name);
+            Assert.Equal(count.ToString(), tile.ItemNum.text.text);
+
+            // The next round is a purchase: the button now offers it at its pay row's product.
+            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+            game.Run(2);
+            Assert.Equal(Global.gApp.gGameData.Lottery_data.items[1].purchaseID, lottery.GetCurPayId());
+            Assert.False(GameRun.PanelOpen("LotteryEventUI(Clone)/m_purchaseNode"));
+            GameRun.Click("LotteryEventUI(Clone)/m_btn_draw");
+            Assert.True(GameRun.PanelOpen("LotteryEventUI(Clone)/m_purchaseNode"));
+            Assert.Equal(1, lottery.GetDrawCount());
+        }
     }
 }
