@@ -62,6 +62,14 @@ namespace Game.Tests
             Assert.Equal("item_" + Chip, tile.ItemIcon.image.sprite.name);
             Assert.Equal(reward.num.ToString(), tile.ItemNum.text.text);
 
+            // The chips count toward the starting gun's next rank (DYWeaponRank 1: 20 chips), so
+            // closing the rewards shows how far the draw took it.
+            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopDrawTips(Clone)"), 5));
+            var progress = Assert.Single(Start.Boot.Find("ShopDrawTips(Clone)").GetComponentsInChildren<ShopDrawTips_chipsPro>(),
+                p => p.name.EndsWith("(Clone)"));
+            Assert.True(game.RunUntil(() => progress.txt_proNum.text.text == reward.num + "/20", 3));
+
             // The hero draw's day-1 quest "draw once in the shop" is now done.
             Assert.Equal(HeroDrawQuestState.CanGet, Global.gApp.gSystemMgr.gHeroDrawQuestMgr.GetState("1", "2"));
         }
