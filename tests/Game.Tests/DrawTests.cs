@@ -129,9 +129,9 @@ namespace Game.Tests
 
             var draw = Global.gApp.gSystemMgr.gHeroDrawMgr;
             Assert.Equal(1, draw.GetTotalLotteryCount(HeroDrawIndex.OneHero));
-            // One to three rewards, each one of the rows' prizes (gold scaled by the pass reached,
-            // the first pass's scale being 1) times the tier's ratio.
-            Assert.InRange(shown.Length, 1, 3);
+            // A first draw rolls tier 2 or 3: two or three rewards, each one of the rows' prizes
+            // (gold scaled by the pass reached, the first pass's scale being 1) times the tier's ratio.
+            Assert.InRange(shown.Length, 2, 3);
             var rows = Global.gApp.gGameData.HeroDraw_Rewards.items;
             int[] ratio = draw.LotteryRewardRatio1;
             foreach (var (item, num) in shown)
@@ -169,8 +169,10 @@ namespace Game.Tests
             GameRun.Click("HeroDrawUI(Clone)/m_RobotLotteryShopClose");
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("HeroDrawUI(Clone)/m_ShopUI"), 5));
 
+            // DYHeroDraw_count: up to ten draws done, the row of count 10 rolls tier 2 (two rewards)
+            // or tier 3 (three), never tier 1 (one).
             for (int i = 0; i < 9; i++)
-                Spin(game);
+                Assert.InRange(Spin(game).Length, 2, 3);
             Assert.Equal(9, draw.GetTotalLotteryCount(HeroDrawIndex.OneHero));
             double shards = Items.GetItemCount(HeroShard);
             Assert.False(GameRun.PanelOpen("HeroDrawUI(Clone)/m_skipAni"));

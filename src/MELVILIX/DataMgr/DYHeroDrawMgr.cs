@@ -454,15 +454,15 @@ namespace MELVILIX.DataMgr
             {
                 var tt_cout = hd_counts.items[configIndex];
                 // Among the rows whose count is at least the current total, this keeps the one
-                // with the largest count. If none qualifies, the last row is used. For example,
-                // with rows 10 and 50 and a total of 5, row 50 is kept.
+                // with the smallest count. If none qualifies, the last row is used. For example,
+                // with rows 10 and 50 and a total of 5, row 10 is kept.
                 if (m_GameData.GetTotalLotteryCount(index) <= tt_cout.count)
                 {
                     if (hd_cout == null)
                     {
                         hd_cout = tt_cout;
                     }
-                    else if (tt_cout.count > hd_cout.count)
+                    else if (tt_cout.count < hd_cout.count)
                     {
                         hd_cout = tt_cout;
                     }
