@@ -7,8 +7,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The draws: the shop's weapon-chip draw, paid with chip tickets (7003), and the hero draw's
-    /// slot machine, paid with recruit tickets (7005), opened from the main panel.
+    /// The draws: the shop's weapon-chip draw, paid with chip tickets (7003); the hero draw's slot
+    /// machine, paid with recruit tickets (7005), and the lottery event's ring, both opened from
+    /// the main panel.
     /// </summary>
     public class DrawTests
     {
