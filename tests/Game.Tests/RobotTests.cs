@@ -60,7 +60,8 @@ namespace Game.Tests
                 OwnRobotAndOpenTheList(game, true);
                 Assert.Equal("0/30", GameRun.TextAt("EquipmentUI(Clone)/m_petitem(Clone)/m_shrednum"));
                 OpenDetailFromTheList(game);
-                Assert.Equal("Magnet Robot+3", GameRun.TextAt("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/m_txt_itemName"));
+                // Rank 3 is plain blue: no stars after the name.
+                Assert.Equal("Magnet Robot", GameRun.TextAt("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/m_txt_itemName"));
 
                 // Into battle: the attack robot takes the first attack slot and the panel closes.
                 GameRun.Click("RobotDetailUI(Clone)/m_btn_fight");
