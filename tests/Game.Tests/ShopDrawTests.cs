@@ -1,0 +1,52 @@
+using System.Linq;
+using MELVILIX;
+using MELVILIX.DataMgr;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shop's equipment draw, paid with an equipment ticket (7004): the piece drawn lands in
+    /// the equipment list.
+    /// </summary>
+    public class ShopDrawTests
+    {
+        const int EquipTicket = 7004, Gloves = 12001;
+
+        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+
+        [Fact]
+        public void AnEquipmentTicketPaysForOneEquipmentDrawWhosePieceLandsInTheEquipmentList()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            // One ticket comes in through the game's own item call (as a reward would).
+            Items.AddItem(DYItemDTO.GetItemDto(EquipTicket, 1, 1));
+            Assert.Empty(Global.gApp.gSystemMgr.gEquipMgr.GetEquipAll());
+
+            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_shop/icon")));
+            const string node = "ShopUI(Clone)/m_Cntentnt/EquipDrawNode(Clone)";
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen(node), 5));
+            Assert.Equal("1/1", GameRun.TextAt(node + "/m_txt_onceBoxTickets"));
+
+            // The single draw pays with the ticket, not diamonds.
+            double diamonds = Items.GetItemCount(DYSpecialItemIdConstVal.Diamond);
+            GameRun.Click(node + "/m_onceDrawNode");
+            Assert.Equal(0, Items.GetItemCount(EquipTicket));
+            Assert.Equal(diamonds, Items.GetItemCount(DYSpecialItemIdConstVal.Diamond));
+
+            // Drop 10003: one pair of white gloves, now a piece in the equipment list.
+            var reward = Assert.Single(Global.gApp.gSystemMgr.gShopDrawMgr.AllDrawReward);
+            Assert.Equal(Gloves, reward.itemId);
+            Assert.Equal(1, reward.num);
+            var piece = Assert.Single(Global.gApp.gSystemMgr.gEquipMgr.GetEquipAll());
+            Assert.Equal(RankId.White, piece.GetRank());
+            Assert.False(piece.IsWear());
+
+            // The chest of the best quality drawn opens over the shop.
+            Assert.True(GameRun.PanelOpen("DrawEquipResultUI(Clone)/m_boxquality1"));
+            Assert.False(GameRun.PanelOpen("DrawEquipResultUI(Clone)/m_boxquality4"));
+        }
+    }
+}
