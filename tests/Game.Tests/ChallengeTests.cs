@@ -13,7 +13,7 @@ namespace Game.Tests
         const int Diamond = 7002, Energy = 7006;
 
         /// <summary>The first start's battle, won when its time runs out, then back on the main panel.</summary>
-        static void WinTheFirstPass(GameRun game)
+        internal static void WinTheFirstPass(GameRun game)
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Input.Tap(new Vector2(360, 640));

@@ -7,6 +7,30 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
+    /// The unlock popup (DYUnlockSystemShow): winning the first pass opens the challenges, and
+    /// the main panel shows it once, then flies its icon to the challenge button.
+    /// </summary>
+    public class UnlockShowTests
+    {
+        [Fact]
+        public void WinningTheFirstPassShowsTheChallengeUnlockOnceOnTheMainPanel()
+        {
+            using var game = new GameRun();
+            ChallengeTests.WinTheFirstPass(game);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("UnlockSystemUI(Clone)"), 5));
+            Assert.True(Global.gApp.gSystemMgr.gUnlockSystemShowMgr.HasMainMenuUIShow(1));
+            // The popup takes the place of the day's popups: no sign-in under it.
+            Assert.False(GameRun.PanelOpen("SignInUI(Clone)"));
+
+            // After its delay it names the system; a tap flies the icon to the button and closes.
+            Assert.True(game.RunUntil(() => GameRun.TextAt("UnlockSystemUI(Clone)/m_txt_unlockTip") == "Challenge unlocked", 3));
+            GameRun.Click("UnlockSystemUI(Clone)/m_img_mask");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("UnlockSystemUI(Clone)"), 5));
+            Assert.True(GameRun.PanelOpen("NMainUi(Clone)/m_BtnChallenge/effect_unlock"));
+        }
+    }
+
+    /// <summary>
     /// The shop's equipment draw, paid with an equipment ticket (7004): the piece drawn lands in
     /// the equipment list.
     /// </summary>
