@@ -12,8 +12,18 @@ namespace Game.Tests
     {
         const int Diamond = 7002, Energy = 7006;
 
-        /// <summary>The first start's battle, won when its time runs out, then back on the main panel.</summary>
+        /// <summary>The first start's battle, won when its time runs out, then back on the main
+        /// panel, where the player taps away the popup telling of the challenges unlocked.</summary>
         internal static void WinTheFirstPass(GameRun game)
+        {
+            LeaveTheFirstPassWon(game);
+            Assert.True(game.RunUntil(() => GameRun.TextAt("UnlockSystemUI(Clone)/m_txt_unlockTip") is string tip && tip != "", 5));
+            GameRun.Click("UnlockSystemUI(Clone)/m_img_mask");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("UnlockSystemUI(Clone)"), 5));
+        }
+
+        /// <summary>The first start's battle, won when its time runs out, then back on the main panel.</summary>
+        internal static void LeaveTheFirstPassWon(GameRun game)
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Input.Tap(new Vector2(360, 640));

@@ -16,7 +16,7 @@ namespace Game.Tests
         public void WinningTheFirstPassShowsTheChallengeUnlockOnceOnTheMainPanel()
         {
             using var game = new GameRun();
-            ChallengeTests.WinTheFirstPass(game);
+            ChallengeTests.LeaveTheFirstPassWon(game);
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("UnlockSystemUI(Clone)"), 5));
             Assert.True(Global.gApp.gSystemMgr.gUnlockSystemShowMgr.HasMainMenuUIShow(1));
             // The popup takes the place of the day's popups: no sign-in under it.
