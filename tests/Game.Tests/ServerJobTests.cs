@@ -119,7 +119,7 @@ namespace Game.Tests
         }
 
         /// <summary>The season panel's own call (OpenTowerPvpUi): whether the server answered.</summary>
-        static bool Open(GameRun game, MELVILIX.DataMgr.DYTowerPvpSeasonMgr season)
+        internal static bool Open(GameRun game, MELVILIX.DataMgr.DYTowerPvpSeasonMgr season)
         {
             bool? opened = null;
             Global.gApp.gGlobal.StartCoroutine(season.GetSeasonDataByServer(true, ok => opened = ok));

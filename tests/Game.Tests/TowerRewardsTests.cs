@@ -6,8 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The tower PvP season's reward list (DYTowerPvp_rewards), opened from its panel's bonus
-    /// button: the bands of the tier shown, each with its placement span and rewards.
+    /// The tower PvP season's rewards (DYTowerPvp_rewards): the list the season panel's bonus
+    /// button opens, and the mail a scored stage sends when it is settled.
     /// </summary>
     public class TowerRewardsTests
     {
@@ -54,6 +54,32 @@ namespace Game.Tests
             Assert.Equal(new[] { "1", "2-50" }, bands.Select(b => b.txt_rankNum.text.text));
             Assert.Equal(new[] { (7002, "200") }, Rewards(bands[0]));
             Assert.All(bands, b => Assert.False(b.img_you.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void AScoredStageSettledAWeekLaterMailsTheRewardsOfThePlaceReached()
+        {
+            var later = System.TimeSpan.Zero;
+            using var game = new GameRun(null, new GameServer.ServerOptions { Clock = () => System.DateTimeOffset.UtcNow + later });
+            ChallengeTests.WinTheFirstPass(game);
+            var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            Assert.True(ServerJobTests.Open(game, season));
+
+            // A run's score goes to the server through the season's own call, as a finished run does.
+            bool? sent = null;
+            season.UpdatePlayerScore(1000, (_, ok, _) => sent = ok);
+            Assert.True(game.RunUntil(() => sent != null, 5));
+            Assert.True(sent.Value);
+            Assert.Empty(Global.gApp.gSystemMgr.gMailMgr.GetAllMails());
+
+            // A week later stage 1 is over: first of tier 1, its weekly band's rewards come by mail.
+            later = System.TimeSpan.FromDays(7);
+            Assert.True(ServerJobTests.Open(game, season));
+            Assert.Equal((1, 1000), (season.GetLocalData().PvpSettlement.RankNum, season.GetLocalData().PvpSettlement.Score));
+            var mail = Assert.Single(Global.gApp.gSystemMgr.gMailMgr.GetAllMails().Values);
+            Assert.Equal("613", mail.title);
+            Assert.Equal("Season 1, stage 1: Bronze league place 1 rewards", mail.content);
+            Assert.Equal(new[] { ("7002", 100.0), ("7001", 1000.0) }, mail.attachReward.Select(r => (r.rewardId, r.rewardNum)));
         }
     }
 }
