@@ -43,7 +43,7 @@ namespace Game.Tests
             Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(DYPassMgr.FirstPass));
             Assert.True(Global.gApp.gGameItemFactory.GetItemCount(7001) > gold);
 
-            ClickDispatcher.Click(Start.Boot.Find("BattleWin(Clone)/m_Btn2"));
+            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
     }

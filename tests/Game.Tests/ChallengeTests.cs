@@ -18,7 +18,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Input.Tap(new Vector2(360, 640));
             Assert.True(PlayTheBattle(game, "BattleWin(Clone)", 60));
-            GameRun.Click("BattleWin(Clone)/m_Btn2");
+            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
 
@@ -72,7 +72,7 @@ namespace Game.Tests
 
             // Leaving the battle goes back to the main panel, whose popups open the challenge panel
             // after the day's sign-in, with the reward to claim.
-            GameRun.Click("BattleWin(Clone)/m_Btn2");
+            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() =>
             {
                 if (Start.Boot.Find("SignInUI(Clone)/m_CloseBtn") is GameObject close) ClickDispatcher.Click(close);
@@ -144,7 +144,7 @@ namespace Game.Tests
             // Back on the season panel (after the day's sign-in), the day's run quest is done and
             // its reward is claimed from its icon.
             Assert.Equal(TowerPvpQuestState.Finished, season.GetLocalData().TowerPvpQuest.GetQuestItemState(1));
-            GameRun.Click("TDBattleSettlement(Clone)/m_Btn2");
+            Assert.True(game.TapUntilClosed("TDBattleSettlement(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() =>
             {
                 if (Start.Boot.Find("SignInUI(Clone)/m_CloseBtn") is GameObject close) ClickDispatcher.Click(close);

@@ -91,6 +91,18 @@ namespace Game.Tests
             Assert.True(UnityEngine.UI.ClickDispatcher.Click(go), "nothing took the click on " + path);
         }
 
+        /// <summary>A player's taps on a result panel's leave button until the panel closes: while the
+        /// piggy bank shows what the battle saved, the first tap only turns to the result.</summary>
+        public bool TapUntilClosed(string button, double seconds = 10)
+        {
+            string panel = button.Substring(0, button.IndexOf('/'));
+            return RunUntil(() =>
+            {
+                if (Start.Boot.Find(button) is GameObject go) UnityEngine.UI.ClickDispatcher.Click(go);
+                return !PanelOpen(panel);
+            }, seconds);
+        }
+
         public static string TextAt(string path) => Start.Boot.Find(path)?.GetComponent<UnityEngine.UI.Text>()?.text;
 
         public void Dispose()

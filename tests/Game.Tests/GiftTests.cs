@@ -18,7 +18,7 @@ namespace Game.Tests
                 .Single(t => t.gameObject.activeInHierarchy && t.PassItemCfg?.id == id);
 
         /// <summary>The first start's battle played to its win, then back to the main scene.</summary>
-        static void WinTheFirstPass(GameRun game)
+        internal static void WinTheFirstPass(GameRun game)
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Input.Tap(new Vector2(360, 640));
@@ -30,7 +30,7 @@ namespace Game.Tests
                     ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
                 return GameRun.PanelOpen("BattleWin(Clone)");
             }, 60));
-            GameRun.Click("BattleWin(Clone)/m_Btn2");
+            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
 

@@ -1,0 +1,77 @@
+using MELVILIX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The gift packs on the main panel's left column: the piggy bank and the first-charge gift.</summary>
+    public class GiftPackTests
+    {
+        const int Diamond = 7002;
+
+        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+
+        [Fact]
+        public void ThePiggyBankFillsWithPlayTimeAndOnlyAPaidPurchaseBreaksItOpen()
+        {
+            using var game = new GameRun();
+            var bank = Global.gApp.gSystemMgr.gPiggyBankMgr.GetBankInfo();
+            GiftTests.WinTheFirstPass(game);
+
+            // The first pass's 10 seconds of a minute to fill (config 1037): a sixth of the 300 diamonds.
+            Assert.Equal(50, bank.GetStorage());
+            Assert.False(bank.IsFull());
+            Assert.Equal("50", GameRun.TextAt("NMainUi(Clone)/m_ChargeCount"));
+            GameRun.Click("NMainUi(Clone)/m_PiggyBank");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("PiggyBankUI(Clone)"), 5));
+            Assert.Equal("50", GameRun.TextAt("PiggyBankUI(Clone)/m_diamond_count"));
+            Assert.Equal("300", GameRun.TextAt("PiggyBankUI(Clone)/m_total_diamond_count"));
+
+            // Not full: the buy button only tells so, and no purchase is asked.
+            GameRun.Click("PiggyBankUI(Clone)/m_buy_btn");
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("The piggy bank is not full yet"), 5));
+            Assert.True(GameRun.PanelOpen("PiggyBankUI(Clone)/m_buy_btn_gray"));
+            GameRun.Click("PiggyBankUI(Clone)/m_btn_close");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("PiggyBankUI(Clone)"), 5));
+
+            // A won pass counts its whole time limit: the next pass's minute (as the battle scene
+            // counts it when its time runs out) fills the bank; the main panel shows it full.
+            var minute = new DYPassInfo(100002);
+            minute.ClearTime();
+            Global.gApp.gSystemMgr.gPiggyBankMgr.OnPassEnd(minute);
+            Assert.True(bank.IsFull());
+            Assert.Equal(300, bank.GetStorage());
+            Assert.Equal(250, bank.GetDiamondChange());
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)/m_full_txt"), 5));
+            Assert.False(GameRun.PanelOpen("NMainUi(Clone)/m_ChargeCount"));
+
+            // Full: the store answers unpaid and the bank stays whole.
+            double diamonds = Items.GetItemCount(Diamond);
+            GameRun.Click("NMainUi(Clone)/m_PiggyBank");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("PiggyBankUI(Clone)/m_count_down"), 5));
+            Assert.False(GameRun.PanelOpen("PiggyBankUI(Clone)/m_buy_btn_gray"));
+            GameRun.Click("PiggyBankUI(Clone)/m_buy_btn");
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.3);
+            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+            Assert.True(GameRun.PanelOpen("PiggyBankUI(Clone)/m_detail"));
+
+            // Paid (the test's own word): broken open, its 300 diamonds come, and it rests until the next tier's wait is over.
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try
+            {
+                GameRun.Click("PiggyBankUI(Clone)/m_buy_btn");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("PiggyBankUI(Clone)/m_succee"), 5));
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+            }
+            Assert.Equal(diamonds + 300, Items.GetItemCount(Diamond));
+            Assert.Equal("300", GameRun.TextAt("PiggyBankUI(Clone)/m_suceess_diamond_count"));
+            Assert.False(Global.gApp.gSystemMgr.gPiggyBankMgr.IsActive());
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_PiggyBank"), 5));
+        }
+    }
+}
