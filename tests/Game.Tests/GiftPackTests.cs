@@ -73,5 +73,48 @@ namespace Game.Tests
             Assert.False(Global.gApp.gSystemMgr.gPiggyBankMgr.IsActive());
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_PiggyBank"), 5));
         }
+    
+
+        [Fact]
+        public void TheFirstChargeGiftComesOnlyWithItsPaidPurchaseAndOnlyOnce()
+        {
+            const int EquipTicket = 7004;
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            var gifts = Global.gApp.gSystemMgr.gFirstChargeGiftMgr;
+            Assert.Equal("First top-up gift", GameRun.TextAt("NMainUi(Clone)/m_FirstChargeGiftTip"));
+            GameRun.Click("NMainUi(Clone)/m_FirstChargeGift");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("FirstChargeGiftUI(Clone)"), 5));
+            Assert.Equal("First top-up gift", GameRun.TextAt("FirstChargeGiftUI(Clone)/m_nameTxt"));
+            double diamonds = Items.GetItemCount(Diamond), tickets = Items.GetItemCount(EquipTicket);
+
+            // No store: the purchase fails and nothing comes.
+            GameRun.Click("FirstChargeGiftUI(Clone)/m_payBtn");
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.3);
+            Assert.False(gifts.IsCharged());
+            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+            Assert.Equal(tickets, Items.GetItemCount(EquipTicket));
+
+            // Paid: the gift's 200 diamonds and 2 equipment tickets come, shown on the reward panel.
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try
+            {
+                GameRun.Click("FirstChargeGiftUI(Clone)/m_payBtn");
+                Assert.True(game.RunUntil(() => gifts.IsCharged() && GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+            }
+            Assert.Equal(diamonds + 200, Items.GetItemCount(Diamond));
+            Assert.Equal(tickets + 2, Items.GetItemCount(EquipTicket));
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("FirstChargeGiftUI(Clone)"), 5));
+
+            // Once: no gift is left to offer and the main panel's entry is gone.
+            Assert.Equal(0, gifts.GetCurGiftId());
+            Assert.False(gifts.CheckIsExistGift());
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeGift"), 5));
+        }
     }
 }
