@@ -116,5 +116,51 @@ namespace Game.Tests
             Assert.False(gifts.CheckIsExistGift());
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeGift"), 5));
         }
+    
+
+        static DailyPackUI_pack Pack(int id) =>
+            System.Linq.Enumerable.Single(Object.FindObjectsOfType<DailyPackUI_pack>(),
+                p => p.gameObject.activeInHierarchy && p.DailyPackItem?.id == id);
+
+        [Fact]
+        public void TheDailyFreePackIsClaimedOnceADay()
+        {
+            const int EquipTicket = 7004;
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            Assert.True(GameRun.PanelOpen("NMainUi(Clone)/m_img_dailyPackRP"));
+            GameRun.Click("NMainUi(Clone)/m_dailyPack");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("DailyPackUI(Clone)"), 5));
+            var free = Pack(1);
+            Assert.Equal("Daily free pack", free.txt_packTitle.text.text);
+            Assert.Equal("Left: 1", free.txt_limit.text.text);
+            Assert.False(Pack(2).btn_freePack.gameObject.activeSelf);
+            double diamonds = Items.GetItemCount(Diamond), tickets = Items.GetItemCount(EquipTicket);
+
+            // Today's free pack: its 20 diamonds and an equipment ticket, then it shows done.
+            Assert.True(ClickDispatcher.Click(free.btn_freePack.gameObject));
+            Assert.Equal(diamonds + 20, Items.GetItemCount(Diamond));
+            Assert.Equal(tickets + 1, Items.GetItemCount(EquipTicket));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            Assert.True(free.img_done.gameObject.activeSelf);
+            Assert.False(free.priceNode.gameObject.activeInHierarchy);
+            Assert.Equal("Left: 0", free.txt_limit.text.text);
+            Assert.False(Global.gApp.gSystemMgr.gDailyPackMgr.HasRedTips());
+
+            // Gone for today: a second tap only tells so, and nothing more comes.
+            ClickDispatcher.Click(free.btn_freePack.gameObject);
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("No more today"), 5));
+            Assert.Equal(diamonds + 20, Items.GetItemCount(Diamond));
+
+            // The next day (the app regains focus after midnight): the pack is back and comes again.
+            var days = Global.gApp.gSystemMgr.gDayFreshMgr;
+            days.GetLocalData().LastFreshTime = DateTimeUtil.GetMills(System.DateTime.Now.AddDays(-1));
+            days.OnApplicationFocus(true);
+            Assert.True(game.RunUntil(() => free.btn_freePack.gameObject.activeInHierarchy, 5));
+            Assert.Equal("Left: 1", free.txt_limit.text.text);
+            Assert.True(ClickDispatcher.Click(free.btn_freePack.gameObject));
+            Assert.Equal(diamonds + 40, Items.GetItemCount(Diamond));
+            Assert.Equal(tickets + 2, Items.GetItemCount(EquipTicket));
+        }
     }
 }
