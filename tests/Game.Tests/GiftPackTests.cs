@@ -76,47 +76,80 @@ namespace Game.Tests
     
 
         [Fact]
-        public void TheFirstChargeGiftComesOnlyWithItsPaidPurchaseAndOnlyOnce()
+        public void TheFirstChargeGiftComesOnlyWithItsPaidPurchaseOnceAndOffersItsUpgradeOnTheNextStart()
         {
             const int EquipTicket = 7004;
-            using var game = GameRun.BootToMainPanel();
-            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-            var gifts = Global.gApp.gSystemMgr.gFirstChargeGiftMgr;
-            Assert.Equal("First top-up gift", GameRun.TextAt("NMainUi(Clone)/m_FirstChargeGiftTip"));
-            GameRun.Click("NMainUi(Clone)/m_FirstChargeGift");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("FirstChargeGiftUI(Clone)"), 5));
-            Assert.Equal("First top-up gift", GameRun.TextAt("FirstChargeGiftUI(Clone)/m_nameTxt"));
-            double diamonds = Items.GetItemCount(Diamond), tickets = Items.GetItemCount(EquipTicket);
-
-            // No store: the purchase fails and nothing comes.
-            GameRun.Click("FirstChargeGiftUI(Clone)/m_payBtn");
-            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
-            game.Run(0.3);
-            Assert.False(gifts.IsCharged());
-            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
-            Assert.Equal(tickets, Items.GetItemCount(EquipTicket));
-
-            // Paid: the gift's 200 diamonds and 2 equipment tickets come, shown on the reward panel.
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            string dir = GameRun.PlayedOnce();
+            double diamonds, tickets;
+            using (var game = GameRun.OpenMainPanel(dir))
             {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                var gifts = Global.gApp.gSystemMgr.gFirstChargeGiftMgr;
+                Assert.Equal("First top-up gift", GameRun.TextAt("NMainUi(Clone)/m_FirstChargeGiftTip"));
+                Assert.False(GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeUpgradeGift"));
+                GameRun.Click("NMainUi(Clone)/m_FirstChargeGift");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("FirstChargeGiftUI(Clone)"), 5));
+                Assert.Equal("First top-up gift", GameRun.TextAt("FirstChargeGiftUI(Clone)/m_nameTxt"));
+                diamonds = Items.GetItemCount(Diamond);
+                tickets = Items.GetItemCount(EquipTicket);
+
+                // No store: the purchase fails and nothing comes.
                 GameRun.Click("FirstChargeGiftUI(Clone)/m_payBtn");
-                Assert.True(game.RunUntil(() => gifts.IsCharged() && GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
-            Assert.Equal(diamonds + 200, Items.GetItemCount(Diamond));
-            Assert.Equal(tickets + 2, Items.GetItemCount(EquipTicket));
-            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("FirstChargeGiftUI(Clone)"), 5));
+                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+                game.Run(0.3);
+                Assert.False(gifts.IsCharged());
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                Assert.Equal(tickets, Items.GetItemCount(EquipTicket));
 
-            // Once: no gift is left to offer and the main panel's entry is gone.
-            Assert.Equal(0, gifts.GetCurGiftId());
-            Assert.False(gifts.CheckIsExistGift());
-            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeGift"), 5));
+                // Paid: the gift's 200 diamonds and 2 equipment tickets come, shown on the reward panel.
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+                try
+                {
+                    GameRun.Click("FirstChargeGiftUI(Clone)/m_payBtn");
+                    Assert.True(game.RunUntil(() => gifts.IsCharged() && GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+                }
+                finally
+                {
+                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+                }
+                diamonds += 200;
+                tickets += 2;
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                Assert.Equal(tickets, Items.GetItemCount(EquipTicket));
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("FirstChargeGiftUI(Clone)"), 5));
+
+                // Once: no gift is left to offer and the main panel's entry is gone.
+                Assert.Equal(0, gifts.GetCurGiftId());
+                Assert.False(gifts.CheckIsExistGift());
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeGift"), 5));
+            }
+
+            // The next start: the charge is saved, and the upgrade gift (DYFF_TriggerGiftPack 2001)
+            // is offered for a day; bought, its 500 diamonds and 5 tickets come, and the offer ends.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeUpgradeGift") && GameRun.PanelOpen("CommonUI(Clone)"), 30));
+                Assert.True(Global.gApp.gSystemMgr.gFirstChargeGiftMgr.IsCharged());
+                Assert.False(GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeGift"));
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                GameRun.Click("NMainUi(Clone)/m_FirstChargeUpgradeGift");
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("FirstChargeUpgradeGiftUI(Clone)/m_payBtn"), 5));
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+                try
+                {
+                    GameRun.Click("FirstChargeUpgradeGiftUI(Clone)/m_payBtn");
+                    Assert.True(again.RunUntil(() => !GameRun.PanelOpen("FirstChargeUpgradeGiftUI(Clone)"), 5));
+                }
+                finally
+                {
+                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+                }
+                Assert.Equal(diamonds + 500, Items.GetItemCount(Diamond));
+                Assert.Equal(tickets + 5, Items.GetItemCount(EquipTicket));
+                Assert.False(Global.gApp.gSystemMgr.gTriggerGiftPackMgr.IsFirstChargeTriggerGiftData());
+                Assert.True(again.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_FirstChargeUpgradeGift"), 5));
+            }
         }
-    
 
         static DailyPackUI_pack Pack(int id) =>
             System.Linq.Enumerable.Single(Object.FindObjectsOfType<DailyPackUI_pack>(),
