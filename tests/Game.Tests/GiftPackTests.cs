@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The gift packs on the main panel's left column: the piggy bank and the first-charge gift.</summary>
+    /// <summary>The gift packs on the main panel's left column: the piggy bank, the first-charge gift and its upgrade, the daily pack.</summary>
     public class GiftPackTests
     {
         const int Diamond = 7002;
