@@ -150,8 +150,12 @@ namespace UnityEngine
 
         internal virtual void OnParentChanged() { }
 
+        /// <summary>On a placeholder object a child index past its children is answered with new
+        /// blank placeholder children (named by index), as a real prefab made for that code held them.</summary>
         public Transform GetChild(int index)
         {
+            if (index >= m_Children.Count && m_GameObject != null && m_GameObject.isPlaceholder)
+                while (m_Children.Count <= index) Placeholders.CreateChild(this, m_Children.Count.ToString());
             if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
             return m_Children[index];
         }

@@ -1,0 +1,85 @@
+using System.Linq;
+using MELVILIX;
+using MELVILIX.DataMgr;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The flying chess board, the exchange shop and the recharge rewards, opened from the main panel.</summary>
+    public class EventShopTests
+    {
+        const int Gold = 7001, Diamond = 7002, Dice = 9202;
+
+        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+        static DYFlyingChessMgr Chess => Global.gApp.gSystemMgr.gFlyingChessMgr;
+
+        static Vector3 GridPosition(int lattice) =>
+            Object.FindObjectsOfType<FlyingChessUI_Grid_Logic>()
+                .Single(g => g.gameObject.activeInHierarchy && g.FlyChessItemItem.lattice == lattice).transform.position;
+
+        static Vector3 PiecePosition => Start.Boot.Find("FlyingChessUI(Clone)/m_chessman").transform.position;
+
+        [Fact]
+        public void ADiceRollMovesThePieceAndGrantsTheSquaresReward()
+        {
+            string dir = GameRun.NewDataDir();
+            int landed;
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                GameRun.Click("NMainUi(Clone)/m_FlyingChess");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("FlyingChessUI(Clone)"), 5));
+                var cycle = Global.gApp.gGameData.FlyChessCycle.Get(Chess.InvalidFlyChessCycleItem.id);
+                Assert.Equal(Dice, cycle.Consumeitme[0]);
+
+                // The event's first sight put the piece on the start square and gave its dice.
+                Assert.Equal(1, Chess.GetNowLattice());
+                Assert.Equal(cycle.Initialitme[1], Items.GetItemCount(Dice));
+                Assert.Equal(cycle.Initialitme[1].ToString(), GameRun.TextAt("FlyingChessUI(Clone)/m_OnceCostTxt"));
+                Assert.Equal(GridPosition(1), PiecePosition);
+
+                // One roll: a die goes, the piece moves 1 to 6 squares along the board and the
+                // square it lands on pays its level-1 reward.
+                double gold0 = Items.GetItemCount(Gold), diamonds0 = Items.GetItemCount(Diamond);
+                GameRun.Click("FlyingChessUI(Clone)/m_OnceBtn");
+                Assert.Equal(cycle.Initialitme[1] - 1, Items.GetItemCount(Dice));
+                Assert.Equal(1, Chess.GetCount());
+                landed = Chess.GetNowLattice();
+                Assert.InRange(landed, 2, 7);
+                Assert.Equal(Enumerable.Range(2, landed - 1), Chess.FlyingChessPassGrids.Select(g => g.Grid));
+                var square = Global.gApp.gGameData.FlyChessItem.Get(landed);
+                int rewardId = (int)square.lv1Reward[0];
+                Assert.Equal(gold0 + (rewardId == Gold ? square.lv1Reward[1] : 0), Items.GetItemCount(Gold));
+                Assert.Equal(diamonds0 + (rewardId == Diamond ? square.lv1Reward[1] : 0), Items.GetItemCount(Diamond));
+                Assert.Equal(0, Chess.GetRound());
+
+                // The board shows the walk: the piece ends on the landed square, the die count is
+                // refreshed and the button comes back.
+                var button = Start.Boot.Find("FlyingChessUI(Clone)/m_OnceBtn").GetComponent<UnityEngine.UI.Button>();
+                Assert.False(button.enabled);
+                Assert.True(game.RunUntil(() => button.enabled, 15));
+                Assert.Equal(GridPosition(landed), PiecePosition);
+                Assert.Equal((cycle.Initialitme[1] - 1).ToString(), GameRun.TextAt("FlyingChessUI(Clone)/m_OnceCostTxt"));
+                game.Run(3); // a reward popup closes
+
+                // Without dice the roll is refused and says why; the piece stays.
+                Items.ReduceItem(DYItemDTO.CreateItemDto(Dice, Items.GetItemCount(Dice), DYBehaviorTypeConstVal.Eevent_FlyChess));
+                GameRun.Click("FlyingChessUI(Clone)/m_OnceBtn");
+                Assert.Equal(landed, Chess.GetNowLattice());
+                Assert.Equal(1, Chess.GetCount());
+                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Not enough dice"), 5));
+                game.Run(0.2);
+            }
+
+            // Saved: the next start puts the piece back on the landed square.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
+                Assert.Equal(landed, Chess.GetNowLattice());
+                Assert.Equal(1, Chess.GetCount());
+                Assert.Equal(0, Items.GetItemCount(Dice));
+            }
+        }
+    }
+}
