@@ -9,7 +9,7 @@ namespace Game.Tests
     /// <summary>The flying chess board, the exchange shop and the recharge rewards, opened from the main panel.</summary>
     public class EventShopTests
     {
-        const int Gold = 7001, Diamond = 7002, Dice = 9202;
+        const int Gold = 7001, Diamond = 7002, Dice = 9202, Coin = 9203;
 
         static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYFlyingChessMgr Chess => Global.gApp.gSystemMgr.gFlyingChessMgr;
@@ -17,6 +17,15 @@ namespace Game.Tests
         static Vector3 GridPosition(int lattice) =>
             Object.FindObjectsOfType<FlyingChessUI_Grid_Logic>()
                 .Single(g => g.gameObject.activeInHierarchy && g.FlyChessItemItem.lattice == lattice).transform.position;
+
+        static DYActivityExchangeItemMgr Shop => Global.gApp.gSystemMgr.gActivityExchangeItemMgr;
+
+        /// <summary>The exchange shop's row whose reward is the given item.</summary>
+        static QuestChangeUI_exchange ShopRow(int rewardId) =>
+            Object.FindObjectsOfType<QuestChangeUI_exchange>()
+                .Single(r => r.gameObject.activeInHierarchy && r.itemNode.rectTransform.GetComponentInChildren<ItemIconNode>()?.ItemId == rewardId);
+
+        static bool Active(string path) => Start.Boot.Find(path) != null;
 
         static Vector3 PiecePosition => Start.Boot.Find("FlyingChessUI(Clone)/m_chessman").transform.position;
 
@@ -79,6 +88,60 @@ namespace Game.Tests
                 Assert.Equal(landed, Chess.GetNowLattice());
                 Assert.Equal(1, Chess.GetCount());
                 Assert.Equal(0, Items.GetItemCount(Dice));
+            }
+        }
+        [Fact]
+        public void TheExchangeShopSellsForEventCoinsAndRefusesWhenShort()
+        {
+            string dir = GameRun.NewDataDir();
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                // The shop is the second tab of the event's quest list, opened from the wheel.
+                GameRun.Click("NMainUi(Clone)/m_Turntable");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("LuckTurntableUI(Clone)"), 5));
+                GameRun.Click("LuckTurntableUI(Clone)/m_btnTask");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("QuestChangeUI(Clone)"), 5));
+                Assert.True(Active("QuestChangeUI(Clone)/m_BtnNode"));
+                GameRun.Click("QuestChangeUI(Clone)/m_Exchange");
+                Assert.True(Active("QuestChangeUI(Clone)/m_ExchangeNode"));
+
+                var goldOffer = Global.gApp.gGameData.Event_ExchangeItem.Get(1);
+                var gemOffer = Global.gApp.gGameData.Event_ExchangeItem.Get(2);
+                Assert.Equal(new[] { Coin, 10 }, goldOffer.cost);
+                Assert.Equal("5/5", ShopRow(Gold).txt_Num.text.text);
+                Assert.False(Shop.IsRed());
+
+                // Fifteen coins from the event: one gold offer is bought, its coins go, the gold
+                // comes and the row counts it.
+                Items.AddItem(DYItemDTO.CreateItemDto(Coin, 15, DYBehaviorTypeConstVal.Eevent_ExchangeItem));
+                Assert.True(Shop.IsRed());
+                double gold0 = Items.GetItemCount(Gold), diamonds0 = Items.GetItemCount(Diamond);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(ShopRow(Gold).btn_buy.gameObject));
+                Assert.Equal(5, Items.GetItemCount(Coin));
+                Assert.Equal(gold0 + DYDropMgr.DropGoldCount(Gold, goldOffer.reward[1]), Items.GetItemCount(Gold));
+                Assert.Equal("4/5", ShopRow(Gold).txt_Num.text.text);
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+                double gold1 = Items.GetItemCount(Gold);
+
+                // Five coins are short of both offers: the taps buy nothing.
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(ShopRow(Gold).btn_buy.gameObject));
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(ShopRow(Diamond).btn_buy.gameObject));
+                Assert.Equal(5, Items.GetItemCount(Coin));
+                Assert.Equal(gold1, Items.GetItemCount(Gold));
+                Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
+                Assert.Equal("4/5", ShopRow(Gold).txt_Num.text.text);
+                Assert.Equal("1/1", ShopRow(Diamond).txt_Num.text.text);
+                Assert.False(Shop.IsRed());
+                game.Run(0.2);
+            }
+
+            // Saved: the next start still counts the one bought offer.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
+                Assert.Equal("4/5", Shop.GetExchangeCurCountStr(Global.gApp.gGameData.Event_ExchangeItem.Get(1)));
+                Assert.Equal(5, Items.GetItemCount(Coin));
             }
         }
     }
