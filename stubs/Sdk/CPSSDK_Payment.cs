@@ -1,7 +1,8 @@
 // Stand-in for the company SDK (com.zw.sdk): Payment. There is no store behind it: the products
 // asked about are answered without a localized price, and every purchase ends unpaid (a failed
 // payment the game handles). Only a test's own call may make purchases succeed
-// (CPSSDK_Payment.TestPurchasesSucceed = true; nothing in the game or the start program sets it).
+// (CPSSDK_Payment.TestPurchasesSucceed = true; nothing in the game or the start program sets it), and
+// only a test's own list gives products an amount (CPSSDK_Payment.TestProductAmounts).
 using System;
 using System.Collections.Generic;
 
@@ -52,6 +53,11 @@ namespace com.zw.sdk
         /// False by default; nothing in the game sets it.</summary>
         public static bool TestPurchasesSucceed { get; set; }
 
+        /// <summary>Test hook: the amounts a store would answer for product ids (empty by default:
+        /// no store, so every product is answered with amount 0). A test fills it before its boot
+        /// (the game asks for its products once, at start) and clears it after; Reset leaves it.</summary>
+        public static Dictionary<string, float> TestProductAmounts { get; } = new Dictionary<string, float>();
+
         private static readonly List<Action<CPSPaymentHandlerType, CPSPaymentResult>> s_Handlers =
             new List<Action<CPSPaymentHandlerType, CPSPaymentResult>>();
 
@@ -70,7 +76,7 @@ namespace com.zw.sdk
             {
                 foreach (string id in productIds)
                 {
-                    result.Products.Add(new CPSProduct { ProductId = id });
+                    result.Products.Add(new CPSProduct { ProductId = id, Amount = TestProductAmounts.TryGetValue(id, out float amount) ? amount : 0f });
                 }
             }
             SdkRuntime.Log("Payment LocalizedProducts " + result.Products.Count);

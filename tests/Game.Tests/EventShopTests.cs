@@ -13,21 +13,33 @@ namespace Game.Tests
 
         static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYFlyingChessMgr Chess => Global.gApp.gSystemMgr.gFlyingChessMgr;
+        static DYActivityExchangeItemMgr Shop => Global.gApp.gSystemMgr.gActivityExchangeItemMgr;
+        static DYContinuousRechargeMgr DailyRecharge => Global.gApp.gSystemMgr.gContinuousRechargeMgr;
+        static DYCumulativeRechargeMgr TotalRecharge => Global.gApp.gSystemMgr.gCumulativeRechargeMgr;
+
+        static bool Active(string path) => Start.Boot.Find(path) != null;
 
         static Vector3 GridPosition(int lattice) =>
             Object.FindObjectsOfType<FlyingChessUI_Grid_Logic>()
                 .Single(g => g.gameObject.activeInHierarchy && g.FlyChessItemItem.lattice == lattice).transform.position;
 
-        static DYActivityExchangeItemMgr Shop => Global.gApp.gSystemMgr.gActivityExchangeItemMgr;
+        static Vector3 PiecePosition => Start.Boot.Find("FlyingChessUI(Clone)/m_chessman").transform.position;
 
         /// <summary>The exchange shop's row whose reward is the given item.</summary>
         static QuestChangeUI_exchange ShopRow(int rewardId) =>
             Object.FindObjectsOfType<QuestChangeUI_exchange>()
                 .Single(r => r.gameObject.activeInHierarchy && r.itemNode.rectTransform.GetComponentInChildren<ItemIconNode>()?.ItemId == rewardId);
 
-        static bool Active(string path) => Start.Boot.Find(path) != null;
+        /// <summary>The reward icon of a daily-recharge day cell.</summary>
+        static GameObject RewardIcon(string node) =>
+            Start.Boot.Find("RechargeWelfareUI(Clone)/" + node).GetComponentInChildren<ItemIconNode>().ItemBg.gameObject;
 
-        static Vector3 PiecePosition => Start.Boot.Find("FlyingChessUI(Clone)/m_chessman").transform.position;
+        /// <summary>The reward icon of the grand-total tier row that pays the given item.</summary>
+        static GameObject TierIcon(int rewardId) =>
+            Object.FindObjectsOfType<RechargeWelfareUI_TotalRechargeRewardItem>()
+                .Where(r => r.gameObject.activeInHierarchy)
+                .Select(r => r.GetComponentInChildren<ItemIconNode>())
+                .Single(n => n != null && n.ItemId == rewardId).ItemBg.gameObject;
 
         [Fact]
         public void ADiceRollMovesThePieceAndGrantsTheSquaresReward()
@@ -90,6 +102,7 @@ namespace Game.Tests
                 Assert.Equal(0, Items.GetItemCount(Dice));
             }
         }
+
         [Fact]
         public void TheExchangeShopSellsForEventCoinsAndRefusesWhenShort()
         {
@@ -142,6 +155,88 @@ namespace Game.Tests
                 Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
                 Assert.Equal("4/5", Shop.GetExchangeCurCountStr(Global.gApp.gGameData.Event_ExchangeItem.Get(1)));
                 Assert.Equal(5, Items.GetItemCount(Coin));
+            }
+        }
+
+        [Fact]
+        public void RechargeRewardsBecomeClaimableOnlyAfterAPaidPurchase()
+        {
+            // The store's answer for the shop's diamond pack (pay id 1): only this test gives it.
+            com.zw.sdk.CPSSDK_Payment.TestProductAmounts["diamond_pack_1"] = 0.99f;
+            try
+            {
+                using var game = GameRun.BootToMainPanel();
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                int daily = DailyRecharge.NowActiveId, total = TotalRecharge.NowActiveId;
+                Assert.Equal(0.99f, Global.gApp.gSdkMgr.ChargeSDKMgr.GetProductPrice(Global.gApp.gGameData.DailyRecharge.Get(1).PayId));
+
+                GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
+                Assert.Equal("Recharged on 0 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
+
+                // Nothing paid yet: the first day's reward and the first tier refuse a tap.
+                double diamonds0 = Items.GetItemCount(Diamond), gold0 = Items.GetItemCount(Gold);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
+                Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
+                Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
+                GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");
+                Assert.False(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 1));
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(TierIcon(Gold)));
+                Assert.Equal(gold0, Items.GetItemCount(Gold));
+
+                // The panel's recharge button leads to the diamond shop. Unpaid, the pack counts for
+                // nothing.
+                GameRun.Click("RechargeWelfareUI(Clone)/m_TotalRechargeGoRechargeBtn");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)"), 5));
+                var pack = Object.FindObjectsOfType<DiamondSaleNode_diamondSale>()
+                    .Single(t => t.gameObject.activeInHierarchy && t.DiamondsSale != null);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(pack.gameObject));
+                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+                game.Run(0.5);
+                Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
+                Assert.False(DailyRecharge.IsRed());
+                Assert.False(TotalRecharge.IsRed());
+
+                // Paid: today reaches the day's 0.99 and the total the first tier's, not the second's.
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+                try
+                {
+                    Assert.True(UnityEngine.UI.ClickDispatcher.Click(pack.gameObject));
+                    Assert.True(game.RunUntil(() => Items.GetItemCount(Diamond) > diamonds0, 5));
+                }
+                finally
+                {
+                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+                }
+                Assert.Equal(1, DailyRecharge.CurActivityDto().ContinuousDay);
+                Assert.True(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
+                Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 2));
+                Assert.True(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 1));
+                Assert.False(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 2));
+
+                // Back on the main panel the rewards are claimed from the recharge panel.
+                GameRun.Click("CommonUI(Clone)/m_combat/icon");
+                Assert.True(game.RunUntil(() => Active("NMainUi(Clone)/m_RechargeWelfare"), 5));
+                Assert.True(Active("NMainUi(Clone)/m_RechargeWelfareRP"));
+                GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
+                Assert.Equal("Recharged on 1 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
+                double diamonds1 = Items.GetItemCount(Diamond), gold1 = Items.GetItemCount(Gold);
+                var day1 = Global.gApp.gGameData.DailyRecharge.Get(1);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
+                Assert.Equal(diamonds1 + day1.Reward[1], Items.GetItemCount(Diamond));
+                Assert.True(Active("RechargeWelfareUI(Clone)/m_DailyRechargeDay1/Rewarditem/ItemNode/ItemReceived"));
+                Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
+
+                GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");
+                var tier1 = Global.gApp.gGameData.GrandTotalRecharge.Get(1);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(TierIcon(Gold)));
+                Assert.Equal(gold1 + DYDropMgr.DropGoldCount(Gold, tier1.Reward[1]), Items.GetItemCount(Gold));
+                Assert.False(TotalRecharge.IsRed());
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestProductAmounts.Clear();
             }
         }
     }

@@ -227,7 +227,8 @@ namespace MELVILIX.DataMgr
             }
             
             //当天充值达到领取标准
-            if (rechargeItem.DayRechargeCount >= GetDayMaxRecharge())
+            // The threshold is rounded as the spending is, so paying exactly its price counts.
+            if (rechargeItem.DayRechargeCount >= System.Math.Round(GetDayMaxRecharge(), 3))
             {
                 // With a threshold of 6, buying 4.99 and then 1.99 crosses it on the second
                 // purchase (6.98).
