@@ -9,10 +9,12 @@ namespace Game.Tests
     /// <summary>Growth: the weapon's rank-up with chips and the campsite's talents.</summary>
     public class GrowthTests
     {
-        const int Chip = 2101;
+        const int Chip = 2101, MainHall = 1, Gloves = 12001;
 
         static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYWeaponMgr Weapons => Global.gApp.gSystemMgr.gWeaponMgr;
+        static DYCampsiteMgr Camp => Global.gApp.gSystemMgr.gCampsiteMgr;
+        static double Attack => Global.gApp.gSystemMgr.gPlayerAttrMgr.GetAttrValue(AttrType.Attack);
 
         static WeaponUI_WeaponItemUI OpenWeaponCard(GameRun game, int weaponId)
         {
@@ -97,6 +99,100 @@ namespace Game.Tests
             Assert.Equal(1, Weapons.GetItemById(weapon.Id).GetQuality());
             Assert.Equal(cost - 1, Items.GetItemCount(Chip));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("ItemDescUI(Clone)"), 5));
+        }
+
+        /// <summary>The campsite's talent panel, its talent node named by its text, and the node's tooltip.</summary>
+        static CampSkillUI OpenTalentTips(GameRun game, string talentName)
+        {
+            GameRun.Click("CommonUI(Clone)/m_home/icon");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CampsiteUI(Clone)"), 5));
+            GameRun.Click("CampsiteUI(Clone)/btn_campSkill");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CampSkillUI(Clone)"), 5));
+            var node = UnityEngine.Object.FindObjectsOfType<CampSkillUI_PassItem_skillNode>()
+                .Single(n => n.gameObject.activeInHierarchy && n.txt_skillName.text.text == talentName);
+            Assert.True(ClickDispatcher.Click(node.img_skillBG.gameObject));
+            var ui = (CampSkillUI)Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.CampSkillUI);
+            Assert.True(ui.TalentTipsNode.gameObject.activeSelf);
+            Assert.Equal(talentName, ui.txt_skillNameTitle.text.text);
+            return ui;
+        }
+
+        static void SetItem(int id, double count)
+        {
+            double have = Items.GetItemCount(id);
+            if (have > count) Items.ReduceItem(DYItemDTO.GetItemDto(id, have - count, DYBehaviorTypeConstVal.CampsiteUnLockTalent));
+            if (have < count) Items.AddItem(DYItemDTO.GetItemDto(id, count - have, DYBehaviorTypeConstVal.GiftCode));
+        }
+
+        [Fact]
+        public void ACampsiteTalentIsLearnedForItsCoresAndRaisesTheEquipmentAttributes()
+        {
+            string dir = GameRun.NewDataDir();
+            DYCampsiteTalentCfgItem talent;
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                // The main hall has been raised to level 1 (CampsiteTests plays that upgrade).
+                Camp.GetBuildingDataByTag(MainHall).Lv = 1;
+                talent = Global.gApp.gGameData.CampsiteTalentCfg.items.First(t => t.type == DYCampsiteMgr.AttrExtern && t.level == 1);
+                int core = EZMath.IDDoubleToInt(talent.item[0]);
+                double cost = talent.item[1];
+                SetItem(core, cost + 3);
+                Assert.Equal(1f, Camp.GetEquipmentAttributeBonus());
+
+                var ui = OpenTalentTips(game, "Gear mastery");
+                Assert.Equal("Equipment attributes +5%", ui.txt_skillTips.text.text);
+                Assert.Equal("X" + cost, ui.OverPrice.text.text);
+                Assert.True(ui.btnNode.gameObject.activeSelf);
+
+                // Learned: the cores go, the talent is kept, its bonus applies to equipment.
+                Assert.True(ClickDispatcher.Click(ui.BtnUpgrade.gameObject));
+                Assert.Equal(3, Items.GetItemCount(core));
+                Assert.NotNull(Camp.GetCampsiteTalentById(talent.id));
+                Assert.False(ui.btnNode.gameObject.activeSelf);
+                Assert.Equal(1.05f, Camp.GetEquipmentAttributeBonus());
+                game.Run(0.2);
+            }
+
+            // Saved: the next start still knows the talent.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)") && GameRun.PanelOpen("NMainUi(Clone)")));
+                Assert.NotNull(Camp.GetCampsiteTalentById(talent.id));
+
+                // The bonus at work: a piece's detail names it, and worn the piece adds 5% more.
+                Items.AddItem(DYItemDTO.GetItemDto(Gloves, 1, 1));
+                Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_skill/icon")));
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)"), 5));
+                double atk0 = Attack;
+                var tile = UnityEngine.Object.FindObjectsOfType<EquipmentUI_equip_item>().First(t => t.gameObject.activeInHierarchy);
+                Assert.True(ClickDispatcher.Click(tile.GetComponentsInChildren<ItemIconNode>().First().ItemBg.gameObject));
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("EquipmentDetailUI(Clone)"), 5));
+                Assert.Equal("Campsite talent: equipment attributes +5%", GameRun.TextAt("EquipmentDetailUI(Clone)/m_att_campskill/m_txt_skill"));
+                GameRun.Click("EquipmentDetailUI(Clone)/m_btn_goEquip");
+                again.Run(0.2);
+                double piece = Global.gApp.gGameData.EquipRankData.Get(1).weaponProperty;
+                Assert.Equal(atk0 + piece * 1.05, Attack, 3);
+            }
+        }
+
+        [Fact]
+        public void ShortOfCoresATalentIsNotLearnedAndTheGameSaysSo()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            Camp.GetBuildingDataByTag(MainHall).Lv = 1;
+            var talent = Global.gApp.gGameData.CampsiteTalentCfg.items.First(t => t.type == DYCampsiteMgr.Exp);
+            int core = EZMath.IDDoubleToInt(talent.item[0]);
+            SetItem(core, talent.item[1] - 1);
+
+            var ui = OpenTalentTips(game, "Quick learner");
+            Assert.True(ClickDispatcher.Click(ui.BtnUpgrade.gameObject));
+            Assert.Null(Camp.GetCampsiteTalentById(talent.id));
+            Assert.Equal(talent.item[1] - 1, Items.GetItemCount(core));
+            // Cores are not sold for diamonds (no exchange price): the game says what is short.
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Not enough materials"), 5));
+            Assert.True(ui.btnNode.gameObject.activeSelf);
         }
     }
 }
