@@ -168,7 +168,8 @@ namespace Game.Tests
                 var tile = UnityEngine.Object.FindObjectsOfType<EquipmentUI_equip_item>().First(t => t.gameObject.activeInHierarchy);
                 Assert.True(ClickDispatcher.Click(tile.GetComponentsInChildren<ItemIconNode>().First().ItemBg.gameObject));
                 Assert.True(again.RunUntil(() => GameRun.PanelOpen("EquipmentDetailUI(Clone)"), 5));
-                Assert.Equal("Campsite talent: equipment attributes +5%", GameRun.TextAt("EquipmentDetailUI(Clone)/m_att_campskill/m_txt_skill"));
+                Assert.Equal("Campsite talent: equipment attributes +5%", GameRun.TextAt("EquipmentDetailUI(Clone)/m_txt_skill"));
+                Assert.True(GameRun.PanelOpen("EquipmentDetailUI(Clone)/m_att_campskill"));
                 GameRun.Click("EquipmentDetailUI(Clone)/m_btn_goEquip");
                 again.Run(0.2);
                 double piece = Global.gApp.gGameData.EquipRankData.Get(1).weaponProperty;
