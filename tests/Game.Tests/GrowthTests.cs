@@ -195,5 +195,33 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Not enough materials"), 5));
             Assert.True(ui.btnNode.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void TheResearchInstitutesLevelRaisesAPerksBuffInTheNextBattle()
+        {
+            const int Institute = 2;
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            var next = Camp.GetCurLvlUpBuildingCfgItem(Institute, 1);
+            var perk = Global.gApp.gGameData.CitiaoDataN.Get(next.citiao[0]);
+
+            // The institute has been built to level 1 (CampsiteTests plays a building's upgrade):
+            // the next battle takes in the perk changes its level row names.
+            Camp.GetBuildingDataByTag(Institute).Lv = 1;
+            GameRun.Click("NMainUi(Clone)/m_StargGame");
+            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI(Clone)"), 30));
+            var battle = Global.gApp.CurBattleScene;
+            Assert.Equal(next.citiao, battle.TalentChangeCitiao);
+            Assert.True(DYDataReplaceUtils.IsBattleUpCiTiao(perk.id));
+
+            // The perk's buff, as taking the perk adds it to the hero, carries the changed value.
+            var change = Global.gApp.gGameData.CiTiaoChange.Get(perk.id);
+            var buffItem = Global.gApp.gGameData.BuffDataN.Get(int.Parse(change.pos[1]));
+            Assert.NotEqual(change.param, buffItem.param[0]);
+            var hero = battle.PlayerMgr.HeroPlayer;
+            var buff = hero.BuffMgr.AddBuff(buffItem.id);
+            Assert.Equal(change.param, buff.GetParam()[0]);
+            Assert.Equal(change.param, hero.BuffMgr.GetBuffVal(buffItem.type), 5);
+        }
     }
 }
