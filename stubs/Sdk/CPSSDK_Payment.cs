@@ -1,8 +1,8 @@
-// Stand-in for the company SDK (com.zw.sdk): Payment. There is no store behind it: the products
-// asked about are answered without a localized price, and every purchase ends unpaid (a failed
+// Stand-in for the company SDK (com.zw.sdk): Payment. The store behind it is a catalogue file
+// (store-products.json beside this assembly: product id -> price in dollars); the products asked
+// about are answered from it (ids it lacks are not sold), and every purchase ends unpaid (a failed
 // payment the game handles). Only a test's own call may make purchases succeed
-// (CPSSDK_Payment.TestPurchasesSucceed = true; nothing in the game or the start program sets it), and
-// only a test's own list gives products an amount (CPSSDK_Payment.TestProductAmounts).
+// (CPSSDK_Payment.TestPurchasesSucceed = true; nothing in the game or the start program sets it).
 using System;
 using System.Collections.Generic;
 
@@ -53,10 +53,10 @@ namespace com.zw.sdk
         /// False by default; nothing in the game sets it.</summary>
         public static bool TestPurchasesSucceed { get; set; }
 
-        /// <summary>Test hook: the amounts a store would answer for product ids (empty by default:
-        /// no store, so every product is answered with amount 0). A test fills it before its boot
-        /// (the game asks for its products once, at start) and clears it after; Reset leaves it.</summary>
-        public static Dictionary<string, float> TestProductAmounts { get; } = new Dictionary<string, float>();
+        static Dictionary<string, float> s_Catalogue;
+
+        static Dictionary<string, float> Catalogue => s_Catalogue ??= System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, float>>(
+            System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "store-products.json")));
 
         private static readonly List<Action<CPSPaymentHandlerType, CPSPaymentResult>> s_Handlers =
             new List<Action<CPSPaymentHandlerType, CPSPaymentResult>>();
@@ -76,7 +76,8 @@ namespace com.zw.sdk
             {
                 foreach (string id in productIds)
                 {
-                    result.Products.Add(new CPSProduct { ProductId = id, Amount = TestProductAmounts.TryGetValue(id, out float amount) ? amount : 0f });
+                    if (Catalogue.TryGetValue(id, out float amount))
+                        result.Products.Add(new CPSProduct { ProductId = id, Amount = amount, Price = "$" + amount.ToString(System.Globalization.CultureInfo.InvariantCulture) });
                 }
             }
             SdkRuntime.Log("Payment LocalizedProducts " + result.Products.Count);

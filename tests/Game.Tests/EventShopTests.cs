@@ -161,83 +161,74 @@ namespace Game.Tests
         [Fact]
         public void RechargeRewardsBecomeClaimableOnlyAfterAPaidPurchase()
         {
-            // The store's answer for the shop's diamond pack (pay id 1): only this test gives it.
-            com.zw.sdk.CPSSDK_Payment.TestProductAmounts["diamond_pack_1"] = 0.99f;
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            int daily = DailyRecharge.NowActiveId, total = TotalRecharge.NowActiveId;
+            Assert.Equal(0.99f, Global.gApp.gSdkMgr.ChargeSDKMgr.GetProductPrice(Global.gApp.gGameData.DailyRecharge.Get(1).PayId));
+
+            GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
+            Assert.Equal("Recharged on 0 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
+
+            // Nothing paid yet: the first day's reward and the first tier refuse a tap.
+            double diamonds0 = Items.GetItemCount(Diamond), gold0 = Items.GetItemCount(Gold);
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
+            Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
+            Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
+            GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");
+            Assert.False(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 1));
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(TierIcon(Gold)));
+            Assert.Equal(gold0, Items.GetItemCount(Gold));
+
+            // The panel's recharge button leads to the diamond shop. Unpaid, the pack counts for
+            // nothing.
+            GameRun.Click("RechargeWelfareUI(Clone)/m_TotalRechargeGoRechargeBtn");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)"), 5));
+            var pack = Object.FindObjectsOfType<DiamondSaleNode_diamondSale>()
+                .Single(t => t.gameObject.activeInHierarchy && t.DiamondsSale != null);
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(pack.gameObject));
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.5);
+            Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
+            Assert.False(DailyRecharge.IsRed());
+            Assert.False(TotalRecharge.IsRed());
+
+            // Paid: today reaches the day's 0.99 and the total the first tier's, not the second's.
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
             try
             {
-                using var game = GameRun.BootToMainPanel();
-                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-                int daily = DailyRecharge.NowActiveId, total = TotalRecharge.NowActiveId;
-                Assert.Equal(0.99f, Global.gApp.gSdkMgr.ChargeSDKMgr.GetProductPrice(Global.gApp.gGameData.DailyRecharge.Get(1).PayId));
-
-                GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
-                Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
-                Assert.Equal("Recharged on 0 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
-
-                // Nothing paid yet: the first day's reward and the first tier refuse a tap.
-                double diamonds0 = Items.GetItemCount(Diamond), gold0 = Items.GetItemCount(Gold);
-                Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
-                Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
-                Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
-                GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");
-                Assert.False(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 1));
-                Assert.True(UnityEngine.UI.ClickDispatcher.Click(TierIcon(Gold)));
-                Assert.Equal(gold0, Items.GetItemCount(Gold));
-
-                // The panel's recharge button leads to the diamond shop. Unpaid, the pack counts for
-                // nothing.
-                GameRun.Click("RechargeWelfareUI(Clone)/m_TotalRechargeGoRechargeBtn");
-                Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)"), 5));
-                var pack = Object.FindObjectsOfType<DiamondSaleNode_diamondSale>()
-                    .Single(t => t.gameObject.activeInHierarchy && t.DiamondsSale != null);
                 Assert.True(UnityEngine.UI.ClickDispatcher.Click(pack.gameObject));
-                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
-                game.Run(0.5);
-                Assert.Equal(diamonds0, Items.GetItemCount(Diamond));
-                Assert.False(DailyRecharge.IsRed());
-                Assert.False(TotalRecharge.IsRed());
-
-                // Paid: today reaches the day's 0.99 and the total the first tier's, not the second's.
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-                try
-                {
-                    Assert.True(UnityEngine.UI.ClickDispatcher.Click(pack.gameObject));
-                    Assert.True(game.RunUntil(() => Items.GetItemCount(Diamond) > diamonds0, 5));
-                }
-                finally
-                {
-                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-                }
-                Assert.Equal(1, DailyRecharge.CurActivityDto().ContinuousDay);
-                Assert.True(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
-                Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 2));
-                Assert.True(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 1));
-                Assert.False(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 2));
-
-                // Back on the main panel the rewards are claimed from the recharge panel.
-                GameRun.Click("CommonUI(Clone)/m_combat/icon");
-                Assert.True(game.RunUntil(() => Active("NMainUi(Clone)/m_RechargeWelfare"), 5));
-                Assert.True(Active("NMainUi(Clone)/m_RechargeWelfareRP"));
-                GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
-                Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
-                Assert.Equal("Recharged on 1 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
-                double diamonds1 = Items.GetItemCount(Diamond), gold1 = Items.GetItemCount(Gold);
-                var day1 = Global.gApp.gGameData.DailyRecharge.Get(1);
-                Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
-                Assert.Equal(diamonds1 + day1.Reward[1], Items.GetItemCount(Diamond));
-                Assert.True(Active("RechargeWelfareUI(Clone)/m_DailyRechargeDay1/Rewarditem/ItemNode/ItemReceived"));
-                Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
-
-                GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");
-                var tier1 = Global.gApp.gGameData.GrandTotalRecharge.Get(1);
-                Assert.True(UnityEngine.UI.ClickDispatcher.Click(TierIcon(Gold)));
-                Assert.Equal(gold1 + DYDropMgr.DropGoldCount(Gold, tier1.Reward[1]), Items.GetItemCount(Gold));
-                Assert.False(TotalRecharge.IsRed());
+                Assert.True(game.RunUntil(() => Items.GetItemCount(Diamond) > diamonds0, 5));
             }
             finally
             {
-                com.zw.sdk.CPSSDK_Payment.TestProductAmounts.Clear();
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
             }
+            Assert.Equal(1, DailyRecharge.CurActivityDto().ContinuousDay);
+            Assert.True(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
+            Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 2));
+            Assert.True(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 1));
+            Assert.False(TotalRecharge.IsCanRedemptionRewards(total.ToString(), 2));
+
+            // Back on the main panel the rewards are claimed from the recharge panel.
+            GameRun.Click("CommonUI(Clone)/m_combat/icon");
+            Assert.True(game.RunUntil(() => Active("NMainUi(Clone)/m_RechargeWelfare"), 5));
+            Assert.True(Active("NMainUi(Clone)/m_RechargeWelfareRP"));
+            GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
+            Assert.Equal("Recharged on 1 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
+            double diamonds1 = Items.GetItemCount(Diamond), gold1 = Items.GetItemCount(Gold);
+            var day1 = Global.gApp.gGameData.DailyRecharge.Get(1);
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
+            Assert.Equal(diamonds1 + day1.Reward[1], Items.GetItemCount(Diamond));
+            Assert.True(Active("RechargeWelfareUI(Clone)/m_DailyRechargeDay1/Rewarditem/ItemNode/ItemReceived"));
+            Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
+
+            GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");
+            var tier1 = Global.gApp.gGameData.GrandTotalRecharge.Get(1);
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(TierIcon(Gold)));
+            Assert.Equal(gold1 + DYDropMgr.DropGoldCount(Gold, tier1.Reward[1]), Items.GetItemCount(Gold));
+            Assert.False(TotalRecharge.IsRed());
         }
     }
 }
