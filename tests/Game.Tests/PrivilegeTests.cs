@@ -1,12 +1,15 @@
+using System.Linq;
 using MELVILIX;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The monthly cards' perks (DYFF_MonthlyCard _Privilege pairs) at work where the game reads them.</summary>
+    /// <summary>The paid side's perks and offers: a monthly card's perk where the game reads it, the pass gift a pass win offers in the shop.</summary>
     public class PrivilegeTests
     {
-        const int Gold = 7001;
+        const int Gold = 7001, Diamond = 7002;
 
         const string Offline = "OfflineEarnings(Clone)";
 
@@ -59,6 +62,52 @@ namespace Game.Tests
             // Today's free uses spent: the free button goes, the count holds.
             Assert.False(GameRun.PanelOpen(Offline + "/m_freetBtn"));
             Assert.Equal(freeUses, activity.GetLocalData().m_FastFreeCount);
+        }
+
+        [Fact]
+        public void WinningThePassOffersItsPassGiftInTheShopWhichPaysOnlyWhenBought()
+        {
+            using var game = new GameRun(GameRun.NewDataDir());
+            var gifts = Global.gApp.gSystemMgr.gPassGiftMgr;
+            var items = Global.gApp.gGameItemFactory;
+            var gift = Global.gApp.gGameData.PassGift.Get(1);
+            Assert.Empty(gifts.GetLocalData().TriggerGift);
+
+            // The first pass won meets the gift's condition (pass 1): the shop offers it.
+            GiftTests.WinTheFirstPass(game);
+            Assert.Equal(new[] { gift.id }, gifts.GetLocalData().TriggerGift);
+            if (GameRun.PanelOpen("SignInUI(Clone)")) GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_shop/icon")));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)/m_Cntentnt/PassGiftNode(Clone)"), 5));
+            var offer = Object.FindObjectsOfType<PassGiftNode_PassGiftRewardNode>().Single(n => n.gameObject.activeInHierarchy);
+            Assert.Equal(gift.payId, offer.PassGiftItem.payId);
+            Assert.Equal("Clear pass 1", offer.passTxt.text.text);
+            Assert.Contains("1.99", offer.Price.text.text);
+
+            // Unpaid: nothing comes and the gift stays offered.
+            double diamonds = items.GetItemCount(Diamond), tickets = items.GetItemCount(gift.reward[2]);
+            Assert.True(ClickDispatcher.Click(offer.BuyBtn.gameObject));
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.3);
+            Assert.Equal(diamonds, items.GetItemCount(Diamond));
+            Assert.Contains(gift.id, gifts.GetLocalData().TriggerGift);
+
+            // Paid (the test's own word): its rewards come once and the offer goes from the shop.
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try
+            {
+                Assert.True(ClickDispatcher.Click(offer.BuyBtn.gameObject));
+                Assert.True(game.RunUntil(() => gifts.GetLocalData().PurchasedGift.Contains(gift.id), 5));
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+            }
+            game.Run(0.3);
+            Assert.Equal(diamonds + gift.reward[1], items.GetItemCount(Diamond));
+            Assert.Equal(tickets + gift.reward[3], items.GetItemCount(gift.reward[2]));
+            Assert.Empty(gifts.GetLocalData().TriggerGift);
+            Assert.False(GameRun.PanelOpen("ShopUI(Clone)/m_Cntentnt/PassGiftNode(Clone)"));
         }
     }
 }
