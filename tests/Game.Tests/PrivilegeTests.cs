@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The paid side's perks and offers: a monthly card's perk where the game reads it, the pass gift a pass win offers in the shop.</summary>
+    /// <summary>The paid side's perks and offers: a monthly card's perk where the game reads it, the pass gift a pass win offers in the shop, a ranked tier's perk (DYPrivilege).</summary>
     public class PrivilegeTests
     {
         const int Gold = 7001, Diamond = 7002;
@@ -108,6 +108,27 @@ namespace Game.Tests
             Assert.Equal(tickets + gift.reward[3], items.GetItemCount(gift.reward[2]));
             Assert.Empty(gifts.GetLocalData().TriggerGift);
             Assert.False(GameRun.PanelOpen("ShopUI(Clone)/m_Cntentnt/PassGiftNode(Clone)"));
+        }
+
+        [Fact]
+        public void TheRankedTiersPerkAddsADailyRunShownOnTheSeasonPanelWithItsText()
+        {
+            using var game = new GameRun(GameRun.NewDataDir());
+            GiftTests.WinTheFirstPass(game);
+            var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
+            GameRun.Click("NMainUi(Clone)/m_Btn_tdPvp");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("TDPvpRankUI(Clone)"), 10));
+
+            // Tier 1 names perk 1 (type 3001, +1): one daily run more than the season's base.
+            var perk = Global.gApp.gGameData.Privileges.Get(1);
+            int runs = season.DayChallengerMaxCount + (int)perk.parameter[0];
+            Assert.Equal(runs, season.GetMaxChallengerCount());
+            Assert.Equal($"({runs}/{runs})", GameRun.TextAt("TDPvpRankUI(Clone)/m_txt_count"));
+
+            // The perk list names it.
+            GameRun.Click("TDPvpRankUI(Clone)/m_btn_perkBG");
+            var shown = Object.FindObjectsOfType<TDPvpRankUI_perks>().Single(p => p.gameObject.activeInHierarchy);
+            Assert.Equal("One more ranked run a day", shown.perkDesc.text.text);
         }
     }
 }
