@@ -61,5 +61,83 @@ namespace Game.Tests
                 Assert.Equal(1, Pool.GetCount());
             }
         }
+
+        [Fact]
+        public void TheEventTicketPackIsGrantedOnlyWhenPaidAndOnceThenItsTenTicketsPayATenDrawWhoseTenthGivesTheRobot()
+        {
+            string dir = GameRun.NewDataDir();
+            using (var game = GameRun.BootToMainPanel(dir))
+            {
+                GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotUpPoolTipsUI(Clone)"), 5));
+                GameRun.Click("RobotUpPoolTipsUI(Clone)/m_CloseBtn");
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("RobotUpPoolTipsUI(Clone)"), 5));
+
+                // The main panel's direct-purchase button opens event 1801's packs: the ad pack 1
+                // and the paid pack 2 (10 robot tickets and 300 diamonds, once per event).
+                GameRun.Click("NMainUi(Clone)/m_Zhigou");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("PurchaseGiftUI(Clone)"), 5));
+                var paid = Assert.Single(Rows(), r => r.btn_buy.gameObject.activeSelf);
+                Assert.Equal("Left: 1", paid.txt_Num.text.text);
+                Assert.Contains("4.99", paid.txt_buy.text.text);
+
+                // Unpaid: nothing is granted and the pack is still there.
+                double diamonds = Items.GetItemCount(Diamond);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(paid.btn_buy.gameObject));
+                Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+                game.Run(0.5);
+                Assert.Equal(0, Items.GetItemCount(RobotTicket));
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                Assert.Equal(1, Global.gApp.gSystemMgr.gActivityPurchaseMgr.GetSurplusCount(2, 1801));
+
+                // Paid: the pack is granted once; the row then shows it sold out, and a second
+                // paid tap is refused by the limit.
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+                try
+                {
+                    Assert.True(UnityEngine.UI.ClickDispatcher.Click(paid.btn_buy.gameObject));
+                    Assert.True(game.RunUntil(() => Items.GetItemCount(RobotTicket) > 0, 5));
+                    Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+                    paid = Assert.Single(Rows(), r => r.txt_Num.text.text == "Left: 0");
+                    Assert.True(paid.img_closed.gameObject.activeSelf);
+                    Assert.True(UnityEngine.UI.ClickDispatcher.Click(paid.btn_buy.gameObject));
+                    game.Run(1);
+                }
+                finally
+                {
+                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+                }
+                Assert.Equal(10, Items.GetItemCount(RobotTicket));
+                Assert.Equal(diamonds + 300, Items.GetItemCount(Diamond));
+                GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+                GameRun.Click("PurchaseGiftUI(Clone)/m_btn_close");
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("PurchaseGiftUI(Clone)") && !GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("CommonGetItemAniUI(Clone)"), 5));
+
+                // In the shop's pool the ten-draw now pays with the tickets, not diamonds; the
+                // tenth draw is the floor draw (Guaranteed 10, drop 10022): the robot itself.
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_shop/icon")));
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)/m_Cntentnt/RobotUpPoolNode(Clone)"), 5));
+                Assert.Equal("10/10", GameRun.TextAt("RobotUpPoolNode(Clone)/m_OverPrice10"));
+                diamonds = Items.GetItemCount(Diamond);
+                GameRun.Click("RobotUpPoolNode(Clone)/m_Btn10");
+                Assert.Equal(0, Items.GetItemCount(RobotTicket));
+                Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+                Assert.Equal(10, Pool.GetCount());
+                Assert.False(Global.gApp.gSystemMgr.gRobotMgr.GetRobot(Robot).IsLocked());
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("DrawRobotUI(Clone)"), 5));
+            }
+
+            // Saved: the next start still counts the pack as bought.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("CommonUI(Clone)")));
+                Assert.Equal(0, Global.gApp.gSystemMgr.gActivityPurchaseMgr.GetSurplusCount(2, 1801));
+                Assert.Equal(10, Pool.GetCount());
+            }
+        }
+
+        static PurchaseGiftUI_task[] Rows() =>
+            Start.Boot.Find("PurchaseGiftUI(Clone)").GetComponentsInChildren<PurchaseGiftUI_task>()
+                .Where(t => t.gameObject.activeInHierarchy).ToArray();
     }
 }
