@@ -151,13 +151,14 @@ namespace Game.Tests
             Assert.Equal(distance, record.score);
             Assert.Equal(1, record.rank);
 
-            // Back on the season panel (after the day's sign-in), the day's run quest is done and
-            // its reward is claimed from its icon.
+            // Back on the season panel (after the day's sign-in and the robot pool's tip), the
+            // day's run quest is done and its reward is claimed from its icon.
             Assert.Equal(TowerPvpQuestState.Finished, season.GetLocalData().TowerPvpQuest.GetQuestItemState(1));
             Assert.True(game.TapUntilClosed("TDBattleSettlement(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() =>
             {
                 if (Start.Boot.Find("SignInUI(Clone)/m_CloseBtn") is GameObject close) ClickDispatcher.Click(close);
+                else if (Start.Boot.Find("RobotUpPoolTipsUI(Clone)/m_CloseBtn") is GameObject tip) ClickDispatcher.Click(tip);
                 return Global.gApp.CurBattleScene == null && GameRun.PanelOpen(quest);
             }, 20));
             double diamonds = Global.gApp.gGameItemFactory.GetItemCount(Diamond);
