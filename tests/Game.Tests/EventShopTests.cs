@@ -17,8 +17,6 @@ namespace Game.Tests
         static DYContinuousRechargeMgr DailyRecharge => Global.gApp.gSystemMgr.gContinuousRechargeMgr;
         static DYCumulativeRechargeMgr TotalRecharge => Global.gApp.gSystemMgr.gCumulativeRechargeMgr;
 
-        static bool Active(string path) => Start.Boot.Find(path) != null;
-
         static Vector3 GridPosition(int lattice) =>
             Object.FindObjectsOfType<FlyingChessUI_Grid_Logic>()
                 .Single(g => g.gameObject.activeInHierarchy && g.FlyChessItemItem.lattice == lattice).transform.position;
@@ -115,9 +113,9 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("LuckTurntableUI(Clone)"), 5));
                 GameRun.Click("LuckTurntableUI(Clone)/m_btnTask");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("QuestChangeUI(Clone)"), 5));
-                Assert.True(Active("QuestChangeUI(Clone)/m_BtnNode"));
+                Assert.True(GameRun.PanelOpen("QuestChangeUI(Clone)/m_BtnNode"));
                 GameRun.Click("QuestChangeUI(Clone)/m_Exchange");
-                Assert.True(Active("QuestChangeUI(Clone)/m_ExchangeNode"));
+                Assert.True(GameRun.PanelOpen("QuestChangeUI(Clone)/m_ExchangeNode"));
 
                 var goldOffer = Global.gApp.gGameData.Event_ExchangeItem.Get(1);
                 var gemOffer = Global.gApp.gGameData.Event_ExchangeItem.Get(2);
@@ -212,8 +210,8 @@ namespace Game.Tests
 
             // Back on the main panel the rewards are claimed from the recharge panel.
             GameRun.Click("CommonUI(Clone)/m_combat/icon");
-            Assert.True(game.RunUntil(() => Active("NMainUi(Clone)/m_RechargeWelfare"), 5));
-            Assert.True(Active("NMainUi(Clone)/m_RechargeWelfareRP"));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)/m_RechargeWelfare"), 5));
+            Assert.True(GameRun.PanelOpen("NMainUi(Clone)/m_RechargeWelfareRP"));
             GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
             Assert.Equal("Recharged on 1 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
@@ -221,7 +219,7 @@ namespace Game.Tests
             var day1 = Global.gApp.gGameData.DailyRecharge.Get(1);
             Assert.True(UnityEngine.UI.ClickDispatcher.Click(RewardIcon("m_DailyRechargeDay1")));
             Assert.Equal(diamonds1 + day1.Reward[1], Items.GetItemCount(Diamond));
-            Assert.True(Active("RechargeWelfareUI(Clone)/m_DailyRechargeDay1/Rewarditem/ItemNode/ItemReceived"));
+            Assert.True(GameRun.PanelOpen("RechargeWelfareUI(Clone)/m_DailyRechargeDay1/Rewarditem/ItemNode/ItemReceived"));
             Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
 
             GameRun.Click("RechargeWelfareUI(Clone)/m_tap_2");

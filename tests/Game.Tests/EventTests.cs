@@ -20,8 +20,6 @@ namespace Game.Tests
             UnityEngine.Object.FindObjectsOfType<SevenDailyQuestsUI_task>()
                 .Single(t => t.gameObject.activeInHierarchy && t.QuestsItem?.id == questId);
 
-        static bool Active(string path) => Start.Boot.Find(path) != null;
-
         static int RewardsShown(string content) => Start.Boot.Find("LuckTurntableUI(Clone)/" + content)?.transform.childCount ?? 0;
 
         [Fact]
@@ -47,7 +45,7 @@ namespace Game.Tests
                 var chest = Global.gApp.gGameData.SevenDayQuestsRewards.items[0];
                 double gold0 = Items.GetItemCount(Gold);
                 GameRun.Click("SevenDailyQuestsUI(Clone)/m_Box1");
-                Assert.True(Active("SevenDailyQuestsUI(Clone)/m_rewardTips"));
+                Assert.True(GameRun.PanelOpen("SevenDailyQuestsUI(Clone)/m_rewardTips"));
                 Assert.Equal(gold0, Items.GetItemCount(Gold));
                 GameRun.Click("SevenDailyQuestsUI(Clone)/m_btn_touchMask");
 
@@ -66,10 +64,10 @@ namespace Game.Tests
 
                 // The points reach the first chest: it glows, and a click opens it.
                 Assert.Equal(chest.target, login.active);
-                Assert.True(Active("SevenDailyQuestsUI(Clone)/m_light_collect1"));
+                Assert.True(GameRun.PanelOpen("SevenDailyQuestsUI(Clone)/m_light_collect1"));
                 GameRun.Click("SevenDailyQuestsUI(Clone)/m_Box1");
                 Assert.Equal(gold0 + chest.rewards[1], Items.GetItemCount(Gold));
-                Assert.True(Active("SevenDailyQuestsUI(Clone)/m_box_collected1"));
+                Assert.True(GameRun.PanelOpen("SevenDailyQuestsUI(Clone)/m_box_collected1"));
                 Assert.False(SevenDays.IsCanActiveReward(chest.id));
 
                 diamonds = Items.GetItemCount(Diamond);
@@ -109,7 +107,7 @@ namespace Game.Tests
                 Assert.True(SevenDays.SystemTaskIsEnd());
                 Assert.True(SevenDays.SystemIsOpen());
                 Assert.Equal("Ended", GameRun.TextAt("NMainUi(Clone)/m_SevenDayTime"));
-                Assert.True(Active("NMainUi(Clone)/m_time7Node"));
+                Assert.True(GameRun.PanelOpen("NMainUi(Clone)/m_time7Node"));
                 GameRun.Click("NMainUi(Clone)/m_SevenDay");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("SevenDailyQuestsUI(Clone)"), 5));
                 Assert.Equal(Global.gApp.gGameData.GetTipsInCurLanguage(8004), GameRun.TextAt("SevenDailyQuestsUI(Clone)/m_txt_tips"));
@@ -145,7 +143,7 @@ namespace Game.Tests
 
                 // The event's quest list, opened from the wheel: the login of the event's first
                 // day is done; its ticket is claimed and the chain moves on to the next login.
-                Assert.True(Active("LuckTurntableUI(Clone)/m_taskRed"));
+                Assert.True(GameRun.PanelOpen("LuckTurntableUI(Clone)/m_taskRed"));
                 GameRun.Click("LuckTurntableUI(Clone)/m_btnTask");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("QuestChangeUI(Clone)"), 5));
                 var row = UnityEngine.Object.FindObjectsOfType<QuestChangeUI_task>()

@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             using var game = new GameRun();
             var bank = Global.gApp.gSystemMgr.gPiggyBankMgr.GetBankInfo();
-            GiftTests.WinTheFirstPass(game);
+            ChallengeTests.LeaveTheFirstPassWon(game);
 
             // The first pass's 10 seconds of a minute to fill (config 1037): a sixth of the 300 diamonds.
             Assert.Equal(50, bank.GetStorage());

@@ -17,23 +17,6 @@ namespace Game.Tests
             Object.FindObjectsOfType<BattlePassReward_PassItem>()
                 .Single(t => t.gameObject.activeInHierarchy && t.PassItemCfg?.id == id);
 
-        /// <summary>The first start's battle played to its win, then back to the main scene.</summary>
-        internal static void WinTheFirstPass(GameRun game)
-        {
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
-            Input.Tap(new Vector2(360, 640));
-            Assert.True(game.RunUntil(() =>
-            {
-                var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
-                if (close != null) ClickDispatcher.Click(close);
-                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
-                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
-                return GameRun.PanelOpen("BattleWin(Clone)");
-            }, 60));
-            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
-            Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
-        }
-
         [Fact]
         public void WinningThePassUnlocksTheBattlePassFreeTierWhileThePaidTierStaysLocked()
         {
@@ -43,7 +26,7 @@ namespace Game.Tests
             using (var game = new GameRun(dir))
             {
                 Assert.False(Global.gApp.gSystemMgr.gBattlePassMgr.SystemIsOpen());
-                WinTheFirstPass(game);
+                ChallengeTests.LeaveTheFirstPassWon(game);
 
                 // Pass 1 cleared: the battle pass opens with its first tier (condition 1) reached.
                 Assert.True(Global.gApp.gSystemMgr.gBattlePassMgr.IsShowRed());

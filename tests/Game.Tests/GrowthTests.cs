@@ -24,13 +24,6 @@ namespace Game.Tests
                 .Single(c => c.gameObject.activeInHierarchy && c.WeaponItemDTO?.Id == weaponId);
         }
 
-        static void SetChips(double count)
-        {
-            double have = Items.GetItemCount(Chip);
-            if (have > count) Items.ReduceItem(DYItemDTO.GetItemDto(Chip, have - count, DYBehaviorTypeConstVal.Weapon_Quality_Lvl_Up));
-            if (have < count) Items.AddItem(DYItemDTO.GetItemDto(Chip, count - have, DYBehaviorTypeConstVal.GiftCode));
-        }
-
         [Fact]
         public void TheStarterGunRanksUpForItsChipsAndKeepsTheRank()
         {
@@ -43,7 +36,7 @@ namespace Game.Tests
                 var cfg = Global.gApp.gGameData.WeaponData.Get(weaponId);
                 Assert.Equal(1, weapon.GetQuality());
                 double cost = Global.gApp.gGameData.WeaponRank.Get(1).itemCost[1];
-                SetChips(cost + 5);
+                SetItem(Chip, cost + 5);
                 var card = OpenWeaponCard(game, weaponId);
 
                 // The rank-up window: level cap and attack now and after the step.
@@ -89,7 +82,7 @@ namespace Game.Tests
             using var game = GameRun.BootToMainPanel();
             var weapon = Weapons.GetEquipWeapon();
             double cost = Global.gApp.gGameData.WeaponRank.Get(1).itemCost[1];
-            SetChips(cost - 1);
+            SetItem(Chip, cost - 1);
             var card = OpenWeaponCard(game, weapon.Id);
             Assert.True(ClickDispatcher.Click(card.RankUp.gameObject));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponRankUPUI(Clone)"), 5));

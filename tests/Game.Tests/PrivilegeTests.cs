@@ -74,7 +74,7 @@ namespace Game.Tests
             Assert.Empty(gifts.GetLocalData().TriggerGift);
 
             // The first pass won meets the gift's condition (pass 1): the shop offers it.
-            GiftTests.WinTheFirstPass(game);
+            ChallengeTests.LeaveTheFirstPassWon(game);
             Assert.Equal(new[] { gift.id }, gifts.GetLocalData().TriggerGift);
             if (GameRun.PanelOpen("SignInUI(Clone)")) GameRun.Click("SignInUI(Clone)/m_CloseBtn");
             Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_shop/icon")));
@@ -114,7 +114,7 @@ namespace Game.Tests
         public void TheRankedTiersPerkAddsADailyRunShownOnTheSeasonPanelWithItsText()
         {
             using var game = new GameRun(GameRun.NewDataDir());
-            GiftTests.WinTheFirstPass(game);
+            ChallengeTests.LeaveTheFirstPassWon(game);
             var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
             GameRun.Click("NMainUi(Clone)/m_Btn_tdPvp");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("TDPvpRankUI(Clone)"), 10));
