@@ -5,7 +5,8 @@
 //    engine fills an .asset file; a TextAsset key reads the file itself (or <key>.json/.txt/.bytes);
 //  - a GameObject (prefab) key builds a blank placeholder object named after the key's last segment, with
 //    the MonoBehaviour of that class name; its serialized references filled with placeholder children
-//    named after the fields; arrays and lists empty;
+//    named after the fields; arrays and lists empty; then the parts that <AssetsDir>/Prefabs/<key>.json names
+//    (see AddParts) are added;
 //  - sprites, clips, fonts, materials, textures, atlases...: blank placeholder objects named after the key.
 // Loaded assets are cached per key and type, as the engine returns the same asset for the same key.
 using System;
@@ -230,7 +231,7 @@ namespace UnityEngine
             return false;
         }
 
-        static object Convert(JsonElement v, Type t, int depth)
+        internal static object Convert(JsonElement v, Type t, int depth)
         {
             if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : (t == typeof(string) ? "" : null);
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
@@ -395,7 +396,39 @@ namespace UnityEngine
             go.isPlaceholder = true;
             Type t = TypeFinder.Find(name, typeof(MonoBehaviour));
             if (t != null) go.AddComponentFilled(t, 0);
+            AddParts(go, key);
             return go;
+        }
+
+        /// <summary>The parts the engine alone finds on a prefab (a renderer, a trigger collider), as
+        /// &lt;AssetsDir&gt;/Prefabs/&lt;key without extension&gt;.json names them:
+        /// {"parts": [{"path": "child/path" ("" = the root), "components": [{"type": "CircleCollider2D",
+        /// "values": {"isTrigger": true, "radius": 0.3}}]}]}. Missing children are made as placeholder children.</summary>
+        static void AddParts(GameObject go, string key)
+        {
+            string file = Path.Combine(EngineLoop.AssetsDir, "Prefabs", Assets.StripExtension(key.Replace('\\', '/')) + ".json");
+            if (!File.Exists(file)) return;
+            using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+            foreach (JsonElement part in doc.RootElement.GetProperty("parts").EnumerateArray())
+            {
+                GameObject node = go.m_Transform.Find(part.GetProperty("path").GetString()).m_GameObject;
+                foreach (JsonElement comp in part.GetProperty("components").EnumerateArray())
+                {
+                    string typeName = comp.GetProperty("type").GetString();
+                    Type ct = TypeFinder.Find(typeName, typeof(Component));
+                    if (ct == null) { Debug.LogError("Prefab parts: no component class '" + typeName + "' (" + file + ")"); continue; }
+                    Component c = node.GetComponentNoPlaceholder(ct) ?? node.AddComponentFilled(ct, 1);
+                    if (!comp.TryGetProperty("values", out JsonElement values)) continue;
+                    foreach (JsonProperty v in values.EnumerateObject())
+                    {
+                        PropertyInfo p = ct.GetProperty(v.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        FieldInfo f = ct.GetField(v.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        if (p != null && p.CanWrite) p.SetValue(c, JsonFill.Convert(v.Value, p.PropertyType, 0));
+                        else if (f != null) f.SetValue(c, JsonFill.Convert(v.Value, f.FieldType, 0));
+                        else Debug.LogError("Prefab parts: " + ct.Name + " has no '" + v.Name + "' (" + file + ")");
+                    }
+                }
+            }
         }
 
         static GameObject Child(GameObject host, string name)
