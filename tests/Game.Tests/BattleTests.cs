@@ -40,6 +40,9 @@ namespace Game.Tests
                 return GameRun.PanelOpen("BattleWin(Clone)");
             }, 60));
             Assert.Equal(DYBattleResult.Win, battle.Result);
+            // The hero shot monsters, and their exp raised the level.
+            Assert.True(int.Parse(GameRun.TextAt("BattleWin(Clone)/m_kill")) > 0);
+            Assert.True(int.Parse(GameRun.TextAt("BattleUI(Clone)/m_lv_text")) > 1);
             Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(DYPassMgr.FirstPass));
             Assert.True(Global.gApp.gGameItemFactory.GetItemCount(7001) > gold);
 
