@@ -128,9 +128,19 @@ namespace Start
                 case "wait":
                     return float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
                 case "click":
+                    // A tap, as on a phone: a touch that the next frame sees, and the UI's click.
                     var go = Find(arg);
-                    if (go == null) Console.WriteLine("click: no active object at " + arg);
-                    else if (!ClickDispatcher.Click(go)) Console.WriteLine("click: nothing took the click on " + arg);
+                    if (go == null) { Console.WriteLine("click: no active object at " + arg); return 0; }
+                    Input.Tap(new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f));
+                    if (!ClickDispatcher.Click(go)) Console.WriteLine("click: nothing took the click on " + arg);
+                    return 0;
+                case "type":
+                    // The player types the text (the rest of the line) into the InputField and ends the
+                    // edit; the game listens to none of the field's edit events, it reads its text.
+                    string path = arg.Split(' ')[0];
+                    var field = Find(path)?.GetComponent<InputField>();
+                    if (field == null) Console.WriteLine("type: no active input field at " + path);
+                    else field.text = arg.Length > path.Length ? arg.Substring(path.Length + 1) : "";
                     return 0;
                 case "axis":
                     var xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -158,18 +168,29 @@ namespace Start
             }
         }
 
-        /// <summary>The active object at PATH: a full path from a root, or a path that starts at any active object (a panel).</summary>
+        /// <summary>The active object at PATH: a full path from a root, or a path that starts at any
+        /// active object (a panel). A part NAME#N is the N-th active sibling of that name, from 1.</summary>
         public static GameObject Find(string path)
         {
-            string first = path.Split('/')[0];
-            string rest = path.Contains('/') ? path.Substring(first.Length + 1) : null;
+            var parts = path.Split('/');
             foreach (var go in AllActive())
             {
-                if (go.name != first) continue;
-                var t = rest == null ? go.transform : go.transform.Find(rest);
+                if (go.name != parts[0].Split('#')[0] || (parts[0].Contains('#') && Child(go.transform.parent, parts[0]) != go.transform)) continue;
+                var t = go.transform;
+                foreach (string part in parts.Skip(1)) t = t == null ? null : Child(t, part);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;
+        }
+
+        // The child at one part of a path (a root's sibling when parent is null, for NAME#N only).
+        static Transform Child(Transform parent, string part)
+        {
+            int hash = part.IndexOf('#');
+            if (hash < 0) return parent.Find(part);
+            var siblings = parent == null ? Roots() : Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
+            return siblings.Where(t => t.name == part.Substring(0, hash) && t.gameObject.activeSelf)
+                .ElementAtOrDefault(int.Parse(part.Substring(hash + 1)) - 1);
         }
 
         static System.Collections.Generic.IEnumerable<GameObject> AllActive()

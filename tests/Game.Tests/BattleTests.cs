@@ -16,7 +16,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             var battle = Global.gApp.CurBattleScene;
             Assert.True(battle.IsPausing());
-            Input.Tap(new Vector2(360, 640));
+            Start.Boot.Command("click BattleControlGuid(Clone)/m_MaskBtn");
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("BattleControlGuid(Clone)") && !battle.IsPausing(), 2));
 
             // The joystick moves the hero.
@@ -33,10 +33,10 @@ namespace Game.Tests
             double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
             Assert.True(game.RunUntil(() =>
             {
-                var close = Start.Boot.Find("BattleExpGuid(Clone)/m_CloseBtn");
-                if (close != null) ClickDispatcher.Click(close);
+                if (GameRun.PanelOpen("BattleExpGuid(Clone)/m_CloseBtn"))
+                    Start.Boot.Command("click BattleExpGuid(Clone)/m_CloseBtn");
                 if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
-                    ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
+                    Start.Boot.Command("click BattleBuffUI(Clone)/m_Get");
                 return GameRun.PanelOpen("BattleWin(Clone)");
             }, 60));
             Assert.Equal(DYBattleResult.Win, battle.Result);

@@ -26,7 +26,7 @@ namespace Game.Tests
         internal static void LeaveTheFirstPassWon(GameRun game)
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
-            Input.Tap(new Vector2(360, 640));
+            Start.Boot.Command("click BattleControlGuid(Clone)/m_MaskBtn");
             Assert.True(PlayTheBattle(game, "BattleWin(Clone)", 60));
             Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));

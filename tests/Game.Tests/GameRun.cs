@@ -98,7 +98,7 @@ namespace Game.Tests
             string panel = button.Substring(0, button.IndexOf('/'));
             return RunUntil(() =>
             {
-                if (Start.Boot.Find(button) is GameObject go) UnityEngine.UI.ClickDispatcher.Click(go);
+                if (PanelOpen(button)) Start.Boot.Command("click " + button);
                 return !PanelOpen(panel);
             }, seconds);
         }

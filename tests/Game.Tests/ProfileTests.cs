@@ -48,7 +48,7 @@ namespace Game.Tests
                 Assert.False(GameRun.PanelOpen("ChangeNameUI(Clone)/m_txt_priceTips"));
 
                 // A word of DYForbiddenName, even spread out and in capitals, is refused with its tip.
-                ui.enter.inputField.text = "The A.d.M.i.N";
+                Start.Boot.Command("type ChangeNameUI(Clone)/m_enter The A.d.M.i.N");
                 GameRun.Click("ChangeNameUI(Clone)/m_CofirmBtn");
                 Assert.Equal("This name cannot be used", Tip());
                 Assert.Equal("", player.Name);
@@ -56,7 +56,7 @@ namespace Game.Tests
 
                 // A clean name is saved trimmed, free, and shown on the head.
                 double diamonds = Items.GetItemCount(Diamond);
-                ui.enter.inputField.text = "  Nova ";
+                Start.Boot.Command("type ChangeNameUI(Clone)/m_enter   Nova");
                 GameRun.Click("ChangeNameUI(Clone)/m_CofirmBtn");
                 Assert.Equal("Nova", player.Name);
                 Assert.Equal(1, player.RenameCount);
@@ -75,7 +75,7 @@ namespace Game.Tests
                 // The player holds exactly the price.
                 Items.ReduceItem(DYItemDTO.GetItemDto(Diamond, diamonds, DYBehaviorTypeConstVal.ReName));
                 Items.AddItem(DYItemDTO.GetItemDto(Diamond, 100, DYBehaviorTypeConstVal.GiftCode));
-                ui.enter.inputField.text = "Vega";
+                Start.Boot.Command("type ChangeNameUI(Clone)/m_enter Vega");
                 GameRun.Click("ChangeNameUI(Clone)/m_CofirmBtn");
                 Assert.Equal("Vega", player.Name);
                 Assert.Equal(0, Items.GetItemCount(Diamond));
@@ -83,7 +83,7 @@ namespace Game.Tests
                 // Without the price the rename is refused.
                 GameRun.Click("CommonUI(Clone)/m_UserMsg");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("ChangeNameUI(Clone)"), 5));
-                Panel<ChangeNameUI>(DYUICfg.ChangeNameUI).enter.inputField.text = "Orion";
+                Start.Boot.Command("type ChangeNameUI(Clone)/m_enter Orion");
                 GameRun.Click("ChangeNameUI(Clone)/m_CofirmBtn");
                 Assert.Equal("Not enough items", Tip());
                 Assert.Equal("Vega", player.Name);
@@ -111,19 +111,18 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("GameConfigUI(Clone)"), 5));
             GameRun.Click("GameConfigUI(Clone)/m_btn_giftCode");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
-            var code = Panel<GiftCodeUI>(DYUICfg.GiftCodeUI);
-            code.enter.inputField.text = "nothing";
+            Start.Boot.Command("type GiftCodeUI(Clone)/m_enter nothing");
             GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
             Assert.Equal("Invalid gift code", Tip());
 
             // The code of DYGeneralConfig 9000, in any case, gives two supply boxes.
-            code.enter.inputField.text = "Supply2026";
+            Start.Boot.Command("type GiftCodeUI(Clone)/m_enter Supply2026");
             GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
             Assert.Equal(2, Items.GetItemCount(SupplyBox));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
             GameRun.Click("GameConfigUI(Clone)/m_btn_giftCode");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
-            Panel<GiftCodeUI>(DYUICfg.GiftCodeUI).enter.inputField.text = "SUPPLY2026";
+            Start.Boot.Command("type GiftCodeUI(Clone)/m_enter SUPPLY2026");
             GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
             Assert.Equal("This gift code has already been used", Tip());
             Assert.Equal(2, Items.GetItemCount(SupplyBox));
