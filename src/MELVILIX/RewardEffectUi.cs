@@ -39,6 +39,8 @@ namespace MELVILIX
         {
             base.OnRegEvent(isReg);
             Global.gApp.gMsgDispatcher.RegEvent<int, int, Vector3, Vector3>(MsgIds.ShowRewardGetEffect, OnShowRewardGetEffect, isReg);
+            // The layer outlives scene changes, so its listener must outlive their Cleanup.
+            Global.gApp.gMsgDispatcher.MarkAsAlwayKeep(MsgIds.ShowRewardGetEffect);
         }
 
         private void OnShowRewardGetEffect(int itemId, int count, Vector3 pos, Vector3 scale)

@@ -6,6 +6,7 @@
 //                                          {"code":n,"msg":"...","data":"<DES text of the JSON>"}
 //   /global/mail/v1/get_user_mail_info     plain JSON both ways (PostMailRespond)
 //   /global/mail/v1/draw_user_mail_reward  plain JSON both ways
+//   /global/hotlist/v1/get_hot_list        plain JSON: {"code":0,"msg":"","data":{"accounts":[...]}}
 // State is kept in memory for the life of the server.
 using System;
 using System.IO;
@@ -53,7 +54,8 @@ namespace GameServer
         }
 
         /// <summary>Starts a server on 127.0.0.1:port (0: a free port), settings from the
-        /// environment (GAME_SERVER_STAGE_DAYS, GAME_SERVER_MAILS).</summary>
+        /// environment (GAME_SERVER_STAGE_DAYS, GAME_SERVER_MAILS,
+        /// GAME_SERVER_HOTLIST).</summary>
         public static Server Start(int port)
         {
             return Start(port, ServerOptions.FromEnvironment());
@@ -218,6 +220,20 @@ namespace GameServer
             if (path.EndsWith("/mail/v1/draw_user_mail_reward", StringComparison.Ordinal))
             {
                 return m_Mail.Draw(PlainRequest(body)).ToJsonString(Json);
+            }
+            if (path.EndsWith("/hotlist/v1/get_hot_list", StringComparison.Ordinal))
+            {
+                var accounts = new JsonArray();
+                foreach (string account in m_Options.HotList)
+                {
+                    accounts.Add(account);
+                }
+                return new JsonObject
+                {
+                    ["code"] = 0,
+                    ["msg"] = string.Empty,
+                    ["data"] = new JsonObject { ["accounts"] = accounts },
+                }.ToJsonString(Json);
             }
             status = 404;
             return new JsonObject { ["code"] = 404, ["msg"] = "unknown path " + path }.ToJsonString(Json);

@@ -35,6 +35,12 @@ namespace GameServer
         /// </summary>
         public string MailsFile { get; set; }
 
+        /// <summary>
+        /// Accounts on the hot list (env GAME_SERVER_HOTLIST, comma-separated account ids; none
+        /// by default): the game opens its debug tools for them.
+        /// </summary>
+        public List<string> HotList { get; set; } = new List<string>();
+
         /// <summary>The server's clock (UTC). Tests may replace it.</summary>
         public Func<DateTimeOffset> Clock { get; set; } = () => DateTimeOffset.UtcNow;
 
@@ -61,6 +67,11 @@ namespace GameServer
             if (!string.IsNullOrWhiteSpace(mails))
             {
                 o.MailsFile = mails;
+            }
+            string hotList = Environment.GetEnvironmentVariable("GAME_SERVER_HOTLIST");
+            if (!string.IsNullOrWhiteSpace(hotList))
+            {
+                o.HotList = new List<string>(hotList.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries));
             }
             return o;
         }

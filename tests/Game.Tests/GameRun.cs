@@ -27,11 +27,12 @@ namespace Game.Tests
             EngineLoop.Reset();
             com.zw.sdk.CPSSDK.Reset();
             EngineLoop.DataDir = DataDir;
-            // A launch: the game keeps its save folders in statics set once per process.
+            // A launch: the game keeps its save folders, and the hot list's answer, in statics set once per process.
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
             typeof(MELVILIX.Skip.IoUtils).GetField("PersitentPath", flags).SetValue(null, Path.Combine(DataDir, "gad") + "/");
             typeof(MELVILIX.Skip.IoUtils).GetField("BundlePath", flags).SetValue(null, Path.Combine(DataDir, "bundle") + "/");
             Directory.CreateDirectory(Path.Combine(DataDir, "gad"));
+            MainApp.MainUtils.MainHotList = new MainApp.MainHotList();
             Global.gApp = new App();
             m_Server = Start.Boot.StartServer(serverOptions);
             Start.Boot.BuildScene();

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The jobs that talk to the game's server: mail, the tower PvP season, web time.</summary>
+    /// <summary>The jobs that talk to the game's server: mail, the tower PvP season, web time, the hot list.</summary>
     public class ServerJobTests
     {
         [Fact]
@@ -116,6 +116,32 @@ namespace Game.Tests
             Assert.True(season.IsShowRankSettlement());
             Assert.Equal((1, 1, 2), (settled.SeasonId, settled.SeasonStage, settled.RankNum));
             Assert.Equal(2, season.GetLocalData().Stage);
+        }
+
+        [Fact]
+        public void TheServersHotListShowsTheDebugButtonOnlyToTheAccountsItNames()
+        {
+            string dir = GameRun.PlayedOnce();
+            string account;
+            using (var game = new GameRun(dir, new GameServer.ServerOptions { HotList = { "someone-else" } }))
+            {
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+                account = UnityEngine.PlayerPrefs.GetString("Account");
+                Assert.False(GameRun.PanelOpen("NMainUi(Clone)/m_BtnDebug"));
+            }
+            using (var game = new GameRun(dir, new GameServer.ServerOptions { HotList = { account } }))
+            {
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)")));
+                GameRun.Click("NMainUi(Clone)/m_BtnDebug");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("DebugUI(Clone)"), 5));
+
+                // Its item button: 1000 gold, counted up on the main panel once the coins have flown.
+                double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
+                Start.Boot.Find("DebugUI(Clone)/m_ItemId").GetComponent<InputField>().text = "7001";
+                Start.Boot.Find("DebugUI(Clone)/m_ItemNum").GetComponent<InputField>().text = "1000";
+                GameRun.Click("DebugUI(Clone)/m_ItemAddBtn");
+                Assert.True(game.RunUntil(() => GameRun.TextAt("CommonUI(Clone)/m_Gold/value") == (gold + 1000).ToString(), 5));
+            }
         }
 
         /// <summary>The season panel's own call (OpenTowerPvpUi): whether the server answered.</summary>
