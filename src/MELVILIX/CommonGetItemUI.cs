@@ -8,7 +8,7 @@ using UnityEngine.UI;
 namespace MELVILIX
 {
     /// <summary>
-    /// Reward popup. Each hero, equipment or robot item first opens its own reveal screen, one at a
+    /// Reward popup. Each hero, weapon or robot item first opens its own reveal screen, one at a
     /// time. This popup stays hidden until the last reveal screen has closed.
     /// </summary>
     public class CommonGetItemUI : DYBaseUI
@@ -133,7 +133,7 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Hero, equipment and robot tiles fly off in a separate animation screen. That screen is
+        /// Hero, weapon and robot tiles fly off in a separate animation screen. That screen is
         /// given their RectTransforms before base.TouchClose closes this one.
         /// </summary>
         public override void TouchClose()
@@ -158,7 +158,7 @@ namespace MELVILIX
             foreach (var item in m_RewardItems)
             {
                 if (item.itemCfg.showtype == DYItemTypeConstVal.Hero
-                    || item.itemCfg.showtype == DYItemTypeConstVal.Equipment
+                    || item.itemCfg.showtype == DYItemTypeConstVal.Weapon
                     || item.itemCfg.showtype == DYItemTypeConstVal.Robot)
                 {
                     RectTransform rt = item.BG.rectTransform;
@@ -172,7 +172,7 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Only one reveal screen is open at a time. While one is showing, further hero, equipment
+        /// Only one reveal screen is open at a time. While one is showing, further hero, weapon
         /// and robot items are queued, and other types need no reveal.
         /// </summary>
         private void ShowRewardSingle(DYItemDTO itemDTO)
@@ -182,7 +182,7 @@ namespace MELVILIX
             {
                 switch (itemItem.showtype)
                 {
-                    case DYItemTypeConstVal.Equipment:
+                    case DYItemTypeConstVal.Weapon:
                     case DYItemTypeConstVal.Hero:
                     case DYItemTypeConstVal.Robot:
                         m_ShowSingleItemsCache.Add(itemDTO);
@@ -199,7 +199,7 @@ namespace MELVILIX
                         GetNewHeroUI heroPage = Global.gApp.gUiMgr.OpenUI(DYUICfg.GetNewHeroUI, null) as GetNewHeroUI;
                         heroPage.RefreshUI(itemItem, ShowRewardSingleCallBack);
                         break;
-                    case DYItemTypeConstVal.Equipment:
+                    case DYItemTypeConstVal.Weapon:
                         m_IsShowSingle = true;
                         GetNewWPUI wpPage = Global.gApp.gUiMgr.OpenUI(DYUICfg.GetNewWPUI, null) as GetNewWPUI;
                         wpPage.RefreshUI(itemItem, ShowRewardSingleCallBack);

@@ -39,6 +39,8 @@ namespace MELVILIX
         {
             base.OnRegEvent(isReg);
             Global.gApp.gMsgDispatcher.RegEvent<int, int, Vector3, Vector3>(MsgIds.ShowRewardGetEffect, OnShowRewardGetEffect, isReg);
+            // The layer stays open for the whole run, so its listener is kept through the scene changes' Cleanup.
+            Global.gApp.gMsgDispatcher.MarkAsAlwayKeep(MsgIds.ShowRewardGetEffect);
         }
 
         private void OnShowRewardGetEffect(int itemId, int count, Vector3 pos, Vector3 scale)
@@ -111,8 +113,5 @@ namespace MELVILIX
             rt.SetParent(m_rootNode.rectTransform, false);
             return rt;
         }
-
-        public RectTransform_Container rootNode { get { return m_rootNode; } }
-        public RectTransform_Image_Container flyItem { get { return m_flyItem; } }
     }
 }

@@ -45,6 +45,10 @@ namespace Game.Tests
 
             Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
+            // The win's gold and diamonds fly to the top bar, which then shows what is saved.
+            var items = Global.gApp.gGameItemFactory;
+            Assert.True(game.RunUntil(() => GameRun.TextAt("CommonUI(Clone)/m_Gold/value") == UiTools.FormateMoney(items.GetItemCount(7001))
+                && GameRun.TextAt("CommonUI(Clone)/m_Diamond/value") == UiTools.FormateMoney(items.GetItemCount(7002)), 5));
         }
     }
 }

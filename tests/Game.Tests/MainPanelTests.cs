@@ -49,9 +49,30 @@ namespace Game.Tests
             GameRun.Click("DailyQuestsUI(Clone)/m_task(Clone)/m_btn_collect");
             Assert.Equal(gold + 100, items.GetItemCount(7001));
             Assert.Equal(QuestState.EndGet, Global.gApp.gSystemMgr.gQuestsMgr.GetQuestItemState(1));
+            // The coins fly to the top bar, which then shows the new gold.
+            Assert.True(game.RunUntil(() => GameRun.TextAt("CommonUI(Clone)/m_Gold/value") == UiTools.FormateMoney(gold + 100), 5));
             Assert.True(game.RunUntil(() => GameRun.TextAt("DailyQuestsUI(Clone)/m_txt_curValue") == "20", 5));
             // The 20-activity box of DYQuestsRewards is now claimable.
             Assert.Equal(QuestState.CanGet, Global.gApp.gSystemMgr.gQuestsMgr.GetQuestBoxState(1));
+        }
+
+        [Fact]
+        public void EnergyBoughtWithDiamondsFromTheTopBarShowsOnIt()
+        {
+            using var game = GameRun.BootToMainPanel();
+            var items = Global.gApp.gGameItemFactory;
+            var power = Global.gApp.gSystemMgr.gPhysicalPowerMgr;
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            GameRun.Click("CommonUI(Clone)/m_Energy");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("GetEnergyUI(Clone)"), 5));
+            double energy = items.GetItemCount(7006) + power.DiamondBuyPhysicalPowerCount;
+            double diamonds = items.GetItemCount(7002) - power.GetDiamondBuyPhysicalPowerPrice();
+
+            GameRun.Click("GetEnergyUI(Clone)/m_btn_diaBuy");
+            Assert.Equal(energy, items.GetItemCount(7006));
+            Assert.Equal(diamonds, items.GetItemCount(7002));
+            Assert.True(game.RunUntil(() => GameRun.TextAt("CommonUI(Clone)/m_Energy/value") == UiTools.FormateMoney(energy) + "/" + power.PhysicalPowerLimit
+                && GameRun.TextAt("CommonUI(Clone)/m_Diamond/value") == UiTools.FormateMoney(diamonds), 5));
         }
 
         [Fact]

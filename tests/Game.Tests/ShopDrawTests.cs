@@ -71,6 +71,11 @@ namespace Game.Tests
             // The chest of the best quality drawn opens over the shop.
             Assert.True(GameRun.PanelOpen("DrawEquipResultUI(Clone)/m_boxquality1"));
             Assert.False(GameRun.PanelOpen("DrawEquipResultUI(Clone)/m_boxquality4"));
+            // The opened chest lists the piece as the other items are, with no weapon reveal; closing the list closes the chest.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            Assert.False(GameRun.PanelOpen("GetNewWPUI(Clone)"));
+            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("DrawEquipResultUI(Clone)"), 5));
         }
     }
 }
