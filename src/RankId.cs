@@ -49,15 +49,18 @@ public static class RankId
     }
 
     /// <summary>
-    /// Returns the highest star index in rank's tier, which is the tier width minus one. The checks
-    /// run upward, so the last tier that matches wins. Orange: 13 - 8 = 5 -&gt; 4. Red with max 18:
-    /// 18 + 1 - 13 = 6 -&gt; 5. Green or Blue: width 1 -&gt; 0.
+    /// GetStarMax up to the highest rank, Max.
     /// </summary>
     public static int GetStarMax(int rank)
     {
         return GetStarMax(rank, Max);
     }
 
+    /// <summary>
+    /// Returns the highest star index in rank's tier, which is the tier width minus one. The checks
+    /// run upward, so the last tier that matches wins. Orange: 13 - 8 = 5 -&gt; 4. Red with max 18:
+    /// 18 + 1 - 13 = 6 -&gt; 5. Green or Blue: width 1 -&gt; 0.
+    /// </summary>
     public static int GetStarMax(int rank, int max)
     {
         int starMax = 0;

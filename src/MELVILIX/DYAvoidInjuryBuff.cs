@@ -1,6 +1,5 @@
 using Spine;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 namespace MELVILIX
 {

@@ -303,7 +303,7 @@ namespace MELVILIX
 
             Oldstar.CacheInstanceList(m_AllOldStars);
 
-            int maxStar = RankId.GetStarMax(star, RankId.Max);
+            int maxStar = RankId.GetStarMax(star);
             int baseStar = RankId.GetBaseRank(star);
             // Ranks with a maximum of one star or fewer show no star row. Earlier stars have
             // already been returned to the pool above, so the row simply stays empty.
@@ -359,7 +359,7 @@ namespace MELVILIX
 
             Newstar.CacheInstanceList(m_AllNewStars);
 
-            int maxStar = RankId.GetStarMax(star, RankId.Max);
+            int maxStar = RankId.GetStarMax(star);
             int baseStar = RankId.GetBaseRank(star);
             if (maxStar > 1)
             {

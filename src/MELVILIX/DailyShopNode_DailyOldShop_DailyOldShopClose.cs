@@ -71,8 +71,14 @@ namespace MELVILIX
             DYShopDailyOldItem dailyOldShopItem = Global.gApp.gGameData.Shop_DailyOld.Get(Data.GameDatas.SHOP_DAILY_OLD_ID);
             
             var items = dailyOldShopItem.content.Split('|');
-            // The tip is formatted with the player's current gold coin count, 0 when none is held.
-            double nowCoinCount = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.GOLD);
+            // The tip is formatted with the player's current gold coin count, or 0 when the player
+            // holds no gold entry.
+            var itemItemWithState = Global.gApp.gSystemMgr.gCommonItemMgr.GetItemWithState(Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.GOLD));
+            double nowCoinCount = 0;
+            if (itemItemWithState != null)
+            {
+                nowCoinCount = itemItemWithState.num;
+            }
             txt_dtNum1.text.text = string.Format(UiTools.Localize(dailyOldShopItem.tips), nowCoinCount) ;
             m_ItemIconNode.Init(int.Parse(items[0]), DYDropMgr.DropGoldCount(int.Parse(items[0]), int.Parse(items[1])));
 

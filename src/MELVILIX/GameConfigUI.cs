@@ -5,8 +5,7 @@ namespace MELVILIX
 {
     /// <summary>
     /// Settings window from the main screen's function list: music, sound and vibration switches
-    /// (the same pairs as the pause screen), the language and gift-code windows, and the player's
-    /// id and the game version.
+    /// (the same pairs as the pause screen), the language and gift-code windows.
     /// </summary>
     public class GameConfigUI : DYBaseUI
     {
@@ -31,18 +30,11 @@ namespace MELVILIX
         [SerializeField]
         private RectTransform_Button_Image_Container m_btn_giftCode;
 
-        [SerializeField]
-        private RectTransform_Text_Container m_txt_uid;
-        [SerializeField]
-        private RectTransform_Text_Container m_txt_version;
-
         public override void Init(string name, WndUICfg info)
         {
             base.Init(name, info);
             ChangeLanguage();
             FlushSoundState();
-            m_txt_uid.text.text = Global.gApp.gSystemMgr.gAccountMgr.GetDataUID();
-            m_txt_version.text.text = Application.version;
         }
 
         protected override void InitOnceInfo()
@@ -124,17 +116,5 @@ namespace MELVILIX
             m_BtnVibeOff.gameObject.SetActive(!isVibeOne);
             m_BtnVibeOn.gameObject.SetActive(isVibeOne);
         }
-
-        public RectTransform_Button_Image_Container btn_close { get { return m_btn_close; } }
-        public RectTransform_Button_Image_Container BtnmusicOff { get { return m_BtnmusicOff; } }
-        public RectTransform_Button_Image_Container BtnmusicOn { get { return m_BtnmusicOn; } }
-        public RectTransform_Button_Image_Container BtnvolOff { get { return m_BtnvolOff; } }
-        public RectTransform_Button_Image_Container BtnvolOn { get { return m_BtnvolOn; } }
-        public RectTransform_Button_Image_Container BtnVibeOff { get { return m_BtnVibeOff; } }
-        public RectTransform_Button_Image_Container BtnVibeOn { get { return m_BtnVibeOn; } }
-        public RectTransform_Button_Image_Container btn_language { get { return m_btn_language; } }
-        public RectTransform_Button_Image_Container btn_giftCode { get { return m_btn_giftCode; } }
-        public RectTransform_Text_Container txt_uid { get { return m_txt_uid; } }
-        public RectTransform_Text_Container txt_version { get { return m_txt_version; } }
     }
 }

@@ -1497,14 +1497,6 @@ namespace MELVILIX
             this.FreshUi();
         }
 
-        /// <summary>
-        /// The bought gift leaves the left column (or the next one takes its place).
-        /// </summary>
-        private void OnBuyFirstChargeGiftProductSucess(int id)
-        {
-            this.FreshUi();
-        }
-
         
         /// <summary>
         /// Called with true to subscribe and false to unsubscribe. Each handler must match the
@@ -1569,8 +1561,6 @@ namespace MELVILIX
             Global.gApp.gMsgDispatcher.RegEvent<List<int>>(MsgIds.ActivityClosed, this.OnActivityClosed, isReg);
             Global.gApp.gMsgDispatcher.RegEvent<int>(MsgIds.BuyTriggerGiftPackProductSucess,
                 this.OnBuyTriggerGiftPackProductSucess, isReg);
-            Global.gApp.gMsgDispatcher.RegEvent<int>(MsgIds.BuyFirstChargeGiftProductSucess,
-                this.OnBuyFirstChargeGiftProductSucess, isReg);
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.ProductActivitDataChange, this.UpdateRechargeWelfare, isReg);
         }
         #endregion

@@ -83,7 +83,7 @@ namespace MELVILIX
 	        for (int index = 0; index < m_WeaponPayItem.reward.Length; index += 2)
 	        {
 	            WeaponPayUI_reward rewardItem = m_reward.GetInstance();
-	            var rewardNode = DYUIResCfg.GetItemIconNode(rewardItem.transform);
+	            var rewardNode = rewardItem.transform.GetItemIconNode();
 
 	            var itemItem = Global.gApp.gGameData.ItemDataN.Get(m_WeaponPayItem.reward[index]);
 	            // The amount shown goes through DropGoldCount, and the same value feeds both the

@@ -1,5 +1,4 @@
 using MELVILIX.DataMgr;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,9 +17,10 @@ namespace MELVILIX
         private DYWeaponCfgItem m_WeaponCfg;
         private DYWeaponMgr m_WeaponMgr;
 
-        private List<WeaponRankUPUI_item> m_AllItems = new List<WeaponRankUPUI_item>();
-        private List<WeaponRankUPUI_Oldstar> m_AllOldStars = new List<WeaponRankUPUI_Oldstar>();
-        private List<WeaponRankUPUI_Newstar> m_AllNewStars = new List<WeaponRankUPUI_Newstar>();
+        /// <summary>
+        /// The star and cost-row clones shown now; the next FreshUi replaces them.
+        /// </summary>
+        private readonly List<GameObject> m_Clones = new List<GameObject>();
 
         private GameObject m_QualityEffectOld;
         private GameObject m_QualityEffectNew;
@@ -35,7 +35,7 @@ namespace MELVILIX
         [SerializeField]
         private RectTransform_Image_Container m_wepIconNodeOld;
         [SerializeField]
-        private RectTransform_WeaponRankUPUI_Oldstar_Container m_Oldstar;
+        private RectTransform_Container m_Oldstar;
 
         [SerializeField]
         private RectTransform_Image_Container m_wepIconquaNew;
@@ -44,7 +44,7 @@ namespace MELVILIX
         [SerializeField]
         private RectTransform_Image_Container m_wepIconNodeNew;
         [SerializeField]
-        private RectTransform_WeaponRankUPUI_Newstar_Container m_Newstar;
+        private RectTransform_Container m_Newstar;
 
         [SerializeField]
         private RectTransform_Text_Container m_txt_LevelCapOld;
@@ -73,7 +73,7 @@ namespace MELVILIX
         private RectTransform_Text_Container m_txt_skillDes2;
 
         [SerializeField]
-        private RectTransform_WeaponRankUPUI_item_Container m_item;
+        private RectTransform_Container m_item;
 
         [SerializeField]
         private RectTransform_Button_Image_Container m_btn_RankUp;
@@ -111,6 +111,12 @@ namespace MELVILIX
 
             int qua = weaponDTO.GetQuality();
             int nextQua = qua + 1;
+
+            foreach (GameObject clone in m_Clones)
+            {
+                UnityEngine.Object.Destroy(clone);
+            }
+            m_Clones.Clear();
 
             m_wepIconNodeOld.image.sprite = LoadSprite(m_WeaponCfg.icon);
             m_wepIconNodeNew.image.sprite = LoadSprite(m_WeaponCfg.icon);
@@ -193,7 +199,6 @@ namespace MELVILIX
         /// </summary>
         private void UpdateStars(int oldRank, int newRank)
         {
-            m_Oldstar.CacheInstanceList(m_AllOldStars);
             int maxStar = RankId.GetStarMax(oldRank, RankId.Max);
             if (maxStar > 1)
             {
@@ -201,20 +206,16 @@ namespace MELVILIX
                 string iconstarBg = DYUIResCfg.GetItemStarBgIcon(oldRank);
                 for (int i = 0; i < maxStar; i++)
                 {
-                    var star = m_Oldstar.GetInstance(false);
-                    m_AllOldStars.Add(star);
+                    var star = AddClone<WeaponRankUPUI_Oldstar>(m_Oldstar);
                     if (iconstar != null)
                     {
                         star.GetComponent<Image>().sprite = LoadSprite(iconstarBg);
                         star.highLight.SetSprite(LoadSprite(iconstar), false);
                     }
                     star.highLight.SetActive(i < oldRank - RankId.GetBaseRank(oldRank));
-                    star.gameObject.SetActive(true);
-                    star.transform.SetAsLastSibling();
                 }
             }
 
-            m_Newstar.CacheInstanceList(m_AllNewStars);
             maxStar = RankId.GetStarMax(newRank, RankId.Max);
             if (maxStar > 1)
             {
@@ -222,18 +223,28 @@ namespace MELVILIX
                 string iconstarBg = DYUIResCfg.GetItemStarBgIcon(newRank);
                 for (int i = 0; i < maxStar; i++)
                 {
-                    var star = m_Newstar.GetInstance(false);
-                    m_AllNewStars.Add(star);
+                    var star = AddClone<WeaponRankUPUI_Newstar>(m_Newstar);
                     if (iconstar != null)
                     {
                         star.GetComponent<Image>().sprite = LoadSprite(iconstarBg);
                         star.highLight.SetSprite(LoadSprite(iconstar), false);
                     }
                     star.highLight.SetActive(i < newRank - RankId.GetBaseRank(newRank));
-                    star.gameObject.SetActive(true);
-                    star.transform.SetAsLastSibling();
                 }
             }
+        }
+
+        /// <summary>
+        /// A shown clone of the hidden template, placed last beside it, so the clones keep their order.
+        /// </summary>
+        private T AddClone<T>(RectTransform_Container template) where T : Component
+        {
+            GameObject go = GameObject.Instantiate(template.gameObject);
+            go.transform.SetParent(template.rectTransform.parent, false);
+            go.SetActive(true);
+            go.transform.SetAsLastSibling();
+            m_Clones.Add(go);
+            return go.GetComponent<T>();
         }
 
         /// <summary>
@@ -253,14 +264,10 @@ namespace MELVILIX
 
         private void UpdateCostItems()
         {
-            m_item.CacheInstanceList(m_AllItems);
             double[] cost = GetCurItemCost();
             for (int i = 0; i + 1 < cost.Length; i += 2)
             {
-                var item = m_item.GetInstance(false);
-                m_AllItems.Add(item);
-                // FreshUi shows the row and moves it last, so the rows keep the table's order.
-                item.FreshUi(EZMath.IDDoubleToInt(cost[i]), cost[i + 1]);
+                AddClone<WeaponRankUPUI_item>(m_item).FreshUi(EZMath.IDDoubleToInt(cost[i]), cost[i + 1]);
             }
             m_btn_RankUp.image.SetGray(m_WeaponMgr.WeaponCanQualityLvUp(m_WeaponDTO) != 1);
         }
@@ -313,294 +320,11 @@ namespace MELVILIX
             resultUI?.FreshUi(weaponDTO);
         }
 
-        protected override void OnReleaseList()
-        {
-            m_item.ReleaseList();
-        }
-
         #region components
-        public RectTransform_Button_Image_Container Close { get { return m_Close; } }
-        public RectTransform_Image_Container wepIconquaOld { get { return m_wepIconquaOld; } }
-        public RectTransform_Text_Container wepnameOld { get { return m_wepnameOld; } }
-        public RectTransform_Image_Container wepIconNodeOld { get { return m_wepIconNodeOld; } }
-        public RectTransform_WeaponRankUPUI_Oldstar_Container Oldstar { get { return m_Oldstar; } }
-        public RectTransform_Image_Container wepIconquaNew { get { return m_wepIconquaNew; } }
-        public RectTransform_Text_Container wepnameNew { get { return m_wepnameNew; } }
-        public RectTransform_Image_Container wepIconNodeNew { get { return m_wepIconNodeNew; } }
-        public RectTransform_WeaponRankUPUI_Newstar_Container Newstar { get { return m_Newstar; } }
-        public RectTransform_Text_Container txt_LevelCapOld { get { return m_txt_LevelCapOld; } }
         public RectTransform_Text_Container txt_LevelCapNew { get { return m_txt_LevelCapNew; } }
         public RectTransform_Text_Container txt_AtkOld { get { return m_txt_AtkOld; } }
         public RectTransform_Text_Container txt_AtkNew { get { return m_txt_AtkNew; } }
-        public RectTransform_Container SkillNode { get { return m_SkillNode; } }
-        public RectTransform_Image_Container quaicon { get { return m_quaicon; } }
-        public RectTransform_Container skillranktype1 { get { return m_skillranktype1; } }
-        public RectTransform_Text_Container txt_skillDes1 { get { return m_txt_skillDes1; } }
-        public RectTransform_Container skillranktype2 { get { return m_skillranktype2; } }
-        public RectTransform_Image_Container img_skillqua { get { return m_img_skillqua; } }
-        public RectTransform_Image_Container img_skillIcon { get { return m_img_skillIcon; } }
-        public RectTransform_Text_Container txt_skillDes2 { get { return m_txt_skillDes2; } }
-        public RectTransform_WeaponRankUPUI_item_Container item { get { return m_item; } }
         public RectTransform_Button_Image_Container btn_RankUp { get { return m_btn_RankUp; } }
         #endregion
-
-        /// <summary>
-        /// Pool of clones of a template part, placed beside the template in its layout.
-        /// </summary>
-        [Serializable]
-        public class RectTransform_WeaponRankUPUI_Oldstar_Container
-        {
-            [SerializeField]
-            private GameObject m_GameObject;
-            [SerializeField]
-            private RectTransform m_rectTransform;
-            [SerializeField]
-            private WeaponRankUPUI_Oldstar m_Oldstar;
-
-            private Queue<WeaponRankUPUI_Oldstar> mCachedInstances;
-
-            public GameObject gameObject { get { return m_GameObject; } }
-            public RectTransform rectTransform { get { return m_rectTransform; } }
-            public WeaponRankUPUI_Oldstar Oldstar { get { return m_Oldstar; } }
-
-            public WeaponRankUPUI_Oldstar GetInstance(bool ignoreSibling = false)
-            {
-                WeaponRankUPUI_Oldstar instance = null;
-                if (mCachedInstances != null)
-                {
-                    // Destroyed entries compare equal to null and are skipped.
-                    while ((instance == null || instance.Equals(null)) && mCachedInstances.Count > 0)
-                    {
-                        instance = mCachedInstances.Dequeue();
-                    }
-                }
-                if (instance == null || instance.Equals(null))
-                {
-                    instance = GameObject.Instantiate(m_Oldstar);
-                }
-                Transform template = m_Oldstar.transform;
-                Transform tf = instance.transform;
-                tf.SetParent(template.parent);
-                tf.localPosition = template.localPosition;
-                tf.localRotation = template.localRotation;
-                tf.localScale = template.localScale;
-                if (!ignoreSibling)
-                {
-                    tf.SetSiblingIndex(template.GetSiblingIndex() + 1);
-                }
-                else
-                {
-                    tf.SetAsLastSibling();
-                }
-                return instance;
-            }
-
-            public bool CacheInstance(WeaponRankUPUI_Oldstar instance)
-            {
-                if (instance == null || instance.Equals(null))
-                {
-                    return false;
-                }
-                if (mCachedInstances == null)
-                {
-                    mCachedInstances = new Queue<WeaponRankUPUI_Oldstar>();
-                }
-                if (mCachedInstances.Contains(instance))
-                {
-                    return false;
-                }
-                instance.gameObject.SetActive(false);
-                mCachedInstances.Enqueue(instance);
-                return true;
-            }
-
-            public void CacheInstanceList(List<WeaponRankUPUI_Oldstar> instanceList)
-            {
-                gameObject.SetActive(false);
-                for (int i = 0; i < instanceList.Count; i++)
-                {
-                    CacheInstance(instanceList[i]);
-                }
-                instanceList.Clear();
-            }
-        }
-
-        [Serializable]
-        public class RectTransform_WeaponRankUPUI_Newstar_Container
-        {
-            [SerializeField]
-            private GameObject m_GameObject;
-            [SerializeField]
-            private RectTransform m_rectTransform;
-            [SerializeField]
-            private WeaponRankUPUI_Newstar m_Newstar;
-
-            private Queue<WeaponRankUPUI_Newstar> mCachedInstances;
-
-            public GameObject gameObject { get { return m_GameObject; } }
-            public RectTransform rectTransform { get { return m_rectTransform; } }
-            public WeaponRankUPUI_Newstar Newstar { get { return m_Newstar; } }
-
-            public WeaponRankUPUI_Newstar GetInstance(bool ignoreSibling = false)
-            {
-                WeaponRankUPUI_Newstar instance = null;
-                if (mCachedInstances != null)
-                {
-                    while ((instance == null || instance.Equals(null)) && mCachedInstances.Count > 0)
-                    {
-                        instance = mCachedInstances.Dequeue();
-                    }
-                }
-                if (instance == null || instance.Equals(null))
-                {
-                    instance = GameObject.Instantiate(m_Newstar);
-                }
-                Transform template = m_Newstar.transform;
-                Transform tf = instance.transform;
-                tf.SetParent(template.parent);
-                tf.localPosition = template.localPosition;
-                tf.localRotation = template.localRotation;
-                tf.localScale = template.localScale;
-                if (!ignoreSibling)
-                {
-                    tf.SetSiblingIndex(template.GetSiblingIndex() + 1);
-                }
-                else
-                {
-                    tf.SetAsLastSibling();
-                }
-                return instance;
-            }
-
-            public bool CacheInstance(WeaponRankUPUI_Newstar instance)
-            {
-                if (instance == null || instance.Equals(null))
-                {
-                    return false;
-                }
-                if (mCachedInstances == null)
-                {
-                    mCachedInstances = new Queue<WeaponRankUPUI_Newstar>();
-                }
-                if (mCachedInstances.Contains(instance))
-                {
-                    return false;
-                }
-                instance.gameObject.SetActive(false);
-                mCachedInstances.Enqueue(instance);
-                return true;
-            }
-
-            public void CacheInstanceList(List<WeaponRankUPUI_Newstar> instanceList)
-            {
-                gameObject.SetActive(false);
-                for (int i = 0; i < instanceList.Count; i++)
-                {
-                    CacheInstance(instanceList[i]);
-                }
-                instanceList.Clear();
-            }
-        }
-
-        [Serializable]
-        public class RectTransform_WeaponRankUPUI_item_Container
-        {
-            [SerializeField]
-            private GameObject m_GameObject;
-            [SerializeField]
-            private RectTransform m_rectTransform;
-            [SerializeField]
-            private WeaponRankUPUI_item m_item;
-
-            private Queue<WeaponRankUPUI_item> mCachedInstances;
-
-            /// <summary>
-            /// Every clone handed out since the last release, so the window can release them.
-            /// </summary>
-            [NonSerialized]
-            public List<WeaponRankUPUI_item> mCachedList = new List<WeaponRankUPUI_item>();
-
-            public GameObject gameObject { get { return m_GameObject; } }
-            public RectTransform rectTransform { get { return m_rectTransform; } }
-            public WeaponRankUPUI_item item { get { return m_item; } }
-
-            public WeaponRankUPUI_item GetInstance(bool ignoreSibling = false)
-            {
-                WeaponRankUPUI_item instance = null;
-                if (mCachedInstances != null)
-                {
-                    while ((instance == null || instance.Equals(null)) && mCachedInstances.Count > 0)
-                    {
-                        instance = mCachedInstances.Dequeue();
-                    }
-                }
-                if (instance == null || instance.Equals(null))
-                {
-                    // Only fresh clones get InternalInit; reused ones keep their earlier init.
-                    instance = GameObject.Instantiate(m_item);
-                    instance.InternalInit();
-                }
-                Transform template = m_item.transform;
-                Transform tf = instance.transform;
-                tf.SetParent(template.parent);
-                tf.localPosition = template.localPosition;
-                tf.localRotation = template.localRotation;
-                tf.localScale = template.localScale;
-                if (!ignoreSibling)
-                {
-                    tf.SetSiblingIndex(template.GetSiblingIndex() + 1);
-                }
-                else
-                {
-                    tf.SetAsLastSibling();
-                }
-                if (!mCachedList.Contains(instance))
-                {
-                    mCachedList.Add(instance);
-                }
-                return instance;
-            }
-
-            public bool CacheInstance(WeaponRankUPUI_item instance)
-            {
-                if (instance == null || instance.Equals(null))
-                {
-                    return false;
-                }
-                if (mCachedInstances == null)
-                {
-                    mCachedInstances = new Queue<WeaponRankUPUI_item>();
-                }
-                if (mCachedInstances.Contains(instance))
-                {
-                    return false;
-                }
-                instance.gameObject.SetActive(false);
-                mCachedInstances.Enqueue(instance);
-                return true;
-            }
-
-            public void CacheInstanceList(List<WeaponRankUPUI_item> instanceList)
-            {
-                gameObject.SetActive(false);
-                for (int i = 0; i < instanceList.Count; i++)
-                {
-                    CacheInstance(instanceList[i]);
-                }
-                instanceList.Clear();
-            }
-
-            public void ReleaseList()
-            {
-                for (int i = 0; i < mCachedList.Count; i++)
-                {
-                    if (mCachedList[i] != null)
-                    {
-                        mCachedList[i].InternalRelease();
-                    }
-                }
-                mCachedList.Clear();
-            }
-        }
     }
 }

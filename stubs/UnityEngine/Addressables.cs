@@ -117,24 +117,12 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
     }
 }
 
-namespace UnityEngine.ResourceManagement.ResourceLocations
-{
-}
-
 namespace UnityEngine.ResourceManagement.ResourceProviders
 {
     public struct SceneInstance
     {
         public Scene Scene { get; internal set; }
     }
-}
-
-namespace UnityEngine.ResourceManagement
-{
-}
-
-namespace UnityEngine.ResourceManagement.Exceptions
-{
 }
 
 namespace UnityEngine.AddressableAssets

@@ -216,15 +216,3 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
 }
-
-namespace UnityEngine.Audio
-{
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode
-    {
-        Off = 0,
-    }
-}

@@ -180,6 +180,15 @@ namespace MELVILIX.DataMgr
         }
 
         /// <summary>
+        /// The held amount of the item, or null when the player holds none.
+        /// </summary>
+        public DYItemDTO GetItemWithState(DYItemItem itemItem)
+        {
+            double count = GetItemCount(itemItem.id);
+            return count > 0d ? DYItemDTO.GetItemDto(itemItem.id, count) : null;
+        }
+
+        /// <summary>
         /// Handles both gains and losses: a negative num subtracts with no lower bound. Use
         /// ReduceItem to keep counts from going negative. It saves and broadcasts the old and new
         /// counts on every call, even when num is 0.

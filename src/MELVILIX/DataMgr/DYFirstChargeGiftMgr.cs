@@ -120,6 +120,8 @@ namespace MELVILIX.DataMgr
 
             var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
             ui.ShowReward(showList, null, 2006);
+            // The main panel refreshes: the bought gift leaves its left column.
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FreshMainUi);
         }
     }
 }

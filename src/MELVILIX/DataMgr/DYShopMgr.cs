@@ -490,7 +490,7 @@ namespace MELVILIX.DataMgr
             for (int i = 0; i < group.Length; i += 2)
             {
                 var temp = Global.gApp.gGameData.Shop_Dailyshop.Get(group[i]);
-                if (Global.gApp.gFilterFactory.Filter(new float[] { DYFilterTypeConstVal.PASS_INDEX, temp.unlockPassID }))
+                if (Global.gApp.gFilterFactory.Filter(DYFilterTypeConstVal.PASS_INDEX, temp.unlockPassID))
                 {
                     dellGroup.Add(group[i]);
                     dellGroup.Add(group[i+1]);
