@@ -113,8 +113,5 @@ namespace MELVILIX
             rt.SetParent(m_rootNode.rectTransform, false);
             return rt;
         }
-
-        public RectTransform_Container rootNode { get { return m_rootNode; } }
-        public RectTransform_Image_Container flyItem { get { return m_flyItem; } }
     }
 }
