@@ -147,11 +147,8 @@ namespace MELVILIX.SDK
             if (MainApp.MainUtils.IsDebugOpen())
             {
                 DYFF_PayItem cfg = Global.gApp.gGameData.FF_PayData.Get(productId);
-                if (cfg != null)
-                {
-                    m_RecordFFPayId = productId;
-                    BuyProductSucessDelay(cfg.content);
-                }
+                // The debug charge goes through the store too: no setting passes the purchase.
+                if (cfg != null) BuyProduct(productId);
             }
         }
 
