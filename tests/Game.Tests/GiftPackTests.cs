@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The gift packs on the main panel's left column: the piggy bank, the first-charge gift and its upgrade, the daily pack.</summary>
+    /// <summary>The gift packs on the main panel's left column: the piggy bank, the first-charge gift and its upgrade, the daily pack, the weapon offer.</summary>
     public class GiftPackTests
     {
         const int Diamond = 7002;
@@ -194,6 +194,57 @@ namespace Game.Tests
             Assert.True(ClickDispatcher.Click(free.btn_freePack.gameObject));
             Assert.Equal(diamonds + 40, Items.GetItemCount(Diamond));
             Assert.Equal(tickets + 2, Items.GetItemCount(EquipTicket));
+        }
+
+        static WeaponUI_WeaponItemUI WeaponCard(int weaponId) =>
+            System.Linq.Enumerable.Single(Object.FindObjectsOfType<WeaponUI_WeaponItemUI>(),
+                c => c.gameObject.activeInHierarchy && c.WeaponCfgItem.id == weaponId);
+
+        [Fact]
+        public void TheWeaponOfferStaysUnpaidAndItsPaidPurchaseGivesASecondWeaponToSwitchTo()
+        {
+            const int Blaster = 11002;
+            using var game = GameRun.BootToMainPanel();
+            var weapons = Global.gApp.gSystemMgr.gWeaponMgr;
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            // Three days to buy it (DYFF_WeaponPay 1001), counted down on the main panel.
+            Assert.True(game.RunUntil(() => GameRun.TextAt("NMainUi(Clone)/m_WeaponPaytime") == "2 d 23 h", 5));
+            GameRun.Click("NMainUi(Clone)/m_WeaponPay");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponPayUI(Clone)"), 5));
+            Assert.Equal("Blaster", GameRun.TextAt("WeaponPayUI(Clone)/m_nameTxt"));
+            Assert.Equal("$4.99", GameRun.TextAt("WeaponPayUI(Clone)/m_payText"));
+
+            // No store: the purchase fails, no weapon comes and the offer stays.
+            GameRun.Click("WeaponPayUI(Clone)/m_payBtn");
+            Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Purchase failed"), 5));
+            game.Run(0.3);
+            Assert.Null(weapons.GetItemById(Blaster));
+            Assert.True(GameRun.PanelOpen("WeaponPayUI(Clone)"));
+
+            // Paid: the Blaster comes, the offer closes and leaves the main panel.
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try
+            {
+                GameRun.Click("WeaponPayUI(Clone)/m_payBtn");
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+            }
+            finally
+            {
+                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
+            }
+            Assert.NotNull(weapons.GetItemById(Blaster));
+            Assert.False(GameRun.PanelOpen("WeaponPayUI(Clone)"));
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_WeaponPay"), 5));
+
+            // The weapon panel: a tap unlocks the Blaster's card, its details equip it.
+            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_weapon/icon")));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponUI(Clone)"), 5));
+            Assert.True(ClickDispatcher.Click(WeaponCard(Blaster).EquipBtn.gameObject));
+            Assert.True(ClickDispatcher.Click(WeaponCard(Blaster).EquipBtn.gameObject));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("InfoWeaponUI(Clone)"), 5));
+            GameRun.Click("InfoWeaponUI(Clone)/m_btn_equip");
+            Assert.Equal(Blaster, weapons.GetEquipWeapon().Id);
+            Assert.True(game.RunUntil(() => !GameRun.PanelOpen("InfoWeaponUI(Clone)"), 5));
         }
     }
 }
