@@ -123,10 +123,18 @@ namespace Game.Tests
                 Assert.Equal("5/5", ShopRow(Gold).txt_Num.text.text);
                 Assert.False(Shop.IsRed());
 
-                // Fifteen coins from the event: one gold offer is bought, its coins go, the gold
-                // comes and the row counts it.
-                Items.AddItem(DYItemDTO.CreateItemDto(Coin, 15, DYBehaviorTypeConstVal.Eevent_ExchangeItem));
+                // Fifteen coins from the event: the quest tab's first-day login pays them with
+                // its ticket.
+                GameRun.Click("QuestChangeUI(Clone)/m_Quest");
+                var login = Object.FindObjectsOfType<QuestChangeUI_task>()
+                    .Single(t => t.gameObject.activeInHierarchy && t.Title.text.text == "Log in on 1 day(s)");
+                Assert.Contains(login.rewardNode.rectTransform.GetComponentsInChildren<ItemIconNode>(), n => n.ItemId == Coin);
+                Assert.True(UnityEngine.UI.ClickDispatcher.Click(login.btn_collect.gameObject));
+                Assert.Equal(15, Items.GetItemCount(Coin));
                 Assert.True(Shop.IsRed());
+
+                // One gold offer is bought, its coins go, the gold comes and the row counts it.
+                GameRun.Click("QuestChangeUI(Clone)/m_Exchange");
                 double gold0 = Items.GetItemCount(Gold), diamonds0 = Items.GetItemCount(Diamond);
                 Assert.True(UnityEngine.UI.ClickDispatcher.Click(ShopRow(Gold).btn_buy.gameObject));
                 Assert.Equal(5, Items.GetItemCount(Coin));
@@ -167,6 +175,12 @@ namespace Game.Tests
             GameRun.Click("NMainUi(Clone)/m_RechargeWelfare");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("RechargeWelfareUI(Clone)"), 5));
             Assert.Equal("Recharged on 0 day(s)", GameRun.TextAt("RechargeWelfareUI(Clone)/m_DailyRechargeGrandTotalDay"));
+            // Each of the seven day cells has its day's row: none is claimed yet.
+            for (int day = 1; day <= 7; day++)
+            {
+                Assert.Equal($"Recharged on {day} day(s)", GameRun.TextAt($"RechargeWelfareUI(Clone)/m_DailyRechargeDay{day}/DayTip"));
+                Assert.False(GameRun.PanelOpen($"RechargeWelfareUI(Clone)/m_DailyRechargeDay{day}/Rewarditem/ItemNode/ItemReceived"));
+            }
 
             // Nothing paid yet: the first day's reward and the first tier refuse a tap.
             double diamonds0 = Items.GetItemCount(Diamond), gold0 = Items.GetItemCount(Gold);

@@ -5,11 +5,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The player's profile (rename), the gift code of the settings, the bag, and the
-    /// currency bar's jump to the shop.</summary>
+    /// <summary>The player's profile (rename), the gift code of the settings, the bag and its
+    /// chests, and the currency bar's jump to the shop.</summary>
     public class ProfileTests
     {
-        const int Diamond = 7002, Wood = 4001, SupplyBox = 9101;
+        const int Diamond = 7002, Wood = 4001, SupplyBox = 9101, OptionalChest = 9102;
 
         static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
@@ -153,6 +153,45 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("ItemDescUI(Clone)"), 5));
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<BagUI_itemNode>(),
                 c => c.gameObject.activeInHierarchy && c.GetItemId() == SupplyBox);
+        }
+
+        [Fact]
+        public void AnOptionalChestFromAGiftCodeIsOpenedInTheBagForTheOneChoiceTaken()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            GameRun.Click("NMainUi(Clone)/m_Fonction");
+            GameRun.Click("NMainUi(Clone)/m_Config");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("GameConfigUI(Clone)"), 5));
+            GameRun.Click("GameConfigUI(Clone)/m_btn_giftCode");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
+            // The code of DYGeneralConfig 9001 gives one optional chest.
+            Panel<GiftCodeUI>(DYUICfg.GiftCodeUI).enter.inputField.text = "chest2026";
+            GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
+            Assert.Equal(1, Items.GetItemCount(OptionalChest));
+
+            GameRun.Click("NMainUi(Clone)/m_Bag");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BagUI(Clone)"), 5));
+            var cell = UnityEngine.Object.FindObjectsOfType<BagUI_itemNode>()
+                .Single(c => c.gameObject.activeInHierarchy && c.GetItemId() == OptionalChest);
+            Assert.True(ClickDispatcher.Click(cell.btn.gameObject));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ItemDescUI(Clone)/m_UseBtn"), 5));
+            GameRun.Click("ItemDescUI(Clone)/m_UseBtn");
+
+            // The choose-one panel offers its two drops (DYDrop 9102, 9103), the first picked;
+            // the player picks the wood and takes it: only the wood comes, the chest goes.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ChooseItemUI(Clone)"), 5));
+            var choices = UnityEngine.Object.FindObjectsOfType<ChooseItemUI_FastOfflineReward>()
+                .Where(c => c.gameObject.activeInHierarchy && c._reward != null).ToList();
+            Assert.Equal(new[] { Diamond, Wood }, choices.Select(c => c._itemItem.id).OrderByDescending(id => id));
+            Assert.True(choices.Single(c => c._itemItem.id == Diamond).lightbg.gameObject.activeSelf);
+            double diamonds = Items.GetItemCount(Diamond), wood = Items.GetItemCount(Wood);
+            Assert.True(ClickDispatcher.Click(choices.Single(c => c._itemItem.id == Wood).img_choose.gameObject));
+            GameRun.Click("ChooseItemUI(Clone)/m_chooseBtn");
+            Assert.Equal(wood + 20, Items.GetItemCount(Wood));
+            Assert.Equal(diamonds, Items.GetItemCount(Diamond));
+            Assert.Equal(0, Items.GetItemCount(OptionalChest));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)") && !GameRun.PanelOpen("ChooseItemUI(Clone)"), 5));
         }
 
         [Fact]
