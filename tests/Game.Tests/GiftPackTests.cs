@@ -204,10 +204,11 @@ namespace Game.Tests
         public void TheWeaponOfferStaysUnpaidAndItsPaidPurchaseGivesASecondWeaponToSwitchTo()
         {
             const int Blaster = 11002;
-            using var game = GameRun.BootToMainPanel();
+            using var game = new GameRun();
             var weapons = Global.gApp.gSystemMgr.gWeaponMgr;
-            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-            // Three days to buy it (DYFF_WeaponPay 1001), counted down on the main panel.
+            // The first pass won opens the offer (DYUnlockSystem 920): three days to buy it,
+            // counted down on the main panel.
+            ChallengeTests.LeaveTheFirstPassWon(game);
             Assert.True(game.RunUntil(() => GameRun.TextAt("NMainUi(Clone)/m_WeaponPaytime") == "2 d 23 h", 5));
             GameRun.Click("NMainUi(Clone)/m_WeaponPay");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponPayUI(Clone)"), 5));
