@@ -165,7 +165,7 @@ namespace Game.Tests
             GameRun.Click("GameConfigUI(Clone)/m_btn_giftCode");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
             // The code of DYGeneralConfig 9001 gives one optional chest.
-            Panel<GiftCodeUI>(DYUICfg.GiftCodeUI).enter.inputField.text = "chest2026";
+            Start.Boot.Command("type GiftCodeUI(Clone)/m_enter chest2026");
             GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
             Assert.Equal(1, Items.GetItemCount(OptionalChest));
 
