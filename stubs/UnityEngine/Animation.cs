@@ -144,7 +144,15 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
-        public AnimationClip clip { get; set; }
+        AnimationClip m_Clip;
+
+        /// <summary>The default clip; on a placeholder object without one, a blank clip of one second
+        /// named after the object (as the prefab's own Animation would have had one).</summary>
+        public AnimationClip clip
+        {
+            get => m_Clip ?? (gameObject != null && gameObject.isPlaceholder ? m_Clip = new AnimationClip { name = gameObject.name } : null);
+            set => m_Clip = value;
+        }
 
         AnimationState State(string name, AnimationClip c = null)
         {

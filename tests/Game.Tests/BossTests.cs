@@ -1,0 +1,40 @@
+using MELVILIX;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The second pass: the boosts offered before it and its boss.</summary>
+    public class BossTests
+    {
+        [Fact]
+        public void TheBossShowsItsNameAndAFallingHpBarAndItsPassIsWonWhenTheTimeRunsOutNotAtItsDeath()
+        {
+            using var game = new GameRun();
+            ChallengeTests.WinTheFirstPass(game);
+
+            // A starting hero is below the pass's standard attack: the weapon level is offered.
+            GameRun.Click("NMainUi(Clone)/m_StargGame");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
+            Assert.Equal("Weapon level", GameRun.TextAt("PrewarTipsUI(Clone)/m_PowerUp(Clone)/m_descTxt"));
+            GameRun.Click("PrewarTipsUI(Clone)/m_btn_start");
+
+            // The boss's arrival pauses the battle for its show; its name and full HP bar show.
+            Assert.True(ChallengeTests.PlayTheBattle(game, "BossWarning(Clone)", 30));
+            var battle = Global.gApp.CurBattleScene;
+            Assert.True(battle.IsPausing());
+            Assert.Equal("Iron Colossus", GameRun.TextAt("BattleUI(Clone)/m_BossName"));
+            var bar = Start.Boot.Find("BattleUI(Clone)/m_hpprogress").GetComponent<Image>();
+            Assert.Equal(1f, bar.fillAmount);
+
+            // The bar falls as the boss is hit. Its death does not end the battle: the pass is won
+            // when its time runs out.
+            Assert.True(ChallengeTests.PlayTheBattle(game, "BattleWin(Clone)", 70));
+            Assert.True(bar.fillAmount < 1f);
+            Assert.Equal(1, battle.WaveMgr.AllDeathAI[(int)DYAIType.Boss]);
+            Assert.Equal(DYBattleResult.Win, battle.Result);
+            Assert.Equal(battle.PassInfo.PassItem.timeLmt, battle.PassInfo.GetPlayGameTime());
+            Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(100002));
+        }
+    }
+}
