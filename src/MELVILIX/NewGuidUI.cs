@@ -106,11 +106,6 @@ namespace MELVILIX
                         return;
                     }
                 }
-                else
-                {
-                    Global.gApp.gSystemMgr.gGuideMgr.ForceEndGuid(GuideItem.guidtype);
-                    return;
-                }
             }
             else if (GuideItem.handleType == 1)
             {

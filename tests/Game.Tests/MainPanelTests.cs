@@ -1,3 +1,4 @@
+using System.Linq;
 using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine;
@@ -52,6 +53,35 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.TextAt("DailyQuestsUI(Clone)/m_txt_curValue") == "20", 5));
             // The 20-activity box of DYQuestsRewards is now claimable.
             Assert.Equal(QuestState.CanGet, Global.gApp.gSystemMgr.gQuestsMgr.GetQuestBoxState(1));
+        }
+
+        [Fact]
+        public void TheDailyQuestsCountAPassesBattleTimeAndAWeaponLevelUp()
+        {
+            using var game = new GameRun();
+            ChallengeTests.LeaveTheFirstPassWon(game);
+            var quests = Global.gApp.gSystemMgr.gQuestsMgr;
+            // Quest 2, one minute of battle, holds the won pass's seconds.
+            int seconds = Global.gApp.gSystemMgr.gPassMgr.GetPassPlayTime(DYPassMgr.FirstPass);
+            Assert.True(seconds > 0);
+            Assert.Equal(seconds, quests.GetLocalData().GetQuestItemCurCount(2));
+
+            // Quest 3 is done by a level-up on the weapon panel.
+            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_weapon/icon")));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponUI(Clone)"), 5));
+            var weapon = Global.gApp.gSystemMgr.gWeaponMgr.GetEquipWeapon();
+            var card = Object.FindObjectsOfType<WeaponUI_WeaponItemUI>().Single(c => c.gameObject.activeInHierarchy && c.WeaponItemDTO?.Id == weapon.Id);
+            Assert.True(ClickDispatcher.Click(card.UpBtn.gameObject));
+            Assert.Equal(QuestState.CanGet, quests.GetQuestItemState(3));
+
+            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_combat/icon")));
+            GameRun.Click("NMainUi(Clone)/m_quests");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("DailyQuestsUI(Clone)"), 5));
+            GameRun.Click("DailyQuestsUI(Clone)/m_Dailies");
+            var rows = Object.FindObjectsOfType<DailyQuestsUI_task>().Where(t => t.gameObject.activeInHierarchy)
+                .ToDictionary(t => t.Title.text.text, t => t.txt_Num.text.text);
+            Assert.Equal("0/1", rows["Battle for 1 minute"]);
+            Assert.Equal("1/1", rows["Level up a weapon"]);
         }
 
         [Fact]
