@@ -222,12 +222,12 @@ namespace Game.Tests
             Assert.Null(weapons.GetItemById(Blaster));
             Assert.True(GameRun.PanelOpen("WeaponPayUI(Clone)"));
 
-            // Paid: the Blaster comes, the offer closes and leaves the main panel.
+            // Paid: the Blaster comes with its reveal, the offer closes and leaves the main panel.
             com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
             try
             {
                 GameRun.Click("WeaponPayUI(Clone)/m_payBtn");
-                Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("GetNewWPUI(Clone)"), 5));
             }
             finally
             {
