@@ -1,6 +1,7 @@
 using MELVILIX;
 using MELVILIX.DataMgr;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -9,7 +10,6 @@ namespace Game.Tests
     {
         const int Wood = 4001, Iron = 4002, Diamond = 7002, MainHall = 1, Institute = 2;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYCampsiteMgr Camp => Global.gApp.gSystemMgr.gCampsiteMgr;
 
         static void OpenCampsite(GameRun game)

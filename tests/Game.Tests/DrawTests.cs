@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -15,20 +16,12 @@ namespace Game.Tests
     {
         const int Gold = 7001, ChipTicket = 7003, Chip = 2101, RecruitTicket = 7005, HeroShard = 7007;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
-
-        static void OpenShop(GameRun game)
-        {
-            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_shop/icon")));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)/m_Cntentnt/WeaponChipNode(Clone)"), 5));
-        }
-
         [Fact]
         public void ChipTicketsBoughtInTheDailyShopPayForAChipDrawWhoseChipsShowAndAreInTheBag()
         {
             using var game = GameRun.BootToMainPanel();
-            OpenShop(game);
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            game.OpenTab("m_shop", "ShopUI(Clone)/m_Cntentnt/WeaponChipNode(Clone)");
 
             // The daily shop's tile sells 5 chip tickets for 200 gold.
             var ticketTile = UnityEngine.Object.FindObjectsOfType<DailyShopNode_dailyShopSale>()
@@ -154,16 +147,11 @@ namespace Game.Tests
             // The panel's ticket shop: the ten-pack (pay id 21002) gives 10 tickets and config
             // 1060's one more, once the store answers paid (only this test's word makes it so).
             GameRun.Click("HeroDrawUI(Clone)/m_ShopBtn");
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 GameRun.Click("HeroDrawUI(Clone)/m_ShopBuy2Btn");
                 Assert.True(game.RunUntil(() => Items.GetItemCount(RecruitTicket) > 0, 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             Assert.Equal(10 + draw.RobotLotteryExtraReward, Items.GetItemCount(RecruitTicket));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
             GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");

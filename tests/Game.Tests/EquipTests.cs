@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -14,8 +15,6 @@ namespace Game.Tests
         const int GlovePlan = 13001; // DYEquip_Rank 4's cost item for slot 1
 
         static DYEquipmentMgr Equips => Global.gApp.gSystemMgr.gEquipMgr;
-        static double Attack => Global.gApp.gSystemMgr.gPlayerAttrMgr.GetAttrValue(AttrType.Attack);
-
         static ItemIconNode Icon(UnityEngine.Component tile) => tile.GetComponentsInChildren<ItemIconNode>().First();
         static EquipmentFuseUI_EquipItem[] FuseTiles() => UnityEngine.Object.FindObjectsOfType<EquipmentFuseUI_EquipItem>()
             .Where(t => t.gameObject.activeInHierarchy).ToArray();

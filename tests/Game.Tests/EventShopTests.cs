@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,7 +12,6 @@ namespace Game.Tests
     {
         const int Gold = 7001, Diamond = 7002, Dice = 9202, Coin = 9203;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYFlyingChessMgr Chess => Global.gApp.gSystemMgr.gFlyingChessMgr;
         static DYActivityExchangeItemMgr Shop => Global.gApp.gSystemMgr.gActivityExchangeItemMgr;
         static DYContinuousRechargeMgr DailyRecharge => Global.gApp.gSystemMgr.gContinuousRechargeMgr;
@@ -206,16 +206,11 @@ namespace Game.Tests
             Assert.False(TotalRecharge.IsRed());
 
             // Paid: today reaches the day's 0.99 and the total the first tier's, not the second's.
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 Assert.True(UnityEngine.UI.ClickDispatcher.Click(pack.gameObject));
                 Assert.True(game.RunUntil(() => Items.GetItemCount(Diamond) > diamonds0, 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             Assert.Equal(1, DailyRecharge.CurActivityDto().ContinuousDay);
             Assert.True(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 1));
             Assert.False(DailyRecharge.IsCanRedemptionRewards(daily.ToString(), 2));

@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -12,7 +13,6 @@ namespace Game.Tests
         const int Gold = 7001, Diamond = 7002, Ticket = 9201;
         const int LoginQuest = 101, EnterStageQuest = 102, ClearStageQuest = 103;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYSevenQuestMgr SevenDays => Global.gApp.gSystemMgr.gSevenQuestMgr;
         static DYActivityTurntableMgr Turntable => Global.gApp.gSystemMgr.gTurntableMgr;
 

@@ -64,6 +64,24 @@ namespace Game.Tests
 
         public static bool PanelOpen(string name) => Start.Boot.Find(name) != null;
 
+        public static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
+        public static double Attack => Global.gApp.gSystemMgr.gPlayerAttrMgr.GetAttrValue(MELVILIX.DataMgr.AttrType.Attack);
+
+        /// <summary>A tap on a tab of the currency bar's menu, run until the panel shows.</summary>
+        public void OpenTab(string tab, string panel)
+        {
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/" + tab + "/icon")));
+            Assert.True(RunUntil(() => PanelOpen(panel), 5));
+        }
+
+        /// <summary>What the test itself pays for: the store answers paid only within it.</summary>
+        public static void Paid(Action buy)
+        {
+            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
+            try { buy(); }
+            finally { com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false; }
+        }
+
         /// <summary>A data folder whose first start (the first pass's battle) is behind it.</summary>
         public static string PlayedOnce(string dir = null)
         {

@@ -2,6 +2,7 @@ using MELVILIX;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -9,8 +10,6 @@ namespace Game.Tests
     public class GiftPackTests
     {
         const int Diamond = 7002;
-
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
         [Fact]
         public void ThePiggyBankFillsWithPlayTimeAndOnlyAPaidPurchaseBreaksItOpen()
@@ -58,16 +57,11 @@ namespace Game.Tests
             Assert.True(GameRun.PanelOpen("PiggyBankUI(Clone)/m_detail"));
 
             // Paid (the test's own word): broken open, its 300 diamonds come, and it rests until the next tier's wait is over.
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 GameRun.Click("PiggyBankUI(Clone)/m_buy_btn");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("PiggyBankUI(Clone)/m_succee"), 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             Assert.Equal(diamonds + 300, Items.GetItemCount(Diamond));
             Assert.Equal("300", GameRun.TextAt("PiggyBankUI(Clone)/m_suceess_diamond_count"));
             Assert.False(Global.gApp.gSystemMgr.gPiggyBankMgr.IsActive());
@@ -102,16 +96,11 @@ namespace Game.Tests
                 Assert.Equal(tickets, Items.GetItemCount(EquipTicket));
 
                 // Paid: the gift's 200 diamonds and 2 equipment tickets come, shown on the reward panel.
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-                try
+                GameRun.Paid(() =>
                 {
                     GameRun.Click("FirstChargeGiftUI(Clone)/m_payBtn");
                     Assert.True(game.RunUntil(() => gifts.IsCharged() && GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
-                }
-                finally
-                {
-                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-                }
+                });
                 diamonds += 200;
                 tickets += 2;
                 Assert.Equal(diamonds, Items.GetItemCount(Diamond));
@@ -134,16 +123,11 @@ namespace Game.Tests
                 Assert.Equal(diamonds, Items.GetItemCount(Diamond));
                 GameRun.Click("NMainUi(Clone)/m_FirstChargeUpgradeGift");
                 Assert.True(again.RunUntil(() => GameRun.PanelOpen("FirstChargeUpgradeGiftUI(Clone)/m_payBtn"), 5));
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-                try
+                GameRun.Paid(() =>
                 {
                     GameRun.Click("FirstChargeUpgradeGiftUI(Clone)/m_payBtn");
                     Assert.True(again.RunUntil(() => !GameRun.PanelOpen("FirstChargeUpgradeGiftUI(Clone)"), 5));
-                }
-                finally
-                {
-                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-                }
+                });
                 Assert.Equal(diamonds + 500, Items.GetItemCount(Diamond));
                 Assert.Equal(tickets + 5, Items.GetItemCount(EquipTicket));
                 Assert.False(Global.gApp.gSystemMgr.gTriggerGiftPackMgr.IsFirstChargeTriggerGiftData());
@@ -223,16 +207,11 @@ namespace Game.Tests
             Assert.True(GameRun.PanelOpen("WeaponPayUI(Clone)"));
 
             // Paid: the Blaster comes with its reveal, the offer closes and leaves the main panel.
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 GameRun.Click("WeaponPayUI(Clone)/m_payBtn");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("GetNewWPUI(Clone)"), 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             Assert.NotNull(weapons.GetItemById(Blaster));
             Assert.False(GameRun.PanelOpen("WeaponPayUI(Clone)"));
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_WeaponPay"), 5));

@@ -3,6 +3,7 @@ using MELVILIX;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,8 +11,6 @@ namespace Game.Tests
     public class GiftTests
     {
         const int Gold = 7001, Diamond = 7002;
-
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
         static BattlePassReward_PassItem Tier(int id) =>
             Object.FindObjectsOfType<BattlePassReward_PassItem>()
@@ -97,16 +96,11 @@ namespace Game.Tests
             Assert.Equal(diamonds, Items.GetItemCount(Diamond));
 
             // The test's own word makes it paid: the card's diamonds come and it runs 30 days.
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 GameRun.Click("MonthCardUi(Clone)/m_DiamondBuyBtn");
                 Assert.True(game.RunUntil(() => cards.IsExistCommonMonthCard(), 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             Assert.Equal(diamonds + card.reward, Items.GetItemCount(Diamond));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("MonthCardUi(Clone)/m_DiamondReceiveBtn"), 5));
             Assert.Equal("Claim", GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtnText"));

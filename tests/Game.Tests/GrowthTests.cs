@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,11 +12,8 @@ namespace Game.Tests
     {
         const int Chip = 2101, MainHall = 1, Gloves = 12001;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYWeaponMgr Weapons => Global.gApp.gSystemMgr.gWeaponMgr;
         static DYCampsiteMgr Camp => Global.gApp.gSystemMgr.gCampsiteMgr;
-        static double Attack => Global.gApp.gSystemMgr.gPlayerAttrMgr.GetAttrValue(AttrType.Attack);
-
         static WeaponUI_WeaponItemUI OpenWeaponCard(GameRun game, int weaponId)
         {
             Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_weapon/icon")));

@@ -34,16 +34,11 @@ namespace Game.Tests
             // The card bought (paid by the test's own word) from the panel's card banner.
             GameRun.Click(Offline + "/m_monthlycard");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("MonthCardUi(Clone)"), 5));
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 GameRun.Click("MonthCardUi(Clone)/m_DiamondBuyBtn");
                 Assert.True(game.RunUntil(() => Global.gApp.gSystemMgr.gMonthCardMgr.IsExistCommonMonthCard(), 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             GameRun.Click("MonthCardUi(Clone)/m_Back");
             game.Run(0.5);
 
@@ -93,16 +88,11 @@ namespace Game.Tests
             Assert.Contains(gift.id, gifts.GetLocalData().TriggerGift);
 
             // Paid (the test's own word): its rewards come once and the offer goes from the shop.
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 Assert.True(ClickDispatcher.Click(offer.BuyBtn.gameObject));
                 Assert.True(game.RunUntil(() => gifts.GetLocalData().PurchasedGift.Contains(gift.id), 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             game.Run(0.3);
             Assert.Equal(diamonds + gift.reward[1], items.GetItemCount(Diamond));
             Assert.Equal(tickets + gift.reward[3], items.GetItemCount(gift.reward[2]));

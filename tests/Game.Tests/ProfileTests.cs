@@ -2,6 +2,7 @@ using System.Linq;
 using MELVILIX;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,8 +11,6 @@ namespace Game.Tests
     public class ProfileTests
     {
         const int Diamond = 7002, Wood = 4001, SupplyBox = 9101, OptionalChest = 9102;
-
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
         static T Panel<T>(string key) where T : DYBaseUI => Global.gApp.gUiMgr.GetOpenPanelCompent(key) as T;
 

@@ -2,6 +2,7 @@ using System.Linq;
 using MELVILIX;
 using MELVILIX.DataMgr;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -15,7 +16,6 @@ namespace Game.Tests
     {
         const int Diamond = 7002, RobotTicket = 9204, Robot = 1007, Shard = 2201;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static DYActivityRobotPoolMgr Pool => Global.gApp.gSystemMgr.gActivityRobotPoolMgr;
 
         /// <summary>Closes the sign-in popup; the pool's tip comes next and its button opens the shop on the pool.</summary>
@@ -92,8 +92,7 @@ namespace Game.Tests
 
                 // Paid: the pack is granted once; the row then shows it sold out, and a second
                 // paid tap is refused by the limit.
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-                try
+                GameRun.Paid(() =>
                 {
                     Assert.True(UnityEngine.UI.ClickDispatcher.Click(paid.btn_buy.gameObject));
                     Assert.True(game.RunUntil(() => Items.GetItemCount(RobotTicket) > 0, 5));
@@ -102,11 +101,7 @@ namespace Game.Tests
                     Assert.True(paid.img_closed.gameObject.activeSelf);
                     Assert.True(UnityEngine.UI.ClickDispatcher.Click(paid.btn_buy.gameObject));
                     game.Run(1);
-                }
-                finally
-                {
-                    com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-                }
+                });
                 Assert.Equal(10, Items.GetItemCount(RobotTicket));
                 Assert.Equal(diamonds + 300, Items.GetItemCount(Diamond));
                 GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");

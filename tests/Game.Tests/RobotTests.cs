@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,7 +12,6 @@ namespace Game.Tests
     {
         const int Gold = 7001, RobotId = 1007;
 
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
         static RobotInfo Robot => Global.gApp.gSystemMgr.gRobotMgr.GetRobot(RobotId);
 
         /// <summary>Grants the robot's item the way a reward does, then opens the role tab on the robot list.</summary>

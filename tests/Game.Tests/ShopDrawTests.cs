@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -37,8 +38,6 @@ namespace Game.Tests
     public class ShopDrawTests
     {
         const int EquipTicket = 7004, Gloves = 12001;
-
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
 
         [Fact]
         public void AnEquipmentTicketPaysForOneEquipmentDrawWhosePieceLandsInTheEquipmentList()

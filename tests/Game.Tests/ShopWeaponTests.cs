@@ -3,6 +3,7 @@ using MELVILIX;
 using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,14 +11,6 @@ namespace Game.Tests
     public class ShopWeaponTests
     {
         const int Gold = 7001, Diamond = 7002;
-
-        static PribeLorItemFactory Items => Global.gApp.gGameItemFactory;
-
-        static void OpenTab(GameRun game, string tab, string panel)
-        {
-            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/" + tab + "/icon")));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen(panel), 5));
-        }
 
         static GoldShopNode_goldSale GoldTile(DYShop_GoldsSaleItem row) =>
             UnityEngine.Object.FindObjectsOfType<GoldShopNode_goldSale>()
@@ -35,7 +28,7 @@ namespace Game.Tests
             DYShop_GoldsSaleItem pack, ad;
             using (var game = GameRun.BootToMainPanel(dir))
             {
-                OpenTab(game, "m_shop", "ShopUI(Clone)");
+                game.OpenTab("m_shop", "ShopUI(Clone)");
                 var rows = Global.gApp.gGameData.Shop_GoldsSale.items;
                 pack = rows.First(r => r.price.Length == 2 && r.price[0] == Diamond);
                 ad = rows.First(r => r.price.Length == 1);
@@ -75,7 +68,7 @@ namespace Game.Tests
         public void ADiamondPackForRealMoneyStaysUnpaidAndGrantsNothing()
         {
             using var game = GameRun.BootToMainPanel();
-            OpenTab(game, "m_shop", "ShopUI(Clone)");
+            game.OpenTab("m_shop", "ShopUI(Clone)");
             double diamonds = Items.GetItemCount(Diamond);
             var tile = UnityEngine.Object.FindObjectsOfType<DiamondSaleNode_diamondSale>()
                 .Single(t => t.gameObject.activeInHierarchy && t.DiamondsSale != null);
@@ -88,16 +81,11 @@ namespace Game.Tests
 
             // Only the test's own word makes the same click a paid one: then the row's diamonds
             // come (doubled on the product's first charge).
-            com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = true;
-            try
+            GameRun.Paid(() =>
             {
                 Assert.True(ClickDispatcher.Click(tile.gameObject));
                 Assert.True(game.RunUntil(() => Items.GetItemCount(Diamond) > diamonds, 5));
-            }
-            finally
-            {
-                com.zw.sdk.CPSSDK_Payment.TestPurchasesSucceed = false;
-            }
+            });
             Assert.Equal(diamonds + 2 * tile.DiamondsSale.content[1], Items.GetItemCount(Diamond));
         }
 
@@ -105,7 +93,7 @@ namespace Game.Tests
         public void TheWeaponPanelLevelsTheStartingWeaponUpForGold()
         {
             using var game = GameRun.BootToMainPanel();
-            OpenTab(game, "m_weapon", "WeaponUI(Clone)");
+            game.OpenTab("m_weapon", "WeaponUI(Clone)");
             var weapon = Global.gApp.gSystemMgr.gWeaponMgr.GetEquipWeapon();
             var card = WeaponCard(weapon.Id);
             int lv = weapon.Lv;
@@ -125,7 +113,7 @@ namespace Game.Tests
         public void WithTooLittleGoldTheLevelUpIsRefusedAndDiamondsAreOffered()
         {
             using var game = GameRun.BootToMainPanel();
-            OpenTab(game, "m_weapon", "WeaponUI(Clone)");
+            game.OpenTab("m_weapon", "WeaponUI(Clone)");
             var weapon = Global.gApp.gSystemMgr.gWeaponMgr.GetEquipWeapon();
             int lv = weapon.Lv;
             double cost = Global.gApp.gGameData.WeaponLevel.Get(lv).goldCost;
