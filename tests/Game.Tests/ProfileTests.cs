@@ -98,18 +98,22 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void AGiftCodeGivesSupplyBoxesOnceAndTheBagShowsAndOpensThem()
+        /// <summary>Settings from the main panel's function list, then the gift code window.</summary>
+        static void OpenGiftCode(GameRun game)
         {
-            using var game = GameRun.BootToMainPanel();
             GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-
-            // Settings from the main panel's function list, then the gift code window.
             GameRun.Click("NMainUi(Clone)/m_Fonction");
             GameRun.Click("NMainUi(Clone)/m_Config");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("GameConfigUI(Clone)"), 5));
             GameRun.Click("GameConfigUI(Clone)/m_btn_giftCode");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
+        }
+
+        [Fact]
+        public void AGiftCodeGivesSupplyBoxesOnceAndTheBagShowsAndOpensThem()
+        {
+            using var game = GameRun.BootToMainPanel();
+            OpenGiftCode(game);
             Start.Boot.Command("type GiftCodeUI(Clone)/m_enter nothing");
             GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
             Assert.Equal("Invalid gift code", Tip());
@@ -157,12 +161,7 @@ namespace Game.Tests
         public void AnOptionalChestFromAGiftCodeIsOpenedInTheBagForTheOneChoiceTaken()
         {
             using var game = GameRun.BootToMainPanel();
-            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
-            GameRun.Click("NMainUi(Clone)/m_Fonction");
-            GameRun.Click("NMainUi(Clone)/m_Config");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("GameConfigUI(Clone)"), 5));
-            GameRun.Click("GameConfigUI(Clone)/m_btn_giftCode");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("GiftCodeUI(Clone)"), 5));
+            OpenGiftCode(game);
             // The code of DYGeneralConfig 9001 gives one optional chest.
             Start.Boot.Command("type GiftCodeUI(Clone)/m_enter chest2026");
             GameRun.Click("GiftCodeUI(Clone)/m_ConvertBtn");
