@@ -13,7 +13,9 @@ namespace Game.Tests
             using var game = new GameRun();
             ChallengeTests.WinTheFirstPass(game);
 
-            // A starting hero is below the pass's standard attack: the weapon level is offered.
+            // The weapon-draw guide shows the first pass's reward box; the player turns to the
+            // second pass. A starting hero is below its standard attack: the weapon level is offered.
+            GameRun.Click("NMainUi(Clone)/m_btn_rightClick");
             GameRun.Click("NMainUi(Clone)/m_StargGame");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
             Assert.Equal("Weapon level", GameRun.TextAt("PrewarTipsUI(Clone)/m_PowerUp(Clone)/m_descTxt"));
