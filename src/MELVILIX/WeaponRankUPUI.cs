@@ -319,12 +319,5 @@ namespace MELVILIX
             var resultUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.WeaponRankUpResultUI) as WeaponRankUpResultUI;
             resultUI?.FreshUi(weaponDTO);
         }
-
-        #region components
-        public RectTransform_Text_Container txt_LevelCapNew { get { return m_txt_LevelCapNew; } }
-        public RectTransform_Text_Container txt_AtkOld { get { return m_txt_AtkOld; } }
-        public RectTransform_Text_Container txt_AtkNew { get { return m_txt_AtkNew; } }
-        public RectTransform_Button_Image_Container btn_RankUp { get { return m_btn_RankUp; } }
-        #endregion
     }
 }

@@ -27,18 +27,9 @@ namespace Game.Tests
             ETCInput.SetAxis("Horizontal", 0f);
             Assert.True(hero.transform.position.x > startX + 0.1f);
 
-            // The hero holds out against both waves. The player closes the exp tutorial by its
-            // button and, on a level up, takes the perk shown first. The pass is won when its time
-            // runs out.
+            // The hero holds out against both waves. The pass is won when its time runs out.
             double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
-            Assert.True(game.RunUntil(() =>
-            {
-                if (GameRun.PanelOpen("BattleExpGuid(Clone)/m_CloseBtn"))
-                    Start.Boot.Command("click BattleExpGuid(Clone)/m_CloseBtn");
-                if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
-                    Start.Boot.Command("click BattleBuffUI(Clone)/m_Get");
-                return GameRun.PanelOpen("BattleWin(Clone)");
-            }, 60));
+            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 60));
             Assert.Equal(DYBattleResult.Win, battle.Result);
             // The hero shot monsters, and their exp raised the level.
             Assert.True(int.Parse(GameRun.TextAt("BattleWin(Clone)/m_kill")) > 0);

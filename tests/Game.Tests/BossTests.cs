@@ -22,7 +22,7 @@ namespace Game.Tests
             GameRun.Click("PrewarTipsUI(Clone)/m_btn_start");
 
             // The boss's arrival pauses the battle for its show; its name and full HP bar show.
-            Assert.True(ChallengeTests.PlayTheBattle(game, "BossWarning(Clone)", 30));
+            Assert.True(GameRun.PlayTheBattle(game, "BossWarning(Clone)", 30));
             var battle = Global.gApp.CurBattleScene;
             Assert.True(battle.IsPausing());
             Assert.Equal("Iron Colossus", GameRun.TextAt("BattleUI(Clone)/m_BossName"));
@@ -31,7 +31,7 @@ namespace Game.Tests
 
             // The bar falls as the boss is hit. Its death does not end the battle: the pass is won
             // when its time runs out.
-            Assert.True(ChallengeTests.PlayTheBattle(game, "BattleWin(Clone)", 70));
+            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 70));
             Assert.True(bar.fillAmount < 1f);
             Assert.Equal(1, battle.WaveMgr.AllDeathAI[(int)DYAIType.Boss]);
             Assert.Equal(DYBattleResult.Win, battle.Result);

@@ -27,21 +27,10 @@ namespace Game.Tests
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Start.Boot.Command("click BattleControlGuid(Clone)/m_MaskBtn");
-            Assert.True(PlayTheBattle(game, "BattleWin(Clone)", 60));
+            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 60));
             Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
-
-        /// <summary>Plays on until the panel opens: the player closes the robot trial offer and
-        /// the exp tutorial by their buttons and, on a level up, takes the perk shown first.</summary>
-        internal static bool PlayTheBattle(GameRun game, string panel, double seconds) => game.RunUntil(() =>
-        {
-            foreach (string close in new[] { "FightTryExpRobot(Clone)/m_Btn1", "BattleExpGuid(Clone)/m_CloseBtn" })
-                if (Start.Boot.Find(close) is GameObject button) ClickDispatcher.Click(button);
-            if (GameRun.PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
-                ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
-            return GameRun.PanelOpen(panel);
-        }, seconds);
 
         [Fact]
         public void AChallengeWonFromItsPanelOpensTheNextPassAndItsFirstWinRewardIsClaimedOnce()
@@ -75,7 +64,7 @@ namespace Game.Tests
             Assert.Equal(Global.gApp.gGameData.PassDataN.Get(first.GetBattlePassId()).waveID, battle.PassData.waveID);
 
             // Its time runs out: won. The pass is marked passed and the next one opens.
-            Assert.True(PlayTheBattle(game, "BattleWin(Clone)", 40));
+            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 40));
             Assert.Equal(DYBattleResult.Win, battle.Result);
             Assert.True(first.IsPassed());
             Assert.False(chapter.IsPassLocked(second));
@@ -130,7 +119,7 @@ namespace Game.Tests
             ETCInput.SetAxis("Vertical", 1f);
             try
             {
-                Assert.True(PlayTheBattle(game, "TDBattleSettlement(Clone)", 30));
+                Assert.True(GameRun.PlayTheBattle(game, "TDBattleSettlement(Clone)", 30));
             }
             finally
             {

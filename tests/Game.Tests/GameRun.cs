@@ -74,6 +74,22 @@ namespace Game.Tests
             Assert.True(RunUntil(() => PanelOpen(panel), 5));
         }
 
+        /// <summary>The weapon panel's card of the weapon.</summary>
+        public static WeaponUI_WeaponItemUI WeaponCard(int weaponId) =>
+            System.Linq.Enumerable.Single(UnityEngine.Object.FindObjectsOfType<WeaponUI_WeaponItemUI>(),
+                c => c.gameObject.activeInHierarchy && c.WeaponCfgItem.id == weaponId);
+
+        /// <summary>Plays on until the panel opens: the player closes the robot trial offer and
+        /// the exp tutorial by their buttons and, on a level up, takes the perk shown first.</summary>
+        public static bool PlayTheBattle(GameRun game, string panel, double seconds) => game.RunUntil(() =>
+        {
+            foreach (string close in new[] { "FightTryExpRobot(Clone)/m_Btn1", "BattleExpGuid(Clone)/m_CloseBtn" })
+                if (Start.Boot.Find(close) is GameObject button) UnityEngine.UI.ClickDispatcher.Click(button);
+            if (PanelOpen("BattleBuffUI(Clone)/m_RootNode"))
+                UnityEngine.UI.ClickDispatcher.Click(Start.Boot.Find("BattleBuffUI(Clone)/m_Get"));
+            return PanelOpen(panel);
+        }, seconds);
+
         /// <summary>What the test itself pays for: the store answers paid only within it.</summary>
         public static void Paid(Action buy)
         {

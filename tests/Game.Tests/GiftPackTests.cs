@@ -180,10 +180,6 @@ namespace Game.Tests
             Assert.Equal(tickets + 2, Items.GetItemCount(EquipTicket));
         }
 
-        static WeaponUI_WeaponItemUI WeaponCard(int weaponId) =>
-            System.Linq.Enumerable.Single(Object.FindObjectsOfType<WeaponUI_WeaponItemUI>(),
-                c => c.gameObject.activeInHierarchy && c.WeaponCfgItem.id == weaponId);
-
         [Fact]
         public void TheWeaponOfferStaysUnpaidAndItsPaidPurchaseGivesASecondWeaponToSwitchTo()
         {
@@ -217,8 +213,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("NMainUi(Clone)/m_WeaponPay"), 5));
 
             // The weapon panel: a tap unlocks the Blaster's card, its details equip it.
-            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_weapon/icon")));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponUI(Clone)"), 5));
+            game.OpenTab("m_weapon", "WeaponUI(Clone)");
             Assert.True(ClickDispatcher.Click(WeaponCard(Blaster).EquipBtn.gameObject));
             Assert.True(ClickDispatcher.Click(WeaponCard(Blaster).EquipBtn.gameObject));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("InfoWeaponUI(Clone)"), 5));

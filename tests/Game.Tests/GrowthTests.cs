@@ -14,13 +14,6 @@ namespace Game.Tests
 
         static DYWeaponMgr Weapons => Global.gApp.gSystemMgr.gWeaponMgr;
         static DYCampsiteMgr Camp => Global.gApp.gSystemMgr.gCampsiteMgr;
-        static WeaponUI_WeaponItemUI OpenWeaponCard(GameRun game, int weaponId)
-        {
-            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_weapon/icon")));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponUI(Clone)"), 5));
-            return UnityEngine.Object.FindObjectsOfType<WeaponUI_WeaponItemUI>()
-                .Single(c => c.gameObject.activeInHierarchy && c.WeaponItemDTO?.Id == weaponId);
-        }
 
         [Fact]
         public void TheStarterGunRanksUpForItsChipsAndKeepsTheRank()
@@ -35,19 +28,19 @@ namespace Game.Tests
                 Assert.Equal(1, weapon.GetQuality());
                 double cost = Global.gApp.gGameData.WeaponRank.Get(1).itemCost[1];
                 SetItem(Chip, cost + 5);
-                var card = OpenWeaponCard(game, weaponId);
+                game.OpenTab("m_weapon", "WeaponUI(Clone)");
+                var card = WeaponCard(weaponId);
 
                 // The rank-up window: level cap and attack now and after the step.
                 Assert.True(ClickDispatcher.Click(card.RankUp.gameObject));
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponRankUPUI(Clone)"), 5));
-                var rankUi = (WeaponRankUPUI)Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.WeaponRankUPUI);
-                Assert.Equal(Weapons.GetWeaponMaxLvByQuality(2).ToString(), rankUi.txt_LevelCapNew.text.text);
+                Assert.Equal(Weapons.GetWeaponMaxLvByQuality(2).ToString(), TextAt("WeaponRankUPUI(Clone)/m_txt_LevelCapNew"));
                 string atkNew = UiTools.FormateMoney(Weapons.GetWeaponAtk(cfg, 2, weapon.Lv));
-                Assert.NotEqual(rankUi.txt_AtkOld.text.text, atkNew);
-                Assert.Equal(atkNew, rankUi.txt_AtkNew.text.text);
+                Assert.NotEqual(TextAt("WeaponRankUPUI(Clone)/m_txt_AtkOld"), atkNew);
+                Assert.Equal(atkNew, TextAt("WeaponRankUPUI(Clone)/m_txt_AtkNew"));
 
                 // The step: its chips go, the rank rises, the result window opens.
-                Assert.True(ClickDispatcher.Click(rankUi.btn_RankUp.gameObject));
+                Click("WeaponRankUPUI(Clone)/m_btn_RankUp");
                 Assert.Equal(2, Weapons.GetItemById(weaponId).GetQuality());
                 Assert.Equal(5, Items.GetItemCount(Chip));
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponRankUpResultUI(Clone)"), 5));
@@ -81,12 +74,11 @@ namespace Game.Tests
             var weapon = Weapons.GetEquipWeapon();
             double cost = Global.gApp.gGameData.WeaponRank.Get(1).itemCost[1];
             SetItem(Chip, cost - 1);
-            var card = OpenWeaponCard(game, weapon.Id);
-            Assert.True(ClickDispatcher.Click(card.RankUp.gameObject));
+            game.OpenTab("m_weapon", "WeaponUI(Clone)");
+            Assert.True(ClickDispatcher.Click(WeaponCard(weapon.Id).RankUp.gameObject));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponRankUPUI(Clone)"), 5));
-            var rankUi = (WeaponRankUPUI)Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.WeaponRankUPUI);
 
-            Assert.True(ClickDispatcher.Click(rankUi.btn_RankUp.gameObject));
+            Click("WeaponRankUPUI(Clone)/m_btn_RankUp");
             Assert.Equal(1, Weapons.GetItemById(weapon.Id).GetQuality());
             Assert.Equal(cost - 1, Items.GetItemCount(Chip));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("ItemDescUI(Clone)"), 5));

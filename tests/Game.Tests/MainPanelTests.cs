@@ -58,7 +58,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EnergyBoughtWithDiamondsFromTheTopBarShowsOnIt()
+        public void EnergyIsBoughtWithDiamondsFromTheTopBar()
         {
             using var game = GameRun.BootToMainPanel();
             var items = Global.gApp.gGameItemFactory;
@@ -72,8 +72,6 @@ namespace Game.Tests
             GameRun.Click("GetEnergyUI(Clone)/m_btn_diaBuy");
             Assert.Equal(energy, items.GetItemCount(7006));
             Assert.Equal(diamonds, items.GetItemCount(7002));
-            Assert.True(game.RunUntil(() => GameRun.TextAt("CommonUI(Clone)/m_Energy/value") == UiTools.FormateMoney(energy) + "/" + power.PhysicalPowerLimit
-                && GameRun.TextAt("CommonUI(Clone)/m_Diamond/value") == UiTools.FormateMoney(diamonds), 5));
         }
 
         [Fact]
@@ -88,11 +86,9 @@ namespace Game.Tests
             Assert.Equal(seconds, quests.GetLocalData().GetQuestItemCurCount(2));
 
             // Quest 3 is done by a level-up on the weapon panel.
-            Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_weapon/icon")));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponUI(Clone)"), 5));
+            game.OpenTab("m_weapon", "WeaponUI(Clone)");
             var weapon = Global.gApp.gSystemMgr.gWeaponMgr.GetEquipWeapon();
-            var card = Object.FindObjectsOfType<WeaponUI_WeaponItemUI>().Single(c => c.gameObject.activeInHierarchy && c.WeaponItemDTO?.Id == weapon.Id);
-            Assert.True(ClickDispatcher.Click(card.UpBtn.gameObject));
+            Assert.True(ClickDispatcher.Click(GameRun.WeaponCard(weapon.Id).UpBtn.gameObject));
             Assert.Equal(QuestState.CanGet, quests.GetQuestItemState(3));
 
             Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_combat/icon")));

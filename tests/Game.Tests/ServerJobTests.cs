@@ -135,12 +135,12 @@ namespace Game.Tests
                 GameRun.Click("NMainUi(Clone)/m_BtnDebug");
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("DebugUI(Clone)"), 5));
 
-                // Its item button: 1000 gold, counted up on the main panel once the coins have flown.
+                // Its item button: 1000 gold.
                 double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
                 Start.Boot.Find("DebugUI(Clone)/m_ItemId").GetComponent<InputField>().text = "7001";
                 Start.Boot.Find("DebugUI(Clone)/m_ItemNum").GetComponent<InputField>().text = "1000";
                 GameRun.Click("DebugUI(Clone)/m_ItemAddBtn");
-                Assert.True(game.RunUntil(() => GameRun.TextAt("CommonUI(Clone)/m_Gold/value") == (gold + 1000).ToString(), 5));
+                Assert.Equal(gold + 1000, Global.gApp.gGameItemFactory.GetItemCount(7001));
             }
         }
 

@@ -16,10 +16,6 @@ namespace Game.Tests
             UnityEngine.Object.FindObjectsOfType<GoldShopNode_goldSale>()
                 .Single(t => t.gameObject.activeInHierarchy && t.goldSaleIcon.image.sprite?.name == row.icon);
 
-        static WeaponUI_WeaponItemUI WeaponCard(int weaponId) =>
-            UnityEngine.Object.FindObjectsOfType<WeaponUI_WeaponItemUI>()
-                .Single(c => c.gameObject.activeInHierarchy && c.WeaponItemDTO?.Id == weaponId);
-
         [Fact]
         public void TheShopSellsAGoldPackForDiamondsAndTheAdGoldPackAfterTheVideo()
         {

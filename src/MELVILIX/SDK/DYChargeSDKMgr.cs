@@ -147,8 +147,11 @@ namespace MELVILIX.SDK
             if (MainApp.MainUtils.IsDebugOpen())
             {
                 DYFF_PayItem cfg = Global.gApp.gGameData.FF_PayData.Get(productId);
-                // The debug charge goes through the store too: no setting passes the purchase.
-                if (cfg != null) BuyProduct(productId);
+                if (cfg != null)
+                {
+                    // The debug charge buys the pay item through the store, as the pay panels' buttons do.
+                    BuyProduct(productId);
+                }
             }
         }
 
