@@ -116,6 +116,9 @@ namespace Game.Tests
             GameRun.Click("CampsiteUI(Clone)/node_yanjiusuo/btn_upgrade");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("CampUpgradeUI(Clone)"), 5));
             Assert.Equal("Clear stage 1", GameRun.TextAt("CampUpgradeUI(Clone)/m_questNode(Clone)/m_txt_questName"));
+            // Its perk now and with the change its level brings (DYCitiaoChange 1001: 0.12).
+            Assert.Equal("Bullet damage +10%", GameRun.TextAt("CampUpgradeUI(Clone)/m_citiao_tips_Old"));
+            Assert.Equal("Bullet damage +12%", GameRun.TextAt("CampUpgradeUI(Clone)/m_citiao_tips_New"));
             GameRun.Click("CampUpgradeUI(Clone)/m_BtnUpgrade");
             Assert.True(game.RunUntil(() => GameRun.TextAt("GameTipsUi(Clone)/m_txt_tips") == "Upgrade conditions not met", 5));
             Assert.Equal(CampsiteBuildingState.Normal, Camp.GetBuildingDataByTag(Institute).State);

@@ -204,6 +204,8 @@ namespace Game.Tests
             var battle = Global.gApp.CurBattleScene;
             Assert.Equal(next.citiao, battle.TalentChangeCitiao);
             Assert.True(DYDataReplaceUtils.IsBattleUpCiTiao(perk.id));
+            // The perk card says the changed value.
+            Assert.Equal("Bullet damage +12%", DYDataReplaceUtils.GetReplaceTips(perk.citiaoDesc));
 
             // The perk's buff, as taking the perk adds it to the hero, carries the changed value.
             var change = Global.gApp.gGameData.CiTiaoChange.Get(perk.id);
