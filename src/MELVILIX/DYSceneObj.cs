@@ -23,7 +23,8 @@ namespace MELVILIX
         
         /// <summary>
         /// Maps each bullet kind to the target kinds it can hit. TimeBullet maps to an empty set,
-        /// so it never hits anything. Put bullets from enemies also hit Enemy and BigEnemy.
+        /// so it never hits anything. Put bullets from enemies also hit Enemy and BigEnemy. A shock
+        /// room's switch (DYShockSwitch) is set off by the hero and the monsters.
         /// </summary>
         public static Dictionary<DYObject, HashSet<DYObject>> TriggerMatrix = new Dictionary<DYObject, HashSet<DYObject>>
         {
@@ -33,7 +34,8 @@ namespace MELVILIX
             {DYObject.EnemyPutBullet,new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy,DYObject.BigEnemy}},
             {DYObject.EnemyTrackBullet, new HashSet<DYObject>{DYObject.Hero,DYObject.HeroProtection} },
             {DYObject.TimeBullet, new HashSet<DYObject>() },
-            {DYObject.AllPutBullet, new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy,DYObject.BigEnemy} }
+            {DYObject.AllPutBullet, new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy,DYObject.BigEnemy} },
+            {DYObject.ShockSwitch, new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy,DYObject.BigEnemy} }
         };
 
         public static HashSet<DYObject> HeroBulletObj = new HashSet<DYObject>() { DYObject.HeroBullet, DYObject.HeroPutBullet };
