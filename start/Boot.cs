@@ -183,12 +183,13 @@ namespace Start
             return null;
         }
 
-        // The child at one part of a path (a root's sibling when parent is null, for NAME#N only).
+        // The child at one part of a path (a root's sibling when parent is null, for NAME#N only),
+        // looked up among the children there without making one (as a placeholder's Find would).
         static Transform Child(Transform parent, string part)
         {
             int hash = part.IndexOf('#');
-            if (hash < 0) return parent.Find(part);
             var siblings = parent == null ? Roots() : Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
+            if (hash < 0) return siblings.FirstOrDefault(t => t.name == part);
             return siblings.Where(t => t.name == part.Substring(0, hash) && t.gameObject.activeSelf)
                 .ElementAtOrDefault(int.Parse(part.Substring(hash + 1)) - 1);
         }
@@ -209,7 +210,7 @@ namespace Start
         static System.Collections.Generic.IEnumerable<Transform> Roots() =>
             UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
 
-        /// <summary>The active UI tree: each object under a Canvas, each Text's content and each Image's sprite.</summary>
+        /// <summary>The active UI tree: each object under a Canvas, each Text's content and each Image's sprite (and a filled one's fill).</summary>
         public static string Screen()
         {
             var sb = new StringBuilder();
@@ -225,7 +226,10 @@ namespace Start
             // GetComponents does not make the blank parts a placeholder answers GetComponent with.
             foreach (var text in t.GetComponents<Text>()) sb.Append(" text=\"").Append(text.text).Append('"');
             foreach (var image in t.GetComponents<Image>())
+            {
                 if (image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+                if (image.type == Image.Type.Filled) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+            }
             sb.AppendLine();
             for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);
         }

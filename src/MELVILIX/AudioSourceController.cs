@@ -109,13 +109,14 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Must follow InitAudio because the setters write to the channels. Both reads pass 1 as
-        /// the default, and the setters save the values straight back.
+        /// Must follow InitAudio because the setters write to the channels. The reads pass 1 as
+        /// the default, and the volume setters save the values straight back.
         /// </summary>
         public void LoadData()
         {
             AudioVolum = Global.gApp.gSystemMgr.gMiscMgr.GetFloatVal(GameConstVal.ZMWave_AudioVolum, 1f);
             BGMVolum = Global.gApp.gSystemMgr.gMiscMgr.GetFloatVal(GameConstVal.ZMWave_BGMVolum, 1f);
+            mVibe = PlayerPrefs.GetInt("vibe_state", 1);
         }
 
 

@@ -303,15 +303,15 @@ namespace MELVILIX
                 return;
             }
 
+            if (!m_WeaponMgr.WeaponQualityLvUp(m_WeaponDTO.Id))
+            {
+                return;
+            }
+
             for (int i = 0; i + 1 < cost.Length; i += 2)
             {
                 DYItemDTO itemDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cost[i]), cost[i + 1], DYBehaviorTypeConstVal.Weapon_Quality_Lvl_Up);
                 Global.gApp.gGameItemFactory.ReduceItem(itemDto);
-            }
-
-            if (!m_WeaponMgr.WeaponQualityLvUp(m_WeaponDTO.Id))
-            {
-                return;
             }
 
             DYWeaponItemDTO weaponDTO = m_WeaponDTO;

@@ -6,7 +6,7 @@
 //  - a GameObject (prefab) key builds a blank placeholder object named after the key's last segment, with
 //    the MonoBehaviour of that class name; its serialized references filled with placeholder children
 //    named after the fields; arrays and lists empty; then the parts that <AssetsDir>/Prefabs/<key>.json names
-//    (see AddParts) are added;
+//    (see AddParts) are added, and the parts it marks hidden are hidden;
 //  - sprites, clips, fonts, materials, textures, atlases...: blank placeholder objects named after the key.
 // Loaded assets are cached per key and type, as the engine returns the same asset for the same key.
 using System;
@@ -403,7 +403,9 @@ namespace UnityEngine
         /// <summary>The parts the engine alone finds on a prefab (a renderer, a trigger collider), as
         /// &lt;AssetsDir&gt;/Prefabs/&lt;key without extension&gt;.json names them:
         /// {"parts": [{"path": "child/path" ("" = the root), "components": [{"type": "CircleCollider2D",
-        /// "values": {"isTrigger": true, "radius": 0.3}}]}]}. Missing children are made as placeholder children.</summary>
+        /// "values": {"isTrigger": true, "radius": 0.3}}]}]}; "active": false on a part holds it hidden, as the
+        /// prefab does where the code shows it only for some rows or moments. Missing children are made as
+        /// placeholder children.</summary>
         static void AddParts(GameObject go, string key)
         {
             string file = Path.Combine(EngineLoop.AssetsDir, "Prefabs", Assets.StripExtension(key.Replace('\\', '/')) + ".json");
@@ -412,7 +414,9 @@ namespace UnityEngine
             foreach (JsonElement part in doc.RootElement.GetProperty("parts").EnumerateArray())
             {
                 GameObject node = go.m_Transform.Find(part.GetProperty("path").GetString()).m_GameObject;
-                foreach (JsonElement comp in part.GetProperty("components").EnumerateArray())
+                if (part.TryGetProperty("active", out JsonElement active)) node.SetActive(active.GetBoolean());
+                if (!part.TryGetProperty("components", out JsonElement comps)) continue;
+                foreach (JsonElement comp in comps.EnumerateArray())
                 {
                     string typeName = comp.GetProperty("type").GetString();
                     Type ct = TypeFinder.Find(typeName, typeof(Component));

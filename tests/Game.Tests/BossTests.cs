@@ -20,9 +20,12 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
             Assert.Equal("Weapon level", GameRun.TextAt("PrewarTipsUI(Clone)/m_PowerUp(Clone)/m_descTxt"));
             GameRun.Click("PrewarTipsUI(Clone)/m_btn_start");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleUI(Clone)"), 10));
+            Assert.False(GameRun.PanelOpen("BattleUI(Clone)/m_BossHpNode"));
 
             // The boss's arrival pauses the battle for its show; its name and full HP bar show.
             Assert.True(ChallengeTests.PlayTheBattle(game, "BossWarning(Clone)", 30));
+            Assert.True(GameRun.PanelOpen("BattleUI(Clone)/m_BossHpNode"));
             var battle = Global.gApp.CurBattleScene;
             Assert.True(battle.IsPausing());
             Assert.Equal("Iron Colossus", GameRun.TextAt("BattleUI(Clone)/m_BossName"));

@@ -181,7 +181,7 @@ namespace Game.Tests
             var choices = UnityEngine.Object.FindObjectsOfType<ChooseItemUI_FastOfflineReward>()
                 .Where(c => c.gameObject.activeInHierarchy && c._reward != null).ToList();
             Assert.Equal(new[] { Diamond, Wood }, choices.Select(c => c._itemItem.id).OrderByDescending(id => id));
-            Assert.True(choices.Single(c => c._itemItem.id == Diamond).lightbg.gameObject.activeSelf);
+            Assert.Equal(new[] { true, false }, choices.OrderByDescending(c => c._itemItem.id).Select(c => c.lightbg.gameObject.activeSelf));
             double diamonds = Items.GetItemCount(Diamond), wood = Items.GetItemCount(Wood);
             Assert.True(ClickDispatcher.Click(choices.Single(c => c._itemItem.id == Wood).img_choose.gameObject));
             GameRun.Click("ChooseItemUI(Clone)/m_chooseBtn");
