@@ -273,7 +273,8 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Pays the step's items and raises the quality, then shows the result window. Short of an
+        /// Raises the quality, then pays the step's items (the weapon card refreshes on that item
+        /// change, so it shows the new cap and attack), then shows the result window. Short of an
         /// item, its description (with where to get it) opens instead.
         /// </summary>
         private void OnBtnRankUp()
