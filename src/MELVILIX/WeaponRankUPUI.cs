@@ -273,7 +273,8 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Pays the step's items and raises the quality, then shows the result window. Short of an
+        /// Raises the quality, then pays the step's items (the weapon card refreshes on that item
+        /// change, so it shows the new cap and attack), then shows the result window. Short of an
         /// item, its description (with where to get it) opens instead.
         /// </summary>
         private void OnBtnRankUp()
@@ -303,15 +304,15 @@ namespace MELVILIX
                 return;
             }
 
+            if (!m_WeaponMgr.WeaponQualityLvUp(m_WeaponDTO.Id))
+            {
+                return;
+            }
+
             for (int i = 0; i + 1 < cost.Length; i += 2)
             {
                 DYItemDTO itemDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cost[i]), cost[i + 1], DYBehaviorTypeConstVal.Weapon_Quality_Lvl_Up);
                 Global.gApp.gGameItemFactory.ReduceItem(itemDto);
-            }
-
-            if (!m_WeaponMgr.WeaponQualityLvUp(m_WeaponDTO.Id))
-            {
-                return;
             }
 
             DYWeaponItemDTO weaponDTO = m_WeaponDTO;
