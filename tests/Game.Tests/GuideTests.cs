@@ -12,7 +12,9 @@ namespace Game.Tests
     /// </summary>
     public class GuideTests
     {
-        static int ShownStep(GameRun game)
+        const int ChipTicket = 7003;
+
+        internal static int ShownStep(GameRun game)
         {
             game.RunUntil(() => Start.Boot.Find("NewGuidUI(Clone)/m_GuideNode1") != null, 3);
             return Start.Boot.Find("NewGuidUI(Clone)")?.GetComponent<NewGuidUI>().GuideItem.id ?? 0;
@@ -30,16 +32,19 @@ namespace Game.Tests
             var box = UnityEngine.Object.FindObjectsOfType<NMainUi_btn_rewardsBox>()
                 .Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.GetSiblingIndex()).Last();
             Assert.True(ClickDispatcher.Click(box.transform.Find("m_rewardsBoxbg").gameObject));
+            Assert.Equal(1, GameRun.Items.GetItemCount(ChipTicket));
             Assert.Equal(61012, ShownStep(game));
             GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
 
-            // The shop's tab, then its single chip draw.
+            // The shop's tab, then its single chip draw, paid with the box's ticket.
             Assert.Equal(61013, ShownStep(game));
             GameRun.Click("CommonUI(Clone)/m_shop/icon");
             Assert.Equal(61014, ShownStep(game));
             GameRun.Click("WeaponChipNode(Clone)/m_onceDrawNode");
             Assert.True(guides.IsFinished(DYGuidType.WeaponDraw));
             Assert.False(guides.HasGuid());
+            Assert.Equal(0, GameRun.Items.GetItemCount(ChipTicket));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("DrawWeaponChipResultUI(Clone)"), 5));
         }
     }
 }

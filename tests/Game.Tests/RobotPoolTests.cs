@@ -131,6 +131,31 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheEventAdGiftPaysOneTicketForOneAdThenIsRefused()
+        {
+            using var game = GameRun.BootToMainPanel();
+            GameRun.Click("SignInUI(Clone)/m_CloseBtn");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotUpPoolTipsUI(Clone)"), 5));
+            GameRun.Click("RobotUpPoolTipsUI(Clone)/m_CloseBtn");
+            GameRun.Click("NMainUi(Clone)/m_Zhigou");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("PurchaseGiftUI(Clone)"), 5));
+            var ad = Assert.Single(Rows(), r => r.btn_AD.gameObject.activeSelf);
+            Assert.Equal("Left: 1", ad.txt_Num.text.text);
+
+            // One ad watched (`_PayId` 1: one ad a claim): one ticket, and the gift is gone for the
+            // day; a second tap plays no ad and gives nothing.
+            Assert.True(UnityEngine.UI.ClickDispatcher.Click(ad.btn_AD.gameObject));
+            Assert.True(game.RunUntil(() => Items.GetItemCount(RobotTicket) == 1, 5));
+            Assert.True(game.RunUntil(() => Rows().Any(r => r.txt_Num.text.text == "Left: 0"), 5));
+            ad = Assert.Single(Rows(), r => r.txt_Num.text.text == "Left: 0");
+            Assert.True(ad.img_closed.gameObject.activeSelf);
+            UnityEngine.UI.ClickDispatcher.Click(ad.btn_AD.gameObject);
+            game.Run(1);
+            Assert.Equal(1, Items.GetItemCount(RobotTicket));
+            Assert.Equal(0, Global.gApp.gSystemMgr.gActivityPurchaseMgr.GetSurplusCount(1, 1801));
+        }
+
         static PurchaseGiftUI_task[] Rows() =>
             Start.Boot.Find("PurchaseGiftUI(Clone)").GetComponentsInChildren<PurchaseGiftUI_task>()
                 .Where(t => t.gameObject.activeInHierarchy).ToArray();
