@@ -61,7 +61,7 @@ namespace MELVILIX
                 return;
             }
             m_txt_seasonTitle.SetText(Global.gApp.gGameData.GetTipsInCurLanguage(1323));  //时间标题
-            m_txt_seasonName.SetText(Global.gApp.gGameData.GetTimeInCurLanguage(data.name));
+            m_txt_seasonName.SetText(Global.gApp.gGameData.GetTipsInCurLanguage(data.name));
             m_seasonNum.SetText(data.seasonNum);
             // startDate holds year, month, day; the season starts at midnight UTC.
             DateTime startData = new DateTime(data.startDate[0],data.startDate[1],data.startDate[2],0,0,0,DateTimeKind.Utc);
@@ -86,7 +86,7 @@ namespace MELVILIX
                 return;
             }
             m_txt_seasonTitle.SetText(Global.gApp.gGameData.GetTipsInCurLanguage(1378));  //时间标题
-            m_txt_seasonName.SetText(Global.gApp.gGameData.GetTimeInCurLanguage(groupItem.name));
+            m_txt_seasonName.SetText(Global.gApp.gGameData.GetTipsInCurLanguage(groupItem.name));
             m_seasonNum.SetText(groupItem.seasonNum);
             
             m_StartTime = m_TowerPvpRankMgr.GetSpecifyTime(groupItem);

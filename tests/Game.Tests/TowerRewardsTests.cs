@@ -28,6 +28,10 @@ namespace Game.Tests
             var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
             Assert.Equal(1, season.GetLocalData().Stage);
             Assert.Equal(1, season.GetLocalData().CurRankTag);
+            // The tier's name, and the new season's popup with its name and dates.
+            Assert.Equal("Bronze league", GameRun.TextAt("TDPvpRankUI(Clone)/m_nametxt"));
+            Assert.Equal("Tower league", GameRun.TextAt("TDNewSeason(Clone)/m_txt_seasonName"));
+            Assert.Equal("Season: 2020.1.1 - 2039.12.31", GameRun.TextAt("TDNewSeason(Clone)/m_txt_seasonTime"));
 
             GameRun.Click("TDPvpRankUI(Clone)/m_bonusBtn");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("TDRankRewardsUI(Clone)"), 5));
@@ -47,7 +51,7 @@ namespace Game.Tests
             // Tier 2's tab shows its own two bands, with no marker: the player is not in it.
             var tabs = UnityEngine.Object.FindObjectsOfType<TDRankRewardsUI_rankTab>()
                 .Where(t => t.gameObject.activeInHierarchy).OrderBy(t => t.transform.GetSiblingIndex()).ToArray();
-            Assert.Equal(2, tabs.Length);
+            Assert.Equal(new[] { "Bronze league", "Silver league" }, tabs.Select(t => t.rankName.text.text));
             Assert.True(ClickDispatcher.Click(tabs[1].gameObject));
             game.Run(0.1); // the pooled rows' old icons go at the frame's end
             bands = Bands();
@@ -57,24 +61,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AScoredStageSettledAWeekLaterMailsTheRewardsOfThePlaceReached()
+        public void AScoredStageMailsTheRewardsOfThePlaceReachedAtItsEndByItself()
         {
-            var later = System.TimeSpan.Zero;
-            using var game = new GameRun(null, new GameServer.ServerOptions { Clock = () => System.DateTimeOffset.UtcNow + later });
-            ChallengeTests.WinTheFirstPass(game);
+            var options = new GameServer.ServerOptions();
+            using var game = new GameRun(null, options);
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
+            Start.Boot.Command("click BattleControlGuid(Clone)/m_MaskBtn");
+            Assert.True(ChallengeTests.PlayTheBattle(game, "BattleWin(Clone)", 60));
+            // Stage 1 (the season starts at 00:00 UTC) ends 15 s from now, before the main panel's
+            // first season fetch sets the stage-end refresh.
+            options.StageDurations[0] = System.TimeSpan.FromSeconds(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400 + 15);
+            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             var season = Global.gApp.gSystemMgr.gTowerPvpSeasonMgr;
-            Assert.True(ServerJobTests.Open(game, season));
+            Assert.True(game.RunUntil(() => season.IsExistSeason(), 10));
 
             // A run's score goes to the server through the season's own call, as a finished run does.
             bool? sent = null;
             season.UpdatePlayerScore(1000, (_, ok, _) => sent = ok);
             Assert.True(game.RunUntil(() => sent != null, 5));
             Assert.True(sent.Value);
-            Assert.Empty(Global.gApp.gSystemMgr.gMailMgr.GetAllMails());
+            Assert.False(GameRun.PanelOpen("NMainUi(Clone)/m_img_mailRP"));
 
-            // A week later stage 1 is over: first of tier 1, its weekly band's rewards come by mail.
-            later = System.TimeSpan.FromDays(7);
-            Assert.True(ServerJobTests.Open(game, season));
+            // At the stage's end, with no reopening, first of tier 1: its weekly band's rewards come
+            // by mail and the main panel's mail button shows its red point.
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)/m_img_mailRP"), 30));
             Assert.Equal((1, 1000), (season.GetLocalData().PvpSettlement.RankNum, season.GetLocalData().PvpSettlement.Score));
             var mail = Assert.Single(Global.gApp.gSystemMgr.gMailMgr.GetAllMails().Values);
             Assert.Equal("613", mail.title);
