@@ -1,4 +1,7 @@
+using System.Linq;
 using MELVILIX;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -89,6 +92,45 @@ namespace Game.Tests
             Assert.Equal(DYBattleResult.Lose, battle.Result);
             Assert.False(Global.gApp.gSystemMgr.gPassMgr.IsPassed(100003));
             Assert.True(GameRun.Items.GetItemCount(Gold) > gold);
+        }
+
+        [Fact]
+        public void TheRatingPopUpOpensOnceAtTheFirstStartWithoutAGuideAfterTheSecondPass()
+        {
+            string dir = GameRun.NewDataDir();
+            using (var game = new GameRun(dir))
+                WinTheSecondPass(game);
+            var pointed = typeof(NewGuidUI).GetField("m_GuideTransform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            for (int start = 0; ; start++)
+            {
+                // Each start shows a guide (the player taps what it points at) until none is left.
+                using var game = new GameRun(dir);
+                Assert.True(game.RunUntil(() => GameRun.PanelOpen("GameRatingUI(Clone)") || GameRun.PanelOpen("NewGuidUI(Clone)/m_GuideNode1"), 30));
+                if (GameRun.PanelOpen("GameRatingUI(Clone)"))
+                {
+                    GameRun.Click("GameRatingUI(Clone)/m_btn_cancle");
+                    game.Run(1); // saved with the next frames
+                    break;
+                }
+                Assert.True(start < 6);
+                game.Run(1);
+                var guide = Global.gApp.gSystemMgr.gGuideMgr.GetCurGuidType();
+                if (guide == MELVILIX.DataMgr.DYGuidType.WeaponDraw) // the first pass's last reward box
+                    Assert.True(ClickDispatcher.Click(Object.FindObjectsOfType<NMainUi_btn_rewardsBox>().Where(b => b.gameObject.activeInHierarchy)
+                        .OrderBy(b => b.transform.GetSiblingIndex()).Last().transform.Find("m_rewardsBoxbg").gameObject));
+                else if (guide == MELVILIX.DataMgr.DYGuidType.Challenge)
+                    GameRun.Click("NMainUi(Clone)/m_BtnChallenge");
+                else // a tab of the currency bar
+                    Assert.True(ClickDispatcher.Click(((Transform)pointed.GetValue(Start.Boot.Find("NewGuidUI(Clone)").GetComponent<NewGuidUI>())).gameObject));
+                game.Run(1);
+            }
+            // Answered: the next start goes on to the day's other pop-ups.
+            using (var again = new GameRun(dir))
+            {
+                Assert.True(again.RunUntil(() => GameRun.PanelOpen("NMainUi(Clone)") && GameRun.PanelOpen("CommonUI(Clone)"), 30));
+                again.Run(5);
+                Assert.False(GameRun.PanelOpen("GameRatingUI(Clone)"));
+            }
         }
     }
 }
