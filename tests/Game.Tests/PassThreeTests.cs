@@ -76,7 +76,8 @@ namespace Game.Tests
             var battle = Global.gApp.CurBattleScene;
 
             // The hero stands still and dies: the revive panel pauses the battle; giving up is
-            // refused until its countdown is under 5 s. The ad revives the hero with full HP.
+            // refused until its countdown is under 5 s. The ad revives the hero with full HP
+            // and a moment's shield.
             Assert.True(ChallengeTests.PlayTheBattle(game, "FightRespawn(Clone)", 60));
             Assert.True(battle.IsPausing());
             Assert.False(GameRun.PanelOpen("FightRespawn(Clone)/m_Close"));
@@ -84,6 +85,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("FightRespawn(Clone)"), 5));
             var hero = battle.PlayerMgr.HeroData;
             Assert.Equal(hero.GetMaxCurHp(), hero.GetCurHp());
+            Assert.True(battle.PlayerMgr.HeroPlayer.BuffMgr.GetInvincible() > 0); // the revive's shield
 
             // Only one revive a battle: the second death loses it, with the gold gained as reward.
             double gold = GameRun.Items.GetItemCount(Gold);
