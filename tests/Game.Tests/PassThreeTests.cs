@@ -1,5 +1,6 @@
 using System.Linq;
 using MELVILIX;
+using MELVILIX.DataMgr;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -102,7 +103,6 @@ namespace Game.Tests
             string dir = GameRun.NewDataDir();
             using (var game = new GameRun(dir))
                 WinTheSecondPass(game);
-            var pointed = typeof(NewGuidUI).GetField("m_GuideTransform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             for (int start = 0; ; start++)
             {
                 // Each start shows a guide (the player taps what it points at) until none is left.
@@ -116,14 +116,19 @@ namespace Game.Tests
                 }
                 Assert.True(start < 6);
                 game.Run(1);
-                var guide = Global.gApp.gSystemMgr.gGuideMgr.GetCurGuidType();
-                if (guide == MELVILIX.DataMgr.DYGuidType.WeaponDraw) // the first pass's last reward box
+                string tap = Global.gApp.gSystemMgr.gGuideMgr.GetCurGuidType() switch
+                {
+                    DYGuidType.EquipDraw => "CommonUI(Clone)/m_shop/icon",
+                    DYGuidType.WeaponUp => "CommonUI(Clone)/m_weapon/icon",
+                    DYGuidType.CampGuid => "CommonUI(Clone)/m_home/icon",
+                    DYGuidType.Challenge => "NMainUi(Clone)/m_BtnChallenge",
+                    _ => null, // the weapon draw's: the first pass's last reward box
+                };
+                if (tap != null)
+                    GameRun.Click(tap);
+                else
                     Assert.True(ClickDispatcher.Click(Object.FindObjectsOfType<NMainUi_btn_rewardsBox>().Where(b => b.gameObject.activeInHierarchy)
                         .OrderBy(b => b.transform.GetSiblingIndex()).Last().transform.Find("m_rewardsBoxbg").gameObject));
-                else if (guide == MELVILIX.DataMgr.DYGuidType.Challenge)
-                    GameRun.Click("NMainUi(Clone)/m_BtnChallenge");
-                else // a tab of the currency bar
-                    Assert.True(ClickDispatcher.Click(((Transform)pointed.GetValue(Start.Boot.Find("NewGuidUI(Clone)").GetComponent<NewGuidUI>())).gameObject));
                 game.Run(1);
             }
             // Answered: the next start goes on to the day's other pop-ups.
