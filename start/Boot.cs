@@ -229,6 +229,7 @@ namespace Start
             {
                 if (image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
                 if (image.type == Image.Type.Filled) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                if (image.color.a < 1f) sb.Append(" alpha=").Append(image.color.a.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
             }
             sb.AppendLine();
             for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);

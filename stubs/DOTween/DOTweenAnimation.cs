@@ -1,8 +1,10 @@
 // Stand-in for the DOTween plug-in's animation component (DG.Tweening.DOTweenAnimation and its base
 // DG.Tweening.Core.ABSAnimationComponent): a tween set up on a GameObject in the editor. Here it
 // is a timed tween of its duration, delay and loops, targeting its GameObject, made on Awake (or
-// on first use) and played at once when autoPlay is set.
+// on first use) and played at once when autoPlay is set. A Fade (a prefab's file sets it) tweens the
+// alpha of the object's Image to endValueFloat; any other kind only keeps time.
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DG.Tweening.Core
 {
@@ -20,6 +22,13 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening
 {
+    /// <summary>What a DOTweenAnimation animates.</summary>
+    public enum DOTweenAnimationType
+    {
+        None,
+        Fade,
+    }
+
     public class DOTweenAnimation : DG.Tweening.Core.ABSAnimationComponent
     {
         public float delay;
@@ -29,6 +38,8 @@ namespace DG.Tweening
         public int loops = 1;
         public bool autoPlay = true;
         public bool autoKill;
+        public DOTweenAnimationType animationType;
+        public float endValueFloat;
 
         /// <summary>A tween that only keeps time (the component's animated value is the editor's).</summary>
         private sealed class TimedTween : Tween
@@ -56,11 +67,10 @@ namespace DG.Tweening
             {
                 return;
             }
-            var t = new TimedTween
-            {
-                duration = duration,
-                target = gameObject,
-            };
+            Tween t = animationType == DOTweenAnimationType.Fade
+                ? GetComponent<Image>().DOFade(endValueFloat, duration)
+                : new TimedTween { duration = duration };
+            t.target = gameObject;
             t.SetDelay(delay).SetLoops(loops).SetEase(easeType);
             if (easeCurve != null)
             {
@@ -68,7 +78,7 @@ namespace DG.Tweening
             }
             t.autoKill = autoKill;
             t.isPlaying = autoPlay;
-            TweenManager.Add(t);
+            if (t is TimedTween) TweenManager.Add(t);
             tween = t;
         }
 

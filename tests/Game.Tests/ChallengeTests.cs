@@ -77,6 +77,9 @@ namespace Game.Tests
                 if (Start.Boot.Find("SignInUI(Clone)/m_CloseBtn") is GameObject close) ClickDispatcher.Click(close);
                 return Global.gApp.CurBattleScene == null && GameRun.PanelOpen("ChallengeUI(Clone)");
             }, 20));
+            // The pass just opened plays its unlock animation: its lock image fades out.
+            var lockImage = Start.Boot.Find("ChallengeUI(Clone)/m_ChapterView(Clone)/m_PassView(Clone)#2/m_ImageLock").GetComponent<Image>();
+            Assert.True(game.RunUntil(() => lockImage.color.a == 0, 2));
             double diamonds = Global.gApp.gGameItemFactory.GetItemCount(Diamond);
             Assert.True(challenges.HasRedTips());
             GameRun.Click("ChallengeUI(Clone)/m_ChapterView(Clone)/m_PassView(Clone)/m_ImageRewardShow");
