@@ -96,9 +96,14 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("DailyQuestsUI(Clone)"), 5));
             GameRun.Click("DailyQuestsUI(Clone)/m_Dailies");
             var rows = Object.FindObjectsOfType<DailyQuestsUI_task>().Where(t => t.gameObject.activeInHierarchy)
-                .ToDictionary(t => t.Title.text.text, t => t.txt_Num.text.text);
-            Assert.Equal("0/1", rows["Battle for 1 minute"]);
-            Assert.Equal("1/1", rows["Level up a weapon"]);
+                .ToDictionary(t => t.Title.text.text);
+            Assert.Equal("0/1", rows["Battle for 1 minute"].txt_Num.text.text);
+            Assert.Equal("1/1", rows["Level up a weapon"].txt_Num.text.text);
+
+            // The battle quest's go button starts the next pass (DYJumpPage 10001, the Skip case):
+            // the second pass first offers its pre-battle panel.
+            Assert.True(ClickDispatcher.Click(rows["Battle for 1 minute"].btn_go.gameObject));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
         }
 
         [Fact]
