@@ -140,7 +140,7 @@ namespace MELVILIX
         public const int ShopPack = 402;
         public const int EndlessPass = 502;
         public const int Mail = 911;
-        public const int Skip = 919;
+        public const int Skip = 921;
 
         public static DYUnlockSystemItem GetUnlockSystemItem(int system)
         {
