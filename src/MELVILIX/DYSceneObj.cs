@@ -35,7 +35,7 @@ namespace MELVILIX
             {DYObject.EnemyTrackBullet, new HashSet<DYObject>{DYObject.Hero,DYObject.HeroProtection} },
             {DYObject.TimeBullet, new HashSet<DYObject>() },
             {DYObject.AllPutBullet, new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy,DYObject.BigEnemy} },
-            {DYObject.ShockSwitch, new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy,DYObject.BigEnemy} }
+            {DYObject.ShockSwitch, new HashSet<DYObject>{DYObject.Hero,DYObject.Enemy} }
         };
 
         public static HashSet<DYObject> HeroBulletObj = new HashSet<DYObject>() { DYObject.HeroBullet, DYObject.HeroPutBullet };

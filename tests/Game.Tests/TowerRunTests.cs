@@ -4,11 +4,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The tower PvP run (the shock play) through its room group's chariot room.</summary>
+    /// <summary>The tower PvP run (the shock play) through its room group's chariot room and on.</summary>
     public class TowerRunTests
     {
         [Fact]
-        public void ATowerRunGetsIntoTheChariotRoomsCarAndDrivesOnWithTheCameraOnItToTheEndPanel()
+        public void ATowerRunGetsIntoTheChariotRoomsCarDrivesOnWithTheCameraOnItAndGetsOffInTheNextRoom()
         {
             using var game = new GameRun();
             ChallengeTests.WinTheFirstPass(game);
@@ -29,12 +29,25 @@ namespace Game.Tests
                 // The car drives on (25 a second), the distance with it, and the camera follows it.
                 var camera = Global.gApp.gCamCompt.transform;
                 (int distance, float cameraY) = (map.GetDistance(), camera.position.y);
-                game.Run(1);
+                game.Run(1.5);
                 Assert.True(map.GetDistance() > distance + 10);
                 Assert.True(camera.position.y > cameraY + 10);
                 Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("BattleUI(Clone)/m_txt_carScore"));
 
-                Assert.True(GameRun.PlayTheBattle(game, "TDBattleSettlement(Clone)", 10));
+                // The car enters the next room, where the hero gets off and runs on with the camera
+                // on it again; the room before the car's, left behind, is freed.
+                var hero = Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer;
+                Assert.True(game.RunUntil(() => !hero.IsInCarState(), 5));
+                Assert.Equal(DYRoomPlayType.Normal, map.GetCurPlayType());
+                Assert.Null(Start.Boot.Find("Room2/RoomData2(Clone)"));
+                (distance, cameraY) = (map.GetDistance(), camera.position.y);
+                game.Run(1);
+                Assert.True(map.GetDistance() > distance + 3);
+                Assert.True(camera.position.y > cameraY + 3);
+
+                // The hero enters the room after it, and the group's next lap builds that first room again.
+                Assert.True(GameRun.PlayTheBattle(game, "TDBattleSettlement(Clone)", 15));
+                Assert.NotNull(Start.Boot.Find("Room2/RoomData2(Clone)"));
                 Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("TDBattleSettlement(Clone)/m_distance"));
             }
             finally
