@@ -15,11 +15,11 @@ namespace UnityEngine.UI
             set => m_Sprite = value;
         }
 
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled }
 
         /// <summary>How the sprite is drawn, as the prefab (not written) holds it: an image whose fill
         /// the code sets is a filled one, the only type a fill shows on.</summary>
-        public Type type { get; set; }
+        public Type type { get; private set; }
 
         /// <summary>Fraction shown for a filled image, kept in [0, 1].</summary>
         public float fillAmount

@@ -29,7 +29,7 @@ namespace Game.Tests
 
             // The hero holds out against both waves. The pass is won when its time runs out.
             double gold = Global.gApp.gGameItemFactory.GetItemCount(7001);
-            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 60));
+            Assert.True(game.PlayTheBattle("BattleWin(Clone)", 60));
             Assert.Equal(DYBattleResult.Win, battle.Result);
             // The hero shot monsters, and their exp raised the level.
             Assert.True(int.Parse(GameRun.TextAt("BattleWin(Clone)/m_kill")) > 0);

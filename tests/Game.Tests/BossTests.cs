@@ -8,8 +8,6 @@ namespace Game.Tests
     /// <summary>The second pass: the boosts offered before it and its boss.</summary>
     public class BossTests
     {
-        const int EquipTicket = 7004, Wood = 4001, BlueCore = 4004;
-
         [Fact]
         public void TheBossShowsItsNameAndAFallingHpBarAndItsPassIsWonWhenTheTimeRunsOutNotAtItsDeath()
         {
@@ -27,7 +25,7 @@ namespace Game.Tests
             Assert.False(GameRun.PanelOpen("BattleUI(Clone)/m_BossHpNode"));
 
             // The boss's arrival pauses the battle for its show; its name and full HP bar show.
-            Assert.True(GameRun.PlayTheBattle(game, "BossWarning(Clone)", 30));
+            Assert.True(game.PlayTheBattle("BossWarning(Clone)", 30));
             Assert.True(GameRun.PanelOpen("BattleUI(Clone)/m_BossHpNode"));
             var battle = Global.gApp.CurBattleScene;
             Assert.True(battle.IsPausing());
@@ -37,45 +35,12 @@ namespace Game.Tests
 
             // The bar falls as the boss is hit. Its death does not end the battle: the pass is won
             // when its time runs out.
-            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 70));
+            Assert.True(game.PlayTheBattle("BattleWin(Clone)", 70));
             Assert.True(bar.fillAmount < 1f);
             Assert.Equal(1, battle.WaveMgr.AllDeathAI[(int)DYAIType.Boss]);
             Assert.Equal(DYBattleResult.Win, battle.Result);
             Assert.Equal(battle.PassInfo.PassItem.timeLmt, battle.PassInfo.GetPlayGameTime());
             Assert.True(Global.gApp.gSystemMgr.gPassMgr.IsPassed(100002));
-
-            // Its first win pays for the guides after it: an equipment ticket for the equipment
-            // draw, the Main Hall's wood and iron, and the cores of a talent (DYGeneralConfig 1044).
-            Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
-            var guides = Global.gApp.gSystemMgr.gGuideMgr;
-            Assert.True(game.RunUntil(() => guides.MatchGuid(DYGuidType.EquipDraw), 20));
-            Assert.Equal(10, GameRun.Items.GetItemCount(BlueCore));
-            GameRun.Click("CommonUI(Clone)/m_shop/icon");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("ShopUI(Clone)"), 5));
-            Assert.Equal(1, GameRun.Items.GetItemCount(EquipTicket));
-            GameRun.Click("EquipDrawNode(Clone)/m_onceDrawNode");
-            Assert.True(guides.IsFinished(DYGuidType.EquipDraw));
-            Assert.Equal(0, GameRun.Items.GetItemCount(EquipTicket));
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("CommonGetItemUI(Clone)"), 5));
-
-            // The weapon and equipment guides come next (GuideTests plays one); then the campsite
-            // guide runs to its end: the Main Hall's upgrade paid, then finished with diamonds.
-            foreach (var type in new[] { DYGuidType.WeaponUp, DYGuidType.WeaponLvBack, DYGuidType.Equip, DYGuidType.Robot })
-                guides.GuidFinished((int)type);
-            GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
-            GameRun.Click("CommonUI(Clone)/m_combat/icon");
-            Assert.True(game.RunUntil(() => guides.MatchGuid(DYGuidType.CampGuid), 5));
-            string[] steps = { "CommonUI(Clone)/m_home/icon", "CampsiteUI(Clone)/node_zhuting/btn_upgrade",
-                "CampUpgradeUI(Clone)/m_BtnUpgrade", "CampsiteUI(Clone)/node_zhuting/proNode/btn_finish", "CampUpgradeOver(Clone)/m_BtnUpgrade" };
-            for (int i = 0; i < steps.Length; i++)
-            {
-                Assert.Equal(70011 + i, GuideTests.ShownStep(game));
-                Assert.True(game.RunUntil(() => GameRun.PanelOpen(steps[i]), 5));
-                GameRun.Click(steps[i]);
-            }
-            Assert.Equal(0, GameRun.Items.GetItemCount(Wood));
-            Assert.Equal(1, Global.gApp.gSystemMgr.gCampsiteMgr.GetMainHomeLv());
-            Assert.True(guides.IsFinished(DYGuidType.CampGuid));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Game.Tests
         {
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Start.Boot.Command("click BattleControlGuid(Clone)/m_MaskBtn");
-            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 60));
+            Assert.True(game.PlayTheBattle("BattleWin(Clone)", 60));
             Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
@@ -64,7 +64,7 @@ namespace Game.Tests
             Assert.Equal(Global.gApp.gGameData.PassDataN.Get(first.GetBattlePassId()).waveID, battle.PassData.waveID);
 
             // Its time runs out: won. The pass is marked passed and the next one opens.
-            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 40));
+            Assert.True(game.PlayTheBattle("BattleWin(Clone)", 40));
             Assert.Equal(DYBattleResult.Win, battle.Result);
             Assert.True(first.IsPassed());
             Assert.False(chapter.IsPassLocked(second));
@@ -122,7 +122,7 @@ namespace Game.Tests
             ETCInput.SetAxis("Vertical", 1f);
             try
             {
-                Assert.True(GameRun.PlayTheBattle(game, "TDBattleSettlement(Clone)", 30));
+                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 30));
             }
             finally
             {

@@ -173,6 +173,13 @@ namespace Game.Tests
             Assert.Equal(shards + row.prize1[1] * draw.LotteryRewardRatio1[0], Items.GetItemCount(HeroShard));
             // After ten draws the panel offers to skip the reels.
             Assert.True(GameRun.PanelOpen("HeroDrawUI(Clone)/m_skipAni"));
+
+            // 100 more shards (as a gift gives them): after the next draw, their exchange reveals the hero.
+            Items.AddItem(DYItemDTO.GetItemDto(HeroShard, 100, DYBehaviorTypeConstVal.GiftCode));
+            Spin(game);
+            GameRun.Click("HeroDrawUI(Clone)/m_RobotConvertBtn");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("GetNewHeroUI(Clone)"), 5));
+            Assert.Equal("Ranger", GameRun.TextAt("GetNewHeroUI(Clone)/m_txt_heroName"));
         }
 
         [Fact]

@@ -81,7 +81,7 @@ namespace Game.Tests
 
         /// <summary>Plays on until the panel opens: the player closes the robot trial offer and
         /// the exp tutorial by their buttons and, on a level up, takes the perk shown first.</summary>
-        public static bool PlayTheBattle(GameRun game, string panel, double seconds) => game.RunUntil(() =>
+        public bool PlayTheBattle(string panel, double seconds) => RunUntil(() =>
         {
             foreach (string close in new[] { "FightTryExpRobot(Clone)/m_Btn1", "BattleExpGuid(Clone)/m_CloseBtn" })
                 if (Start.Boot.Find(close) is GameObject button) UnityEngine.UI.ClickDispatcher.Click(button);

@@ -43,6 +43,9 @@ namespace Game.Tests
                 Click("WeaponRankUPUI(Clone)/m_btn_RankUp");
                 Assert.Equal(2, Weapons.GetItemById(weaponId).GetQuality());
                 Assert.Equal(5, Items.GetItemCount(Chip));
+                // The card, refreshed as the chips go, shows the new rank's cap and attack.
+                Assert.Equal("1/20", card.WeaponLvTxt.text.text);
+                Assert.Equal(atkNew, card.Param1Txt.text.text);
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponRankUpResultUI(Clone)"), 5));
                 Assert.Equal(Weapons.GetWeaponAtk(cfg, 2, weapon.Lv), Weapons.GetWeaponAndQuaAtk(Weapons.GetItemById(weaponId)));
                 Global.gApp.gUiMgr.CloseUI(DYUICfg.WeaponRankUpResultUI);

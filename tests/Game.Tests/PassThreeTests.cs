@@ -1,8 +1,5 @@
-using System.Linq;
 using MELVILIX;
 using MELVILIX.DataMgr;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -13,14 +10,14 @@ namespace Game.Tests
         const int Gold = 7001, Diamond = 7002;
 
         /// <summary>The first two passes won, back on the main panel, which offers the third.</summary>
-        static void WinTheSecondPass(GameRun game)
+        internal static void WinTheSecondPass(GameRun game)
         {
             ChallengeTests.WinTheFirstPass(game);
             GameRun.Click("NMainUi(Clone)/m_btn_rightClick");
             GameRun.Click("NMainUi(Clone)/m_StargGame");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
             GameRun.Click("PrewarTipsUI(Clone)/m_btn_start");
-            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 75));
+            Assert.True(game.PlayTheBattle("BattleWin(Clone)", 75));
             Assert.True(game.TapUntilClosed("BattleWin(Clone)/m_Btn2"));
             Assert.True(game.RunUntil(() => Global.gApp.CurBattleScene == null && GameRun.PanelOpen("NMainUi(Clone)"), 20));
         }
@@ -79,7 +76,7 @@ namespace Game.Tests
             // The hero stands still and dies: the revive panel pauses the battle; giving up is
             // refused until its countdown is under 5 s. The ad revives the hero with full HP
             // and a moment's shield.
-            Assert.True(GameRun.PlayTheBattle(game, "FightRespawn(Clone)", 60));
+            Assert.True(game.PlayTheBattle("FightRespawn(Clone)", 60));
             Assert.True(battle.IsPausing());
             Assert.False(GameRun.PanelOpen("FightRespawn(Clone)/m_Close"));
             GameRun.Click("FightRespawn(Clone)/m_ADBtn");
@@ -90,7 +87,7 @@ namespace Game.Tests
 
             // Only one revive a battle: the second death loses it, with the gold gained as reward.
             double gold = GameRun.Items.GetItemCount(Gold);
-            Assert.True(GameRun.PlayTheBattle(game, "BattleLose(Clone)", 60));
+            Assert.True(game.PlayTheBattle("BattleLose(Clone)", 60));
             Assert.False(GameRun.PanelOpen("FightRespawn(Clone)"));
             Assert.Equal(DYBattleResult.Lose, battle.Result);
             Assert.False(Global.gApp.gSystemMgr.gPassMgr.IsPassed(100003));
@@ -103,33 +100,11 @@ namespace Game.Tests
             string dir = GameRun.NewDataDir();
             using (var game = new GameRun(dir))
                 WinTheSecondPass(game);
-            for (int start = 0; ; start++)
+            // Each start shows a guide (the player taps what it points at) until none is left.
+            using (var game = GuideTests.StartPastTheGuides(dir, () => GameRun.PanelOpen("GameRatingUI(Clone)")))
             {
-                // Each start shows a guide (the player taps what it points at) until none is left.
-                using var game = new GameRun(dir);
-                Assert.True(game.RunUntil(() => GameRun.PanelOpen("GameRatingUI(Clone)") || GameRun.PanelOpen("NewGuidUI(Clone)/m_GuideNode1"), 30));
-                if (GameRun.PanelOpen("GameRatingUI(Clone)"))
-                {
-                    GameRun.Click("GameRatingUI(Clone)/m_btn_cancle");
-                    game.Run(1); // saved with the next frames
-                    break;
-                }
-                Assert.True(start < 6);
-                game.Run(1);
-                string tap = Global.gApp.gSystemMgr.gGuideMgr.GetCurGuidType() switch
-                {
-                    DYGuidType.EquipDraw => "CommonUI(Clone)/m_shop/icon",
-                    DYGuidType.WeaponUp => "CommonUI(Clone)/m_weapon/icon",
-                    DYGuidType.CampGuid => "CommonUI(Clone)/m_home/icon",
-                    DYGuidType.Challenge => "NMainUi(Clone)/m_BtnChallenge",
-                    _ => null, // the weapon draw's: the first pass's last reward box
-                };
-                if (tap != null)
-                    GameRun.Click(tap);
-                else
-                    Assert.True(ClickDispatcher.Click(Object.FindObjectsOfType<NMainUi_btn_rewardsBox>().Where(b => b.gameObject.activeInHierarchy)
-                        .OrderBy(b => b.transform.GetSiblingIndex()).Last().transform.Find("m_rewardsBoxbg").gameObject));
-                game.Run(1);
+                GameRun.Click("GameRatingUI(Clone)/m_btn_cancle");
+                game.Run(1); // saved with the next frames
             }
             // Answered: the next start goes on to the day's other pop-ups.
             using (var again = new GameRun(dir))

@@ -210,9 +210,15 @@ namespace Game.Tests
             var audio = Global.gApp.gAudioSource;
             // What the switch saved on an earlier start; the next start reads it back.
             UnityEngine.PlayerPrefs.SetInt("vibe_state", 0);
-            audio.LoadData();
-            Assert.Equal(0, audio.Vibe);
-            audio.Vibe = 1;
+            try
+            {
+                audio.LoadData();
+                Assert.Equal(0, audio.Vibe);
+            }
+            finally
+            {
+                audio.Vibe = 1;
+            }
         }
 
         // ---- Panels: one open panel a name; the loading circle counts its callers.

@@ -67,7 +67,7 @@ namespace Game.Tests
             using var game = new GameRun(null, options);
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleControlGuid(Clone)"), 30));
             Start.Boot.Command("click BattleControlGuid(Clone)/m_MaskBtn");
-            Assert.True(GameRun.PlayTheBattle(game, "BattleWin(Clone)", 60));
+            Assert.True(game.PlayTheBattle("BattleWin(Clone)", 60));
             // Stage 1 (the season starts at 00:00 UTC) ends 15 s from now, before the main panel's
             // first season fetch sets the stage-end refresh.
             options.StageDurations[0] = System.TimeSpan.FromSeconds(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400 + 15);

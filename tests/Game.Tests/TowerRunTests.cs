@@ -22,7 +22,7 @@ namespace Game.Tests
             {
                 // The player runs out of the first room into the chariot room (DYRoom 5) and gets
                 // into its car: the panel turns to the car's score and progress.
-                Assert.True(GameRun.PlayTheBattle(game, "BattleUI(Clone)/m_CarProgressNode", 10));
+                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_CarProgressNode", 10));
                 var map = Global.gApp.CurBattleScene.ShockMapMgr;
                 Assert.Equal(DYRoomPlayType.Chariot, map.GetCurPlayType());
 
@@ -34,7 +34,7 @@ namespace Game.Tests
                 Assert.True(camera.position.y > cameraY + 10);
                 Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("BattleUI(Clone)/m_txt_carScore"));
 
-                Assert.True(GameRun.PlayTheBattle(game, "TDBattleSettlement(Clone)", 10));
+                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 10));
                 Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("TDBattleSettlement(Clone)/m_distance"));
             }
             finally
