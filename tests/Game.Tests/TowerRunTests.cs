@@ -22,7 +22,7 @@ namespace Game.Tests
             {
                 // The player runs out of the first room into the chariot room (DYRoom 5) and gets
                 // into its car: the panel turns to the car's score and progress.
-                Assert.True(GameRun.PlayTheBattle(game, "BattleUI(Clone)/m_CarProgressNode", 10));
+                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_CarProgressNode", 10));
                 var map = Global.gApp.CurBattleScene.ShockMapMgr;
                 Assert.Equal(DYRoomPlayType.Chariot, map.GetCurPlayType());
 
@@ -46,7 +46,7 @@ namespace Game.Tests
                 Assert.True(camera.position.y > cameraY + 3);
 
                 // The hero enters the room after it, and the group's next lap builds that first room again.
-                Assert.True(GameRun.PlayTheBattle(game, "TDBattleSettlement(Clone)", 15));
+                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 15));
                 Assert.NotNull(Start.Boot.Find("Room2/RoomData2(Clone)"));
                 Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("TDBattleSettlement(Clone)/m_distance"));
             }
