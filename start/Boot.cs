@@ -210,7 +210,7 @@ namespace Start
         static System.Collections.Generic.IEnumerable<Transform> Roots() =>
             UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
 
-        /// <summary>The active UI tree: each object under a Canvas, each Text's content and each Image's sprite (and a filled one's fill, a faded one's alpha).</summary>
+        /// <summary>The active object tree: every active root and its active children, each Text's content and each Image's sprite (and a filled one's fill, a faded one's alpha).</summary>
         public static string Screen()
         {
             var sb = new StringBuilder();

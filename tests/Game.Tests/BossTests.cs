@@ -1,5 +1,4 @@
 using MELVILIX;
-using MELVILIX.DataMgr;
 using UnityEngine.UI;
 using Xunit;
 
