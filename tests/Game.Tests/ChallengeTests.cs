@@ -122,7 +122,7 @@ namespace Game.Tests
             ETCInput.SetAxis("Vertical", 1f);
             try
             {
-                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 30));
+                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 50));
             }
             finally
             {

@@ -8,7 +8,7 @@ namespace Game.Tests
     public class TowerRunTests
     {
         [Fact]
-        public void ATowerRunGetsIntoTheChariotRoomsCarDrivesOnWithTheCameraOnItAndGetsOffInTheNextRoom()
+        public void ATowerRunGetsIntoTheChariotRoomsCarDrivesOnWithTheCameraOnItAndGetsOffInTheNextRoomTwice()
         {
             using var game = new GameRun();
             ChallengeTests.WinTheFirstPass(game);
@@ -45,9 +45,13 @@ namespace Game.Tests
                 Assert.True(map.GetDistance() > distance + 3);
                 Assert.True(camera.position.y > cameraY + 3);
 
-                // The hero enters the room after it, and the group's next lap builds that first room again.
-                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 15));
+                // The hero enters the room after it, the group's next lap builds that first room again,
+                // and its chariot room the shared car, at rest: the hero gets into it, rides and gets off.
+                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_CarProgressNode", 25));
                 Assert.NotNull(Start.Boot.Find("Room2/RoomData2(Clone)"));
+                Assert.True(game.RunUntil(() => !hero.IsInCarState(), 5));
+                Assert.Equal(DYRoomPlayType.Normal, map.GetCurPlayType());
+                Assert.True(game.PlayTheBattle("TDBattleSettlement(Clone)", 15));
                 Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("TDBattleSettlement(Clone)/m_distance"));
             }
             finally
