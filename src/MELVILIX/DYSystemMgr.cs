@@ -622,7 +622,7 @@ namespace MELVILIX
             switch (item.sysid)
             {
                 case DYUnlockSystemUtils.Weapon:
-                    commonUI.SetCurPage(3);
+                    commonUI.SetCurPage(2);
                     break;
                 
                 case DYUnlockSystemUtils.Equip:

@@ -20,6 +20,13 @@ namespace Game.Tests
             GameRun.Click("NMainUi(Clone)/m_StargGame");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
             Assert.Equal("Weapon level", GameRun.TextAt("PrewarTipsUI(Clone)/m_PowerUp(Clone)/m_descTxt"));
+            // Its go leads to the weapon tab (DYJumpPage 10002) and closes the panel.
+            GameRun.Click("PrewarTipsUI(Clone)/m_PowerUp(Clone)/m_btnNode");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponUI(Clone)"), 5));
+            Assert.False(GameRun.PanelOpen("PrewarTipsUI(Clone)"));
+            game.OpenTab("m_combat", "NMainUi(Clone)");
+            GameRun.Click("NMainUi(Clone)/m_StargGame");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
             GameRun.Click("PrewarTipsUI(Clone)/m_btn_start");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleUI(Clone)"), 10));
             Assert.False(GameRun.PanelOpen("BattleUI(Clone)/m_BossHpNode"));

@@ -101,9 +101,10 @@ namespace Game.Tests
             Assert.Equal("1/1", rows["Level up a weapon"].txt_Num.text.text);
 
             // The battle quest's go button starts the next pass (DYJumpPage 10001, the Skip case):
-            // the second pass first offers its pre-battle panel.
+            // the second pass first offers its pre-battle panel, and the quest pop-up is closed.
             Assert.True(ClickDispatcher.Click(rows["Battle for 1 minute"].btn_go.gameObject));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("PrewarTipsUI(Clone)"), 5));
+            Assert.False(GameRun.PanelOpen("DailyQuestsUI(Clone)"));
         }
 
         [Fact]
