@@ -404,7 +404,8 @@ namespace UnityEngine
         /// &lt;AssetsDir&gt;/Prefabs/&lt;key without extension&gt;.json names them:
         /// {"parts": [{"path": "child/path" ("" = the root), "components": [{"type": "CircleCollider2D",
         /// "values": {"isTrigger": true, "radius": 0.3}}]}]}; "active": false on a part holds it hidden, as the
-        /// prefab does where the code shows it only for some rows or moments. Missing children are made as
+        /// prefab does where the code shows it only for some rows or moments; "parent": "a/b" moves it into
+        /// that part, where the prefab holds it inside a part the code shows and hides. Missing children are made as
         /// placeholder children.</summary>
         static void AddParts(GameObject go, string key)
         {
@@ -415,6 +416,7 @@ namespace UnityEngine
             {
                 GameObject node = go.m_Transform.Find(part.GetProperty("path").GetString()).m_GameObject;
                 if (part.TryGetProperty("active", out JsonElement active)) node.SetActive(active.GetBoolean());
+                if (part.TryGetProperty("parent", out JsonElement parent)) node.m_Transform.SetParent(go.m_Transform.Find(parent.GetString()), false);
                 if (!part.TryGetProperty("components", out JsonElement comps)) continue;
                 foreach (JsonElement comp in comps.EnumerateArray())
                 {
