@@ -61,11 +61,12 @@ namespace Game.Tests
                 // One roll: a die goes, the piece moves 1 to 6 squares along the board and the
                 // square it lands on pays its level-1 reward.
                 double gold0 = Items.GetItemCount(Gold), diamonds0 = Items.GetItemCount(Diamond);
+                Random.InitState(1); // the die shows 2: square 3, once a type 0 square that never ended the throw
                 GameRun.Click("FlyingChessUI(Clone)/m_OnceBtn");
                 Assert.Equal(cycle.Initialitme[1] - 1, Items.GetItemCount(Dice));
                 Assert.Equal(1, Chess.GetCount());
                 landed = Chess.GetNowLattice();
-                Assert.InRange(landed, 2, 7);
+                Assert.Equal(3, landed);
                 Assert.Equal(Enumerable.Range(2, landed - 1), Chess.FlyingChessPassGrids.Select(g => g.Grid));
                 var square = Global.gApp.gGameData.FlyChessItem.Get(landed);
                 int rewardId = (int)square.lv1Reward[0];
@@ -89,6 +90,10 @@ namespace Game.Tests
                 Assert.Equal(1, Chess.GetCount());
                 Assert.True(game.RunUntil(() => Start.Boot.Screen().Contains("Not enough dice"), 5));
                 game.Run(0.2);
+
+                // The throw has ended: the back tap closes the board.
+                GameRun.Click("FlyingChessUI(Clone)/m_btn_back");
+                Assert.True(game.RunUntil(() => !GameRun.PanelOpen("FlyingChessUI(Clone)"), 5));
             }
 
             // Saved: the next start puts the piece back on the landed square.
@@ -116,6 +121,7 @@ namespace Game.Tests
                 Assert.True(GameRun.PanelOpen("QuestChangeUI(Clone)/m_BtnNode"));
                 GameRun.Click("QuestChangeUI(Clone)/m_Exchange");
                 Assert.True(GameRun.PanelOpen("QuestChangeUI(Clone)/m_ExchangeNode"));
+                Assert.DoesNotContain(Object.FindObjectsOfType<QuestChangeUI_task>(), t => t.gameObject.activeInHierarchy);
 
                 var goldOffer = Global.gApp.gGameData.Event_ExchangeItem.Get(1);
                 var gemOffer = Global.gApp.gGameData.Event_ExchangeItem.Get(2);

@@ -75,6 +75,11 @@ namespace Game.Tests
             Assert.False(GameRun.PanelOpen("GetNewWPUI(Clone)"));
             GameRun.Click("CommonGetItemUI(Clone)/m_CloseBtn");
             Assert.True(game.RunUntil(() => !GameRun.PanelOpen("DrawEquipResultUI(Clone)"), 5));
+
+            // The preview lists the pieces the draw gives; the first is selected and named.
+            GameRun.Click(node + "/m_btn_preview");
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentDetailUI(Clone)"), 5));
+            Assert.Equal("Leather gloves", GameRun.TextAt("EquipmentDetailUI(Clone)/m_equ_name"));
         }
     }
 }
