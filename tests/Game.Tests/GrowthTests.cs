@@ -10,7 +10,7 @@ namespace Game.Tests
     /// <summary>Growth: the weapon's rank-up with chips and the campsite's talents.</summary>
     public class GrowthTests
     {
-        const int Chip = 2101, MainHall = 1, Gloves = 12001;
+        const int Chip = 2101, MainHall = 1, Gloves = 12001, Gold = 7001;
 
         static DYWeaponMgr Weapons => Global.gApp.gSystemMgr.gWeaponMgr;
         static DYCampsiteMgr Camp => Global.gApp.gSystemMgr.gCampsiteMgr;
@@ -49,6 +49,14 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("WeaponRankUpResultUI(Clone)"), 5));
                 Assert.Equal(Weapons.GetWeaponAtk(cfg, 2, weapon.Lv), Weapons.GetWeaponAndQuaAtk(Weapons.GetItemById(weaponId)));
                 Global.gApp.gUiMgr.CloseUI(DYUICfg.WeaponRankUpResultUI);
+
+                // Levelled with the card's button past the old cap of 10, for the rows' gold.
+                int lv = Weapons.GetItemById(weaponId).Lv;
+                SetItem(Gold, Enumerable.Range(lv, 11 - lv).Sum(l => Global.gApp.gGameData.WeaponLevel.Get(l).goldCost));
+                for (int l = lv; l <= 10; l++) Assert.True(ClickDispatcher.Click(card.UpBtn.gameObject));
+                Assert.Equal(11, Weapons.GetItemById(weaponId).Lv);
+                Assert.Equal(0, Items.GetItemCount(Gold));
+                Assert.Equal("11/20", card.WeaponLvTxt.text.text);
 
                 // The weapon's info lists what the blue rank brings, from the attribute table,
                 // greyed while the gun is below it.
