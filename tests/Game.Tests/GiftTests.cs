@@ -103,12 +103,12 @@ namespace Game.Tests
             });
             Assert.Equal(diamonds + card.reward, Items.GetItemCount(Diamond));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("MonthCardUi(Clone)/m_DiamondReceiveBtn"), 5));
-            Assert.Equal("Claim", GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtnText"));
+            Assert.Equal("Claim", GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtn/m_DiamondReceiveBtnText"));
 
             // Today's reward once.
             GameRun.Click("MonthCardUi(Clone)/m_DiamondReceiveBtn");
             Assert.Equal(diamonds + card.reward + card.dailyreward, Items.GetItemCount(Diamond));
-            Assert.True(game.RunUntil(() => GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtnText") == "Claimed today", 5));
+            Assert.True(game.RunUntil(() => GameRun.TextAt("MonthCardUi(Clone)/m_DiamondReceiveBtn/m_DiamondReceiveBtnText") == "Claimed today", 5));
             GameRun.Click("MonthCardUi(Clone)/m_DiamondReceiveBtn");
             Assert.Equal(diamonds + card.reward + card.dailyreward, Items.GetItemCount(Diamond));
         }

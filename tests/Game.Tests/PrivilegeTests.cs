@@ -28,8 +28,8 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen(Offline), 5));
             GameRun.Click(Offline + "/m_FastRewardsBtn");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen(Offline + "/m_FastRewardsNode"), 5));
-            Assert.False(GameRun.PanelOpen(Offline + "/m_freetBtn"));
-            GameRun.Click(Offline + "/m_fastClose");
+            Assert.False(GameRun.PanelOpen(Offline + "/m_FastRewardsNode/m_freetBtn"));
+            GameRun.Click(Offline + "/m_FastRewardsNode/m_fastClose");
 
             // The card bought (paid by the test's own word) from the panel's card banner.
             GameRun.Click(Offline + "/m_monthlycard");
@@ -44,18 +44,18 @@ namespace Game.Tests
 
             // Now the perk's free uses are there; each one pays the quick-idle rewards.
             GameRun.Click(Offline + "/m_FastRewardsBtn");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen(Offline + "/m_freetBtn"), 5));
-            Assert.Equal($"Free ({freeUses})", GameRun.TextAt(Offline + "/m_freetBtnText"));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen(Offline + "/m_FastRewardsNode/m_freetBtn"), 5));
+            Assert.Equal($"Free ({freeUses})", GameRun.TextAt(Offline + "/m_FastRewardsNode/m_freetBtn/m_freetBtnText"));
             for (int used = 1; used <= freeUses; used++)
             {
                 double gold = items.GetItemCount(Gold);
-                GameRun.Click(Offline + "/m_freetBtn");
+                GameRun.Click(Offline + "/m_FastRewardsNode/m_freetBtn");
                 game.Run(0.3);
                 Assert.True(items.GetItemCount(Gold) > gold);
                 Assert.Equal(used, activity.GetLocalData().m_FastFreeCount);
             }
             // Today's free uses spent: the free button goes, the count holds.
-            Assert.False(GameRun.PanelOpen(Offline + "/m_freetBtn"));
+            Assert.False(GameRun.PanelOpen(Offline + "/m_FastRewardsNode/m_freetBtn"));
             Assert.Equal(freeUses, activity.GetLocalData().m_FastFreeCount);
         }
 

@@ -41,12 +41,12 @@ namespace Game.Tests
             GameRun.Click("CommonUI(Clone)/m_skill/icon");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_btn_robot"), 5));
             GameRun.Click("EquipmentUI(Clone)/m_btn_robot");
-            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_petitem(Clone)"), 5));
+            Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)/m_robot_view/m_petitem(Clone)"), 5));
         }
 
         static void OpenDetailFromTheList(GameRun game)
         {
-            GameRun.Click("EquipmentUI(Clone)/m_petitem(Clone)/m_icon_root/ItemIconNode(Clone)/m_ItemBg");
+            GameRun.Click("EquipmentUI(Clone)/m_robot_view/m_petitem(Clone)/m_icon_root/ItemIconNode(Clone)/m_ItemBg");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)"), 5));
         }
 
@@ -58,7 +58,7 @@ namespace Game.Tests
             using (var game = GameRun.BootToMainPanel(dir))
             {
                 OwnRobotAndOpenTheList(game, true);
-                Assert.Equal("0/30", GameRun.TextAt("EquipmentUI(Clone)/m_petitem(Clone)/m_shrednum"));
+                Assert.Equal("0/30", GameRun.TextAt("EquipmentUI(Clone)/m_robot_view/m_petitem(Clone)/m_shrednum"));
                 OpenDetailFromTheList(game);
                 // Rank 3 is plain blue: no stars after the name.
                 Assert.Equal("Magnet Robot", GameRun.TextAt("RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/m_txt_itemName"));
@@ -68,7 +68,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => !GameRun.PanelOpen("RobotDetailUI(Clone)"), 5));
                 Assert.Equal(0, Robot.GetSlotIndex());
                 Assert.Equal(new[] { RobotId }, Global.gApp.gSystemMgr.gRobotMgr.GetCombatRobots().Select(r => r.GetRobotId()));
-                Assert.True(GameRun.PanelOpen("EquipmentUI(Clone)/m_petitem(Clone)/m_txt_inbattle"));
+                Assert.True(GameRun.PanelOpen("EquipmentUI(Clone)/m_robot_view/m_petitem(Clone)/m_txt_inbattle"));
 
                 // The slot opens the same panel; a level-up costs the gold of DYPetLevel's row for level 1.
                 GameRun.Click("EquipmentUI(Clone)/m_robot_1_root/m_robot_icon(Clone)/m_robot_icon1");

@@ -292,11 +292,13 @@ namespace UnityEngine
             }
             // a placeholder sits inside the engine parts a prefab made for the code would hold around
             // it (a list cell in its scroll view and layout): a missing one is answered on its
-            // placeholder parent, or on itself at the prefab's root
-            if (isPlaceholder && Placeholders.IsStandIn(type) && (includeInactive || activeInHierarchy))
+            // placeholder parent (found while that parent is active, as a hidden template's is), or
+            // on itself at the prefab's root
+            if (isPlaceholder && Placeholders.IsStandIn(type))
             {
                 Transform p = m_Transform.m_Parent;
-                return (p != null && p.m_GameObject.isPlaceholder ? p.m_GameObject : this).PlaceholderAnswer(type);
+                GameObject holder = p != null && p.m_GameObject.isPlaceholder ? p.m_GameObject : this;
+                if (includeInactive || holder.activeInHierarchy) return holder.PlaceholderAnswer(type);
             }
             return null;
         }
