@@ -82,7 +82,7 @@ namespace Game.Tests
                 game.Run(0.2);
                 string view = "RobotDetailUI(Clone)/m_PanelRoot/RobotLevelUp(Clone)/";
                 Assert.Equal($"2/{Global.gApp.gGameData.PetRank.Get(Robot.GetRank()).LvLimit}", GameRun.TextAt(view + "m_property(Clone)/m_additionNew"));
-                Assert.Equal($"{gold}/{levels.Get(2).goldCost}", GameRun.TextAt(view + "m_item(Clone)/m_itemNum"));
+                Assert.Equal($"{gold}/{levels.Get(2).goldCost}", GameRun.TextAt(view + "m_lvupitem/m_item(Clone)/m_itemNum"));
                 game.Run(0.2); // the managers write their saves on the next frames
             }
 
