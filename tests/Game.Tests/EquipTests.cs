@@ -42,7 +42,7 @@ namespace Game.Tests
                 ClickIcon(UnityEngine.Object.FindObjectsOfType<EquipmentUI_equip_item>().First(t => t.gameObject.activeInHierarchy));
                 Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentDetailUI(Clone)"), 5));
                 Assert.Equal(rank1.weaponProperty.ToString(), GameRun.TextAt("EquipmentDetailUI(Clone)/m_equ_attr"));
-                GameRun.Click("EquipmentDetailUI(Clone)/m_btn_goEquip");
+                GameRun.Click("EquipmentDetailUI(Clone)/m_command/m_btn_goEquip");
                 game.Run(0.2);
                 Assert.False(GameRun.PanelOpen("EquipmentDetailUI(Clone)"));
                 var worn = Equips.GetEquipByPos(1);

@@ -164,7 +164,7 @@ namespace Game.Tests
                 Assert.True(again.RunUntil(() => GameRun.PanelOpen("EquipmentDetailUI(Clone)"), 5));
                 Assert.Equal("Campsite talent: equipment attributes +5%", GameRun.TextAt("EquipmentDetailUI(Clone)/m_txt_skill"));
                 Assert.True(GameRun.PanelOpen("EquipmentDetailUI(Clone)/m_att_campskill"));
-                GameRun.Click("EquipmentDetailUI(Clone)/m_btn_goEquip");
+                GameRun.Click("EquipmentDetailUI(Clone)/m_command/m_btn_goEquip");
                 again.Run(0.2);
                 double piece = Global.gApp.gGameData.EquipRankData.Get(1).weaponProperty;
                 Assert.Equal(atk0 + piece * 1.05, Attack, 3);
