@@ -118,7 +118,7 @@ namespace Game.Tests
             var battle = Global.gApp.CurBattleScene;
             Assert.Equal(season.GetRankItemBySeasonIdAndRankTag(1, season.GetLocalData().CurRankTag).passId, battle.PassInfo.PassId);
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleUI(Clone)/m_img_rules"), 5));
-            GameRun.Click("BattleUI(Clone)/m_rulesClose");
+            GameRun.Click("BattleUI(Clone)/m_img_rules/m_rulesClose");
             ETCInput.SetAxis("Vertical", 1f);
             try
             {

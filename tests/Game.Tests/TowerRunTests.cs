@@ -16,13 +16,13 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("TDPvpRankUI(Clone)"), 10));
             Start.Boot.Command("click TDPvpRankUI(Clone)/m_Btn_play");
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("BattleUI(Clone)/m_img_rules"), 10));
-            Start.Boot.Command("click BattleUI(Clone)/m_rulesClose");
+            Start.Boot.Command("click BattleUI(Clone)/m_img_rules/m_rulesClose");
             Start.Boot.Command("axis 0 1");
             try
             {
                 // The player runs out of the first room into the chariot room (DYRoom 5) and gets
                 // into its car: the panel turns to the car's score and progress.
-                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_CarProgressNode", 10));
+                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_PvpNode/m_CarProgressNode", 10));
                 var map = Global.gApp.CurBattleScene.ShockMapMgr;
                 Assert.Equal(DYRoomPlayType.Chariot, map.GetCurPlayType());
 
@@ -32,7 +32,7 @@ namespace Game.Tests
                 game.Run(1.5);
                 Assert.True(map.GetDistance() > distance + 10);
                 Assert.True(camera.position.y > cameraY + 10);
-                Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("BattleUI(Clone)/m_txt_carScore"));
+                Assert.Equal(map.GetDistance() + "m", GameRun.TextAt("BattleUI(Clone)/m_PvpNode/m_txt_carScore"));
 
                 // The car enters the next room, where the hero gets off and runs on with the camera
                 // on it again; the room before the car's, left behind, is freed.
@@ -47,7 +47,7 @@ namespace Game.Tests
 
                 // The hero enters the room after it, the group's next lap builds that first room again,
                 // and its chariot room the shared car, at rest: the hero gets into it, rides and gets off.
-                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_CarProgressNode", 25));
+                Assert.True(game.PlayTheBattle("BattleUI(Clone)/m_PvpNode/m_CarProgressNode", 25));
                 Assert.NotNull(Start.Boot.Find("Room2/RoomData2(Clone)"));
                 Assert.True(game.RunUntil(() => !hero.IsInCarState(), 5));
                 Assert.Equal(DYRoomPlayType.Normal, map.GetCurPlayType());
