@@ -176,7 +176,7 @@ namespace Game.Tests
                 Assert.Equal(gold, Items.GetItemCount(Gold));
                 Assert.Equal(diamonds, Items.GetItemCount(Diamond));
                 // When the wheel stops, the drawn prize is laid out on the reward panel.
-                Assert.True(game.RunUntil(() => RewardsShown("m_commonContent") + RewardsShown("m_winContent") == 1, 10));
+                Assert.True(game.RunUntil(() => RewardsShown("m_commonRewards/m_commonContent") + RewardsShown("m_winBig/m_winContent") == 1, 10));
                 game.Run(0.2);
             }
 
