@@ -46,7 +46,7 @@ public class CharaPosition : MonoBehaviour
         
         // The w component packs ShadowEdgeSoft into _CharaPosition.
         CharaPos = new Vector4(TargetChara.position.x, TargetChara.position.y, TargetChara.position.z, ShadowEdgeSoft);
-        Shader.DisableKeyword("CHARA_SHADOW_ON");
+        Shader.EnableKeyword("CHARA_SHADOW_ON");
 
         Shader.SetGlobalFloat("_ShadowMaxDistance", ShadowMaxDistance);
         Shader.SetGlobalColor("_ShadowColor", ShadowColor);
