@@ -200,7 +200,7 @@ public class DYCampsiteDTO : DYBaseDTO
         if (CampsiteADData != null)
         {
             CampsiteADData.Clear();
-            CampsiteFreeADData.Clear();
+            CampsiteFreeADData?.Clear();
         }
     }
 }
