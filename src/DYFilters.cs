@@ -190,7 +190,7 @@ public class DYItemFilter : DYBaseFilter
 
     public override void GenerateQuestRenderInfo(float[] condition, float[] param, CommonQuestData commonQuestData)
     {
-        commonQuestData.CurCount = Global.gApp.gSystemMgr.gPassMgr.GetMainPassIndex();
+        commonQuestData.CurCount = Global.gApp.gGameItemFactory.GetItemCount(EZMath.IDFloatToInt(condition[1]));
         commonQuestData.DstCount = EZMath.IDFloatToInt(condition[2]);
         commonQuestData.Progress = commonQuestData.CurCount/commonQuestData.DstCount;
     }
