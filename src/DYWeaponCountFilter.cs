@@ -15,11 +15,7 @@ public class DYWeaponCountFilter : DYBaseFilter
     public override void GenerateQuestRenderInfo(float[] condition, float[] param, CommonQuestData commonQuestData)
     {
         var tmpCurCount = 0;
-        var tmpItem = Global.gApp.gSystemMgr.gWeaponMgr.GetItemById(condition[1].IDFloatToInt());
-        if(tmpItem != null)
-        {
-            tmpCurCount = tmpItem.Lv;
-        }
+        tmpCurCount = (int)Global.gApp.gSystemMgr.gWeaponMgr.GetOpenWeaponCount();
 
         commonQuestData.CurCount = tmpCurCount;
         commonQuestData.DstCount = condition[1].IDFloatToInt();
@@ -32,7 +28,7 @@ public class DYWeaponCountFilter : DYBaseFilter
         var tips = Global.gApp.gGameData.GetTipsInCurLanguage(tipsId);
         var tmpItem = Global.gApp.gGameData.WeaponData.Get(condition[1].IDFloatToInt());
 
-        return string.Format(tips, Global.gApp.gGameData.GetTipsInCurLanguage(tmpItem.name), condition[1].IDFloatToInt());
+        return string.Format(tips, tmpItem != null ? Global.gApp.gGameData.GetTipsInCurLanguage(tmpItem.name) : string.Empty, condition[1].IDFloatToInt());
     }
     public override string GetUnFinishTips(float[] condition)
     {
