@@ -89,6 +89,11 @@ public class ExcelDataCheck
             for (int j = 0; j < pass.waveID.Length; j++)
             {
                 DYWaveCfgItem wave = waveData.Get(pass.waveID[j]);
+                if (wave == null)
+                {
+                    Debug.LogError("DYPass ID " + pass.id + " DYWaveCfg ID " + pass.waveID[j] + "不存在。");
+                    continue;
+                }
                 for (int m = 0; m < wave.enemyID.Length; m++)
                 {
                     DYMonsterItem monster = monsterData.Get(wave.enemyID[m]);
@@ -536,6 +541,7 @@ public class ExcelDataCheck
 	static readonly List<string> _errs = new List<string>();
 	static void ExcelCheckExtend()
 	{
+        _errs.Clear();
         // Every public field of TipsId is read as a static int. An instance field or a field of
         // another type makes GetValue or the cast throw.
         var fs = typeof(TipsId).GetFields();
