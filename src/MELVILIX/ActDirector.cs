@@ -30,7 +30,7 @@ namespace MELVILIX
             foreach (ActHandler act in _handlers)
             {
                 // A handler starts when this tick's step crosses its time. If one tick crosses two
-                // times, only the earlier handler starts, because of the break, and the later one
+                // times, only the earlier handler starts, because of the return, and the later one
                 // is skipped.
                 if (preTimer <= act.triggerSec && _timer >= act.triggerSec)
                 {
@@ -48,7 +48,7 @@ namespace MELVILIX
                     
                     _timerTick = 0;
                     _actNow = act;
-                    break;
+                    return;
                 }
             }
             if (_actNow != null)
