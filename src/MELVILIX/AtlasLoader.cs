@@ -33,7 +33,7 @@ namespace MELVILIX
             else
             {
                 String atlasPath = DYUICfg.AtlasPath; 
-                SpriteAtlas atlas = Global.gApp.gResMgr.LoadAssets<SpriteAtlas>(atlasPath, ResMgr.ResType.SpriteAtlas);
+                SpriteAtlas atlas = Resources.Load<SpriteAtlas>(atlasPath);
                 if (atlas != null)
                 {
                     callback(atlas);
