@@ -520,6 +520,7 @@ namespace MELVILIX {
             }
             else {
                 if (m_AllPropArrowPoints.ContainsKey(propGuid)) {
+                    PropArrowPoint.CacheInstance(m_AllPropArrowPoints[propGuid]);
                     m_AllPropArrowPoints.Remove(propGuid);
                 }
             }
