@@ -115,10 +115,10 @@ namespace MELVILIX
             // Moves the origin to the screen centre, which the position and angle use.
             result.x -= width / 2;
             result.y -= height / 2;
-            // Pulls 95 pixels inward on each axis. On a 1920-wide screen, x 0 becomes -960 and
-            // then -865.
-            result.x += result.x < 0 ? 95 : -95;
-            result.y += result.y < 0 ? 95 : -95;
+            // Pulls up to 95 pixels inward on each axis, never past the centre. On a 1920-wide
+            // screen, x 0 becomes -960 and then -865.
+            result.x = result.x < 0 ? Mathf.Min(result.x + 95, 0) : Mathf.Max(result.x - 95, 0);
+            result.y = result.y < 0 ? Mathf.Min(result.y + 95, 0) : Mathf.Max(result.y - 95, 0);
             return result;
         }
     }
