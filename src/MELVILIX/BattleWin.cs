@@ -408,8 +408,11 @@ namespace MELVILIX
             AddItem();
             UpdateMonthlycardUi();
 
+            m_Btn2.button.onClick.RemoveListener(OnOne);
             m_Btn2.button.onClick.AddListener(OnOne);
+            m_Btn1.button.onClick.RemoveListener(OnAdDouble);
             m_Btn1.button.onClick.AddListener(OnAdDouble);
+            m_monthlycard.button.onClick.RemoveListener(OnMonthlycard);
             m_monthlycard.button.onClick.AddListener(OnMonthlycard);
             InitPiggyBank();
 
@@ -639,6 +642,7 @@ namespace MELVILIX
             _iconNode.SetShowDetails(true);
             // The extra marker shows only for rewards whose source is 1.
             m_Campsiteskill.SetActive(reward.GetSrc() == 1);
+            m_double_node.SetActive(false);
         }
 
         /// <summary>
