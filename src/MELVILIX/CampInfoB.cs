@@ -493,7 +493,7 @@ namespace MELVILIX
         {
             if (m_CurShowIndex > m_CiTiaoList.Count - m_MaxCurShowIndex)
             {
-                m_CurShowIndex = m_CiTiaoList.Count - m_MaxCurShowIndex;
+                m_CurShowIndex = Mathf.Max(0, m_CiTiaoList.Count - m_MaxCurShowIndex);
             }
             LayoutRebuilder.ForceRebuildLayoutImmediate(m_Content.rectTransform);
             float x = -(citiaoNode.rectTransform.rect.width + m_Content.gameObject.GetComponent<HorizontalLayoutGroup>().spacing) * m_CurShowIndex;
