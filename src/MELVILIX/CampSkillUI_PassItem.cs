@@ -117,7 +117,7 @@ namespace MELVILIX
             m_img_lock.gameObject.SetActive(curLv < m_Lv);
             m_img_now.gameObject.SetActive(curLv == m_Lv);
             m_img_lineOK.gameObject.SetActive(curLv >= m_Lv);
-            for (int i = 0; i < m_AllSkillNode.Count; i++)
+            for (int i = 0; m_AllSkillNode != null && i < m_AllSkillNode.Count; i++)
             {
                 m_AllSkillNode[i].OnUpdate();
             }
