@@ -432,9 +432,8 @@ namespace MELVILIX
             ChallengeContent.CacheInstanceList();
             foreach (var item in m_ChallengeContentMonster)
             {
-                // Placed right after the template, not appended, so these lines appear in reverse
-                // list order.
-                ChallengeContent.GetInstance().OnShow(item);
+                // Appended in list order, like the hero lines.
+                ChallengeContent.GetInstance(true).OnShow(item);
             }
         }
 
