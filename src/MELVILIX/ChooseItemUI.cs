@@ -46,6 +46,7 @@ namespace MELVILIX
 		public void InitData(int itemID, Action<DYItemDTO> action)
 		{
 			m_Action = action;
+			m_Reward = null;
 			DYItemItem itemItem = Global.gApp.gGameData.ItemDataN.Get(itemID);
 			if (itemItem.showtype == DYItemTypeConstVal.OptionalBox)
 			{
