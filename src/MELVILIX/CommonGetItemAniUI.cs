@@ -121,8 +121,8 @@ namespace MELVILIX
                 var info = itemData.Key;
                 var rt = itemData.Value;
                 int menutype = ChangeItemTypeToCommonMenuType(info.showtype);
-                var commonRt = m_CommonMenus[menutype];
-                var dePos = commonRt.position;
+                RectTransform commonRt;
+                var dePos = m_CommonMenus.TryGetValue(menutype, out commonRt) ? commonRt.position : rt.position;
                 // Only the button's x and y are the target; z is flattened to 0.
                 Vector3 targetPos = new Vector3(dePos.x, dePos.y, 0);
                 float time = 0.8f;
