@@ -149,8 +149,8 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Keyed by item config, so each config may appear only once; Dictionary.Add throws on a
-        /// duplicate key.
+        /// Keyed by item config, so each config appears only once; a later tile with the same
+        /// config replaces the earlier one.
         /// </summary>
         private Dictionary<DYItemItem, RectTransform> GetItemAniGos()
         {
@@ -164,7 +164,7 @@ namespace MELVILIX
                     RectTransform rt = item.BG.rectTransform;
                     if (rt != null)
                     {
-                        getItemAniGos.Add(item.itemCfg, rt);
+                        getItemAniGos[item.itemCfg] = rt;
                     }
                 }
             }
