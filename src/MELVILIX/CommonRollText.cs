@@ -48,7 +48,7 @@ namespace MELVILIX
             m_CurValue = m_StartValue;
             // Example: duration 0.5 at targetFrameRate 60 gives 30 ticks, one every 0.0167 s;
             // rolling 0 to 300 then steps by 10 per tick.
-            m_FramesCount = (int)(duration * UnityEngine.Application.targetFrameRate);
+            m_FramesCount = System.Math.Max(1, (int)(duration * UnityEngine.Application.targetFrameRate));
             m_Interval = m_Duration / m_FramesCount;
             m_StepValue = (endValue - startValue) / m_FramesCount;
 
