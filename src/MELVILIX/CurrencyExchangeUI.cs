@@ -188,6 +188,7 @@ namespace MELVILIX
             // them.
             m_BehaviorType = 7;
             m_DiamondCount = 0;
+            m_SucceedAction = null;
 
             m_RewardItems = new List<CurrencyExchangeUI_AwardItem>();
             m_ExchangeItems = new List<ExchangeItem>();
