@@ -36,7 +36,7 @@ namespace MELVILIX
                 m_InShadowView = value;
                 if (AIAnim != null)
                 {
-                    AIAnim.ShadowViewStateChanged(true);
+                    AIAnim.ShadowViewStateChanged(value);
                 }
             }
         }
