@@ -62,9 +62,13 @@ namespace MELVILIX
 			{
 				m_UIName = name;
 				m_UiInfo = info;
-				// When the name is missing, TryGetValue sets m_UiInfo to null, so the passed info
-				// is discarded and no touch mask is created.
-				if (DYUICfg.gUIInfo.TryGetValue(name, out m_UiInfo))
+				// When the name is missing, the passed info is kept and the touch mask is still created.
+				WndUICfg cfgInfo;
+				if (DYUICfg.gUIInfo.TryGetValue(name, out cfgInfo))
+				{
+					m_UiInfo = cfgInfo;
+				}
+				if (m_UiInfo != null)
 				{
                     CreateTouchMask();
 				}
