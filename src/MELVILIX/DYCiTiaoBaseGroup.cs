@@ -122,6 +122,11 @@ namespace MELVILIX
             ciTiaoItemData.Used = true;
            
             DYBattleCiTiaoBaseItem citiaoItem = DYCiTiaoFactory.GetCiTiaoItem(ciTiaoItemData.CitiaoItem);
+            if (citiaoItem == null)
+            {
+                ciTiaoItemData.Used = false;
+                return null;
+            }
             UsingCiTiao.ZMWave_Add(citiaoItem);
             // The item joins UsingCiTiao before Init runs.
             citiaoItem.Init(this, ciTiaoItemData);
