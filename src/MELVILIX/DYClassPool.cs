@@ -59,7 +59,7 @@ namespace MELVILIX
             if (prop == null)
                 return;
             // Objects this pool did not create are ignored.
-            if (!m_AllPools.Contains(prop))
+            if (!m_AllPools.Contains(prop) || m_UsablePool.Contains(prop))
                 return;
             prop.DeSpawn();
             m_UsablePool.Push(prop);
