@@ -71,6 +71,7 @@ namespace MELVILIX
                 {
                     // The clip name is read once so every Play restarts the same clip from 0. The
                     // animator needs a clip on layer 0 or this indexing throws.
+                    m_Animator.Update(0f);
                     var clipInfo = m_Animator.GetCurrentAnimatorClipInfo(0)[0];
                     m_AnimName = clipInfo.clip.name;
                 }

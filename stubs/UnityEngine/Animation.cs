@@ -115,6 +115,9 @@ namespace UnityEngine
         }
 
         public bool IsInTransition(int layerIndex) => false;
+
+        /// <summary>Evaluates the animator now, advancing its state by deltaTime (0: evaluate only).</summary>
+        public void Update(float deltaTime) => m_StateStart -= deltaTime;
     }
 
     public enum PlayMode
