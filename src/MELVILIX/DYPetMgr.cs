@@ -116,7 +116,7 @@ namespace MELVILIX
                 var petRadian = avgRadianStep * index;
                 tsf.localPosition = new Vector3(petItem.followRadius * Mathf.Cos(petRadian),
                     petItem.followRadius * Mathf.Sin(petRadian), 0);
-                tsf.localEulerAngles = new Vector3(0, 0, petRadian + 90);
+                tsf.localEulerAngles = new Vector3(0, 0, petRadian * Mathf.Rad2Deg + 90);
                 ++index;
             }
         }
@@ -213,6 +213,10 @@ namespace MELVILIX
         {
             basePet.DDestroy();
             m_AllPet.ZMWave_Remove(basePet.RobotInfo.GetRobotId());
+            if (m_CommonLockGo.Remove(basePet.RobotInfo.GetRobotId()))
+            {
+                AroundDistribution();
+            }
         }
 
         public DYBasePet GetPet(int petId)
