@@ -401,8 +401,9 @@ namespace MELVILIX
         private DYLockObj GetHeroLookRangeTarget(DYLockObj lockAi, bool eliteOrBossFirst = false)
         {
             var targetList = Global.gApp.CurBattleScene.PlayerMgr.AISearchUtils.GetRangeAI();
+            DYLockObj keptNormal = null;
             // A live previous lock that is still in range is kept. With elite priority, a previous
-            // normal target is dropped so an elite or boss can be looked for.
+            // normal target is kept only when no elite or boss is in range.
             if (lockAi != null && lockAi.Live)
             {
                 foreach (DYLockObj item in targetList)
@@ -419,6 +420,7 @@ namespace MELVILIX
                                 {
                                     return lockAi;
                                 }
+                                keptNormal = lockAi;
                             }
                             else
                             {
@@ -458,6 +460,11 @@ namespace MELVILIX
                 {
                     return target;
                 }
+            }
+
+            if (keptNormal != null)
+            {
+                return keptNormal;
             }
 
             if (targetList.Count <= 0)
