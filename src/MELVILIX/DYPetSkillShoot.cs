@@ -71,6 +71,7 @@ namespace MELVILIX
         protected override void OnExitSkill(float dt)
         {
             mPetBase.SetMoveEnable(true);
+            mPetBase.SetFollow(true);
         }
     }
 }
