@@ -76,6 +76,7 @@ namespace MELVILIX
                 Global.gApp.CurBattleScene.EffectCacheMgr.GetEffectNode(3200001, m_ShadowHeroPlayer.transform.position);
                 m_ShadowHeroPlayer.DDestroy();
                 m_ShadowHeroPlayer = null;
+                Global.gApp.CurBattleScene.PlayerMgr.ShadowPlayer = null;
                 return;
             }
             
