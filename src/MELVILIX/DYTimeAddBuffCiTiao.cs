@@ -55,7 +55,7 @@ namespace MELVILIX
             base.RestoreCitiaoData(passCitiaoDTOItem);
             m_CurTime = (float)passCitiaoDTOItem.Param1;
 
-            int triggerTimes = m_MaxAddTimes - EZMath.IDDoubleToInt(passCitiaoDTOItem.Param1);
+            int triggerTimes = m_MaxAddTimes - EZMath.IDDoubleToInt(passCitiaoDTOItem.Param2);
             // TryAddBuff runs once per counted time. A zero or negative count adds nothing.
             for (int i = 0; i < triggerTimes; i++)
             {
