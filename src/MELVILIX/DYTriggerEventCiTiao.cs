@@ -409,6 +409,10 @@ namespace MELVILIX
         //命中敌人时，检查敌人是否存在指定的BUff，如果存在指定BUff，则检查子弹是否命中目标，如果命中目标触发特殊条件
         protected void MonsterOnHitRestrictBuffType(DYAtkBullet bullet, DYAIMonster monster)
         {
+            if (Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer.IsInCarState())
+            {
+                return;
+            }
             int rstBuffType = EZMath.IDDoubleToInt(GetCitiaoTriggerParamByIndex(1));
             int hitType = EZMath.IDDoubleToInt(GetCitiaoTriggerParamByIndex(2));
             // A buff type in param[1] of zero or less turns this trigger off. Otherwise the
