@@ -166,6 +166,7 @@ namespace MELVILIX
                         if (monsterItem == null)
                         {
                             Debug.LogError("EnemyId " + id.ToString() + " does not exist!");
+                            waves.Add(new List<DYMonsterItem>());
                             continue;
                         }
 
