@@ -261,9 +261,12 @@ namespace MELVILIX
 				}
 			}
 
-			// EndPlayerRank is 1-based here. It must be at least 1 and within the loaded ranking,
-			// or the index fails.
-			UpdateMyrankItem(pasgInfo.EndPlayerRank, m_TowerPvpRankMgr.GetLocalData().RankListData[pasgInfo.EndPlayerRank - 1]);
+			// EndPlayerRank is 1-based here. It must be at least 1, and the user's row is only
+			// filled when it lies within the loaded ranking.
+			if(pasgInfo.EndPlayerRank <= m_TowerPvpRankMgr.GetLocalData().RankListData.Count)
+			{
+				UpdateMyrankItem(pasgInfo.EndPlayerRank, m_TowerPvpRankMgr.GetLocalData().RankListData[pasgInfo.EndPlayerRank - 1]);
+			}
 
 			// The rows were just added. The layout must be rebuilt before the content height is
 			// read.
