@@ -215,8 +215,8 @@ namespace MELVILIX
 
             var starCfgNew = Global.gApp.gGameData.WeaponRank.Get(star + 1);
 
-            m_txt_LevelCapOld.text.text = m_WeaponMgr.GetWeaponMaxLvByQuality(RankId.ToQuality(star)).ToString();
-            m_txt_LevelCapNew.text.text = m_WeaponMgr.GetWeaponMaxLvByQuality(RankId.ToQuality(star) + 1).ToString();
+            m_txt_LevelCapOld.text.text = m_WeaponMgr.GetWeaponMaxLvByQuality(star).ToString();
+            m_txt_LevelCapNew.text.text = m_WeaponMgr.GetWeaponMaxLvByQuality(star + 1).ToString();
 
             m_txt_AtkOld.text.text = UiTools.FormateMoney(m_WeaponMgr.GetWeaponAtk(m_WeaponCfg, star, weaponLv));
 
