@@ -159,6 +159,11 @@ namespace MELVILIX
         // 数字动画方法
         private void FlyEffect()
         {
+            if (m_QuestsItem.active / 3 <= 0)
+            {
+                m_DailyQuestsUI.RefreshDynamicBoxProgress(m_QuestsItem.title);
+                return;
+            }
             // The mask added here is removed only in the last marker's final callback.
             m_DailyQuestsUI.AddMask();
             Vector3 lockPos = m_DailyQuestsUI.txt_curValue.rectTransform.position;
