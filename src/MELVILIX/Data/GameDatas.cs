@@ -1353,12 +1353,13 @@ namespace MELVILIX.Data
                     string checkName = nameList[j];
 
                     bool searching = true;
-                    // Every pass either returns true or clears searching, so each forbidden word
-                    // is scanned once.
+                    int start = 0;
+                    // Every pass either returns true, clears searching, or moves start past the
+                    // previous first match and scans again.
                     while (searching)
                     {
                         int first = -1;
-                        int last = -1;
+                        int last = start - 1;
                         bool skip = false;
 
                         for (int x = 0; x < checkName.Length; x++)
@@ -1375,8 +1376,8 @@ namespace MELVILIX.Data
                             }
 
                             // Only the first occurrence after the previous match is tried. A
-                            // later, closer occurrence is not considered, and the scan never
-                            // restarts from a later first character.
+                            // later, closer occurrence is not considered. A failed gap restarts
+                            // the scan from a later first character.
                             var findInName = withoutSpace.IndexOf(currentWord, last + 1, StringComparison.OrdinalIgnoreCase);
                             if (findInName == -1)
                             {
@@ -1390,7 +1391,7 @@ namespace MELVILIX.Data
                             // 2 and 5 fail. The first character may be anywhere in the text.
                             if (x > 0 && findInName - last > filter_deep + 1)
                             {
-                                searching = false;
+                                start = first + 1;
                                 skip = true;
                                 break;
                             }
