@@ -11,8 +11,8 @@ namespace MELVILIX.DataMgr
     public class DYActivityQuestMgr : DYBaseDataMgr<DYActivityQuestDTO>, IActivityMgr
     {
         /// <summary>
-        /// -1 means not yet resolved. Once NowActiveId sets it, this class never clears it, so
-        /// later reads keep the first event id found.
+        /// -1 means not yet resolved. NowActiveId refreshes it from the open event on each read;
+        /// when none is open, the last event id found is kept.
         /// </summary>
         private int m_NowActivityId = -1;
         private int m_DelayTimerId = -1;
@@ -21,7 +21,7 @@ namespace MELVILIX.DataMgr
             get
             {
                 DYEvent_EventListItem event_EventListItem;
-                if (m_NowActivityId == -1 && CheckOpen(out event_EventListItem))
+                if (CheckOpen(out event_EventListItem))
                 {
                     m_NowActivityId = event_EventListItem.id;
                 }
@@ -191,6 +191,7 @@ namespace MELVILIX.DataMgr
 
         private void RegisterDayFresh(float a,bool b)
         {
+            m_IsFirstOpen = false;
             Global.gApp.gSystemMgr.gDayFreshMgr.UnRegister(this.DayFresh);
             Global.gApp.gSystemMgr.gDayFreshMgr.Register(this.DayFresh);
         }
@@ -202,8 +203,8 @@ namespace MELVILIX.DataMgr
             {
                 if (m_GameData.HasActivity(event_EventListItem.id))
                 {
-                    // m_IsFirstOpen is only ever set, never cleared, in this class. While it is
-                    // true, the day refresh adds no login day.
+                    // While m_IsFirstOpen is true, the day refresh adds no login day.
+                    // RegisterDayFresh clears it once the opening day's refresh has passed.
                     if (!m_IsFirstOpen)
                     {
                         this.QuestChange(FilterDataChange.GetNewStruct(DYFilterTypeConstVal.TOTAL_LOGIN_DAYS, 1, 0, 0, 0, 0));
