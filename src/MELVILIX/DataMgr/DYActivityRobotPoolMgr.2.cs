@@ -15,11 +15,14 @@ namespace MELVILIX.DataMgr
             get
             {
                 DYEvent_EventListItem event_EventListItem;
-                // Only a value of -1 is looked up again. Once an id is cached, it stays in use
-                // even after that event closes.
-                if (m_NowActivityId == -1 && CheckOpen(out event_EventListItem))
+                // When a different event of this type is open, its id replaces the cached one and
+                // the cycle row and reward data are loaded again.
+                if (CheckOpen(out event_EventListItem) && event_EventListItem.id != m_NowActivityId)
                 {
                     m_NowActivityId = event_EventListItem.id;
+                    m_RobotUpPoolCycleItem = null;
+                    m_RewardInfoMap = null;
+                    LoadGeneraData();
                 }
                 return m_NowActivityId;
             }
