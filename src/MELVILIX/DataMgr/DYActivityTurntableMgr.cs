@@ -20,9 +20,11 @@ namespace MELVILIX.DataMgr
         {
             get
             {
-                if (m_NowActivityId == -1 && CheckOpen(out DYEvent_EventListItem event_EventListItem))
+                if (CheckOpen(out DYEvent_EventListItem event_EventListItem) && event_EventListItem.id != m_NowActivityId)
                 {
                     m_NowActivityId = event_EventListItem.id;
+                    m_InvalidTurntableItemItems = null;
+                    m_InvalidTurntableCycleItem = null;
                 }
                 return m_NowActivityId;
             }
@@ -175,6 +177,10 @@ namespace MELVILIX.DataMgr
                     Global.gApp.gGameItemFactory.AddItem(DYDropMgr.DropGoldNewItemDTO(turntableItemItem.Reward[0], turntableItemItem.Reward[1], DYBehaviorTypeConstVal.Eevent_Turntable), itemDTOs, false);
                     m_GameData.AddCount(NowActiveId, turntableItemItem.id);
                     CheckReissueCost(turntableItemItem, i, count);
+                    if (turntableItemItem.Type == 3)
+                    {
+                        break;
+                    }
                 }
             }
 
