@@ -1027,9 +1027,21 @@ namespace MELVILIX.DataMgr
         public double GetItemCount(int itemId)
         {
             double count = 0;
+            var temp = GetTempByItemId(itemId);
+            if (temp == null)
+            {
+                return count;
+            }
+
             foreach (List<EquipInfo> list in mEquips.Values)
             {
-                count += list.Count;
+                foreach (EquipInfo equip in list)
+                {
+                    if (equip.GetGroupId() == temp.GetGroupId() && equip.GetRank() == temp.GetRank())
+                    {
+                        count++;
+                    }
+                }
             }
 
             return count;
