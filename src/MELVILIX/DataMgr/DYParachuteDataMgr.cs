@@ -104,7 +104,9 @@ namespace MELVILIX.DataMgr {
             //更新ui
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ParachuteState);
 
-            return this.m_NowItemDTO;
+            var claimedItem = this.m_NowItemDTO;
+            this.m_NowItemDTO = null;
+            return claimedItem;
         }
 
         public DYItemDTO GetNowReawrdData() {
