@@ -91,7 +91,7 @@ namespace MELVILIX.DataMgr {
         }
 
         public int GetMainPassIndex() {
-            if (m_GameData.MainPassId >= 0) {
+            if (m_GameData.MainPassId > 0) {
                 return m_GameData.MainPassId - StartPass;
             }
             return 0;
