@@ -126,9 +126,9 @@ namespace MELVILIX.DataMgr
             var dt = DateTimeUtil.GetMills(DateTime.Now) - m_GameData.GetTime();
             if (dt >= m_RefreshTimeDt)
             {
-                // Example: period 300000, dt 650000 gives multiple 2, so 2 steps are granted and
-                // the 50000 remainder becomes the next wait.
-                var multiple = EZMath.IDDoubleToInt(Math.Floor(dt/m_RefreshTimeDt));
+                // Example: period 300000, dt 650000 gives multiple 3, so 3 steps are granted and
+                // the 250000 left of the current period becomes the next wait.
+                var multiple = EZMath.IDDoubleToInt(Math.Floor(dt/m_RefreshTimeDt)) + 1;
                 multiple = multiple == 0 ? 1 : multiple;
                 var physicalPower = multiple * m_PhysicalPowerCount;
                 // When the grant would reach the limit, top up exactly to the limit;
@@ -141,15 +141,12 @@ namespace MELVILIX.DataMgr
                 {
                     AddPhysicalPower(physicalPower);
                     var lastDt = dt%m_RefreshTimeDt;
-                    if (lastDt > 0)
-                    {
-                        TimeRefresh(lastDt);
-                    }
+                    TimeRefresh(m_RefreshTimeDt - lastDt);
                 }
             }
             else
             {
-                // Less than one period late: grant one step and schedule a full period.
+                // Less than one period late: grant one step and schedule the rest of the period.
                 if (!NotPhysicalPowerLimit(m_GameData.GetNowPhysicalPower() + m_PhysicalPowerCount))
                 {
                     AddPhysicalPower(PhysicalPowerLimit - m_GameData.GetNowPhysicalPower());
@@ -157,7 +154,7 @@ namespace MELVILIX.DataMgr
                 else
                 {
                     AddPhysicalPower(m_PhysicalPowerCount);
-                    TimeRefresh(m_RefreshTimeDt);
+                    TimeRefresh(m_RefreshTimeDt - dt);
                 }
             }
             SaveLocalData();
