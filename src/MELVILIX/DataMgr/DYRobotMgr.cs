@@ -214,7 +214,7 @@ namespace MELVILIX.DataMgr
             {
                 if (!item.IsLocked())
                 {
-                    count = 1;
+                    count++;
                 }
             }
 
