@@ -72,9 +72,13 @@ namespace MELVILIX.DataMgr
 
         private void UpdateLoginDays()
         {
-            // The current day number is sent as a TOTAL_LOGIN_DAYS change, and quests matching
-            // that type add it to their count.
-            QuestChange(FilterDataChange.GetNewStruct(DYFilterTypeConstVal.TOTAL_LOGIN_DAYS, GetCurDay(), 0, 0, 0, 0));
+            // When the day number moves forward, one TOTAL_LOGIN_DAYS change is sent, and quests
+            // matching that type add it to their count.
+            int prevDay = m_GameData.CurDay;
+            if (GetCurDay() > prevDay)
+            {
+                QuestChange(FilterDataChange.GetNewStruct(DYFilterTypeConstVal.TOTAL_LOGIN_DAYS, 1, 0, 0, 0, 0));
+            }
         }
 
         public int GetCurDay()
