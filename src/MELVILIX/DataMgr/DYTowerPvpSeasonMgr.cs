@@ -144,10 +144,10 @@ namespace MELVILIX.DataMgr
         /// </summary>
         private void QuestRewardsSendMail()
         {
-            DYTowerPvp_RankItem rankItem = this.GetRankItemBySeasonIdAndRankTag(GetSeason(), m_GameData.CurRankTag);
+            DYTowerPvpQuest towerPvpQuest = m_GameData.TowerPvpQuest;
+            DYTowerPvp_RankItem rankItem = this.GetRankItemBySeasonIdAndRankTag(towerPvpQuest.Season, towerPvpQuest.CurRankTag);
             if (rankItem == null)
                 return;
-            DYTowerPvpQuest towerPvpQuest = m_GameData.TowerPvpQuest;
             var items = new Dictionary<int, double>();
             for (int i = 0; i < rankItem.dailyReward.Length; i++)
             {
