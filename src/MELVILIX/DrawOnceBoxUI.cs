@@ -111,11 +111,12 @@ namespace MELVILIX
             for (int i = 0; i < m_AllReward.Count; i++)
             {
                 DYItemItem itemCfg = Global.gApp.gGameData.ItemDataN.Get(m_AllReward[i].itemId);
-                // A missing config is only logged. The null is still added so m_Items stays
+                // A missing config is logged and the entry is skipped, so m_Items stays
                 // index-aligned with m_BoxUI_items.
                 if (itemCfg == null)
                 {
                     Debug.LogError("itemCfg" + m_AllReward[i].itemId.ToString());
+                    continue;
                 }
                 m_Items.Add(itemCfg);
                 DrawOnceBoxUI_item boxItem = m_item.GetInstance();
@@ -193,18 +194,23 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Stays -1 for an empty list. The test compares each raw qua with the stored value, which
-        /// has already gone through RankId.ToQuality.
+        /// Stays -1 for an empty list. Each qua goes through RankId.ToQuality before it is compared
+        /// with the stored value.
         /// </summary>
         private void InitMaxQua(List<DYItemDTO> itemDTOs)
         {
             m_MaxQua = -1;
             foreach (DYItemDTO itemDTO in itemDTOs)
             {
-                int qua = Global.gApp.gGameData.ItemDataN.Get(itemDTO.itemId).qua;
+                DYItemItem quaCfg = Global.gApp.gGameData.ItemDataN.Get(itemDTO.itemId);
+                if (quaCfg == null)
+                {
+                    continue;
+                }
+                int qua = RankId.ToQuality(quaCfg.qua);
                 if (qua > m_MaxQua)
                 {
-                    m_MaxQua = RankId.ToQuality(qua);
+                    m_MaxQua = qua;
                 }
             }
         }
