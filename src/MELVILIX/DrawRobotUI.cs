@@ -651,11 +651,12 @@ namespace MELVILIX
                 if (maxQuality < itemCfg.GetBaseQuality())
                 {
                     maxQuality = itemCfg.GetBaseQuality();
+                    rank = 0;
                 }
 
-                // The branch compares maxQuality with rank, so rank changes only while the highest
-                // quality so far is below that item's rank.
-                if (maxQuality < itemCfg.rank)
+                // Rank follows the highest quality so far; among items of that quality the
+                // highest rank is kept.
+                if (maxQuality == itemCfg.GetBaseQuality() && rank < itemCfg.rank)
                 {
                     rank = itemCfg.rank;
                 }
