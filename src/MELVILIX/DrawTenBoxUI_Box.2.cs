@@ -8,7 +8,7 @@ namespace MELVILIX
 	/// Binds both states of one box, open and closed, each as a node holding a box image and an
 	/// equip image. Nothing here chooses which state shows.
 	/// </summary>
-	public class DrawTenBoxUI_Box : DYBaseResUI 
+	public partial class DrawTenBoxUI_Box : DYBaseResUI 
 	{
 		[SerializeField]
 		private DrawTenBoxUI_Box.RectTransform_Container m_openNode;
