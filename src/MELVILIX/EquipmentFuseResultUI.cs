@@ -84,6 +84,10 @@ namespace MELVILIX
                     m_img_quaIcon.SetSprite(LoadSprite(_skill.GetQualityIcon()));
                     m_propertyup.SetText(_skill.GetSkillDesc());
                 }
+                else
+                {
+                    m_SkillNode.SetActive(false);
+                }
             }
             else
             {
