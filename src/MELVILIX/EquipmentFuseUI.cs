@@ -599,6 +599,7 @@ namespace MELVILIX
 					m_ESkillNode.SetActive(false);
 				}
 			}
+			m_ESkillNode.SetActive(false);
 		}
 
 		/// <summary>
@@ -607,6 +608,7 @@ namespace MELVILIX
 		/// </summary>
 		private void UpdateTargetPreview()
 		{
+			mEquipTarget = null;
 			if (mEquipSelect != null && !mEquipSelect.IsRankMax())
 			{
 				mEquipTarget = mEquipSelect.GetAfterRankUp();
