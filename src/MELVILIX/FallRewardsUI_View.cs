@@ -130,12 +130,14 @@ namespace MELVILIX
             string weaponName = Extension.GetStarName(equip);
             weaponName = DYColorUtil.GetQualityColorRichText(Extension.GetUIShowQuality(equip), weaponName);
             m_txt_chipTips.text.text = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(1155), weaponName);
-            // itemCost is read as pairs, with an id at the even index and its count at the next
+            DYWeaponCfgItem weaponCfgItem = Global.gApp.gGameData.WeaponData.Get(equip.Id);
+            var costArr = Global.gApp.gGameData.ItemDataN.Get(weaponCfgItem.sameItem).rank == 2 ? m_CurRankItem.sQuaItemCost : m_CurRankItem.itemCost;
+            // The cost array is read as pairs, with an id at the even index and its count at the next
             // one. The index + 1 must exist.
-            if (m_CurRankItem.itemCost != null && m_CurRankItemIndex < m_CurRankItem.itemCost.Length - 1)
+            if (costArr != null && m_CurRankItemIndex < costArr.Length - 1)
             {
-                m_item.GetInstance().FreshUi(EZMath.IDDoubleToInt(m_CurRankItem.itemCost[m_CurRankItemIndex]),
-                m_CurRankItem.itemCost[m_CurRankItemIndex + 1]);
+                m_item.GetInstance().FreshUi(EZMath.IDDoubleToInt(costArr[m_CurRankItemIndex]),
+                costArr[m_CurRankItemIndex + 1]);
             }
         }
 
