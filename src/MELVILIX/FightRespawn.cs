@@ -102,7 +102,9 @@ namespace MELVILIX
 
 			Global.gApp.CurBattleScene.Pause();
 
+			m_ADBtn.button.onClick.RemoveListener(OnWatchAD);
 			m_ADBtn.button.onClick.AddListener(OnWatchAD);
+			m_Btn1.button.onClick.RemoveListener(OnResurrection);
 			m_Btn1.button.onClick.AddListener(OnResurrection);
 			UiTools.CalcTextColor(m_Btn1txt.text, 7002, RespawnDiamond, Color.white);
 			this.ChangeLanguage();
