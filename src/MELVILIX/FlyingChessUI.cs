@@ -295,8 +295,8 @@ namespace MELVILIX
                     m_IsMove = true;
                     
                     // From here the draw button stays disabled and m_IsDraw/m_IsMove stay true
-                    // until the reward popup's delayed callback in ShowReward clears them. The
-                    // button is re-enabled in ShowRewardAndRefresh only when auto-roll is off.
+                    // until ShowReward clears them. The button is re-enabled once the draw ends
+                    // with auto-roll off.
                     m_OnceBtn.button.enabled = false;
 
                     this.InitReward(reward);
@@ -652,7 +652,7 @@ namespace MELVILIX
                 rewardNode.SetActive(true);
                 // This delayed callback ends a draw: it clears m_IsMove and m_IsDraw, removes the
                 // touch mask added above and hides the popup. If auto-roll is still on it starts
-                // the next draw, so auto-roll continues only through this path.
+                // the next draw. Without a popup the same steps run at once.
                 rewardNode.AddComponent<DelayCallBack>().SetAction(
                     () =>
                     {
@@ -665,8 +665,26 @@ namespace MELVILIX
                             {
                                 Draw();
                             }
+                            else
+                            {
+                                m_OnceBtn.button.enabled = true;
+                            }
                         }
                     }, delay);
+            }
+            else
+            {
+                m_IsMove = false;
+                RemoveTouchMask();
+                m_IsDraw = false;
+                if (m_VoluntarilyDraw)
+                {
+                    Draw();
+                }
+                else
+                {
+                    m_OnceBtn.button.enabled = true;
+                }
             }
         }
 
