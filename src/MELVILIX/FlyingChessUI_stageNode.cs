@@ -89,12 +89,13 @@ namespace MELVILIX
             // would read past the end.
             for (int i = 0; i < FlyChessRoundItem.reward.Length; i += 2)
             {
-				// Overwritten on each pass, so after the loop this holds only the last icon
-				// created, and that icon is the one whose details GetReward opens.
+				// Overwritten on each pass; each icon's click sets it back to that icon, so
+				// GetReward opens the details of the icon that was clicked.
 				m_ItemIconNode = DYUIResCfg.GetItemIconNode(m_RewardNode.rectTransform);
+				var iconNode = m_ItemIconNode;
                 m_ItemIconNode.Init(FlyChessRoundItem.reward[i].IDFloatToInt(),
                     FlyChessRoundItem.reward[i + 1]);
-                m_ItemIconNode.SetOnClick(GetReward);
+                m_ItemIconNode.SetOnClick(() => { m_ItemIconNode = iconNode; GetReward(); });
 				m_ItemIconNode.gameObject.AddComponent<ActivityButton>();
             }
 
