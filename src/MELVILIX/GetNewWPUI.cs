@@ -165,7 +165,7 @@ namespace MELVILIX
             // queued, three taps after the delay show A, show B, then close.
             if (ItemIds.Count > 0)
             {
-                RefreshUI(ItemIds[0]);
+                RefreshUI(ItemIds[0], m_CloseAction);
                 ItemIds.RemoveAt(0);
                 return;
             }
