@@ -784,9 +784,9 @@ namespace MELVILIX
             double curDiamondCount = m_HeroDrawMgr.GetDiamondCount(m_CurRobotIndex);
             if (m_IsAddDiamondCount && m_HeroDrawMgr.IsExchange(m_CurRobotIndex) && m_CurShowDiamondCount < curDiamondCount)
             {
-                // The increment is truncated to a whole number each frame. At a rate of 500, a
-                // GetDtTime value of 0.02 adds 10.
-                m_CurShowDiamondCount += (int)(m_CurAddDiamondCount * BaseScene.GetDtTime());
+                // The increment is truncated to a whole number each frame, but is at least 1. At a
+                // rate of 500, a GetDtTime value of 0.02 adds 10.
+                m_CurShowDiamondCount += System.Math.Max(1, (int)(m_CurAddDiamondCount * BaseScene.GetDtTime()));
                 // Clamps the overshoot left by the per-frame step and ends the count-up.
                 if (m_CurShowDiamondCount >= curDiamondCount)
                 {
