@@ -33,6 +33,10 @@ namespace MELVILIX
 
         public void RefreshItemUI(DYItemItem itemItem, double itemNum)
         {
+            m_weaponIcon.gameObject.SetActive(false);
+            m_RobotIcon.gameObject.SetActive(false);
+            m_ItemIcon.gameObject.SetActive(false);
+            m_img_chip.SetActive(false);
             if (itemItem.showtype == (int)ItemShowType.Weapon)
             {
                 m_weaponIcon.gameObject.SetActive(true);
@@ -68,6 +72,10 @@ namespace MELVILIX
             {
                 m_Rank.gameObject.SetActive(true);
                 m_Rank.image.sprite = LoadSprite(DYUIResCfg.GetItemIconNodeRank(itemItem.rank));
+            }
+            else
+            {
+                m_Rank.gameObject.SetActive(false);
             }
             m_BG.image.sprite = LoadSprite(DYUIResCfg.GetShopBoxBG(itemItem.GetBaseQuality()));
             m_ItemName.text.text = UiTools.Localize(itemItem.name);
