@@ -83,6 +83,7 @@ namespace MELVILIX
 
         private void InitRewardItems(DYItemItem itemItem)
         {
+            m_rewardItem.CacheInstanceList();
             // Only a ShowReward value of exactly 1 shows the reward block; any other value hides
             // it.
             m_RewardsNodes.SetActive(itemItem.ShowReward == 1);
@@ -152,6 +153,7 @@ namespace MELVILIX
         private void ShowGeneralDes(DYItemItem itemItem, string colorCfg)
         {
             m_descTxt.SetActive(true);
+            m_descNode2.SetActive(false);
             m_descTxt.text.text = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(itemItem.des), "<color=" + colorCfg + ">" + UiTools.Localize(itemItem.name) + "</color>");
         }
         /// <summary>
@@ -161,6 +163,7 @@ namespace MELVILIX
         private void ShowGoldBoxDes(DYItemItem itemItem, string colorCfg)
         {
             m_descNode2.SetActive(true);
+            m_descTxt.SetActive(false);
             if (itemItem.dropID != null)
             {
                 var dropItem = Global.gApp.gGameData.DropData.Get(itemItem.dropID[0]);
