@@ -74,7 +74,7 @@ public class LongPressHelper : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 				// and only that mode later reports release.
 				if (interval > 0)
 				{
-					_PressedTime = Time.unscaledTime;
+					_PressedTime = Time.unscaledTime - pressTriggerStartTime + interval;
 				}
 				else
 				{
