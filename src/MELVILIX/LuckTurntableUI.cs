@@ -583,7 +583,8 @@ namespace MELVILIX
         /// </summary>
         private bool CheckShowRewardSingle()
         {
-            // Returns true at the first ItemRewards result, whatever its showtype. Only the three
+            // Returns true at the first ItemRewards result whose showtype is one of the three
+            // listed below; other showtypes are skipped. Only the three
             // listed showtypes open an unlock screen that later calls back. Reward[0] is read as
             // an item id.
             foreach (var item in m_RewardTurntableItemItems)
@@ -605,6 +606,8 @@ namespace MELVILIX
                             (Global.gApp.gUiMgr.OpenUI(DYUICfg.GetNewRobotUI) as GetNewRobotUI)
                                 .RefreshUI(itemdata, ShowAllKindsTips);
                             break;
+                        default:
+                            continue;
                     }
                     return true;
                 }
