@@ -257,10 +257,10 @@ namespace MELVILIX
         /// </summary>
         private void Update()
         {
-            // Animation starts only from the second UnShow, because the first one snaps. Frames
-            // longer than 0.02 s move nothing. At 60 fps the factor is about 0.0167 * 15 = 0.25,
-            // so each frame closes a quarter of the remaining gap.
-            if (m_CalcTimes > 1 && Time.deltaTime <= 0.02f)
+            // Animation starts only from the second UnShow, because the first one snaps. Long
+            // frames close more of the gap, and Lerp clamps the factor at 1. At 60 fps the factor
+            // is about 0.0167 * 15 = 0.25, so each frame closes a quarter of the remaining gap.
+            if (m_CalcTimes > 1)
                 LerpDst(Time.deltaTime * m_EffectSpeed);
         }
 
