@@ -1321,8 +1321,12 @@ namespace MELVILIX
                             }, 3.0f);
                     }
                 }
-                // In this branch, action is invoked only through the 3-second callback above,
-                // which is set up only when m_HeroNode exists.
+                else
+                {
+                    action?.Invoke();
+                }
+                // In this branch, when pass data exists, action is invoked only through the
+                // 3-second callback above, which is set up only when m_HeroNode exists.
                 return true;
             }
             action?.Invoke();
@@ -2013,7 +2017,7 @@ namespace MELVILIX
         {
             Global.gApp.gSystemMgr.gGuideMgr.RemoveGuide(DYGuidType.WeaponUp, (int)DYWeaponUpGuid.WeaponUp);
 
-            int nEnterCostEnergy = Global.gApp.gSystemMgr.gPhysicalPowerMgr.EnterChallengePassPhysicalPower;
+            int nEnterCostEnergy = Global.gApp.gSystemMgr.gPhysicalPowerMgr.EnterMainPassPhysicalPower;
 
             Global.gApp.gSystemMgr.gPassMgr.StarBattle(m_CurSelectPassId, nEnterCostEnergy);
         }
