@@ -175,7 +175,7 @@ namespace MELVILIX {
                 newInstanceT.localPosition = pattern.localPosition;
                 newInstanceT.localRotation = pattern.localRotation;
                 newInstanceT.localScale = pattern.localScale;
-                newInstanceT.SetSiblingIndex(pattern.GetSiblingIndex()+1);
+                newInstanceT.SetAsLastSibling();
 		    	return newInstance;
 		    }
             
