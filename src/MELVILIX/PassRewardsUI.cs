@@ -283,6 +283,9 @@ namespace MELVILIX
             // Index and id are always kept as id = FirstPass + index.
             m_SelectPassIndex = index; // passNode 在滚动加载列表中的位置
             m_SelectPassId = DYPassMgr.FirstPass + index;
+            CacheOutViewPassIconNode();
+            InitSelPassName();
+            InitSelPassRewards();
             UpdatePassIconContentAnchoredPosition(true);
         }
 
@@ -521,8 +524,8 @@ namespace MELVILIX
             float minDis = 0.0f)
         {
             var anchoredPosition = CalPassIconContentAnchoredPosition();
-            // Only the immediate jump rescales the icons. The tweened path moves the content and
-            // leaves the scales as they are.
+            // The immediate jump rescales the icons at once. The tweened path moves the content
+            // and rescales the icons when the sequence ends.
             if (!useDoTween)
             {
                 m_passIcon_content.rectTransform.anchoredPosition = anchoredPosition;
@@ -538,6 +541,7 @@ namespace MELVILIX
                 anchoredPosition, duration));
             tween.AppendCallback(() =>
             {
+                UpdateSelPassIconNodeScale();
                 m_IsTweening = false;
             });
         }
