@@ -23,7 +23,7 @@ namespace MELVILIX
 		protected override float GetLockEnemyRange()
 		{
 			// mSkillParam[0] is the strike count and mSkillParam[1] the lock range.
-			if (mSkillParam.Length == 0)
+			if (mSkillParam.Length < 2)
 			{
 				return base.GetLockEnemyRange();
 			}
