@@ -18,7 +18,7 @@ namespace MELVILIX
 
 		protected override float GetLockEnemyRange()
 		{
-			if (mSkillParam.Length == 0)
+			if (mSkillParam.Length < 2)
 			{
 				return base.GetLockEnemyRange();
 			}
