@@ -160,10 +160,7 @@ namespace MELVILIX
             }
             else
             {
-                if(state!=1)
-                {
-                    m_img_mask.SetActive(true);
-                }
+                m_img_mask.SetActive(state != 1);
             }
             
         }
