@@ -33,6 +33,10 @@ namespace MELVILIX
             rt = RenderTexture.GetTemporary((int)size.x,(int)size.y,1,RenderTextureFormat.ARGB32);
             rt.filterMode = FilterMode.Point;
             image.texture = rt;
+            if (viewCamera)
+            {
+                viewCamera.targetTexture = rt;
+            }
         }
         public void LoadCameraView(string viewPath,Action<Camera> callback=null)
         {
