@@ -553,7 +553,7 @@ namespace MELVILIX
             {
                 // Refresh the tab buttons and red dots as well as the visible node, since either
                 // activity may have started or ended.
-                UpdateTab(m_CurSelectTab);
+                UpdateTab(m_ContinuousRechargeMgr.NowActiveId == -1 ? 2 : (m_CumulativeRechargeMgr.NowActiveId == -1 ? 1 : m_CurSelectTab));
                 if(m_CurSelectTab == 1)
                 {
                     UpdateDailyRechargeNode();
