@@ -166,19 +166,19 @@ namespace MELVILIX
                 DYItemItem itemItem = null;
                 string priceTxt = string.Empty;
                 bool isRed = false;
+                int cost = 0;
+                // Size 1 maps to index 0 and size 10 to index 1; any other size keeps cost 0.
+                switch (activityRobotPoolType)
+                {
+                    case 1:
+                        cost = Global.gApp.gSystemMgr.gActivityRobotPoolMgr.ActiveityTickCost[0];
+                        break;
+                    case 10:
+                        cost = Global.gApp.gSystemMgr.gActivityRobotPoolMgr.ActiveityTickCost[1];
+                        break;
+                }
                 if (Global.gApp.gSystemMgr.gActivityRobotPoolMgr.HasRobotTicket(activityRobotPoolType))
                 {
-                    int cost = 0;
-                    // Size 1 maps to index 0 and size 10 to index 1; any other size keeps cost 0.
-                    switch (activityRobotPoolType)
-                    {
-                        case 1:
-                            cost = Global.gApp.gSystemMgr.gActivityRobotPoolMgr.ActiveityTickCost[0];
-                            break;
-                        case 10:
-                            cost = Global.gApp.gSystemMgr.gActivityRobotPoolMgr.ActiveityTickCost[1];
-                            break;
-                    }
                     // Shows owned over cost. For example, 12 tickets for a ten-draw costing 10
                     // gives "12/10". This is only reached when the owned count covers the cost.
                     priceTxt = Global.gApp.gGameItemFactory.GetItemCount(Global.gApp.gSystemMgr.gActivityRobotPoolMgr.ActiveityTickCostID).ToString() + "/" + cost.ToString();
@@ -194,6 +194,9 @@ namespace MELVILIX
                     {
                         return;
                     }
+                    // Without a currency price, the ticket price is shown instead.
+                    priceTxt = Global.gApp.gGameItemFactory.GetItemCount(activityRobotPoolMgr.ActiveityTickCostID).ToString() + "/" + cost.ToString();
+                    itemItem = Global.gApp.gGameData.ItemDataN.Get(activityRobotPoolMgr.ActiveityTickCostID);
                 }
                 RefeshCost(itemItem, priceTxt, activityRobotPoolType, isRed);
             }
@@ -211,7 +214,7 @@ namespace MELVILIX
         private bool TryRefreshItemCost(int activityRobotPoolType)
         {
             var activityRobotPoolMgr = Global.gApp.gSystemMgr.gActivityRobotPoolMgr;
-            if (activityRobotPoolMgr.ActiveityItemCost.Length >= 2 && activityRobotPoolMgr.ActiveityTickCostID != -1)
+            if (activityRobotPoolMgr.ActiveityItemCost.Length >= 2 && activityRobotPoolMgr.ActiveityItemCostID != -1)
             {
                 DYItemItem itemItem = null;
                 string priceTxt = string.Empty;
@@ -261,12 +264,12 @@ namespace MELVILIX
         /// </summary>
         private void InitReward()
         {
+            Boxes = new List<RobotUpPoolNode_Box>();
             if (Global.gApp.gSystemMgr.gActivityRobotPoolMgr.RewardInfoMap == null)
             {
                 gameObject.SetActive(false);
                 return;
             }
-            Boxes = new List<RobotUpPoolNode_Box>();
             foreach (var info in Global.gApp.gSystemMgr.gActivityRobotPoolMgr.RewardInfoMap.Values)
             {
                 MaxCount = Mathf.Max(info.Count, MaxCount);
