@@ -229,7 +229,9 @@ namespace MELVILIX
             m_ItemIconNode.Init(QuestsItem.rewards[0],DYDropMgr.DropGoldCount(QuestsItem.rewards[0],QuestsItem.rewards[1]));
             m_ItemIconNode.SetShowDetails(true);
             FreshUi();
+            m_btn_go.button.onClick.RemoveListener(OnBtnGo);
             m_btn_go.button.onClick.AddListener(OnBtnGo);
+            m_btn_collect.button.onClick.RemoveListener(OnBtnCollect);
             m_btn_collect.button.onClick.AddListener(OnBtnCollect);
         }
         
