@@ -251,6 +251,10 @@ namespace MELVILIX.ShockPlay
             }
 
             // 如果没有配置停车点, 就用模拟的点, 这个点就是入口后面5米, x轴高10米
+            if (m_Entrance == null)
+            {
+                return Vector2.zero;
+            }
             return m_Entrance.GetPos() + new Vector3(5, 10, 0);
         }
 
