@@ -550,7 +550,7 @@ namespace MELVILIX.ShockPlay
         private DYShockRoom GetPreRoom()
         {
             int index = m_CurRoom.GetIndex();
-            return m_ShockRooms[index - 1];
+            return m_ShockRooms.TryGetValue(index - 1, out DYShockRoom room) ? room : null;
         }
         /// <summary>
         /// 获得下一个房间
