@@ -66,6 +66,7 @@ namespace MELVILIX.Skill
             Global.gApp.gMsgDispatcher.AddListener<DYBaseBullet, RecycleReason>(MsgIds.BulletRecycle, OnBulletRecycle);
             
             m_FledState = FledStep.Start;
+            m_CurTime = 0;
             
             FledStart();
         }
