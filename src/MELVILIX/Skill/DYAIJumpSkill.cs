@@ -38,6 +38,7 @@ namespace MELVILIX.Skill
         {
             base.Enter();
             _mJumpState = JumpStep.Start;
+            m_CurTime = 0;
     
             // Parameters are parsed on every Enter rather than once at setup.
             ParseAnimParam(0, out m_JumpAnim, "");
@@ -124,11 +125,15 @@ namespace MELVILIX.Skill
         private void LockTarget()
         {
             // The landing spot is fixed when the skill starts. With no living target, m_ArrivePos
-            // keeps its previous value, which is the origin before any cast.
+            // is the monster's current position.
             var lockObj = m_AIMgr.GetLockObj();
             if (lockObj && lockObj.Live)
             {
                 m_ArrivePos = lockObj.GetPos();
+            }
+            else
+            {
+                m_ArrivePos = m_Monster.GetPos();
             }
             
             if (m_WarningEffectId > 0)
