@@ -31,6 +31,7 @@ namespace MELVILIX.Skill
         public override void Enter()
         {
             base.Enter();
+            m_CurTime = 0;
             m_Monster.MoveStop();
             m_Monster.AIAnim.PlayAnim(AISkillItem.animParam[0]);
             m_SkillStep = SkillStep.Start;
