@@ -432,6 +432,8 @@ namespace MELVILIX
 
 		private List<TDPvpRankUI_rankItem> m_RankItemUiList = new List<TDPvpRankUI_rankItem>();
 
+		private List<TDPvpRankUI_perks> m_PerkItemUiList = new List<TDPvpRankUI_perks>();
+
 		[SerializeField]
 		private RectTransform_Image_Container m_rankIcon;
 
@@ -820,6 +822,7 @@ namespace MELVILIX
 			DYTowerPvp_RankItem rankItemBySeasonIdAndRankTag = m_TowerPvpRankMgr.GetRankItemBySeasonIdAndRankTag(season, curRankTag);
 			m_btn_perkBG.SetActive(isActive: false);
 			m_perkTipNode.SetActive(isActive: false);
+			perks.CacheInstanceList(m_PerkItemUiList);
 			if (rankItemBySeasonIdAndRankTag != null)
 			{
 				int num = 0;
@@ -841,6 +844,7 @@ namespace MELVILIX
 						{
 							num++;
 							TDPvpRankUI_perks instance = perks.GetInstance();
+							m_PerkItemUiList.Add(instance);
 							instance.gameObject.SetActive(value: true);
 							instance.transform.SetAsLastSibling();
 							instance.perkIcon.SetSprite(LoadSprite(DYUIResCfg.GetTDPerk(dYTowerPvp_RankItem.rank)));
@@ -1192,7 +1196,7 @@ namespace MELVILIX
 					// Quests with no entry in TowerPvpQuest are skipped.
 					if (questItemDTOById != null)
 					{
-						TDPvpRankUI_dayrewards instance = dayrewards.GetInstance();
+						TDPvpRankUI_dayrewards instance = dayrewards.GetInstance(true);
 						instance.RefreshUi(questItemDTOById);
 						m_QuestItemUiList.Add(instance);
 						// A separator follows every quest except the one at the last dailyReward
