@@ -112,7 +112,7 @@ namespace MELVILIX
             }
 
             //排序
-            m_AllRankRewardsUi.Sort((a, b) => { return a.Index < b.Index ? -1 : 1; });
+            m_AllRankRewardsUi.Sort((a, b) => { return a.Index < b.Index ? -1 : (a.Index > b.Index ? 1 : 0); });
         }
 
         /// <summary>
