@@ -126,6 +126,7 @@ namespace MELVILIX
         }
         
         private DataMgr.DYTowerPvpSeasonMgr m_TowerPvpRankMgr;
+        private List<TdDetailsUI_perks> m_perkInstances = new List<TdDetailsUI_perks>();
         [SerializeField] private RectTransform_Button_Image_Container m_btn_close;
         [SerializeField] private RectTransform_Image_Container m_img_rankIcon;
         [SerializeField] private RectTransform_Text_Container m_txt_rankTitle;
@@ -156,6 +157,7 @@ namespace MELVILIX
             var privilege = Global.gApp.gGameData.Privileges;
             // Hides the container's object; each row taken from the pool below is activated on its
             // own.
+            perks.CacheInstanceList(m_perkInstances);
             perks.gameObject.SetActive(false);
             if (Global.gApp.gGameData.TowerPvpRankMap.TryGetValue(season, out var rankItemList))
             {
@@ -170,6 +172,7 @@ namespace MELVILIX
                         if (singlePrivilege != null)
                         {
                             var instance = perks.GetInstance();
+                            m_perkInstances.Add(instance);
                             instance.gameObject.SetActive(true);
                             // Overrides GetInstance's placement after the template so the rows
                             // follow rankItemList order.
