@@ -148,7 +148,7 @@ namespace MELVILIX
             for (int i = 0; i < m_RewardData.GetLength(0); i++)
             {
                 DYItemItem itemItem = Global.gApp.gGameData.ItemDataN.Get(m_RewardData[i, 0]);
-                if(itemItem.dropID != null && itemItem.dropID.Length > 0)
+                if(itemItem != null && itemItem.dropID != null && itemItem.dropID.Length > 0)
                 {
                     foreach (var itemdrop in itemItem.dropID)
                     {
