@@ -89,7 +89,10 @@ namespace MELVILIX
                         {
                             posTransform = tmpBase.transform.Find(m_UnlockSystemShowItem.button);
                             effectTransform = tmpBase.transform.Find(m_UnlockSystemShowItem.effect);
-                            tagetPos = posTransform.position;
+                            if (posTransform != null)
+                            {
+                                tagetPos = posTransform.position;
+                            }
                         
                         }
                     }
