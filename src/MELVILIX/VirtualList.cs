@@ -262,14 +262,18 @@ namespace MELVILIX
             // First visible row from the normalized position. With content 1100, scroll rect 500
             // and y 0.5, this is 0.5 * 600 / 110, so row 2.
             int num = Mathf.FloorToInt((1 - contentPos.y) * (_scroll.content.rect.size - _scroll.rectTransform().rect.size).y / _elementSize.y);
-            // Moves at most one row per event, and a fast scroll catches up over later events.
-            if (num > _lineIndex)
+            // Moves as many rows as needed in one event, so a fast scroll is caught up at once.
+            while (num > _lineIndex)
             {
+                int before = _lineIndex;
                 UpdateNextConstraint();
-                return;
+                if (_lineIndex == before)
+                {
+                    return;
+                }
             }
 
-            if (num < _lineIndex)
+            while (num < _lineIndex && _lineIndex > 0)
             {
                 UpdatePrevConstraint();
             }
