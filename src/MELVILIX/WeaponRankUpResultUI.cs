@@ -13,6 +13,7 @@ namespace MELVILIX {
         /// 武器物体展示特效
         /// </summary>
         private GameObject m_QualityEffect;
+        private GameObject m_StarEffect;
         private DYWeaponCfgItem m_WeaponCfg;
         private DYWeaponItemDTO m_WeaponDTO;
         private DYWeaponMgr m_WeaponMgr;
@@ -167,6 +168,10 @@ namespace MELVILIX {
         private void UpdateStarInfo() {
             //还原星星状态
             star.gameObject.SetActive(false);
+            if (m_StarEffect != null) {
+                Destroy(m_StarEffect);
+                m_StarEffect = null;
+            }
 
             //星星数量
             int nQuality = m_WeaponDTO.GetQuality();
@@ -190,6 +195,7 @@ namespace MELVILIX {
                         subNode.highLight.SetSprite(LoadSprite(strStarHightLightIcon, false), false);
                     }
 
+                    subNode.highLight.SetActive(false);
                     subNode.gameObject.SetActive(true);
                     // GetInstance puts each star right after the template, so moving it to the end
                     // keeps the stars in creation order, matching their index in m_AllStars.
@@ -209,6 +215,7 @@ namespace MELVILIX {
                         m_AllStars[i].highLight.gameObject.GetComponent<DOTweenAnimation>().DOPlay();
                         if (nStarQulityEffect != null) {
                             var starFx = Global.gApp.gResMgr.InstantiateObj(nStarQulityEffect);
+                            m_StarEffect = starFx;
                             starFx.transform.SetParent(m_AllStars[i].transform);
                             starFx.transform.localPosition = Vector3.zero;
                             starFx.transform.localScale = Vector3.one;
