@@ -179,7 +179,7 @@ namespace MELVILIX
         public static int DailyPackStateChange = 1021;
         public static int TryRecordProgress = 1022;
 
-        public static int ChallengeTipPassReward = 1022;
+        public static int ChallengeTipPassReward = 1023;
         /*
          ? end 游戏内消息
          ?####################################################################
