@@ -1,6 +1,7 @@
 using System.Linq.Expressions;
 using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 /// <summary>
 /// 反射工具类
@@ -53,17 +54,36 @@ public class ReflectionUtil
     public static T DeepCopyByReflection<T>(T obj)
     {
         //如果是字符串或值类型则直接返回
-        if (obj is string || obj.GetType().IsValueType) return obj;
+        if (obj == null || obj is string || obj.GetType().IsValueType) return obj;
+        if (obj is Array) return (T)DeepCopyArray((Array)(object)obj);
 
-        object retval = Activator.CreateInstance(obj.GetType());
-        FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+        object retval = FormatterServices.GetUninitializedObject(obj.GetType());
+        FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         foreach (var field in fields)
         {
-            // A field whose copy or assignment throws keeps the value set by the new object's
-            // constructor.
+            // A field whose copy or assignment throws keeps its default value, as no constructor
+            // runs.
             try { field.SetValue(retval, ReflectionUtil.DeepCopyByReflection(field.GetValue(obj))); }
             catch { }
         }
         return (T)retval;
+    }
+
+    private static object DeepCopyArray(Array source)
+    {
+        Array copy = (Array)source.Clone();
+        int[] index = new int[source.Rank];
+        for (int i = 0; i < source.Length; i++)
+        {
+            int rest = i;
+            for (int d = source.Rank - 1; d >= 0; d--)
+            {
+                int len = source.GetLength(d);
+                index[d] = source.GetLowerBound(d) + rest % len;
+                rest /= len;
+            }
+            copy.SetValue(DeepCopyByReflection(source.GetValue(index)), index);
+        }
+        return copy;
     }
 }
