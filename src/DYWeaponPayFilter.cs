@@ -18,7 +18,7 @@ public class DYWeaponPayFilter : DYBaseFilter
         commonQuestData.CurCount = 0;
         commonQuestData.DstCount = 0;
 
-        commonQuestData.Progress = commonQuestData.CurCount / commonQuestData.DstCount;
+        commonQuestData.Progress = commonQuestData.DstCount != 0 ? commonQuestData.CurCount / commonQuestData.DstCount : 0;
     }
 
     public override string GetUnFinishTips(float[] condition, int tipsId)
