@@ -21,7 +21,7 @@ public class DYFirstChargeFilter : DYBaseFilter
     {
         commonQuestData.CurCount = 0;
         commonQuestData.DstCount = 0;
-        commonQuestData.Progress = commonQuestData.CurCount/commonQuestData.DstCount;
+        commonQuestData.Progress = commonQuestData.DstCount != 0 ? commonQuestData.CurCount/commonQuestData.DstCount : 0;
     }
 
     public override string GetUnFinishTips(float[] condition, int tipsId)
@@ -152,7 +152,7 @@ public class DYHeroDrawEventFilter : DYBaseFilter
     {
         commonQuestData.CurCount = 0;
         commonQuestData.DstCount = 0;
-        commonQuestData.Progress = commonQuestData.CurCount/commonQuestData.DstCount;
+        commonQuestData.Progress = commonQuestData.DstCount != 0 ? commonQuestData.CurCount/commonQuestData.DstCount : 0;
     }
 
     public override string GetUnFinishTips(float[] condition, int tipsId)
@@ -417,7 +417,7 @@ public class DYLotteryEventFilter : DYBaseFilter
     {
         commonQuestData.CurCount = 0;
         commonQuestData.DstCount = 0;
-        commonQuestData.Progress = commonQuestData.CurCount/commonQuestData.DstCount;
+        commonQuestData.Progress = commonQuestData.DstCount != 0 ? commonQuestData.CurCount/commonQuestData.DstCount : 0;
     }
 
     public override string GetUnFinishTips(float[] condition, int tipsId)
@@ -457,7 +457,7 @@ public class DYNoActionOnlyShowFilter : DYBaseFilter
     {
         commonQuestData.CurCount = 0;
         commonQuestData.DstCount = 0;
-        commonQuestData.Progress = commonQuestData.CurCount/commonQuestData.DstCount;
+        commonQuestData.Progress = commonQuestData.DstCount != 0 ? commonQuestData.CurCount/commonQuestData.DstCount : 0;
     }
 
     public override string GetUnFinishTips(float[] condition, int tipsId)
@@ -495,7 +495,7 @@ public class DYNoneFilter : DYBaseFilter
     {
         commonQuestData.CurCount = 0;
         commonQuestData.DstCount = 0;
-        commonQuestData.Progress = commonQuestData.CurCount/commonQuestData.DstCount;
+        commonQuestData.Progress = commonQuestData.DstCount != 0 ? commonQuestData.CurCount/commonQuestData.DstCount : 0;
     }
 
     public override string GetUnFinishTips(float[] condition, int tipsId)
