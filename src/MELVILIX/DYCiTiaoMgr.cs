@@ -118,7 +118,7 @@ namespace MELVILIX
         /// <summary>
         /// Lookup order is: a perk already taken is returned as is, then the first group in
         /// dictionary order that accepts the id, and only then a standalone instance. Null comes
-        /// back only when the id is not in the perk table.
+        /// back only when the id is not in the perk table or its type has no perk class.
         /// </summary>
         public DYBattleCiTiaoBaseItem SetCitiaoUsedOrAdd(int ciTiaoId)
         {
@@ -186,6 +186,10 @@ namespace MELVILIX
             if (citiao != null)
             {
                 DYBattleCiTiaoBaseItem ciTiao = DYCiTiaoFactory.GetCiTiaoItem(citiao);
+                if (ciTiao == null)
+                {
+                    return null;
+                }
                 ciTiao.SpecialInit(citiao);
                 this.AddUsedCiTiao(ciTiao);
                 return ciTiao;
