@@ -9,9 +9,9 @@ namespace MELVILIX.DataMgr
         {
             get
             {
-                // Resolved lazily from the first exchange activity found. It stays -1 while none
-                // is open or expiring. Once set, it is kept for the life of this object.
-                if (m_NowActivityId == -1 && CheckOpen(out var b))
+                // Refreshed from the exchange activity open now. It stays -1 until one is open
+                // or expiring; when none is, the last id found is kept.
+                if (CheckOpen(out var b))
                 {
                     m_NowActivityId = b.id;
                 }
