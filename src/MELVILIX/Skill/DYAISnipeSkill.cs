@@ -53,6 +53,7 @@ namespace MELVILIX.Skill
         {
             base.Enter();
             m_State = Step.Start;
+            m_CurTime = 0;
             LockTarget();
         }
 
