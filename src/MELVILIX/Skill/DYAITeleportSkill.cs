@@ -36,6 +36,7 @@ namespace MELVILIX.Skill
             base.Enter();
 
             m_TeleportState = TeleportStep.Start;
+            m_CurTime = 0;
             ParseAnimParam(0, out m_StartAnim);
             ParseAnimParam(1, out m_ArriveAnim);
             ParseTotalTime(0, out m_StartTime);
@@ -95,11 +96,15 @@ namespace MELVILIX.Skill
         {
             m_Monster.AIAnim.PlayAnim(m_StartAnim);
             DYLockObj targetObj = m_AIMgr.GetLockObj();
+            // With no live target, m_ArrivePos is the monster's current position, and both the
+            // warning and the jump use it.
             if (targetObj && targetObj.Live)
             {
-                // With no live target, m_ArrivePos keeps its last value, a zero vector if none was
-                // ever set, and both the warning and the jump use it.
                 m_ArrivePos = targetObj.GetPos();
+            }
+            else
+            {
+                m_ArrivePos = m_Monster.GetPos();
             }
 
             if (m_WarningEffectId > 0)
