@@ -46,6 +46,7 @@ namespace MELVILIX.Skill
         {
             base.Enter();
             m_AttackState = AttackStep.Start;
+            m_CurTime = 0;
 
             // Must stay paired with the RemoveListener in Exit, or OnBulletHit would keep running
             // after the skill ends.
