@@ -38,6 +38,7 @@ namespace MELVILIX.Skill
             ParseSkillParamInt(1, out m_WarningEffectId);
             ParseSkillParamInt(2, out m_BulletId);
             m_SkillStep = SkillStep.Start;
+            m_CurTime = 0;
             m_Fired = false;
             Global.gApp.CurBattleScene.EffectCacheMgr.AddDelayEffectNode(m_StartEffectId, m_Monster.transform.position);
         }
