@@ -34,14 +34,16 @@ namespace MELVILIX
         private int m_State;
 
         /// <summary>
-        /// Call once per row, because each call adds another listener to both buttons.
+        /// Removing before adding keeps a reused row from firing the handlers twice.
         /// </summary>
         public void InitOnce(Action<int> getRewardCallBack , DYHeroDrawQuestMgr heroDrawQuestMgr)
         {
             m_Rewards = new List<ItemIconNode>();
             m_GetRewardCallBack = getRewardCallBack;
             m_HeroDrawQuestMgr = heroDrawQuestMgr;
+            m_BtnCollect.button.onClick.RemoveListener(OnCollect);
             m_BtnCollect.button.onClick.AddListener(OnCollect);
+            m_BtnUndone.button.onClick.RemoveListener(OnGoOn);
             m_BtnUndone.button.onClick.AddListener(OnGoOn);
         }
 
