@@ -315,6 +315,39 @@ namespace Game.Tests
             Assert.Equal(4, spawns);
         }
 
+        // ---- Energy refill while away: a step at the countdown's end and one each period after.
+
+        [Fact]
+        public void BackAfterAPeriodAndAQuarterPastTheCountdownEnergyGetsTwoStepsAndTheRestOfThePeriodToWait()
+        {
+            string dir = GameRun.NewDataDir();
+            const int energy = 7006;
+            double spent;
+            using (var first = new GameRun(dir))
+            {
+                Assert.True(first.RunUntil(() => Global.gApp.CurBattleScene != null && GameRun.PanelOpen("BattleUI")));
+                var power = Global.gApp.gSystemMgr.gPhysicalPowerMgr;
+                Assert.True(power.ReducePhysicalPower(10));
+                spent = Global.gApp.gGameItemFactory.GetItemCount(energy);
+                // The player leaves; the countdown (DYGeneralConfig 1080: 300 s a step) ends, and
+                // the player is back 375 s after its end.
+                double end = DateTimeUtil.GetMills(DateTime.Now) - 375_000;
+                power.GetLocalData().SetTime(end);
+                power.SaveLocalData();
+                var timers = Global.gApp.gSystemMgr.gTimeFreshMgr;
+                timers.GetLocalData().TimeFreshItems["20010"].EndTime = end;
+                timers.SaveLocalData();
+                first.Run(0.2); // the managers write their saves on the next frames
+            }
+
+            using var second = new GameRun(dir);
+            Assert.True(second.RunUntil(() => Global.gApp.gGameItemFactory.GetItemCount(energy) != spent, 30));
+            // The step due at the countdown's end and the one a period later; the next is due
+            // 225 s on, 300 s less the 75 s of this period gone (less the seconds the start took).
+            Assert.Equal(spent + 2, Global.gApp.gGameItemFactory.GetItemCount(energy));
+            Assert.InRange(Global.gApp.gSystemMgr.gTimeFreshMgr.GetLeftMillisecond(20010), 150_000, 225_000);
+        }
+
         // ---- Cloud save: at login each save is the newer of the local one and the cloud's.
 
         /// <summary>Waits for the game's own upload after login, so what a test stores next is not overwritten.</summary>
