@@ -104,6 +104,9 @@ namespace Game.Tests
             GameRun.Click("SignInUI(Clone)/m_CloseBtn");
             var items = Global.gApp.gGameItemFactory;
             items.AddItem(DYItemDTO.GetItemDto(PurpleGloves, 2, 1));
+            // Each piece's item counts only its own copies: two purple gloves, no white ones.
+            Assert.Equal(2, items.GetItemCount(PurpleGloves));
+            Assert.Equal(0, items.GetItemCount(Gloves));
             Assert.True(ClickDispatcher.Click(Start.Boot.Find("CommonUI(Clone)/m_skill/icon")));
             Assert.True(game.RunUntil(() => GameRun.PanelOpen("EquipmentUI(Clone)"), 5));
 
