@@ -80,7 +80,7 @@ namespace MELVILIX {
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.RobotTrialPop, OnTryRobot, addListener);
             Global.gApp.gMsgDispatcher.RegEvent<float>(MsgIds.MonsterGroupBornUpdate, OnMonsterGroupBorn, addListener);
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.PropItemAdd, OnPropItemAdd, addListener);
-            Global.gApp.gMsgDispatcher.RegEvent<DYBattleBaseProp>(100618, OnPropFly, addListener);
+            Global.gApp.gMsgDispatcher.RegEvent<DYBattleBaseProp>(MsgIds.PropItemFly, OnPropFly, addListener);
             RegEventShock(addListener);
         }
 

@@ -101,7 +101,7 @@ namespace MELVILIX
             // 飞向ui
             if (IsFlayToUI())
             {
-                Global.gApp.gMsgDispatcher.Broadcast<DYBattleBaseProp>(100618, this);
+                Global.gApp.gMsgDispatcher.Broadcast<DYBattleBaseProp>(MsgIds.PropItemFly, this);
                 return true;
             }            
             // Only the first lock wins, and later calls return false.

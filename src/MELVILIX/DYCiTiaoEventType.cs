@@ -127,7 +127,7 @@ namespace MELVILIX
         
         {HeroDeathButNoDie, MsgIds.HeroDeathButNoDie},
         {RemoveHeroBuff, MsgIds.RemoveHeroBuff},
-        {HeroPlayerBulletCurveChange, 20074},
+        {HeroPlayerBulletCurveChange, MsgIds.HeroBulletCurveChange},
         {HeroSuperCrit, MsgIds.HeroSuperCrit},
         {HeroCrit, MsgIds.HeroCrit},
         {MonsterOnHitRestrictBuffType, MsgIds.MonsterOnHit},

@@ -32,13 +32,13 @@ namespace MELVILIX
             }
 
             int retCurves = EZMath.IDFloatToInt(calcCurves);
-            // Message 20074 is broadcast when the count changes, except from 0, so the call in
+            // HeroBulletCurveChange is broadcast when the count changes, except from 0, so the call in
             // Init only records the value. Any call to this method can broadcast.
             if (retCurves != mLastBulletCurveCount)
             {
                 if (mLastBulletCurveCount != 0)
                 {
-                    Global.gApp.gMsgDispatcher.Broadcast(20074, retCurves);
+                    Global.gApp.gMsgDispatcher.Broadcast(MsgIds.HeroBulletCurveChange, retCurves);
                 }
                 mLastBulletCurveCount = retCurves;
             }

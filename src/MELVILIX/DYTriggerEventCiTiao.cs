@@ -714,7 +714,7 @@ namespace MELVILIX
             switch (msgType)
             {
                 case 26:
-                    Global.gApp.gMsgDispatcher.AddListener<int>(20074, HeroPlayerBulletCurveChange);
+                    Global.gApp.gMsgDispatcher.AddListener<int>(MsgIds.HeroBulletCurveChange, HeroPlayerBulletCurveChange);
                     break;
                 case 27:
                     Global.gApp.gMsgDispatcher.AddListener<DYAtkBullet, DYAIMonster>(MsgIds.MonsterOnHit,MonsterOnHitRestrictBuffType);
@@ -766,7 +766,7 @@ namespace MELVILIX
             Global.gApp.gMsgDispatcher.RemoveListener<DYBaseBuff>(MsgIds.RemoveHeroBuff, HeroRemoveBuff);
             Global.gApp.gMsgDispatcher.RemoveListener<DYAtkBullet>(MsgIds.HeroSuperCrit, HeroSuperCrit);
             Global.gApp.gMsgDispatcher.RemoveListener<DYAtkBullet>(MsgIds.HeroCrit, HeroCrit);
-            Global.gApp.gMsgDispatcher.RemoveListener<int>(20074, HeroPlayerBulletCurveChange);
+            Global.gApp.gMsgDispatcher.RemoveListener<int>(MsgIds.HeroBulletCurveChange, HeroPlayerBulletCurveChange);
             Global.gApp.gMsgDispatcher.RemoveListener(MsgIds.MonsterGroupBorn, MonsterGroupBorn);
             Global.gApp.gMsgDispatcher.RemoveListener<DYAtkBullet, DYAIMonster>(MsgIds.MonsterOnHit, MonsterOnHitRestrictBuffType);
         }

@@ -42,8 +42,8 @@ namespace MELVILIX
 
         protected override void OnRelease()
         {
-            // Listeners for 8002 are notified on every release, whether or not claim was pressed.
-            Global.gApp.gMsgDispatcher.Broadcast(8002);
+            // Listeners for EquipmentChange are notified on every release, whether or not claim was pressed.
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentChange);
         }
 
         private void OnClickClaim()

@@ -96,8 +96,8 @@ namespace MELVILIX
         {
             // isReg true registers and false unregisters. Every handler added here must stay
             // symmetric so none remains after close.
-            Global.gApp.gMsgDispatcher.RegEvent(8000, EquipMsgHandler, isReg);
-            Global.gApp.gMsgDispatcher.RegEvent<int>(8004, EquipMsgOnOffChangeHandler, isReg);
+            Global.gApp.gMsgDispatcher.RegEvent(MsgIds.ReceiveEquipment, EquipMsgHandler, isReg);
+            Global.gApp.gMsgDispatcher.RegEvent<int>(MsgIds.EquipmentOnOffChange, EquipMsgOnOffChangeHandler, isReg);
             Global.gApp.gMsgDispatcher.RegEvent<int, double>(MsgIds.GoldChanged, OnGoldChanged, isReg);
         }
 

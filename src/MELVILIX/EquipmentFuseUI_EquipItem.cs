@@ -118,12 +118,12 @@ namespace MELVILIX
                 }
                 else
                 {
-                    Global.gApp.gMsgDispatcher.Broadcast(8006, mEquipInfo);
+                    Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipFuseEquipSelect, mEquipInfo);
                 }
             }
             else
             {
-                Global.gApp.gMsgDispatcher.Broadcast(8009, mPropInfo);
+                Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipFuseEquipSelectProp, mPropInfo);
             }
         }
 

@@ -107,7 +107,7 @@ namespace MELVILIX
         {
             if (mPropInfo != null)
             {
-                Global.gApp.gMsgDispatcher.Broadcast(8009, mPropInfo);
+                Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipFuseEquipSelectProp, mPropInfo);
             }
         }
 

@@ -345,12 +345,12 @@ namespace MELVILIX
             RegUIEvent(MsgIds.RobotInfoChange, UpdateHeroView, isReg);
             RegUIEvent<int,double>(MsgIds.DiamondChanged, OnDiamondChanged, isReg);
             RegUIEvent(MsgIds.RobotInfoChange, UpdateRedNotice, isReg);
-            RegUIEvent(8010, UpdateRedNotice, isReg);
-            RegUIEvent(8011, OnRolePowerChange, isReg);
-            RegUIEvent(8000, UpdateEquipmentView, isReg);
-            RegUIEvent<int>(8004, EquipMsgOnOffChangeHandler, isReg);
-            RegUIEvent(8008, UpdateEquipmentView, isReg);
-            RegUIEvent(8002, UpdateEquipmentView, isReg);
+            RegUIEvent(MsgIds.EquipChange, UpdateRedNotice, isReg);
+            RegUIEvent(MsgIds.RolePowerChangeNotice, OnRolePowerChange, isReg);
+            RegUIEvent(MsgIds.ReceiveEquipment, UpdateEquipmentView, isReg);
+            RegUIEvent<int>(MsgIds.EquipmentOnOffChange, EquipMsgOnOffChangeHandler, isReg);
+            RegUIEvent(MsgIds.EquipmentRankDown, UpdateEquipmentView, isReg);
+            RegUIEvent(MsgIds.EquipmentChange, UpdateEquipmentView, isReg);
             RegUIEvent(MsgIds.RobotInfoChange, OnRobotInfoChangeMsg, isReg);
         }
 

@@ -237,7 +237,7 @@ namespace MELVILIX
             Global.gApp.gMsgDispatcher.RegEvent<int, double>(MsgIds.GoldChanged, OnGoldChanged, isReg);
             Global.gApp.gMsgDispatcher.RegEvent<int, double, double>(MsgIds.ItemChanged, OnItemChanged, isReg);
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.PassedMainPass, OnPassedMainPass, isReg);
-            Global.gApp.gMsgDispatcher.RegEvent(8005, UpdateNoticeState, isReg);
+            Global.gApp.gMsgDispatcher.RegEvent(MsgIds.EquipmentWearStateChange, UpdateNoticeState, isReg);
 
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.HeroDataChange, UpdateNoticeState, isReg);
             Global.gApp.gMsgDispatcher.RegEvent(MsgIds.WeaponLvUp, UpdateNoticeState, isReg);

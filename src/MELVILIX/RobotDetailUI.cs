@@ -229,7 +229,7 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Releases both views, removes robot guide step 3 and broadcasts 8011, all before the base
+        /// Releases both views, removes robot guide step 3 and broadcasts RolePowerChangeNotice, all before the base
         /// close.
         /// </summary>
         protected override void CloseUI()
@@ -243,7 +243,7 @@ namespace MELVILIX
                 mViewRankUp.OnNodeRelease();
             }
             TryAddEquipGuid();
-            Global.gApp.gMsgDispatcher.Broadcast(8011);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.RolePowerChangeNotice);
             base.CloseUI();
         }
 

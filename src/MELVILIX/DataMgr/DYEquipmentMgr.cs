@@ -625,9 +625,9 @@ namespace MELVILIX.DataMgr
 
             SaveLocalData();
 
-            Global.gApp.gMsgDispatcher.Broadcast(8004, equipInfo.GetPos());
-            Global.gApp.gMsgDispatcher.Broadcast(8005);
-            Global.gApp.gMsgDispatcher.Broadcast(8010);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentOnOffChange, equipInfo.GetPos());
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentWearStateChange);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
         }
 
         public void EquipOff(EquipInfo equipInfo)
@@ -636,9 +636,9 @@ namespace MELVILIX.DataMgr
 
             SaveLocalData();
 
-            Global.gApp.gMsgDispatcher.Broadcast(8004, equipInfo.GetPos());
-            Global.gApp.gMsgDispatcher.Broadcast(8005);
-            Global.gApp.gMsgDispatcher.Broadcast(8010);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentOnOffChange, equipInfo.GetPos());
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentWearStateChange);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
         }
 
         public List<int> GetWearingEquipCiTiaoList()
@@ -729,8 +729,8 @@ namespace MELVILIX.DataMgr
 
             SaveLocalData();
 
-            Global.gApp.gMsgDispatcher.Broadcast(8008);
-            Global.gApp.gMsgDispatcher.Broadcast(8010);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentRankDown);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
             return true;
         }
 
@@ -933,8 +933,8 @@ namespace MELVILIX.DataMgr
                         info.GetGuid() == equipInfo.GetGuid())
                     {
                         list.Remove(info);
-                        Global.gApp.gMsgDispatcher.Broadcast(8005);
-                        Global.gApp.gMsgDispatcher.Broadcast(8010);
+                        Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentWearStateChange);
+                        Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
                         return true;
                     }
                 }
@@ -971,9 +971,9 @@ namespace MELVILIX.DataMgr
         private void OnEquipFuse(EquipInfo equip)
         {
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.QuestChange, DYFilterTypeConstVal.UP_EQUIP_RANK_UP_COUNT, 1);
-            Global.gApp.gMsgDispatcher.Broadcast(8007, equip);
-            Global.gApp.gMsgDispatcher.Broadcast(8010);
-            Global.gApp.gMsgDispatcher.Broadcast(8005);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentRankUp, equip);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentWearStateChange);
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange,
                 FilterDataChange.GetNewStruct(DYFilterTypeConstVal.EQUIP_TARGET_RANK_COUNT, 1, 0, 0, 0, 0));
             DYThinkingLog.UpdateEquipRankUp(equip.GetGroupId(), equip.GetRank());
@@ -981,10 +981,10 @@ namespace MELVILIX.DataMgr
 
         private void OnEquipFuseQuick(List<EquipInfo> result, int fuseCount)
         {
-            Global.gApp.gMsgDispatcher.Broadcast(8001, result);
-            Global.gApp.gMsgDispatcher.Broadcast(8010);
-            Global.gApp.gMsgDispatcher.Broadcast(8005);
-            Global.gApp.gMsgDispatcher.Broadcast(8000);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentAutoRankUp, result);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentWearStateChange);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ReceiveEquipment);
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.QuestChange, DYFilterTypeConstVal.UP_EQUIP_RANK_UP_COUNT, fuseCount);
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange,
                 FilterDataChange.GetNewStruct(DYFilterTypeConstVal.EQUIP_TARGET_RANK_COUNT, 1, 0, 0, 0, 0));
@@ -997,11 +997,11 @@ namespace MELVILIX.DataMgr
 
         private void OnEquipAdd()
         {
-            Global.gApp.gMsgDispatcher.Broadcast(8000);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ReceiveEquipment);
             Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange,
                 FilterDataChange.GetNewStruct(DYFilterTypeConstVal.EQUIP_TARGET_RANK_COUNT, 1, 0, 0, 0, 0));
-            Global.gApp.gMsgDispatcher.Broadcast(8005);
-            Global.gApp.gMsgDispatcher.Broadcast(8010);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipmentWearStateChange);
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EquipChange);
         }
 
         //**************** 装备操作 end ***********************
