@@ -757,7 +757,7 @@ namespace MELVILIX
             }
             if (GetPassType() == 3)
             {
-                float privilegeRate = Global.gApp.gSystemMgr.gPrivilegeMgr.GetGenericNumericSummation(1001);
+                float privilegeRate = Global.gApp.gSystemMgr.gPrivilegeMgr.GetGenericNumericSummation(DYPrivilegeType.ApexGauntletGoldAddition);
                 if (privilegeRate > 0f)
                 {
                     rewardGroup.MultipleAdd(7001, privilegeRate / 100f);

@@ -64,7 +64,7 @@ namespace MELVILIX.DataMgr
                 if (item == null) continue;
 
                 // Type 2001 parameters are fixed pairs of (item ID, count).
-                if (item.type == 2001
+                if (item.type == DYPrivilegeType.ApexGauntletItemFixed
                     && item.parameter.Length >= 2)
                 {
                     for (int j = 0; j < item.parameter.Length; j += 2)
@@ -72,7 +72,7 @@ namespace MELVILIX.DataMgr
                         AddItemMap(itemMap, EZMath.IDFloatToInt(item.parameter[j]), EZMath.IDFloatToInt(item.parameter[j + 1]));
                     }
                 }
-                else if (item.type == 2002
+                else if (item.type == DYPrivilegeType.ApexGauntletItemRandom
                     && item.parameter.Length >= 3)
                 {
                     // Type 2002 parameters are triples of (item ID, min, max). Random.Range rolls
@@ -99,7 +99,7 @@ namespace MELVILIX.DataMgr
             // list.
             if (passType == 3)
             {
-                privilegeType = 6001;
+                privilegeType = DYPrivilegeType.ApexGauntletCitiao;
             }
 
             if (privilegeType < 0)

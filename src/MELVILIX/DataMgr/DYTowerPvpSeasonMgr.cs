@@ -922,7 +922,7 @@ namespace MELVILIX.DataMgr
         public int GetMaxChallengerCount()
         {
             // The privilege sum is added on top of the base daily count.
-            int temp =  EZMath.IDFloatToInt(Global.gApp.gSystemMgr.gPrivilegeMgr.GetGenericNumericSummation(3001));
+            int temp =  EZMath.IDFloatToInt(Global.gApp.gSystemMgr.gPrivilegeMgr.GetGenericNumericSummation(DYPrivilegeType.ApexGauntletChallengerCount));
             return DayChallengerMaxCount + temp;
         }
         /// <summary>
