@@ -344,7 +344,7 @@ namespace MELVILIX
                 DYItemItem itemItem = Global.gApp.gGameData.ItemDataN.Get(itemType);
                 if (itemItem != null)
                 {
-                    return itemItem.showtype == 1002 || itemItem.showtype == 2001 || itemItem.showtype == 9999;
+                    return itemItem.showtype == DYItemTypeConstVal.Equipment || itemItem.showtype == DYItemTypeConstVal.WeaponQuality || itemItem.showtype == DYItemTypeConstVal.General;
                 }
             }
             return false;

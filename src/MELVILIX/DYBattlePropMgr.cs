@@ -249,7 +249,7 @@ namespace MELVILIX
             }
             m_GainItemProp[itemId] += count;
             DYItemItem item = Global.gApp.gGameData.ItemDataN.Get(itemId);
-            if (item.showtype == 1002 || item.showtype == 2001 || item.showtype == 9999)
+            if (item.showtype == DYItemTypeConstVal.Equipment || item.showtype == DYItemTypeConstVal.WeaponQuality || item.showtype == DYItemTypeConstVal.General)
             {
                 m_ItemBoxTotal += count;
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.PropItemAdd);

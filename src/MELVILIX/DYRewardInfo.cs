@@ -71,7 +71,7 @@ namespace MELVILIX
                     double dropCount = info.DropCount;
                     // Drops with showtype 6001 have their count recomputed by DropGoldCount before
                     // they are merged.
-                    if (dropItem.showtype == 6001)
+                    if (dropItem.showtype == DYItemTypeConstVal.GoldBox)
                     {
                         dropCount = DYDropMgr.DropGoldCount(dropItem.id, dropCount);
                     }

@@ -489,7 +489,7 @@ namespace MELVILIX
         public DYBaseUI ShowItemDetails(int itemId,double rewardCount)
         {
             var itemItem = Global.gApp.gGameData.ItemDataN.Get(itemId);
-            if (itemItem.showtype == 1001)//武器
+            if (itemItem.showtype == DYItemTypeConstVal.Weapon)//武器
             {
                 DYWeaponCfgItem cfg = Global.gApp.gGameData.WeaponData.Get(itemId);
                 var infoWeaponUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.InfoWeaponUI) as InfoWeaponUI;
@@ -497,11 +497,11 @@ namespace MELVILIX
                 infoWeaponUI.CloseActionNode();
                 return infoWeaponUI;
                
-            }else if (itemItem.showtype == 1002)//诗篇
+            }else if (itemItem.showtype == DYItemTypeConstVal.Equipment)//诗篇
             {
                 EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetTempByItemId(itemItem.id);
                 return Global.gApp.gUiMgr.OpenUI(DYUICfg.EquipmentDetailUI,equipInfo,false);
-            }else if (itemItem.showtype == 1003)//机器人
+            }else if (itemItem.showtype == DYItemTypeConstVal.Robot)//机器人
             {
                 RobotInfo robotInfo = Global.gApp.gSystemMgr.gRobotMgr.GetRobotPreviewByItemId(itemItem.id);
                 if (null != robotInfo)
@@ -510,7 +510,7 @@ namespace MELVILIX
                     idrUi.ShowRobot(robotInfo);
                     return idrUi;
                 }
-            }else if (itemItem.showtype == 1004)
+            }else if (itemItem.showtype == DYItemTypeConstVal.Hero)
             {
                 if (null != itemItem.param)
                 {

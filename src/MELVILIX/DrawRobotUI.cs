@@ -327,7 +327,7 @@ namespace MELVILIX
                 // Robots with showtype 1003 use the fly-to-middle path, and all others use the
                 // fly-in effect. m_CurIndex moves on at once because both paths finish later and
                 // call Open again through DelayOpen.
-                if (m_RobotInfos[m_CurIndex].ItemItem.showtype == 1003)
+                if (m_RobotInfos[m_CurIndex].ItemItem.showtype == DYItemTypeConstVal.Robot)
                 {
                     HighQualityOpen(m_RobotInfos[m_CurIndex]);
                 }
@@ -360,7 +360,7 @@ namespace MELVILIX
                 {
                     DYItemItem itemCfg = m_RobotInfos[i].ItemItem;
                     DrawRobotUI_item drawRobot = m_RobotInfos[i].DrawRobot;
-                    if (itemCfg.showtype == 1003)
+                    if (itemCfg.showtype == DYItemTypeConstVal.Robot)
                     {
                         if (m_RobotInfos[i].IsFirst)
                         {

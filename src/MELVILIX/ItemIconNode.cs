@@ -166,7 +166,7 @@ namespace MELVILIX
             RefreshGeneralItem(num);
             // Items with showtype 1002 also get the equip template for this item id applied to the
             // icon.
-            if (m_ItemItem.showtype == 1002)
+            if (m_ItemItem.showtype == DYItemTypeConstVal.Equipment)
             {
                 var info = Global.gApp.gSystemMgr.gEquipMgr.GetTempByItemId(m_ItemItem.id);
                 ViewHelper.UpdateEquipIcon(this, info);

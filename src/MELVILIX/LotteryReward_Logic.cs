@@ -70,7 +70,7 @@ namespace MELVILIX
         {
             // showtype picks the detail screen: 1001 weapon info, 1002 equipment detail, anything
             // else the item description.
-            if (m_ItemItem.showtype == 1001)
+            if (m_ItemItem.showtype == DYItemTypeConstVal.Weapon)
             {
                 DYWeaponCfgItem weaponitem = Global.gApp.gGameData.WeaponData.Get(m_ItemItem.id);
                 var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.InfoWeaponUI) as InfoWeaponUI;
@@ -78,7 +78,7 @@ namespace MELVILIX
                 ui.CloseActionNode();
                 return;
             }
-            if (m_ItemItem.showtype == 1002)
+            if (m_ItemItem.showtype == DYItemTypeConstVal.Equipment)
             {
                 EquipInfo info = Global.gApp.gSystemMgr.gEquipMgr.GetTempByItemId(m_ItemItem.id);
                 Global.gApp.gUiMgr.OpenUI<EquipInfo, bool>(DYUICfg.EquipmentDetailUI, info, false);

@@ -47,7 +47,7 @@ namespace MELVILIX {
 			        DYUIResCfg.GetItemIconNode(m_rewardsNode.rectTransform).Init(itemId, rewardItem.rewardNum);
 			        // The first attachment whose item showtype is 9998 replaces the mail body with
 			        // a pay-item description.
-			        if (TabItem == null && tabItem.showtype == 9998) {
+			        if (TabItem == null && tabItem.showtype == DYItemTypeConstVal.ChargeItem) {
 				        TabItem = tabItem;
 			        }
 		        }

@@ -106,7 +106,7 @@ namespace MELVILIX
 
                        
                         // 设置为兼容掉落金币加成
-                        if (item.showtype == 6001)
+                        if (item.showtype == DYItemTypeConstVal.GoldBox)
                         {
                             // Only bags of showtype 6001 pass isDropGoldCount, so only their
                             // contents get the drop-gold adjustment.

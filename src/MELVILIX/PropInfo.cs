@@ -21,7 +21,7 @@ namespace MELVILIX
 
         public void InitItem(int itemId, double count, int guid = 0)
         {
-            mItemType = 9999;
+            mItemType = DYItemTypeConstVal.General;
             mItemId = itemId;
             mCount = count;
             mGuid = guid;
@@ -29,7 +29,7 @@ namespace MELVILIX
 
         public void InitEquip(int equipItemId, int rank, int guid = 0)
         {
-            mItemType = 1002;
+            mItemType = DYItemTypeConstVal.Equipment;
             mItemId = equipItemId;
             mEquipRank = rank;
             mGuid = guid;
@@ -38,7 +38,7 @@ namespace MELVILIX
 
         public bool IsEquip()
         {
-            return mItemType == 1002;
+            return mItemType == DYItemTypeConstVal.Equipment;
         }
 
         /// <summary>

@@ -529,7 +529,7 @@ namespace MELVILIX
                 DYItemItem itemCfg = Global.gApp.gGameData.ItemDataN.Get(EZMath.IDFloatToInt(m_SevenDayQuestsRewards.items[index].rewards[0]));
                 // If the first reward is a weapon, the weapon info window is shown and the tooltip
                 // is skipped.
-                if (itemCfg.showtype == 1001)
+                if (itemCfg.showtype == DYItemTypeConstVal.Weapon)
                 {
                     // The same first reward id is looked up again in WeaponData.
                     DYWeaponCfgItem weaponCfg = Global.gApp.gGameData.WeaponData.Get(EZMath.IDFloatToInt(m_SevenDayQuestsRewards.items[index].rewards[0]));
@@ -540,7 +540,7 @@ namespace MELVILIX
                 }
                 // If the first reward is equipment, the equipment detail window is opened with a
                 // temporary EquipInfo built from the item id, and the tooltip is skipped.
-                if (itemCfg.showtype == 1002)
+                if (itemCfg.showtype == DYItemTypeConstVal.Equipment)
                 {
                     EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetTempByItemId(itemCfg.id);
                     Global.gApp.gUiMgr.OpenUI<EquipInfo, bool>(DYUICfg.EquipmentDetailUI, equipInfo, false);

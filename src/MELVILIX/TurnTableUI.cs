@@ -262,7 +262,7 @@ namespace MELVILIX
             if (tipsNode != null)
             {
                 tipsNode.gameObject.SetActive(true);
-                if (itemItem.showtype == 1002)
+                if (itemItem.showtype == DYItemTypeConstVal.Equipment)
                 {
                     tipsNode.Find("equip").gameObject.SetActive(true);
                 }
@@ -281,12 +281,12 @@ namespace MELVILIX
                 huodezuanshiNode.rectTransform.Find("huodezuanshi" + index.ToString()).gameObject.SetActive(true);
             }
 
-            if(itemItem.showtype == 2001)
+            if(itemItem.showtype == DYItemTypeConstVal.WeaponQuality)
             {
                 huodexinpianNode.rectTransform.Find("huodexinpian" + index.ToString()).gameObject.SetActive(true);
             }
 
-            if (itemItem.showtype == 1002)
+            if (itemItem.showtype == DYItemTypeConstVal.Equipment)
             {
                 huodezhuangbeiNode.rectTransform.Find("huodezhuangbei" + index.ToString()).gameObject.SetActive(true);
             }

@@ -10,7 +10,7 @@ namespace MELVILIX.DataMgr
         public bool AddItem(DYItemDTO itemDTO)
         {
             DYItemItem dyItemItem = Global.gApp.gGameData.ItemDataN.Get(itemDTO.itemId);
-            if ( dyItemItem != null && dyItemItem.showtype == 9998)
+            if ( dyItemItem != null && dyItemItem.showtype == DYItemTypeConstVal.ChargeItem)
             {
                 // Each unit of num starts one purchase per product id in param. num 2 with two
                 // params starts four purchases.

@@ -173,7 +173,7 @@ namespace MELVILIX.DataMgr
                                             DYItemItem item = Global.gApp.gGameData.ItemDataN.Get(itemId);
                                             // Items of showtype 5002 are mailed as the item in
                                             // param[0], with a count of 1.
-                                            if (item.showtype == 5002)
+                                            if (item.showtype == DYItemTypeConstVal.OptionalBox)
                                             {
                                                 itemId = EZMath.IDFloatToInt(item.param[0]);
                                                 count = 1;

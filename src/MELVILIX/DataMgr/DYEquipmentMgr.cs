@@ -1014,7 +1014,7 @@ namespace MELVILIX.DataMgr
             if (!mCache.TryGetValue(itemId, out var result))
             {
                 DYItemItem itemItem = Global.gApp.gGameData.ItemDataN.Get(itemId);
-                if (itemItem.showtype == 1002)
+                if (itemItem.showtype == DYItemTypeConstVal.Equipment)
                 {
                     result = new EquipInfo(EZMath.IDFloatToInt(itemItem.param[0]), itemItem.qua);
                     mCache.Add(itemId, result);

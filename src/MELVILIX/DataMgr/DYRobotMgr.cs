@@ -184,7 +184,7 @@ namespace MELVILIX.DataMgr
             {
                 return 0;
             }
-            if(itemItem.showtype != 1003)
+            if(itemItem.showtype != DYItemTypeConstVal.Robot)
             {
                 return 0;
             }
@@ -342,7 +342,7 @@ namespace MELVILIX.DataMgr
             {
                 return null;
             }
-            if (itemItem.showtype != 1003)
+            if (itemItem.showtype != DYItemTypeConstVal.Robot)
             {
                 return null;
             }

@@ -981,7 +981,7 @@ namespace MELVILIX.DataMgr
                 foreach (var value in itemDTOs)
                 {
                     var itemData = Global.gApp.gGameData.ItemDataN.Get(value.itemId);
-                    if (itemData.showtype == 2001)
+                    if (itemData.showtype == DYItemTypeConstVal.WeaponQuality)
                     {
                         var curItemCost = new double[] { };
 
