@@ -15,7 +15,7 @@ public class DYMailRewardItem
         int result = 0;
         if (!MELVILIX.Global.gApp.TryIntParse(rewardId, out result))
         {
-            result = 7001;
+            result = DYSpecialItemIdConstVal.GOLD;
         }
         return result;
     }

@@ -583,9 +583,9 @@ namespace MELVILIX
 				double gold = Global.gApp.CurBattleScene.PassInfo.GetGainGold();
 				// 7001 is the id this code pairs with gold, in both the effect and the granted
 				// item.
-				Global.gApp.gUiMgr.AddRewardEffect(7001, gold);
+				Global.gApp.gUiMgr.AddRewardEffect(DYSpecialItemIdConstVal.GOLD, gold);
 
-				DYItemDTO gold_dto = DYItemDTO.GetItemDto(7001, gold, 20);
+				DYItemDTO gold_dto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, gold, 20);
 				Global.gApp.gGameItemFactory.AddItem(gold_dto, null, false);
 
 				foreach (var item in RewardItems.mCachedList)

@@ -49,7 +49,7 @@ public class BattleLose_RewardItems : DYBaseResUI
 	{
 		// Only the 7001 cell doubles, and only its label changes. Num=250 shows 500, and a second
 		// call still shows 500.
-		if (ItemCfg.id == 7001)
+		if (ItemCfg.id == DYSpecialItemIdConstVal.GOLD)
 		{
 			_iconNode.ItemNum.SetText(UiTools.FormateMoney(_iconNode.Num * 2d));
 			m_double_node.SetActive(true);

@@ -822,7 +822,7 @@ namespace MELVILIX
             {
                 // Checked before DiamondBuyExp so a shortfall shows a tip and opens the diamond
                 // purchase window. Its callback only refreshes this panel's cost colour.
-                var itemDto = DYItemDTO.GetItemDto(7002, m_BiweeklyTokenMgr.BuyExpDiamondCount * m_CurBuyExpCount, 40);
+                var itemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_BiweeklyTokenMgr.BuyExpDiamondCount * m_CurBuyExpCount, 40);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(itemDto))
                 {
                     Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShowGameTipsByID, 1002);
@@ -860,7 +860,7 @@ namespace MELVILIX
             // Cost is the per-exp diamond price times the count, e.g. 20 × 30 = 600. The same
             // amount is tested in OnBuyExpDiamond, and the price turns red when it cannot be paid.
             m_BuyExpDiamond.text.text = (m_BiweeklyTokenMgr.BuyExpDiamondCount * m_CurBuyExpCount).ToString();
-            var itemDto = DYItemDTO.GetItemDto (7002, m_BiweeklyTokenMgr.BuyExpDiamondCount * m_CurBuyExpCount, 40);
+            var itemDto = DYItemDTO.GetItemDto (DYSpecialItemIdConstVal.Diamond, m_BiweeklyTokenMgr.BuyExpDiamondCount * m_CurBuyExpCount, 40);
             m_BuyExpDiamond.text.color = Global.gApp.gGameItemFactory.CanReduceItem(itemDto) ? DYColorUtil.CommonBtnColor : DYColorUtil.RedColor;
 
             var battlePassCycleItem = m_BiweeklyTokenMgr.GetCycleCfgData();

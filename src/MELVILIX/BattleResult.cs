@@ -226,7 +226,7 @@ namespace MELVILIX
             // This gold is granted before BattleEndStep2 and before the player chooses anything,
             // so it is kept whether the player quits or watches the ad. Example: earning 150 gives
             // 150 now, and a completed ad adds another 150, matching the 300 shown on CmNum3.
-            var dto = DYItemDTO.GetItemDto(7001, m_GoldCount, 3);
+            var dto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, m_GoldCount, 3);
             Global.gApp.gGameItemFactory.AddItem(dto, null, false);
 
             Global.gApp.CurBattleScene.BattleEndStep2();
@@ -260,7 +260,7 @@ namespace MELVILIX
         {
             if (result)
             {
-                var dto = DYItemDTO.GetItemDto(7001, m_GoldCount, 20);
+                var dto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, m_GoldCount, 20);
                 Global.gApp.gGameItemFactory.AddItem(dto, null, false);
                 QuitGame();
             }

@@ -515,8 +515,8 @@ namespace MELVILIX
             if (result)
             {
                 double gold = Global.gApp.CurBattleScene.PassInfo.GetGainGold();
-                Global.gApp.gUiMgr.AddRewardEffect(7001, gold); //飘字显示
-                DYItemDTO dto = DYItemDTO.GetItemDto(7001, gold, 20);
+                Global.gApp.gUiMgr.AddRewardEffect(DYSpecialItemIdConstVal.GOLD, gold); //飘字显示
+                DYItemDTO dto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, gold, 20);
                 Global.gApp.gGameItemFactory.AddItem(dto);
 
                 MELVILIX.SDK.DYThinkingLog.UpdateBattleEndAdLog();
@@ -651,7 +651,7 @@ namespace MELVILIX
         /// </summary>
         public void PlayAdDouble()
         {
-            if (ItemCfg.id == 7001)
+            if (ItemCfg.id == DYSpecialItemIdConstVal.GOLD)
             {
                 _iconNode.ItemNum.SetText(UiTools.FormateMoney(_iconNode.Num * 2));
                 m_double_node.SetActive(true);

@@ -77,8 +77,8 @@ namespace MELVILIX
             
             // These IDs must be set before the RefreshUI below, which looks up ADData and counts
             // by them. CampsiteUI opens item descriptions with the same two IDs.
-            m_WoodItemID = 4001;
-            m_IronItemID = 4002;
+            m_WoodItemID = DYSpecialItemIdConstVal.Wood;
+            m_IronItemID = DYSpecialItemIdConstVal.Iron;
             RefreshUI();
         }
 

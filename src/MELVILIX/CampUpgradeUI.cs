@@ -293,7 +293,7 @@ namespace MELVILIX
 				m_AllItemNode.Add(node);
 			}
 
-			double hasDiamond = Global.gApp.gGameItemFactory.GetItemCount(7002);
+			double hasDiamond = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.Diamond);
 			int needDiamond = (int)m_CampsiteMgr.GetBuildingDiamondCountByLvlUp(m_BuildingTag);
 			// A price of zero or less shows tip 1107 in place of a number.
 			if (needDiamond > 0)
@@ -305,7 +305,7 @@ namespace MELVILIX
 				m_OverPrice.SetText(Global.gApp.gGameData.GetTipsInCurLanguage(1107));
 			}
 
-			var dto = DYItemDTO.GetItemDto(7002, needDiamond);
+			var dto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, needDiamond);
 			// The price turns red when the owned count of item 7002 is below the diamond price.
 			m_OverPrice.SetTextColor(hasDiamond >= needDiamond ? DYColorUtil.Common : DYColorUtil.RedColor);
 		}
@@ -345,7 +345,7 @@ namespace MELVILIX
 				return;
 			}
 			double needCount = m_CampsiteMgr.GetBuildingDiamondCountByLvlUp(m_BuildingDto.Tag);
-			var item = DYItemDTO.GetItemDto(7002, needCount);
+			var item = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, needCount);
 			if (!Global.gApp.gGameItemFactory.CanReduceItem(item))
 			{
 				BuyDiamondsTipsUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.BuyDiamondsTipsUI) as BuyDiamondsTipsUI;

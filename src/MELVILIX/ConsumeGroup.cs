@@ -161,7 +161,7 @@ namespace MELVILIX
             foreach (PropInfo prop in props)
             {
                 // 7001 is the only id accepted; an empty purchase list returns false.
-                if (prop.GetItemId() != 7001)
+                if (prop.GetItemId() != DYSpecialItemIdConstVal.GOLD)
                     return false;
             }
             return true;
@@ -174,7 +174,7 @@ namespace MELVILIX
         {
             foreach (PropInfo prop in mProps.Values)
             {
-                if (prop.GetItemId() == 7001)
+                if (prop.GetItemId() == DYSpecialItemIdConstVal.GOLD)
                     return prop.GetScarceCount();
             }
 

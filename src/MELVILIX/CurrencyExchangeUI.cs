@@ -231,7 +231,7 @@ namespace MELVILIX
                 var itemEntry = Global.gApp.gGameData.ItemDataN.Get(itemList[i].itemId);
                 // Any item other than 7001 whose diamond_exchange is 0 aborts the whole window
                 // with tip 1267. Rows built for earlier items are left as they are.
-                if (itemEntry != null && itemEntry.id != 7001 && itemEntry.diamond_exchange == 0)
+                if (itemEntry != null && itemEntry.id != DYSpecialItemIdConstVal.GOLD && itemEntry.diamond_exchange == 0)
                 {//不允许兑换 提示并关闭
                     Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShowGameTipsByID, 1267);
                     TouchClose();
@@ -284,14 +284,14 @@ namespace MELVILIX
         /// </summary>
         private void RefreshExchangePriceColor()
         {
-            DYItemDTO need = DYItemDTO.GetItemDto(7002, m_DiamondCount, m_BehaviorType);
+            DYItemDTO need = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_DiamondCount, m_BehaviorType);
             bool isCanReduce = Global.gApp.gGameItemFactory.CanReduceItem(need);
             m_ExchangePrice.text.color = isCanReduce ? DYColorUtil.C853200FF : DYColorUtil.RedColor;
         }
 
         private void OnExchangeBtn()
         {
-            DYItemDTO need = DYItemDTO.GetItemDto(7002, m_DiamondCount, m_BehaviorType);
+            DYItemDTO need = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_DiamondCount, m_BehaviorType);
             // The cost is taken first. On failure nothing is granted, the buy window opens, and it
             // re-colors the price when it calls back.
             if(!Global.gApp.gGameItemFactory.ReduceItem(need))
@@ -336,7 +336,7 @@ namespace MELVILIX
             if (itemEntry == null)
                 return 0;
 
-			if (itemEntry.id == 7001)
+			if (itemEntry.id == DYSpecialItemIdConstVal.GOLD)
 			{
 				double crystal;
                 Global.gApp.gSystemMgr.gShopMgr.GetGoldPrice(itemCount, out crystal, out gold);
@@ -356,7 +356,7 @@ namespace MELVILIX
             if (itemEntry == null)
                 return 0;
 
-            if (itemEntry.id == 7001)
+            if (itemEntry.id == DYSpecialItemIdConstVal.GOLD)
             {
                 double crystal, discount;
                 Global.gApp.gSystemMgr.gShopMgr.GetGoldPrice(itemCount, out crystal, out discount);

@@ -10,7 +10,7 @@ namespace MELVILIX
         //金币数量 向上取整
         public int HasGetGoldCount()
         {
-            if(ItemID == 7001)
+            if(ItemID == DYSpecialItemIdConstVal.GOLD)
             {
                 return Mathf.CeilToInt((float)DYDropMgr.DropGoldCount(ItemID, ItemCount));
             }

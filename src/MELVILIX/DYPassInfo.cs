@@ -76,7 +76,7 @@ namespace MELVILIX
         {
             if (PassItem.passType == 3)
             {
-                return DYDropMgr.DropGoldCount(7001, PassItem.totalGold);
+                return DYDropMgr.DropGoldCount(DYSpecialItemIdConstVal.GOLD, PassItem.totalGold);
             }
             return PassItem.totalGold;
         }
@@ -719,7 +719,7 @@ namespace MELVILIX
             {
                 rewardGroup.PushAndCombine(drops[i].DropItem, drops[i].DropCount, 0);
             }
-            rewardGroup.PushAndCombine(7001, GetGainGold(), 0);
+            rewardGroup.PushAndCombine(DYSpecialItemIdConstVal.GOLD, GetGainGold(), 0);
             if (result == DYBattleResult.Win)
             {
                 if (GetPassType() == 1 && Global.gApp.gSystemMgr.gPassMgr.GetPassItemDTO(PassId).St == 1)
@@ -753,14 +753,14 @@ namespace MELVILIX
             float monthCardRate = Global.gApp.gSystemMgr.gMonthCardMgr.GetMonthCarPrivilege(103);
             if (monthCardRate > 0f)
             {
-                rewardGroup.MultipleAdd(7001, monthCardRate / 100f);
+                rewardGroup.MultipleAdd(DYSpecialItemIdConstVal.GOLD, monthCardRate / 100f);
             }
             if (GetPassType() == 3)
             {
                 float privilegeRate = Global.gApp.gSystemMgr.gPrivilegeMgr.GetGenericNumericSummation(DYPrivilegeType.ApexGauntletGoldAddition);
                 if (privilegeRate > 0f)
                 {
-                    rewardGroup.MultipleAdd(7001, privilegeRate / 100f);
+                    rewardGroup.MultipleAdd(DYSpecialItemIdConstVal.GOLD, privilegeRate / 100f);
                 }
             }
             return rewardGroup;

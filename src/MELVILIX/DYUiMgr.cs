@@ -51,11 +51,11 @@ namespace MELVILIX
             m_NetWorkingRef = 0;
             m_OpenUIs = new List<DYBaseUI>(4);
             m_OpenKeepUIs = new List<DYBaseUI>(4);
-            m_IdEffectCountDic.Add(7001,0);
-            m_IdEffectCountDic.Add(7002,0);
-            m_IdEffectCountDic.Add(7006,0);
-            m_IdEffectCountDic.Add(4001,0);
-            m_IdEffectCountDic.Add(4002,0);
+            m_IdEffectCountDic.Add(DYSpecialItemIdConstVal.GOLD,0);
+            m_IdEffectCountDic.Add(DYSpecialItemIdConstVal.Diamond,0);
+            m_IdEffectCountDic.Add(DYSpecialItemIdConstVal.Energy,0);
+            m_IdEffectCountDic.Add(DYSpecialItemIdConstVal.Wood,0);
+            m_IdEffectCountDic.Add(DYSpecialItemIdConstVal.Iron,0);
             CreateCanvasNode();
         }
 

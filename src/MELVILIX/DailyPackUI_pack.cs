@@ -129,7 +129,7 @@ namespace MELVILIX
                 double num = DataMgr.DYDropMgr.DropGoldCount(DailyPackItem.rewards[i], DailyPackItem.rewards[i + 1]);
                 // Item 7002 gets the same bonus as the label. The float privilege makes this float
                 // division. For example, 20 gives a factor of 1.2, so 500 becomes 600.
-                if (DailyPackItem.rewards[i] == 7002)
+                if (DailyPackItem.rewards[i] == DYSpecialItemIdConstVal.Diamond)
                 {
                     num *= Global.gApp.gSystemMgr.gMonthCardMgr.GetMonthCarPrivilege(104) / 100 + 1;
                 }

@@ -188,7 +188,7 @@ namespace MELVILIX
                 }
                 else
                 {
-                    if (m_DailyshopItem.price[0] == 7001)
+                    if (m_DailyshopItem.price[0] == DYSpecialItemIdConstVal.GOLD)
                     {
                         Global.gApp.gMsgDispatcher.Broadcast(MsgIds.ShowGameTipsByID, 1003);
                     }

@@ -195,7 +195,7 @@ namespace MELVILIX
 
         private bool HasGold(DYItemDTO itemDTO)
         {
-            if (itemDTO.itemId == 7001)
+            if (itemDTO.itemId == DYSpecialItemIdConstVal.GOLD)
             {
                 return true;
             }

@@ -106,7 +106,7 @@ namespace MELVILIX
 			m_ADBtn.button.onClick.AddListener(OnWatchAD);
 			m_Btn1.button.onClick.RemoveListener(OnResurrection);
 			m_Btn1.button.onClick.AddListener(OnResurrection);
-			UiTools.CalcTextColor(m_Btn1txt.text, 7002, RespawnDiamond, Color.white);
+			UiTools.CalcTextColor(m_Btn1txt.text, DYSpecialItemIdConstVal.Diamond, RespawnDiamond, Color.white);
 			this.ChangeLanguage();
 		}
 
@@ -129,7 +129,7 @@ namespace MELVILIX
 
 		private void OnResurrection()
 		{
-			DYItemDTO dto = DYItemDTO.GetItemDto(7002, RespawnDiamond, 19);
+			DYItemDTO dto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, RespawnDiamond, 19);
 
 			// When ReduceItem fails, tip 1002 is shown and the panel stays open.
 			if(Global.gApp.gGameItemFactory.ReduceItem(dto))

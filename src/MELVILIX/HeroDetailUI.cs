@@ -236,7 +236,7 @@ namespace MELVILIX
 						// This is built the same way as in OnBuyHero, so the red or normal price
 						// colour matches the check the purchase will make. The buy button stays
 						// visible even when the player cannot afford it.
-						DYItemDTO itemdto = DYItemDTO.GetItemDto(7002, cost, 41);
+						DYItemDTO itemdto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, cost, 41);
 						m_PurchasNum.text.text=cost.FormateMoney ();
 						m_PurchasNum.text.color= Global.gApp.gGameItemFactory.CanReduceItem(itemdto)?DYColorUtil.CommonBtnColor:DYColorUtil.RedColor;
 					}
@@ -321,7 +321,7 @@ namespace MELVILIX
 					cost = EZMath.IDFloatToInt(HeroItem.getCondition[1]);
 				}
 				if(canbuy){
-					DYItemDTO itemdto = DYItemDTO.GetItemDto(7002, cost, 41);
+					DYItemDTO itemdto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, cost, 41);
 					if(!Global.gApp.gGameItemFactory.CanReduceItem(itemdto)){
 						(Global.gApp.gUiMgr.OpenUI(DYUICfg.BuyDiamondsTipsUI, null) as BuyDiamondsTipsUI).SetAction(BuyDiamondsSucceed);
 						return;

@@ -923,7 +923,7 @@ namespace MELVILIX
             m_SpinNum.gameObject.SetActive(curCount >= usedCount);
             m_SpinNoTicket.text.text = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(1067), usedCount);
             m_SpinNoTicket.gameObject.SetActive(curCount < usedCount);
-            if (m_HeroDrawMgr.RobotLotteryPrice[m_CurRobotIndex][0] == 7002)
+            if (m_HeroDrawMgr.RobotLotteryPrice[m_CurRobotIndex][0] == DYSpecialItemIdConstVal.Diamond)
             {
                 m_ItemsNum.text.text = UiTools.FormateMoney(curCount);
             }

@@ -505,7 +505,7 @@ namespace MELVILIX
             {
                 // The item and arguments match GetDiamondNumberColor, so a price shown in red is
                 // one that this check also rejects.
-                var itemDto = DYItemDTO.GetItemDto(7002, cost, 41);
+                var itemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, cost, 41);
                 // 钻石不足
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(itemDto))
                 {
@@ -705,7 +705,7 @@ namespace MELVILIX
         /// </summary>
         private Color GetDiamondNumberColor(int count)
         {
-            var curItemDto = DYItemDTO.GetItemDto(7002, count, 41);
+            var curItemDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, count, 41);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(curItemDto))
             {
                 return DYColorUtil.RedColor;

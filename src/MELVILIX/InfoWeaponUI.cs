@@ -183,7 +183,7 @@ namespace MELVILIX
 
             // The icon comes from item 7002, the same item id that prices are checked and deducted
             // in.
-            var item = Global.gApp.gGameData.ItemDataN.Get(7002);
+            var item = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.Diamond);
             image_Diamouds.image.sprite = LoadSprite(item.image_grow);
         }
 
@@ -302,7 +302,7 @@ namespace MELVILIX
                 if (DYFilterTypeConstVal.DIAMONDBUY == m_WeaponCfg.unlock[0])
                 {
                     btn_purchas.gameObject.SetActive(true);
-                    DYItemDTO itemDodel = DYItemDTO.GetItemDto(7002, m_WeaponCfg.unlock[1],25);
+                    DYItemDTO itemDodel = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_WeaponCfg.unlock[1],25);
                     PurchasNum.text.text = UiTools.FormateMoney(m_WeaponCfg.unlock[1]);
                     // The price turns red when the balance can't cover it. The same item id and
                     // count are used by DiamondBuyWeapon, so they must stay in step with it.
@@ -396,7 +396,7 @@ namespace MELVILIX
             if (isSystemEnd && m_WeaponCfg.price > 0)
             {
                 btn_purchas.gameObject.SetActive(true);
-                DYItemDTO itemDodel = DYItemDTO.GetItemDto(7002, m_WeaponCfg.price,25);
+                DYItemDTO itemDodel = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_WeaponCfg.price,25);
                 PurchasNum.text.text = UiTools.FormateMoney(m_WeaponCfg.price);
                 PurchasNum.text.color = Global.gApp.gGameItemFactory.CanReduceItem(itemDodel) ? DYColorUtil.CommonBtnColor : DYColorUtil.RedColor;
             }
@@ -557,7 +557,7 @@ namespace MELVILIX
         /// </summary>
         private void DiamondBuyWeapon(double diamondCount)
         {
-            DYItemDTO item = DYItemDTO.GetItemDto(7002, diamondCount, 25);
+            DYItemDTO item = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, diamondCount, 25);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(item))
             {
                var buyDiamondTips= Global.gApp.gUiMgr.OpenUI(DYUICfg.BuyDiamondsTipsUI) as BuyDiamondsTipsUI;

@@ -778,7 +778,7 @@ namespace MELVILIX
                 // zero price, and the price turns red when the player cannot afford it.
                 this.m_fastPriceNum.text.text = this.m_FastConsume[_BuyCount].ToString();
                 this.m_fastUseBtn.gameObject.SetActive(this.m_FastConsume[_BuyCount] > 0);
-                DYItemDTO _Price = DYItemDTO.GetItemDto(7006, this.m_FastConsume[_BuyCount], DYBehaviorTypeConstVal.Fast_Buy_Consume);
+                DYItemDTO _Price = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Energy, this.m_FastConsume[_BuyCount], DYBehaviorTypeConstVal.Fast_Buy_Consume);
                 this.m_fastPriceNum.text.color = Global.gApp.gGameItemFactory.CanReduceItem(_Price) ? DYColorUtil.CommonBtnColor : DYColorUtil.RedColor;
             }
 
@@ -835,7 +835,7 @@ namespace MELVILIX
             // Precondition: _BuyCount is below m_FastConsume.Count. The gem button is only shown
             // then; otherwise the index is out of range.
             int _BuyCount = Global.gApp.gSystemMgr.gSimpleActivityMgr.GetLocalData().m_FastBuyCount;
-            DYItemDTO _Price = DYItemDTO.GetItemDto(7006, this.m_FastConsume[_BuyCount], DYBehaviorTypeConstVal.Fast_Buy_Consume);
+            DYItemDTO _Price = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Energy, this.m_FastConsume[_BuyCount], DYBehaviorTypeConstVal.Fast_Buy_Consume);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(_Price))
             {
                 Global.gApp.gMsgDispatcher.Broadcast<int>(MsgIds.ShowGameTipsByID, 1211);

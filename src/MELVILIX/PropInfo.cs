@@ -46,7 +46,7 @@ namespace MELVILIX
         /// </summary>
         public bool IsPurchase()
         {
-            if(mItemId == 7001)
+            if(mItemId == DYSpecialItemIdConstVal.GOLD)
             {
                 return true;
             }
@@ -70,7 +70,7 @@ namespace MELVILIX
 
         public bool IsGold()
         {
-            return mItemId == 7001;
+            return mItemId == DYSpecialItemIdConstVal.GOLD;
         }
 
         /// <summary>

@@ -391,7 +391,7 @@ namespace MELVILIX {
             DYPetLevelItem levelTab = GetLevelTab(targetLevel);
             // With no row for that level, the group comes back empty.
             if (levelTab) {
-                mConsume.PushAndCombine(7001, levelTab.goldCost);
+                mConsume.PushAndCombine(DYSpecialItemIdConstVal.GOLD, levelTab.goldCost);
                 // itemCost is a flat list of id/count pairs. For example, [1001, 5, 1002, 3]
                 // pushes 5 of item 1001 and 3 of item 1002, combining with any earlier entry of
                 // the same id.

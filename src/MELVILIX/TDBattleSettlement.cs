@@ -786,9 +786,9 @@ namespace MELVILIX
 				return;
 			}
 			double gold = Global.gApp.CurBattleScene.PassInfo.GetGainGold();
-			Global.gApp.gUiMgr.AddRewardEffect(7001, gold);
+			Global.gApp.gUiMgr.AddRewardEffect(DYSpecialItemIdConstVal.GOLD, gold);
 
-			DYItemDTO reward = DYItemDTO.GetItemDto(7001, gold,
+			DYItemDTO reward = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, gold,
 			                DYBehaviorTypeConstVal.BattleClearAD);
 
 			Global.gApp.gGameItemFactory.AddItem(reward);

@@ -44,7 +44,7 @@ namespace MELVILIX
 		{
 			// Only the gold row changes, and only the display: 120 becomes 240. The actual grant
 			// happens in OnWatchAd.
-			if (ItemCfg.id == 7001)
+			if (ItemCfg.id == DYSpecialItemIdConstVal.GOLD)
 			{
 				_iconNode.ItemNum.SetText(UiTools.FormateMoney(_iconNode.Num * 2));
 				m_double_node.SetActive(true);

@@ -276,7 +276,7 @@ namespace MELVILIX
 
             // These lookups are not null-checked, so each effect node needs a child named with the
             // same index suffix.
-            if (itemItem.id == 7002)
+            if (itemItem.id == DYSpecialItemIdConstVal.Diamond)
             {
                 huodezuanshiNode.rectTransform.Find("huodezuanshi" + index.ToString()).gameObject.SetActive(true);
             }

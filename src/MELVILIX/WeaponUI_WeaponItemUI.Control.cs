@@ -187,7 +187,7 @@ namespace MELVILIX
 
             // The price icon on the buy button comes from item 7002, the item DiamondBuyWeapon
             // charges.
-            var itemCfg = Global.gApp.gGameData.ItemDataN.Get(7002);
+            var itemCfg = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.Diamond);
 
             m_PurchasCmIcon.image.sprite = LoadSprite(itemCfg.image_grow);
 
@@ -268,7 +268,7 @@ namespace MELVILIX
                 {
                     m_txt_OpenPass.gameObject.SetActive(false);
                     Purchas.gameObject.SetActive(true);
-                    var item = DYItemDTO.GetItemDto(7002, m_WeaponCfgItem.unlock[1], 25);
+                    var item = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_WeaponCfgItem.unlock[1], 25);
                     m_PurchasCmNum.text.text = UiTools.FormateMoney(m_WeaponCfgItem.unlock[1]);
                     m_PurchasCmNum.text.color = Global.gApp.gGameItemFactory.CanReduceItem(item) ? DYColorUtil.CommonBtnColor : DYColorUtil.RedColor;
                 }
@@ -400,7 +400,7 @@ namespace MELVILIX
             {
                 m_txt_OpenPass.gameObject.SetActive(false);
                 Purchas.gameObject.SetActive(true);
-                var item = DYItemDTO.GetItemDto(7002, m_WeaponCfgItem.price, 25);
+                var item = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, m_WeaponCfgItem.price, 25);
                 m_PurchasCmNum.text.text = UiTools.FormateMoney(m_WeaponCfgItem.price);
                 m_PurchasCmNum.text.color = Global.gApp.gGameItemFactory.CanReduceItem(item) ? DYColorUtil.CommonBtnColor : DYColorUtil.RedColor;
             }
@@ -602,12 +602,12 @@ namespace MELVILIX
                 {
                     // Owned count of item 7001, rounded up. Shortfall example: goldCost 500 with
                     // 320.4 owned rounds to 321, so 179 are requested through the exchange panel.
-                    var lessMoney = System.Math.Ceiling(Global.gApp.gGameItemFactory.GetItemCount(7001));
+                    var lessMoney = System.Math.Ceiling(Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.GOLD));
                     if (lessMoney < cfg.goldCost)
                     {
                         var currencyExchangeUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.CurrencyExchangeUI) as CurrencyExchangeUI;
                         var items = new List<DYItemDTO>();
-                        items.Add(DYItemDTO.CreateItemDto(7001, cfg.goldCost - lessMoney, 42));
+                        items.Add(DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.GOLD, cfg.goldCost - lessMoney, 42));
                         // The callback only recolours the cost; the player has to press level-up
                         // again.
                         currencyExchangeUI.DiamondsForItems(items, 42, () => OnCurrencyExchange());
@@ -619,7 +619,7 @@ namespace MELVILIX
                 if (cfg.goldCost > 0)
                 {
                     // Costs come from the row read before WeaponLvUp raises Lv.
-                    var itemDTO = DYItemDTO.GetItemDto(7001, cfg.goldCost, 2);
+                    var itemDTO = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, cfg.goldCost, 2);
                     Global.gApp.gGameItemFactory.ReduceItem(itemDTO);
                 }
 
@@ -676,7 +676,7 @@ namespace MELVILIX
                 var cfg = Global.gApp.gGameData.WeaponLevel.Get(m_WeaponItemDTO.Lv);
                 if (cfg.goldCost > 0)
                 {
-                    var itemDTO = DYItemDTO.GetItemDto(7001, cfg.goldCost, 2);
+                    var itemDTO = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, cfg.goldCost, 2);
                     Global.gApp.gGameItemFactory.ReduceItem(itemDTO);
                 }
 
@@ -769,7 +769,7 @@ namespace MELVILIX
             // maxLevel, because the loops then never run.
             int ret = 0;
             Dictionary<int, double> needRes = new Dictionary<int, double>();
-            needRes.Add(7001, Global.gApp.gGameItemFactory.GetItemCount(7001));
+            needRes.Add(DYSpecialItemIdConstVal.GOLD, Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.GOLD));
             // The first pass records the current count of every item any row in the range asks
             // for. The second pass can then draw each balance down across levels, instead of
             // checking each level on its own.
@@ -792,8 +792,8 @@ namespace MELVILIX
             for (var i = m_WeaponItemDTO.Lv; i <= maxLevel; ++i)
             {
                 var cfg = Global.gApp.gGameData.WeaponLevel.Get(i);
-                needRes[7001] -= cfg.goldCost;
-                if (needRes[7001] < 0) // 金币不够
+                needRes[DYSpecialItemIdConstVal.GOLD] -= cfg.goldCost;
+                if (needRes[DYSpecialItemIdConstVal.GOLD] < 0) // 金币不够
                 {
                     return ret;
                 }
@@ -959,7 +959,7 @@ namespace MELVILIX
         /// </summary>
         private void DiamondBuyWeapon(double diamondCount)
         {
-            var item = DYItemDTO.GetItemDto(7002, diamondCount, 25);
+            var item = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, diamondCount, 25);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(item))
             {
                 var diamondsUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.BuyDiamondsTipsUI) as BuyDiamondsTipsUI;

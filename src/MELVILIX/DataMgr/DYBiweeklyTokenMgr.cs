@@ -317,7 +317,7 @@ namespace MELVILIX.DataMgr
             }
 			// Cost scales with the amount bought, e.g. BuyExpDiamondCount 5 × addTime 10 = 50 of
 			// item 7002.
-			DYItemDTO item = DYItemDTO.GetItemDto(7002, BuyExpDiamondCount * addTime, 40);
+			DYItemDTO item = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, BuyExpDiamondCount * addTime, 40);
 			// Checked before reducing so nothing is deducted when the balance is short.
 			if(!Global.gApp.gGameItemFactory.CanReduceItem(item))
             {

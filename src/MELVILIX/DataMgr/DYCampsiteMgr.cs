@@ -428,7 +428,7 @@ namespace MELVILIX.DataMgr
                 BuildingSpeedUpCallBack(building);
                 return 0;
             }
-            var tempDto = DYItemDTO.GetItemDto(7002, speedDiamond, (int)DYBehaviorTypeConstVal.CampsiteBuildingSpeedUp);
+            var tempDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, speedDiamond, (int)DYBehaviorTypeConstVal.CampsiteBuildingSpeedUp);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
             {
                 return -1;
@@ -505,7 +505,7 @@ namespace MELVILIX.DataMgr
                     DYItemItem itemCfg = Global.gApp.gGameData.ItemDataN.Get(itemID);
                     if (itemCfg != null)
                     {
-                        if (itemID == 7001)
+                        if (itemID == DYSpecialItemIdConstVal.GOLD)
                         {
                             double oneDiamond = 0d;
                             double golds = 0d;
@@ -537,7 +537,7 @@ namespace MELVILIX.DataMgr
                 return false;
             }
             double consume = GetBuildingDiamondCountByLvlUp(buildingTag);
-            var tempDto = DYItemDTO.GetItemDto(7002, consume, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+            var tempDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, consume, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
             {
                 return false;
@@ -553,7 +553,7 @@ namespace MELVILIX.DataMgr
                 int itemID = EZMath.IDDoubleToInt(buildingCfg.itemCost[i]);
                 double itemCount = buildingCfg.itemCost[i + 1];
                 var sum = Math.Ceiling(Global.gApp.gGameItemFactory.GetItemCount(itemID));
-                if (itemID == 7001)
+                if (itemID == DYSpecialItemIdConstVal.GOLD)
                 {
                     if (EZMath.IDDoubleToInt(itemCount - sum) > 0)
                     {

@@ -203,11 +203,11 @@ namespace MELVILIX.DataMgr
             Global.gApp.gMsgDispatcher.Broadcast<int, double, double>(MsgIds.ItemChanged, itemDTO.itemId, oldItemCount, curItemCount);
 
             // The gold and star filter counters grow only on positive amounts of 7001 and 7002.
-            if (itemDTO.itemId == 7001 && itemDTO.num > 0d)
+            if (itemDTO.itemId == DYSpecialItemIdConstVal.GOLD && itemDTO.num > 0d)
             {
                 //增加金币的获得数量
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange, FilterDataChange.GetNewStruct(DYFilterTypeConstVal.TOTAL_GOLD_COUNT, EZMath.IDDoubleToInt(itemDTO.num), 0, 0, 0,0));
-            }else if (itemDTO.itemId == 7002 && itemDTO.num > 0d)
+            }else if (itemDTO.itemId == DYSpecialItemIdConstVal.Diamond && itemDTO.num > 0d)
             {
                 //增加⭐的获得数量
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange, FilterDataChange.GetNewStruct(DYFilterTypeConstVal.TOTAL_DIAMOND_COUNT, EZMath.IDDoubleToInt(itemDTO.num), 0, 0, 0,0));

@@ -234,7 +234,7 @@ namespace MELVILIX.DataMgr
         /// </summary>
         private void GetMonthCarPrivilege(DYItemDTO itemDTO)
         {
-            if (itemDTO.itemId == 7002)
+            if (itemDTO.itemId == DYSpecialItemIdConstVal.Diamond)
             {
                 float privilegeParam = Global.gApp.gSystemMgr.gMonthCardMgr.GetMonthCarPrivilege(104) / 100f + 1;
                 double count = itemDTO.num * privilegeParam;

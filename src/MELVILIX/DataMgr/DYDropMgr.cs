@@ -150,7 +150,7 @@ namespace MELVILIX.DataMgr {
         {
             // Only item 7001 is scaled by stage progress. The pass used is never below
             // DYPassMgr.FirstPass.
-            if (itemID == 7001)
+            if (itemID == DYSpecialItemIdConstVal.GOLD)
             {
                 int passId = Mathf.Max(DYPassMgr.FirstPass, Global.gApp.gSystemMgr.gPassMgr.GetMainPassId());
                 return DropGoldCount(itemID, itemCount, passId);
@@ -161,7 +161,7 @@ namespace MELVILIX.DataMgr {
 
         public static double DropGoldCount(int itemID, double itemCount, int passId)
         {
-            if (itemID == 7001)
+            if (itemID == DYSpecialItemIdConstVal.GOLD)
             {
                 var pass = Global.gApp.gGameData.PassDataN.Get(passId);
                 // Scales by the pass's totalGold over config 1016. For example, 2 × 500 / 100 =

@@ -562,7 +562,7 @@ namespace MELVILIX.DataMgr
             {
                 // The jackpot pays the whole pot as item 7002, then resets the pot to its initial
                 // value.
-                DYItemDTO itemDTO = DYItemDTO.CreateItemDto(7002, m_GameData.GetDiamondCount(heroIndex), HeroDrawItemType);
+                DYItemDTO itemDTO = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.Diamond, m_GameData.GetDiamondCount(heroIndex), HeroDrawItemType);
                 Global.gApp.gGameItemFactory.AddItem(itemDTO, null, false);
 
                 m_GameData.SetDiamondCount(heroIndex, InitDiamondCount[heroIndex]);
@@ -605,7 +605,7 @@ namespace MELVILIX.DataMgr
                 // The base count is scaled by the tier ratio. For example, a tier 2 reward of 5
                 // with ratios 1,2,3 gives 10.
                 count = lotteryRewardRatio[lottery.Value - 1] * count;
-                if (itemId == 7001)
+                if (itemId == DYSpecialItemIdConstVal.GOLD)
                 {
                     count = DYDropMgr.DropGoldCount(itemId, count);
                 }

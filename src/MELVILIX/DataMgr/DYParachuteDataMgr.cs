@@ -84,14 +84,14 @@ namespace MELVILIX.DataMgr {
                 }
 
                 //ab可领取2倍
-                if (this.m_NowItemDTO.itemId == 7001) {
+                if (this.m_NowItemDTO.itemId == DYSpecialItemIdConstVal.GOLD) {
                     this.m_NowItemDTO.num = this.m_NowItemDTO.num * 2;
                 }
                 Global.gApp.gGameItemFactory.AddItem(this.m_NowItemDTO);
             }
             else {
             
-                if (this.m_NowItemDTO.itemId == 7001) {
+                if (this.m_NowItemDTO.itemId == DYSpecialItemIdConstVal.GOLD) {
                     Global.gApp.gGameItemFactory.AddItem(this.m_NowItemDTO);
                 }
                 else {

@@ -187,7 +187,7 @@ namespace MELVILIX.DataMgr
                     m_GameData.AddAdBuyCount();
                     break;
                 case 2:
-                    var itemDto = DYItemDTO.CreateItemDto(7002, GetDiamondBuyPhysicalPowerPrice(), 51);
+                    var itemDto = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.Diamond, GetDiamondBuyPhysicalPowerPrice(), 51);
                     // The diamond count rises only when the diamonds were actually taken.
                     canSure = Global.gApp.gGameItemFactory.ReduceItem(itemDto);
                     if (canSure)
@@ -211,9 +211,9 @@ namespace MELVILIX.DataMgr
             {//达到体力上限 停止计时
                 UnRegisterTimeFresh();
             }
-            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EnergyChanged, 7006, (double)m_GameData.GetNowPhysicalPower());
+            Global.gApp.gMsgDispatcher.Broadcast(MsgIds.EnergyChanged, DYSpecialItemIdConstVal.Energy, (double)m_GameData.GetNowPhysicalPower());
             SaveLocalData();
-            return DYItemDTO.CreateItemDto(7006, physicalPower, 51);
+            return DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.Energy, physicalPower, 51);
         }
 
         /// <summary>
@@ -245,7 +245,7 @@ namespace MELVILIX.DataMgr
         /// </summary>
         public bool ReduceDiamond()
         {
-            var itemDto = DYItemDTO.CreateItemDto(7002, GetDiamondBuyPhysicalPowerPrice(), 51);
+            var itemDto = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.Diamond, GetDiamondBuyPhysicalPowerPrice(), 51);
             return Global.gApp.gGameItemFactory.CanReduceItem(itemDto);
         }
 

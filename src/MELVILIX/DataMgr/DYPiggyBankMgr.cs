@@ -108,7 +108,7 @@ namespace MELVILIX.DataMgr
         private void OnBuyCallback(int payId)
         {
             // 加钻石
-            var diamondId = 7002;
+            var diamondId = DYSpecialItemIdConstVal.Diamond;
             // Always pays the full storage limit, since HandleBuy only allows buying when full.
             var storageMax = _bankInfo.GetStorageMax();
             DYItemDTO diamond = DYItemDTO.CreateItemDto(diamondId, storageMax, DYBehaviorTypeConstVal.PiggyBank_Diamond_Pay);

@@ -182,7 +182,7 @@ namespace MELVILIX.DataMgr
             //金币奖励
             if (gold > 0)
             {
-                DYItemDTO itemDto_0 = DYItemDTO.CreateItemDto(7001, gold, type);
+                DYItemDTO itemDto_0 = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.GOLD, gold, type);
                 dropItems.Add(itemDto_0);
             }
             #region  离线掉落，计算方式与系统奖励一致 固定奖励
@@ -247,7 +247,7 @@ namespace MELVILIX.DataMgr
             {
                 for (int i = 0; i < dropItems.Count; i++)
                 {
-                    if (dropItems[i].itemId == 7001)
+                    if (dropItems[i].itemId == DYSpecialItemIdConstVal.GOLD)
                     {
                         // Only gold is raised, by privilege 101 as a percent, after rounding. For
                         // example, 20 turns 123 into 147.6.

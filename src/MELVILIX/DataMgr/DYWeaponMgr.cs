@@ -276,7 +276,7 @@ namespace MELVILIX.DataMgr
 
             if (weaponLevelItemCfg.goldCost > 0)
             {
-                DYItemDTO goldCostDto = DYItemDTO.GetItemDto(7001, weaponLevelItemCfg.goldCost, 2);
+                DYItemDTO goldCostDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, weaponLevelItemCfg.goldCost, 2);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(goldCostDto))
                 {
                     return false;
@@ -323,7 +323,7 @@ namespace MELVILIX.DataMgr
 
             if (weaponLevelItemCfg.goldCost > 0)
             {
-                DYItemDTO goldCostDto = DYItemDTO.GetItemDto(7001, weaponLevelItemCfg.goldCost, 2);
+                DYItemDTO goldCostDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.GOLD, weaponLevelItemCfg.goldCost, 2);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(goldCostDto))
                 {
                     return false;
@@ -496,7 +496,7 @@ namespace MELVILIX.DataMgr
 
                 if (weaponLevelItemCfg.goldCost > 0)
                 {
-                    AddReturnItems(7001, weaponLevelItemCfg.goldCost);
+                    AddReturnItems(DYSpecialItemIdConstVal.GOLD, weaponLevelItemCfg.goldCost);
                 }
 
                 if (weaponLevelItemCfg.itemCost.Length > 0)

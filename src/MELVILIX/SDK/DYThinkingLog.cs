@@ -45,7 +45,7 @@ namespace MELVILIX.SDK
     {
         //用来记录道具数量变化的日志发送
 
-        public static HashSet<int> ItemChangeTrackCfg = new HashSet<int> { 7001, 7002 };
+        public static HashSet<int> ItemChangeTrackCfg = new HashSet<int> { DYSpecialItemIdConstVal.GOLD, DYSpecialItemIdConstVal.Diamond };
         /// <summary>
         /// Sends the purchase event, then refreshes the player's weapon property and adds the price
         /// to the cumulative charge property.
@@ -173,8 +173,8 @@ namespace MELVILIX.SDK
             stageTrack.SetVal("stage_duration", info.GetPlayGameTime());
 
             //玩家资源上报
-            stageTrack.SetVal("coins", Global.gApp.gGameItemFactory.GetItemCount(7001));
-            stageTrack.SetVal("diamonds", Global.gApp.gGameItemFactory.GetItemCount(7002));
+            stageTrack.SetVal("coins", Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.GOLD));
+            stageTrack.SetVal("diamonds", Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.Diamond));
             stageTrack.SetVal("loginday", Global.gApp.gSystemMgr.gAFEventMgr.GetDay());
             //战斗内的词条
             List<int> ids = new List<int>();
