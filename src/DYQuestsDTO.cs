@@ -138,10 +138,10 @@ public class DYQuestsDTO : DYBaseDTO
         int activeVal = 0;
         switch (questTitle)
         {
-            case (int)QuestTitle.Daily:
+            case QuestTitle.Daily:
                 activeVal = this.DailyActive;
                 break;
-            case (int)QuestTitle.Week:
+            case QuestTitle.Week:
                 activeVal = this.WeeklyActive;
                 break;
         }

@@ -67,7 +67,7 @@ namespace MELVILIX
             m_RootNode.gameObject.SetActive(false);
 
             var hero = Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer;
-            var effect = Global.gApp.CurBattleScene.EffectCacheMgr.GetEffectNode((int)1003, hero.transform.position);
+            var effect = Global.gApp.CurBattleScene.EffectCacheMgr.GetEffectNode(1003, hero.transform.position);
             effect.ZMWave_SetTimeScale(1);
             hero.SetRenderTimeScale(1);
         }

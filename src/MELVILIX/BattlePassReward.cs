@@ -219,7 +219,7 @@ namespace MELVILIX
                 int reward2 = passItemTypeList[i].ToppaidReward[1];
                 // ItemDataN must contain every reward id, because its result is read without a
                 // null check.
-                if (Global.gApp.gGameData.ItemDataN.Get(reward1).showtype == (int)DYItemTypeConstVal.Robot)
+                if (Global.gApp.gGameData.ItemDataN.Get(reward1).showtype == DYItemTypeConstVal.Robot)
                 {
                     robot = reward1;
                 }

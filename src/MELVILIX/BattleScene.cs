@@ -66,7 +66,7 @@ namespace MELVILIX
             base.Init();
             TalentChangeCitiao = Global.gApp.gSystemMgr.gCampsiteMgr.GetChallengeCitiao();
 
-            DYGeneralConfigItem generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get((int)DYGeneralConfigConstVal.CAMERA_ATK_RANGE);
+            DYGeneralConfigItem generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get(DYGeneralConfigConstVal.CAMERA_ATK_RANGE);
             // The config is read as a flat list of pairs (attack range threshold, camera Z), so it
             // needs an even count of at least two. Thresholds should rise so that the last match
             // wins.
@@ -76,7 +76,7 @@ namespace MELVILIX
                 m_CameraAtkRange.Add(Global.gApp.FloatParse(generalConfigItem.contents[index]));
             }
             
-            generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get((int)DYGeneralConfigConstVal.RECLIP_NODE_Y);
+            generalConfigItem = Global.gApp.gGameData.GeneralConfigData.Get(DYGeneralConfigConstVal.RECLIP_NODE_Y);
             // Read by the same index as the camera Z values, so this list needs at least as many
             // entries as the camera list.
             m_ReclipNodeY = new List<float>(generalConfigItem.contents.Length);
@@ -108,13 +108,13 @@ namespace MELVILIX
             ElementMgr.Init();
             // Shock play has its own map manager and car camera, and below it also skips the
             // normal wave setup and wave start.
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
             {
                 ShockMapMgr.Init();
                 ShockMapMgr.SetCarCamera(InitShockCarCamera());
             }
 
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Challenge)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Challenge)
             {
                 PlayerMgr.InitDarkController(PassInfo as DYPassInfoChallenge);
             }
@@ -126,12 +126,12 @@ namespace MELVILIX
             TryPopRobotTrial();
             TryPopRobotCiTiaoGet();
             
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
             {
                 battleUI.TryFirstEnterShockGame();
             }
             Global.gApp.gDelayEvent.TryNextQueueEvent();
-            if (PassInfo.GetPassType() != (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() != DataMgr.PassType.Shock)
             {
                 WaveMgr.InitWaveInfo();
             }
@@ -139,7 +139,7 @@ namespace MELVILIX
             // resumed battle starts its waves from the restored time.
             PassInfo.RestoreBattleProgres();
             PlayerMgr.PetMgr.InitPetList(Global.gApp.gSystemMgr.gRobotMgr.GetCombatRobots());
-            if (PassInfo.GetPassType() != (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() != DataMgr.PassType.Shock)
             {
                 WaveMgr.StartAllWaves(PassInfo.GetPlayGameTime());
             }
@@ -242,7 +242,7 @@ namespace MELVILIX
                         PassInfo.DUpdate(deltaTime);
                         m_BossFence.DUpdate(deltaTime);
 
-                        if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+                        if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
                         {
                             ShockMapMgr.DUpdate(deltaTime);
                         }
@@ -334,7 +334,7 @@ namespace MELVILIX
 
         private void DelayGameWin(float dt, bool end)
         {
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
             {
                 if ((PassInfo as DYPassInfoShock).IsRankUp())
                 {
@@ -372,7 +372,7 @@ namespace MELVILIX
                 Global.gApp.gTimerMgr.AddTimer(1.0f, 1, DelayGameLose);
                 Global.gApp.gSystemMgr.gPiggyBankMgr.OnPassEnd(PassInfo, 1.2f);
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.GameBattleEnd);
-                if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+                if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
                 {
                     Global.gApp.gMsgDispatcher.Broadcast(MsgIds.FilterDataChange,
                         FilterDataChange.GetNewStruct(DYFilterTypeConstVal.GAME_WIN_COUNT, 1, PassInfo.GetPassType()));
@@ -390,7 +390,7 @@ namespace MELVILIX
         /// </summary>
         public void SendBattleResult(Action cb)
         {
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
             {
                 // The ranked score is the distance covered on the shock map.
                 int totalScore = ShockMapMgr.GetDistance();
@@ -424,7 +424,7 @@ namespace MELVILIX
 
         private void DelayGameLose(float dt, bool end)
         {
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
             {
                 if ((PassInfo as DYPassInfoShock).IsRankUp())
                 {
@@ -557,7 +557,7 @@ namespace MELVILIX
         /// </summary>
         private void UpdateCameraTargetPosZ(float dt)
         {
-            if (PassInfo.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (PassInfo.GetPassType() == DataMgr.PassType.Shock)
             {
                 return;
             }

@@ -52,7 +52,7 @@ namespace MELVILIX {
 
             m_PvpNode.SetActive(false);
             m_PvpTime.SetActive(false);
-            if (m_BattleScene.PassInfo.GetPassType() == (int)DataMgr.PassType.Shock) {
+            if (m_BattleScene.PassInfo.GetPassType() == DataMgr.PassType.Shock) {
                 InitShock();
             }
 
@@ -506,7 +506,7 @@ namespace MELVILIX {
         void OnUpdatePropArrowState(int state, int propGuid, int dropType) {
             // In this pass type no arrows are created, so later angle updates for its props find
             // nothing.
-            if (Global.gApp.CurBattleScene.PassInfo.GetPassType() == (int)DataMgr.PassType.Shock) {
+            if (Global.gApp.CurBattleScene.PassInfo.GetPassType() == DataMgr.PassType.Shock) {
                 return;
             }
 
@@ -573,7 +573,7 @@ namespace MELVILIX {
         }
 
         public void TryFirstEnterShockGame() {
-            if (Global.gApp.CurBattleScene.PassInfo.GetPassType() == (int)DataMgr.PassType.Shock) {
+            if (Global.gApp.CurBattleScene.PassInfo.GetPassType() == DataMgr.PassType.Shock) {
                 // The flag is set before the rules are shown, so they appear only while it is
                 // still unset. The scene stays paused until OnShockRulesClose resumes it and
                 // schedules the guide.

@@ -132,7 +132,7 @@ namespace MELVILIX
                         OverPrice.SetText(Global.gApp.gGameData.GetTipsInCurLanguage(1107));
                     }
                     txt_residueTime.SetText(Global.gApp.gGameData.GetSimpleTimeLongInCurLanguageOut(overTime));
-                    double dmcount = Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.Diamond);
+                    double dmcount = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.Diamond);
                     // Red while held diamonds are below the price. A price of 0 always shows
                     // Common.
                     OverPrice.SetTextColor(dmcount >= xfdim ? DYColorUtil.Common : DYColorUtil.RedColor);

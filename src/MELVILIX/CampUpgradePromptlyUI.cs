@@ -80,7 +80,7 @@ namespace MELVILIX
             {
                 int itemId = EZMath.IDDoubleToInt(campsiteBuildingCfgItem.itemCost[i]);
                 double itemCount = campsiteBuildingCfgItem.itemCost[i + 1];
-                DYItemDTO dYItemDTO = DYItemDTO.GetItemDto(itemId, itemCount, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+                DYItemDTO dYItemDTO = DYItemDTO.GetItemDto(itemId, itemCount, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
 
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(dYItemDTO))
                 {
@@ -93,7 +93,7 @@ namespace MELVILIX
                     var itemIconNode = DYUIResCfg.GetItemIconNode(clone.ItemBg.rectTransform);
                     // A gold shortfall is shown as the goldB value from GetGoldPrice, not as the
                     // raw count.
-                    if (itemId == (int)DYSpecialItemIdConstVal.GOLD)
+                    if (itemId == DYSpecialItemIdConstVal.GOLD)
                     {
                         double goldA = 0;
                         double goldB = 0;
@@ -116,12 +116,12 @@ namespace MELVILIX
 
         public void UpdateUi()
         {
-            double dmcount = Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.Diamond);
+            double dmcount = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.Diamond);
             // Truncated to int for both the label and the colour check.
             int xfdim = (int)m_CampsiteMgr.GetBuildingDiamondCountByLvlUp(m_BuildingTag);//完成需要的钻石
 
             m_ExchangePrice.SetText(xfdim);
-            var cost = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, xfdim, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+            var cost = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, xfdim, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
             m_ExchangePrice.SetTextColor(dmcount >= xfdim ? DYColorUtil.Common : DYColorUtil.RedColor);
         }
 
@@ -137,7 +137,7 @@ namespace MELVILIX
 
             double xfdim = m_CampsiteMgr.GetBuildingDiamondCountByLvlUp(m_BuildingDto.Tag);//完成需要的钻石
 
-            DYItemDTO dYItemDTO = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, xfdim, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+            DYItemDTO dYItemDTO = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, xfdim, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
             // Short of diamonds: opens the purchase prompt, and a successful purchase only
             // refreshes the price and colour. The player must press again.
             if (!Global.gApp.gGameItemFactory.CanReduceItem(dYItemDTO))

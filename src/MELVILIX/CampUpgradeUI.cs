@@ -321,7 +321,7 @@ namespace MELVILIX
 			{
 				CurrencyExchangeUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.CurrencyExchangeUI) as CurrencyExchangeUI;
 				// When the exchange completes, only the condition and item lists are refreshed.
-				ui.DiamondsForItems(GetExchangeItems(), (int)DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item, BuyExchangeFreshUi);
+				ui.DiamondsForItems(GetExchangeItems(), DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item, BuyExchangeFreshUi);
 				Global.gApp.gSystemMgr.gGuideMgr.ForceEndGuid(DataMgr.DYGuidType.CampGuid);
 			}
 			else if (ret == -2)
@@ -408,7 +408,7 @@ namespace MELVILIX
 					double hasNum = Global.gApp.gGameItemFactory.GetItemCount(EZMath.IDDoubleToInt(buildCfg.itemCost[i])) - buildCfg.itemCost[i + 1];
 					if (hasNum < 0)
 					{
-						var item = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(buildCfg.itemCost[i]), System.Math.Abs(hasNum), (int)DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item);
+						var item = DYItemDTO.CreateItemDto(EZMath.IDDoubleToInt(buildCfg.itemCost[i]), System.Math.Abs(hasNum), DYBehaviorTypeConstVal.Campsitet_Building_Diamonds_For_Item);
 						exChangeItemList.Add(item);
 					}
 				}

@@ -38,19 +38,19 @@ namespace MELVILIX
         private static Dictionary<int, List<int>> CurrencyTabUIMap = new Dictionary<int, List<int>>
         {
             {(int)CurrencyTab.NULL, new List<int>{}}, //无显示
-            {(int)CurrencyTab.NormalUI, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } }, //默认商店和加载界面
-            {(int)CurrencyTab.Tavern, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy} }, //酒馆
-            {(int)CurrencyTab.Shop, new List<int>{(int)CommonCurrencyEnum.STesseract, (int)CommonCurrencyEnum.WeaponChip, (int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond } }, //商店
-            {(int)CurrencyTab.Hero, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } }, //英雄
-            {(int)CurrencyTab.Weapon, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy} }, //武器
-            {(int)CurrencyTab.Equip, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } }, //装备
+            {(int)CurrencyTab.NormalUI, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } }, //默认商店和加载界面
+            {(int)CurrencyTab.Tavern, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy} }, //酒馆
+            {(int)CurrencyTab.Shop, new List<int>{CommonCurrencyEnum.STesseract, CommonCurrencyEnum.WeaponChip, CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond } }, //商店
+            {(int)CurrencyTab.Hero, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } }, //英雄
+            {(int)CurrencyTab.Weapon, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy} }, //武器
+            {(int)CurrencyTab.Equip, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } }, //装备
             {(int)CurrencyTab.Guild, new List<int>{ } }, //公会商店
-            {(int)CurrencyTab.Gear, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } }, //机器人
-            {(int)CurrencyTab.Compound, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } }, //活动-兑换商店
-            {(int)CurrencyTab.Mech, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } }, //英雄机械 
-            {(int)CurrencyTab.Counter,new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy }}, //远洋商店
-            {(int)CurrencyTab.Equip_UI,new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Iron, (int)CommonCurrencyEnum.Wood}}, //装备界面
-            {(int)CurrencyTab.Hero_UI, new List<int>{(int)CommonCurrencyEnum.Gold, (int)CommonCurrencyEnum.Diamond, (int)CommonCurrencyEnum.Energy } } //英雄界面
+            {(int)CurrencyTab.Gear, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } }, //机器人
+            {(int)CurrencyTab.Compound, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } }, //活动-兑换商店
+            {(int)CurrencyTab.Mech, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } }, //英雄机械 
+            {(int)CurrencyTab.Counter,new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy }}, //远洋商店
+            {(int)CurrencyTab.Equip_UI,new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Iron, CommonCurrencyEnum.Wood}}, //装备界面
+            {(int)CurrencyTab.Hero_UI, new List<int>{CommonCurrencyEnum.Gold, CommonCurrencyEnum.Diamond, CommonCurrencyEnum.Energy } } //英雄界面
         };
 
         //显示UserMsg猫耳朵
@@ -99,20 +99,20 @@ namespace MELVILIX
         //这个Map表示主界面UI和货币栏的对应关系
         public static Dictionary<int, int> MainToCurrencyTab = new Dictionary<int, int>()
         {
-            { (int)CommonMenuEnum.Shop, (int)CurrencyTab.Hero },
-            { (int)CommonMenuEnum.Weapon, (int)CurrencyTab.Shop },
-            { (int)CommonMenuEnum.Main, (int)CurrencyTab.Tavern },
-            { (int)CommonMenuEnum.Role, (int)CurrencyTab.NormalUI },
-            { (int)CommonMenuEnum.Campsite, (int)CurrencyTab.Equip_UI },
+            { CommonMenuEnum.Shop, (int)CurrencyTab.Hero },
+            { CommonMenuEnum.Weapon, (int)CurrencyTab.Shop },
+            { CommonMenuEnum.Main, (int)CurrencyTab.Tavern },
+            { CommonMenuEnum.Role, (int)CurrencyTab.NormalUI },
+            { CommonMenuEnum.Campsite, (int)CurrencyTab.Equip_UI },
         };
         //这个Map表示主界面UI和解锁系统表的对应关系
         public static Dictionary<int, int> MainToSystem = new Dictionary<int, int>()
         {
-            { (int)CommonMenuEnum.Shop, UnlockSystemShowCfg.ShopSys },
-            { (int)CommonMenuEnum.Weapon, UnlockSystemShowCfg.WeaponSys },
-            { (int)CommonMenuEnum.Main, 0 },
-            { (int)CommonMenuEnum.Role, UnlockSystemShowCfg.EquipSys },
-            { (int)CommonMenuEnum.Campsite, UnlockSystemShowCfg.RobotSys }
+            { CommonMenuEnum.Shop, UnlockSystemShowCfg.ShopSys },
+            { CommonMenuEnum.Weapon, UnlockSystemShowCfg.WeaponSys },
+            { CommonMenuEnum.Main, 0 },
+            { CommonMenuEnum.Role, UnlockSystemShowCfg.EquipSys },
+            { CommonMenuEnum.Campsite, UnlockSystemShowCfg.RobotSys }
         };
         [SerializeField]
         private RectTransform_Button_Image_Container m_UserMsg = new RectTransform_Button_Image_Container();
@@ -245,7 +245,7 @@ namespace MELVILIX
             // plus "?." skip the call when OpenUI returns nothing of this type. If combat is
             // already current, SetCurPage changes nothing.
             var commonUi = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonUI) as CommonUI;
-            commonUi?.SetCurPage((int)CommonMenuEnum.Main);
+            commonUi?.SetCurPage(CommonMenuEnum.Main);
         }
 
         private void OnBtnUserMsg()
@@ -302,24 +302,24 @@ namespace MELVILIX
             MenuItemContainer tMenuItem;
 
             tMenuItem = m_shop.gameObject.AddComponent<MenuItemContainer>();
-            tMenuItem.MenuInit(this, (int)CommonMenuEnum.Shop, new int[] { 400 });
-            m_AllMenuItem.Add((int)CommonMenuEnum.Shop, tMenuItem);
+            tMenuItem.MenuInit(this, CommonMenuEnum.Shop, new int[] { 400 });
+            m_AllMenuItem.Add(CommonMenuEnum.Shop, tMenuItem);
 
             tMenuItem = m_weapon.gameObject.AddComponent<MenuItemContainer>();
-            tMenuItem.MenuInit(this, (int)CommonMenuEnum.Weapon, new int[]{ 100 });
-            m_AllMenuItem.Add((int)CommonMenuEnum.Weapon, tMenuItem);
+            tMenuItem.MenuInit(this, CommonMenuEnum.Weapon, new int[]{ 100 });
+            m_AllMenuItem.Add(CommonMenuEnum.Weapon, tMenuItem);
 
             tMenuItem = m_combat.gameObject.AddComponent<MenuItemContainer>();
-            tMenuItem.MenuInit(this, (int)CommonMenuEnum.Main, new int[] { DYUnlockSystemUtils.None });
-            m_AllMenuItem.Add((int)CommonMenuEnum.Main, tMenuItem);
+            tMenuItem.MenuInit(this, CommonMenuEnum.Main, new int[] { DYUnlockSystemUtils.None });
+            m_AllMenuItem.Add(CommonMenuEnum.Main, tMenuItem);
 
             tMenuItem = m_skill.gameObject.AddComponent<MenuItemContainer>();
-            tMenuItem.MenuInit(this, (int)CommonMenuEnum.Role, new int[] { 200, 300 });
-            m_AllMenuItem.Add((int)CommonMenuEnum.Role, tMenuItem);
+            tMenuItem.MenuInit(this, CommonMenuEnum.Role, new int[] { 200, 300 });
+            m_AllMenuItem.Add(CommonMenuEnum.Role, tMenuItem);
 
             tMenuItem = m_home.gameObject.AddComponent<MenuItemContainer>();
-            tMenuItem.MenuInit(this, (int)CommonMenuEnum.Campsite, new int[] { 916 });
-            m_AllMenuItem.Add((int)CommonMenuEnum.Campsite, tMenuItem);
+            tMenuItem.MenuInit(this, CommonMenuEnum.Campsite, new int[] { 916 });
+            m_AllMenuItem.Add(CommonMenuEnum.Campsite, tMenuItem);
 
             // Events are enabled only after all five tabs are registered. DestroyMenuItemInstance
             // disables them again on Release.
@@ -398,40 +398,40 @@ namespace MELVILIX
             m_IconNode.Add((int)dy_item.enItemType_SkillCoreB, m_SkillCoreB.rectTransform);
 
             tMenuItem = m_Energy.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.Energy, (int)dy_item.enItemType_energy);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.Energy, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.Energy, (int)dy_item.enItemType_energy);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.Energy, tMenuItem);
 
             tMenuItem = m_Gold.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.Gold, (int)dy_item.enItemType_coin);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.Gold, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.Gold, (int)dy_item.enItemType_coin);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.Gold, tMenuItem);
 
             tMenuItem = m_Diamond.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.Diamond, (int)dy_item.enItemType_diamond);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.Diamond, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.Diamond, (int)dy_item.enItemType_diamond);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.Diamond, tMenuItem);
 
             tMenuItem = m_sTesseract.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.STesseract, (int)dy_item.enItemType_sTesseract);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.STesseract, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.STesseract, (int)dy_item.enItemType_sTesseract);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.STesseract, tMenuItem);
 
             tMenuItem = m_chips.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.WeaponChip, (int)dy_item.enItemType_chip);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.WeaponChip, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.WeaponChip, (int)dy_item.enItemType_chip);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.WeaponChip, tMenuItem);
 
             tMenuItem = m_Wood.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.Wood, (int)dy_item.enItemType_wood);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.Wood, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.Wood, (int)dy_item.enItemType_wood);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.Wood, tMenuItem);
 
             tMenuItem = m_Iron.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.Iron, (int)dy_item.enItemType_Iron);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.Iron, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.Iron, (int)dy_item.enItemType_Iron);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.Iron, tMenuItem);
 
             tMenuItem = m_SkillCoreY.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.SkillCoreY, (int)dy_item.enItemType_SkillCoreY);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.SkillCoreY, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.SkillCoreY, (int)dy_item.enItemType_SkillCoreY);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.SkillCoreY, tMenuItem);
 
             tMenuItem = m_SkillCoreB.gameObject.AddComponent<MenuCurrencyContainer>();
-            tMenuItem.MenuInit((int)CommonCurrencyEnum.SkillCoreB, (int)dy_item.enItemType_SkillCoreB);
-            m_AllCurrencyItem.Add((int)CommonCurrencyEnum.SkillCoreB, tMenuItem);
+            tMenuItem.MenuInit(CommonCurrencyEnum.SkillCoreB, (int)dy_item.enItemType_SkillCoreB);
+            m_AllCurrencyItem.Add(CommonCurrencyEnum.SkillCoreB, tMenuItem);
 
             // Only gold, diamond and energy get tap-to-buy. Gold and diamond go through jump
             // links. Energy opens its UI directly.
@@ -582,11 +582,11 @@ namespace MELVILIX
         #endregion
         #region 各种按钮响应
         private void OnAddGold() {
-            Global.gApp.gSystemMgr.DirectTo((int)JumpPageID.AddGold);
+            Global.gApp.gSystemMgr.DirectTo(JumpPageID.AddGold);
         }
 
         private void OnAddDiamon() {
-            Global.gApp.gSystemMgr.DirectTo((int)JumpPageID.AddDiamond);
+            Global.gApp.gSystemMgr.DirectTo(JumpPageID.AddDiamond);
         }
 
         private void OnAddEnergy() {

@@ -77,13 +77,13 @@ namespace MELVILIX
         private void CheckCut()
         {
             switch (Global.gApp.gSystemMgr.gQuestsMgr.CanGetRewardQuestTitle()) {
-                case (int)QuestTitle.Daily:
+                case QuestTitle.Daily:
                     OnClickDaily();
                     break;
-                case (int)QuestTitle.Week:
+                case QuestTitle.Week:
                     OnClickWeek();
                     break;
-                case (int)QuestTitle.None:
+                case QuestTitle.None:
                     break;
                 default:
                     break;
@@ -97,10 +97,10 @@ namespace MELVILIX
         /// </summary>
         private void OnClickDaily()
         {
-            m_CurQuestTitle = (int)QuestTitle.Daily;
+            m_CurQuestTitle = QuestTitle.Daily;
             CutSelected();
-            RefreshQuestUI((int)QuestTitle.Daily);
-            RefreshBoxProgress((int)QuestTitle.Daily);
+            RefreshQuestUI(QuestTitle.Daily);
+            RefreshBoxProgress(QuestTitle.Daily);
             m_dayCountdown.gameObject.SetActive(true);
             m_weekCountdown.gameObject.SetActive(false);
             SoltQuestUI();
@@ -108,10 +108,10 @@ namespace MELVILIX
 
         private void OnClickWeek()
         {
-            m_CurQuestTitle = (int)QuestTitle.Week;
+            m_CurQuestTitle = QuestTitle.Week;
             CutSelected();
-            RefreshQuestUI((int)QuestTitle.Week);
-            RefreshBoxProgress((int)QuestTitle.Week);
+            RefreshQuestUI(QuestTitle.Week);
+            RefreshBoxProgress(QuestTitle.Week);
             m_dayCountdown.gameObject.SetActive(false);
             m_weekCountdown.gameObject.SetActive(true);
             SoltQuestUI();
@@ -123,8 +123,8 @@ namespace MELVILIX
         /// </summary>
         private void CutSelected()
         {
-            m_Daileselected.gameObject.SetActive(m_CurQuestTitle == (int)QuestTitle.Daily);
-            m_Weeklyselected.gameObject.SetActive(m_CurQuestTitle == (int)QuestTitle.Week);
+            m_Daileselected.gameObject.SetActive(m_CurQuestTitle == QuestTitle.Daily);
+            m_Weeklyselected.gameObject.SetActive(m_CurQuestTitle == QuestTitle.Week);
         }
 
         private void InitUI()
@@ -156,13 +156,13 @@ namespace MELVILIX
         {
             switch (questTitle)
             {
-                case (int)QuestTitle.Daily:
+                case QuestTitle.Daily:
                     RefreshDailyQuestUI();
-                    RefreshRed((int)QuestTitle.Daily);
+                    RefreshRed(QuestTitle.Daily);
                     break;
-                case (int)QuestTitle.Week:
+                case QuestTitle.Week:
                     RefreshWeekQuestUI();
-                    RefreshRed((int)QuestTitle.Week);
+                    RefreshRed(QuestTitle.Week);
                     break;
                 default:
                     break;
@@ -228,7 +228,7 @@ namespace MELVILIX
 
         private void RefreshBoxProgress(int questTitle)
         {
-            if (questTitle == (int)QuestTitle.Daily)
+            if (questTitle == QuestTitle.Daily)
             {
                 // Activity maps linearly to the bar: 35 gives a fill of 0.35. Image.fillAmount
                 // clamps to 0..1, so 100 or more shows a full bar.
@@ -249,7 +249,7 @@ namespace MELVILIX
         /// </summary>
         public void RefreshDynamicBoxProgress(int questTitle)
         {
-            if (questTitle == (int)QuestTitle.Daily)
+            if (questTitle == QuestTitle.Daily)
             {
                 m_content.image.DOFillAmount(Global.gApp.gSystemMgr.gQuestsMgr.GetDailyActive() / 100f, 0.4f).OnUpdate(() =>
                 {
@@ -276,13 +276,13 @@ namespace MELVILIX
         private void RefreshBox(int questTitle)
         {
             switch (questTitle) {
-                case (int)QuestTitle.Daily:
+                case QuestTitle.Daily:
                     RefreshDailyBoxUI();
-                    RefreshRed((int)QuestTitle.Daily);
+                    RefreshRed(QuestTitle.Daily);
                     break;
-                case (int)QuestTitle.Week:
+                case QuestTitle.Week:
                     RefreshWeekBoxUI();
-                    RefreshRed((int)QuestTitle.Week);
+                    RefreshRed(QuestTitle.Week);
                     break;
             }
         }
@@ -345,14 +345,14 @@ namespace MELVILIX
         public void RefreshRed(int questTitle)
         {
             switch (questTitle) {
-                case (int)QuestTitle.None:
+                case QuestTitle.None:
                     m_DailiesRed.gameObject.SetActive(Global.gApp.gSystemMgr.gQuestsMgr.CanGetDailyReward());
                     m_WeekliesRed.gameObject.SetActive(Global.gApp.gSystemMgr.gQuestsMgr.CanGetWeekReward());
                     break;
-                case (int)QuestTitle.Daily:
+                case QuestTitle.Daily:
                     m_DailiesRed.gameObject.SetActive(Global.gApp.gSystemMgr.gQuestsMgr.CanGetDailyReward());
                     break;
-                case (int)QuestTitle.Week:
+                case QuestTitle.Week:
                     m_WeekliesRed.gameObject.SetActive(Global.gApp.gSystemMgr.gQuestsMgr.CanGetWeekReward());
                     break;
                 default:
@@ -367,12 +367,12 @@ namespace MELVILIX
         private void RefreshUI()
         {
             switch (m_CurQuestTitle) {
-                case (int)QuestTitle.None:
+                case QuestTitle.None:
                     break;
-                case (int)QuestTitle.Daily:
+                case QuestTitle.Daily:
                     OnClickDaily();
                     break;
-                case (int)QuestTitle.Week:
+                case QuestTitle.Week:
                     OnClickWeek();
                     break;
             }
@@ -406,10 +406,10 @@ namespace MELVILIX
         {
             switch (m_CurQuestTitle)
             {
-                case (int)QuestTitle.Daily:
+                case QuestTitle.Daily:
                     m_dayCountdown.text.text = Global.gApp.gGameData.GetTipsInCurLanguage(5006);
                     break;
-                case (int)QuestTitle.Week:
+                case QuestTitle.Week:
                     m_weekCountdown.text.text = Global.gApp.gSystemMgr.gQuestsMgr.GetWeekDtString();
                     break;
             }

@@ -124,9 +124,9 @@ namespace MELVILIX
             // this window closes.
             switch (m_DrawType)
             {
-                case (int)DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.TenDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     if (Global.gApp.gSystemMgr.gShopDrawMgr.GetIsNowWeaponNeedWeaponUpgradeProp())
                     {
                         ShopDrawTips tipUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.ShopDrawTips) as ShopDrawTips;
@@ -338,9 +338,9 @@ namespace MELVILIX
             int effectQua = 0;
             switch (m_DrawType)
             {
-                case (int)DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.TenDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     effectQua = GetChipEffectQua(itemQua);
                     if (effectQua >= 1)
                     {
@@ -348,9 +348,9 @@ namespace MELVILIX
                     }
                     break;
 
-                case (int)DataMgr.DrawType.OnceDrawEquip:
-                case (int)DataMgr.DrawType.TenDrawEquip:
-                case (int)DataMgr.DrawType.AdDrawEquip:
+                case DataMgr.DrawType.OnceDrawEquip:
+                case DataMgr.DrawType.TenDrawEquip:
+                case DataMgr.DrawType.AdDrawEquip:
                     effectQua = GetEquipEffectQua(itemQua, itemItem);
                     if (effectQua > 3)
                     {
@@ -421,21 +421,21 @@ namespace MELVILIX
             GameObject boxOpen = null;
             switch (m_DrawType)
             {
-                case (int)DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.TenDrawWeaponUpgradeProp:
                     m_CloseBox = closeNode.rectTransform.Find("chipNode/box_closeDia" + m_MaxEffectQua);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/xinpian_box", m_CloseBox, m_Order);
                     break;
-                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     m_CloseBox = closeNode.rectTransform.Find("chipNode/box_close" + m_MaxEffectQua);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/xinpian_box", m_CloseBox, m_Order);
                     break;
-                case (int)DataMgr.DrawType.OnceDrawEquip:
-                case (int)DataMgr.DrawType.TenDrawEquip:
+                case DataMgr.DrawType.OnceDrawEquip:
+                case DataMgr.DrawType.TenDrawEquip:
                     m_CloseBox = closeNode.rectTransform.Find("equipNode/box_closeDia" + m_MaxEffectQua);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/zhuangbei_box", m_CloseBox, m_Order);
                     break;
-                case (int)DataMgr.DrawType.AdDrawEquip:
+                case DataMgr.DrawType.AdDrawEquip:
                     m_CloseBox = closeNode.rectTransform.Find("equipNode/box_close" + m_MaxEffectQua);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/zhuangbei_box", m_CloseBox, m_Order);
                     break;
@@ -462,31 +462,31 @@ namespace MELVILIX
             {
                 // The skip button appears only on the two Adv draw types, and only when the draw
                 // manager allows skipping.
-                if (m_DrawType == (int)DataMgr.DrawType.TenDrawEquip || m_DrawType == (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp) {
+                if (m_DrawType == DataMgr.DrawType.TenDrawEquip || m_DrawType == DataMgr.DrawType.TenDrawWeaponUpgradeProp) {
                     m_btn_skipAnim.gameObject.SetActive(true);
                 }
             }
             GameObject boxOpen = null;
             switch (m_DrawType)
             {
-                case (int)DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.TenDrawWeaponUpgradeProp:
                     m_box_openDia.gameObject.SetActive(true);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/xinpian_box_open",
                         m_box_openDia.rectTransform, m_Order);
                     break;
-                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     m_box_open.gameObject.SetActive(true);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/xinpian_box_open",
                         m_box_open.rectTransform, m_Order);
                     break;
-                case (int)DataMgr.DrawType.OnceDrawEquip:
-                case (int)DataMgr.DrawType.TenDrawEquip:
+                case DataMgr.DrawType.OnceDrawEquip:
+                case DataMgr.DrawType.TenDrawEquip:
                     m_equipBox_openDia.gameObject.SetActive(true);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/zhuangbei_box_open",
                         m_equipBox_openDia.rectTransform, m_Order);
                     break;
-                case (int)DataMgr.DrawType.AdDrawEquip:
+                case DataMgr.DrawType.AdDrawEquip:
                     m_equipBox_open.gameObject.SetActive(true);
                     boxOpen = UiTools.GetEffect("PrefabsN/Effect/UI/shop_Box/once/zhuangbei_box_open",
                         m_equipBox_open.rectTransform, m_Order);
@@ -548,9 +548,9 @@ namespace MELVILIX
 
             switch (m_DrawType)
             {
-                case (int)DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.TenDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     m_MaxEffectQua = GetChipEffectQua(maxItemQua);
                     // Chip levels 1, 2 and 3 wait 2s, 3.5s and 4s before the box opens. Equipment
                     // levels 1, 2-3, 4 and 5 wait 1.5s, 2s, 3.5s and 4s. A level not listed leaves
@@ -570,9 +570,9 @@ namespace MELVILIX
 
                     break;
 
-                case (int)DataMgr.DrawType.OnceDrawEquip:
-                case (int)DataMgr.DrawType.TenDrawEquip:
-                case (int)DataMgr.DrawType.AdDrawEquip:
+                case DataMgr.DrawType.OnceDrawEquip:
+                case DataMgr.DrawType.TenDrawEquip:
+                case DataMgr.DrawType.AdDrawEquip:
                     m_MaxEffectQua = GetEquipEffectQua(maxItemQua, itemItem);
                     switch (m_MaxEffectQua)
                     {

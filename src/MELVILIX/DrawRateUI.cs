@@ -83,18 +83,18 @@ namespace MELVILIX
         {
             switch (drawType)
             {
-                case (int) DataMgr.DrawType.OnceDrawEquip:
-                case (int)DataMgr.DrawType.TenDrawEquip:
+                case DataMgr.DrawType.OnceDrawEquip:
+                case DataMgr.DrawType.TenDrawEquip:
                     m_diaEquip.gameObject.SetActive(true);
                     break;
-                case (int) DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
-                case (int)DataMgr.DrawType.TenDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.OnceDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.TenDrawWeaponUpgradeProp:
                     m_diaWeaponChip.gameObject.SetActive(true);
                     break;
-                case (int)DataMgr.DrawType.AdDrawEquip:
+                case DataMgr.DrawType.AdDrawEquip:
                     m_adEquip.gameObject.SetActive(true);
                     break;
-                case (int)DataMgr.DrawType.AdDrawWeaponUpgradeProp:
+                case DataMgr.DrawType.AdDrawWeaponUpgradeProp:
                     m_adWeaponChip.gameObject.SetActive(true);
                     break;
             }

@@ -107,15 +107,15 @@ namespace MELVILIX
 
             m_btn_adRules.button.onClick.AddListener(() =>
             {
-                ShowRate((int)DataMgr.DrawType.AdDrawEquip);
+                ShowRate(DataMgr.DrawType.AdDrawEquip);
             });
             m_btn_onceRules.button.onClick.AddListener(() =>
             {
-                ShowRate((int)DataMgr.DrawType.OnceDrawEquip);
+                ShowRate(DataMgr.DrawType.OnceDrawEquip);
             });
             m_btn_tenRules.button.onClick.AddListener(() =>
             {
-                ShowRate((int)DataMgr.DrawType.TenDrawEquip);
+                ShowRate(DataMgr.DrawType.TenDrawEquip);
             });
 
         }
@@ -132,13 +132,13 @@ namespace MELVILIX
         /// </summary>
         private void OnClickAdDraw()
         {
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw((int)DataMgr.DrawType.AdDrawEquip))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw(DataMgr.DrawType.AdDrawEquip))
             {
                 Global.gApp.gSdkMgr.ADSdkMgr.WatchAd(WatchAadsReward, gameObject, DYAdClickType.shop_drawEquip);
             }
             else
             {
-                bool AdCount = Global.gApp.gSystemMgr.gShopDrawMgr.CheckADCount((int)DataMgr.DrawType.AdDrawEquip);
+                bool AdCount = Global.gApp.gSystemMgr.gShopDrawMgr.CheckADCount(DataMgr.DrawType.AdDrawEquip);
                 if (AdCount == false)
                 {
                     Global.gApp.gMsgDispatcher.Broadcast<int>(MsgIds.ShowGameTipsByID, 5003);
@@ -160,8 +160,8 @@ namespace MELVILIX
         {
             if (watchSucceed)
             {
-                Global.gApp.gSystemMgr.gShopDrawMgr.ADDraw((int)DataMgr.DrawType.AdDrawEquip);
-                OnOpenDrawOnceChipUI((int)DataMgr.DrawType.AdDrawEquip);
+                Global.gApp.gSystemMgr.gShopDrawMgr.ADDraw(DataMgr.DrawType.AdDrawEquip);
+                OnOpenDrawOnceChipUI(DataMgr.DrawType.AdDrawEquip);
                 RefreshADText();
             }
         }
@@ -171,9 +171,9 @@ namespace MELVILIX
             Global.gApp.gSystemMgr.gGuideMgr.RemoveGuide(DYGuidType.EquipDraw, 2);
             // A false result always leads to the diamond purchase prompt, whether tickets or
             // diamonds were short.
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw((int)DataMgr.DrawType.OnceDrawEquip))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw(DataMgr.DrawType.OnceDrawEquip))
             {
-                OnOpenDrawOnceChipUI((int)DataMgr.DrawType.OnceDrawEquip);
+                OnOpenDrawOnceChipUI(DataMgr.DrawType.OnceDrawEquip);
                 RefreshText();
             }
             else
@@ -184,9 +184,9 @@ namespace MELVILIX
 
         private void OnClickTenDraw()
         {
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw((int)DataMgr.DrawType.TenDrawEquip))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.Draw(DataMgr.DrawType.TenDrawEquip))
             {
-                OnOpenDrawOnceChipUI((int)DataMgr.DrawType.TenDrawEquip);
+                OnOpenDrawOnceChipUI(DataMgr.DrawType.TenDrawEquip);
                 RefreshText();
             }
             else
@@ -205,7 +205,7 @@ namespace MELVILIX
             drawEquipOnceResultCompent.SetCloseCallback(() =>
             {
                 // The pool state is checked when the panel closes, not when the draw happened.
-                if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)DataMgr.ActivityType.ShopDrawUpPool))
+                if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen(DataMgr.ActivityType.ShopDrawUpPool))
                 {
                     ShopUI shopUI = Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.ShopUI) as ShopUI;
 
@@ -214,10 +214,10 @@ namespace MELVILIX
                     {
                         switch (drawType)
                         {
-                            case (int)DataMgr.DrawType.OnceDrawEquip:
+                            case DataMgr.DrawType.OnceDrawEquip:
                                 shopUI.FlyEfffectEquipUpPool(m_onceDrawNode.rectTransform.position);
                                 break;
-                            case (int)DataMgr.DrawType.TenDrawEquip:
+                            case DataMgr.DrawType.TenDrawEquip:
                                 shopUI.FlyEfffectEquipUpPool(m_tenDrawNode.rectTransform.position);
                                 break;
                         }
@@ -233,10 +233,10 @@ namespace MELVILIX
         /// </summary>
         private void RefreshADText()
         {
-            m_txt_dayTimes.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountProgressString((int)DataMgr.DrawType.AdDrawEquip);
-            m_txt_adTimesNum.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountString((int)DataMgr.DrawType.AdDrawEquip);
+            m_txt_dayTimes.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountProgressString(DataMgr.DrawType.AdDrawEquip);
+            m_txt_adTimesNum.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCountString(DataMgr.DrawType.AdDrawEquip);
 
-            var count = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCount((int)DataMgr.DrawType.AdDrawEquip);
+            var count = Global.gApp.gSystemMgr.gShopDrawMgr.GetADDrawCount(DataMgr.DrawType.AdDrawEquip);
             for (int i = 0; i < m_img_proBG.rectTransform.childCount; i++)
             {
                 if (i < count)
@@ -256,21 +256,21 @@ namespace MELVILIX
         /// </summary>
         public void RefreshText()
         {
-            m_img_diaRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.OnceDrawEquip));
-            m_img_10xRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.TenDrawEquip));
+            m_img_diaRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.OnceDrawEquip));
+            m_img_10xRP.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.TenDrawEquip));
 
             // item and tickets are reused by both branches below. Each branch sets them before
             // use.
             DYItemItem item = null;
             string tickets = "";
             //单抽
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.OnceDrawEquip))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.OnceDrawEquip))
             {
                 m_txt_onceBoxTickets.gameObject.SetActive(true);
                 m_txt_onceBoxPrice.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.EquipTickets);
+                item = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.EquipTickets);
 
-                tickets = Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.EquipTickets) + "/" + 1;
+                tickets = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.EquipTickets) + "/" + 1;
                 m_txt_onceBoxTickets.text.text = tickets;
                 m_img_OnceTicketsIcon.image.sprite = LoadSprite(item.image_grow);
             }
@@ -278,18 +278,18 @@ namespace MELVILIX
             {
                 m_txt_onceBoxPrice.gameObject.SetActive(true);
                 m_txt_onceBoxTickets.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.Diamond);
+                item = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.Diamond);
                 m_txt_onceBoxPrice.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.OnceDrawEquipDiamond.ToString();
                 m_img_OncePriceIcon.image.sprite = LoadSprite(item.image_grow);
             }
 
             //十抽
-            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets((int)DataMgr.DrawType.TenDrawEquip))
+            if (Global.gApp.gSystemMgr.gShopDrawMgr.HasTickets(DataMgr.DrawType.TenDrawEquip))
             {
                 m_txt_tenBoxTickets.gameObject.SetActive(true);
                 m_txt_tenBoxPrice.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.EquipTickets);
-                tickets = Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.EquipTickets) + "/" + 10;
+                item = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.EquipTickets);
+                tickets = Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.EquipTickets) + "/" + 10;
                 m_txt_tenBoxTickets.text.text = tickets;
                 m_img_TenTicketsIcon.image.sprite = LoadSprite(item.image_grow);
             }
@@ -297,13 +297,13 @@ namespace MELVILIX
             {
                 m_txt_tenBoxPrice.gameObject.SetActive(true);
                 m_txt_tenBoxTickets.gameObject.SetActive(false);
-                item = Global.gApp.gGameData.ItemDataN.Get((int)DYSpecialItemIdConstVal.Diamond);
+                item = Global.gApp.gGameData.ItemDataN.Get(DYSpecialItemIdConstVal.Diamond);
                 m_txt_tenBoxPrice.text.text = Global.gApp.gSystemMgr.gShopDrawMgr.TenDrawEquipDiamond.ToString();
                 m_img_TenPriceIcon.image.sprite = LoadSprite(item.image_grow);
             }
 
             //距离下一次保底 
-            int count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawHeightGuaranteesCount((int)DataMgr.DrawType.TenDrawEquip);
+            int count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawHeightGuaranteesCount(DataMgr.DrawType.TenDrawEquip);
             string showString = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(1010), count);
             m_txt_50xNotice.text.text = showString;
 
@@ -317,7 +317,7 @@ namespace MELVILIX
             else
             {
                 m_Node10x.SetActive(true);
-                count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawGuaranteesCount((int)DataMgr.DrawType.TenDrawEquip);
+                count = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawGuaranteesCount(DataMgr.DrawType.TenDrawEquip);
                 showString = string.Format(Global.gApp.gGameData.GetTipsInCurLanguage(1244), count);
                 m_txt_10xNotice.text.text = showString;
                 m_txt_onceNotice.text.text = showString;
@@ -330,7 +330,7 @@ namespace MELVILIX
         /// </summary>
         private void RefreshAd()
         {
-            m_AdDrawCD = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawAdCd((int)DataMgr.DrawType.AdDrawEquip);
+            m_AdDrawCD = Global.gApp.gSystemMgr.gShopDrawMgr.GetDrawAdCd(DataMgr.DrawType.AdDrawEquip);
             if (m_AdDrawCD > 0)
             {
                 m_img_cdBG.gameObject.SetActive(true);
@@ -340,7 +340,7 @@ namespace MELVILIX
             {
                 m_img_cdBG.gameObject.SetActive(false);
             }
-            m_img_rpTips.gameObject.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw((int)DataMgr.DrawType.AdDrawEquip));
+            m_img_rpTips.gameObject.SetActive(Global.gApp.gSystemMgr.gShopDrawMgr.CanAdDraw(DataMgr.DrawType.AdDrawEquip));
         }
         /// <summary>
         /// Only the ad texts and pool tips are refreshed here. Prices and ticket counts change only
@@ -357,8 +357,8 @@ namespace MELVILIX
         /// </summary>
         public void RefreshPoolTips()
         {
-            m_PoolTips.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)DataMgr.ActivityType.ShopDrawUpPool));
-            m_img_title.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen((int)DataMgr.ActivityType.ShopDrawUpPool) == false);
+            m_PoolTips.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen(DataMgr.ActivityType.ShopDrawUpPool));
+            m_img_title.SetActive(Global.gApp.gSystemMgr.gDrawUpPoolMgr.CheckOpen(DataMgr.ActivityType.ShopDrawUpPool) == false);
         }
         private void Update()
         {

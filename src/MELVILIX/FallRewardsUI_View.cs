@@ -160,7 +160,7 @@ namespace MELVILIX
         {
             // The part layout applies only to chip items while the equipped weapon is below the
             // top quality.
-            if (equipWeapon.GetQuality() < DYWeaponMgr.WeaponMaxQualityLv && itemItem.showtype == (int)DYItemTypeConstVal.WeaponQuality)
+            if (equipWeapon.GetQuality() < DYWeaponMgr.WeaponMaxQualityLv && itemItem.showtype == DYItemTypeConstVal.WeaponQuality)
             {
                 DYWeaponCfgItem weaponCfgItem = Global.gApp.gGameData.WeaponData.Get(equipWeapon.Id);
                 DYItemItem sameItemItem = Global.gApp.gGameData.ItemDataN.Get(weaponCfgItem.sameItem);

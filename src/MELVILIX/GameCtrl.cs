@@ -187,7 +187,7 @@ namespace MELVILIX
 
         public ExchangeResult DiamondExchangeScarce(List<PropInfo> propInfos, int reason, bool withNotice = true)
         {
-            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.Diamond);
+            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.Diamond);
             int totalDiamond = 0;
             foreach (var propInfoItem in propInfos)
             {
@@ -204,7 +204,7 @@ namespace MELVILIX
                 return ExchangeResult.RequireDiamond;
             }
 
-            var diamondItem = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, totalDiamond, reason);
+            var diamondItem = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, totalDiamond, reason);
             // Items are granted only after the diamonds have been taken successfully.
             if (Global.gApp.gGameItemFactory.ReduceItem(diamondItem))
             {
@@ -240,7 +240,7 @@ namespace MELVILIX
                 return ExchangeResult.TableError;
             }
 
-            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount((int)DYSpecialItemIdConstVal.Diamond);
+            var haveCount = (int)Global.gApp.gGameItemFactory.GetItemCount(DYSpecialItemIdConstVal.Diamond);
             // The price per item is multiplied by the count. For example, 50 diamonds × 3 items =
             // 150.
             int totalDiamond = diamondItem.diamond_exchange * num;
@@ -254,7 +254,7 @@ namespace MELVILIX
                 return ExchangeResult.RequireDiamond;
             }
             
-            var consumeItem = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, totalDiamond, reason);
+            var consumeItem = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, totalDiamond, reason);
             // The item is added only if the diamonds were deducted.
             if (!Global.gApp.gGameItemFactory.ReduceItem(consumeItem))
             {

@@ -148,7 +148,7 @@ namespace MELVILIX
                 m_ArmbandObj = null;
             }
 
-            EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetEquipByPos((int)DYEquipPos.RingLeft);
+            EquipInfo equipInfo = Global.gApp.gSystemMgr.gEquipMgr.GetEquipByPos(DYEquipPos.RingLeft);
             if (equipInfo == null)
             {
                 return;

@@ -272,7 +272,7 @@ namespace MELVILIX
         private void PurchaseTips() 
         {
             if (TryOnClick()
-                && Global.gApp.gSystemMgr.gActivityMgr.CheckOpenByType((int)DataMgr.ActivityType.Purchase,out _))
+                && Global.gApp.gSystemMgr.gActivityMgr.CheckOpenByType(DataMgr.ActivityType.Purchase,out _))
             {
                 Global.gApp.gUiMgr.OpenUI(DYUICfg.PurchaseGiftUI);
             }

@@ -934,13 +934,13 @@ namespace MELVILIX
 
 
             m_OpoUIs.Enqueue(() => {
-                if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckOnOpen((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay))
+                if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckOnOpen(TimeRefreshActiveTypeConstVal.BlasterWeaponPay))
                 {
                     WeaponPayUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.WeaponPayUI) as WeaponPayUI;
                     if (ui != null)
                     {
-                        ui.InitUI((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
-                        Global.gApp.gSystemMgr.gWeaponPayMgr.SetOpen(true, (int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+                        ui.InitUI(TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+                        Global.gApp.gSystemMgr.gWeaponPayMgr.SetOpen(true, TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 					}
 
 					return ui;
@@ -959,7 +959,7 @@ namespace MELVILIX
 			});
 	
 			m_OpoUIs.Enqueue(() => {
-				if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.OpenUI((int)DataMgr.ActivityType.ShopDrawUpPool))
+				if (Global.gApp.gSystemMgr.gDrawUpPoolMgr.OpenUI(DataMgr.ActivityType.ShopDrawUpPool))
 				{
 					return Global.gApp.gUiMgr.OpenUI(DYUICfg.EquipUpPoolTipsUI);
 				}
@@ -1215,7 +1215,7 @@ namespace MELVILIX
         void OnWeaponPayUI()
         {
 			WeaponPayUI ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.WeaponPayUI) as WeaponPayUI;
-			ui.InitUI((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+			ui.InitUI(TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 		}
         
         /// <summary>
@@ -1407,9 +1407,9 @@ namespace MELVILIX
 
         private void UpdateWeaponPayUI()
         {
-            if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay))
+            if (Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver(TimeRefreshActiveTypeConstVal.BlasterWeaponPay))
 			{
-				m_WeaponPaytime.text.text = Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+				m_WeaponPaytime.text.text = Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt(TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 			}
         }
         void UpdateChallenge()
@@ -1662,7 +1662,7 @@ namespace MELVILIX
             m_BattlePass.gameObject.SetActive(Global.gApp.gSystemMgr.gBattlePassMgr.SystemIsOpen());
             m_monthlycard.gameObject.SetActive(Global.gApp.gSystemMgr.gMonthCardMgr.SystemIsOpen());
             m_dailyPack.gameObject.SetActive(DYUnlockSystemUtils.IsUnlockSystem(DYUnlockSystemUtils.DailyPack,false));
-            bool show = Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+            bool show = Global.gApp.gSystemMgr.gWeaponPayMgr.CheckNoOver(TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
             m_WeaponPay.gameObject.SetActive(show);
             UpdateFirstChargeUpgradeGift();
             UpdeateLeftUiState();
@@ -2104,14 +2104,14 @@ namespace MELVILIX
                 PreWeaponAni.gameObject.SetActive(true);
                 // The icon flies to the shop menu button of CommonUI over 1 s. Without CommonUI,
                 // the animation is skipped and cb runs at once.
-                Vector3 target = ui.GetMenuItemPos((int)CommonMenuEnum.Shop);
+                Vector3 target = ui.GetMenuItemPos(CommonMenuEnum.Shop);
                 float duringTime = 1.0f;
                 PreWeaponAniIcon.rectTransform.DOMove(target, duringTime).SetEase(Ease.InBack).OnComplete(() =>
                 {
                     CommonUI comUi = Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.CommonUI) as CommonUI;
                     if (comUi != null)
                     {
-                        comUi.ShowOnlock((int)CommonMenuEnum.Shop);
+                        comUi.ShowOnlock(CommonMenuEnum.Shop);
                     }
                     PreWeaponAni.gameObject.SetActive(false);
                     // The refresh without just-unlocked weapons moves the preview on to the next

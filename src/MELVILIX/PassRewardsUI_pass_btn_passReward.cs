@@ -87,7 +87,7 @@ namespace MELVILIX
                 var earnUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
                 if (earnUI != null)
                 {
-                    earnUI.ShowReward(dyItemDtos, null, (int) DYBehaviorTypeConstVal.PASS_REWARDS);
+                    earnUI.ShowReward(dyItemDtos, null, DYBehaviorTypeConstVal.PASS_REWARDS);
                 } 
                 // Redraws so the cell shows the state after claiming.
                 UpdateView();

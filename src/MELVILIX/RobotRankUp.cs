@@ -622,7 +622,7 @@ namespace MELVILIX
 
             var _list = mRobot.GetPropertyList();
             // The level-limit row always comes first, as on the result screen.
-            _list.Insert(0, (int)DataMgr.RobotPropertyId.Level);
+            _list.Insert(0, DataMgr.RobotPropertyId.Level);
             foreach (int propertyId in _list)
             {
                 RobotRankUp_rankproperty node = m_rankproperty.GetInstance(true);
@@ -643,7 +643,7 @@ namespace MELVILIX
             m_adddetaileddec.rectTransform.position = pos;
             switch (propType)
             {
-                case (int)DataMgr.RobotPropertyId.Attack:
+                case DataMgr.RobotPropertyId.Attack:
                     {
                         string baseAttr = UiTools.FormateMoney(mRobot.GetAtkBase());
                         // The rate is scaled by 100 for display, e.g. 0.15 shows as 15.
@@ -651,7 +651,7 @@ namespace MELVILIX
                         m_txt_adddetaileddec.SetTips(3149, baseAttr, rateAttr);
                         break;
                     }
-                case (int)DataMgr.RobotPropertyId.AttackForRole:
+                case DataMgr.RobotPropertyId.AttackForRole:
                     {
                         m_txt_adddetaileddec.SetTips(3150);
                         break;

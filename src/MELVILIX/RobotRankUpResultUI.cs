@@ -378,7 +378,7 @@ namespace MELVILIX
         {
             m_Property.CacheInstanceList();
             List<int> propertyListShow = mRobotInfo.GetPropertyList();
-            propertyListShow.Insert(0,(int)DataMgr.RobotPropertyId.Level);
+            propertyListShow.Insert(0,DataMgr.RobotPropertyId.Level);
             var delay = 0f;
             foreach (int propertyId in propertyListShow)
             { 

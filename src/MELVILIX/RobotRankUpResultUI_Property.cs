@@ -40,13 +40,13 @@ namespace MELVILIX
         {
             switch (propertyId)
             {
-                case (int)DataMgr.RobotPropertyId.Level:
+                case DataMgr.RobotPropertyId.Level:
                     m_PropertyName.SetTips(3041);
                     m_PropertyOld.SetText(robotInfo.GetLevelLimit(robotInfo.GetPrevRank()));
                     m_PropertyNew.SetText(robotInfo.GetLevelLimit(0));
                     m_PropertyNew.SetTextColor(DYColorUtil.C3FFFDF);
                     break;
-                case (int)DataMgr.RobotPropertyId.Attack:
+                case DataMgr.RobotPropertyId.Attack:
                     {
                         m_PropertyName.SetTips(3147);
                         string szV0 = UiTools.FormateMoney(robotInfo.GetAtkTotalByRank(robotInfo.GetPrevRank()));
@@ -56,7 +56,7 @@ namespace MELVILIX
                         m_PropertyNew.SetTextColor(DYColorUtil.CFFE443);
                         break;
                     }
-                case (int)DataMgr.RobotPropertyId.AttackForRole:
+                case DataMgr.RobotPropertyId.AttackForRole:
                     {
                         m_PropertyName.SetTips(3148);
                         string szV0 = UiTools.FormateMoney(robotInfo.GetAtkTotalForRoleByRank(robotInfo.GetPrevRank()));

@@ -98,7 +98,7 @@ namespace MELVILIX
 	            {
 	                // Weapons open the weapon info view, and any other item opens the item
 	                // description.
-	                if (itemItem.showtype == (int)DYItemTypeConstVal.Weapon)
+	                if (itemItem.showtype == DYItemTypeConstVal.Weapon)
 	                {
 	                    var weaponItem = Global.gApp.gGameData.WeaponData.Get(itemItem.id);
 	                    var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.InfoWeaponUI) as InfoWeaponUI;
@@ -137,7 +137,7 @@ namespace MELVILIX
 	                var rewardUI = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
 
 	                rewardUI.ShowReward(Global.gApp.gSystemMgr.gWeaponPayMgr.AllRewards, null,
-	                    (int) DYBehaviorTypeConstVal.WeaponPay);
+	                    DYBehaviorTypeConstVal.WeaponPay);
 	            }
 	        }
 
@@ -173,7 +173,7 @@ namespace MELVILIX
 	    void Update()
 	    {
 	        m_time.text.text =
-	           Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt((int)TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
+	           Global.gApp.gSystemMgr.gWeaponPayMgr.GetCountDownDt(TimeRefreshActiveTypeConstVal.BlasterWeaponPay);
 	    }
 
 	

@@ -205,7 +205,7 @@ namespace MELVILIX.DataMgr
                 return;
             }
 
-            if (itemItem.showtype == (int)DYItemTypeConstVal.OptionalBox)
+            if (itemItem.showtype == DYItemTypeConstVal.OptionalBox)
             {
                 ChooseItemUI chooseItemUi = Global.gApp.gUiMgr.OpenUI(DYUICfg.ChooseItemUI) as ChooseItemUI;
 
@@ -223,7 +223,7 @@ namespace MELVILIX.DataMgr
                                 if (itemDtoList != null)
                                 {
                                     var ui = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
-                                    ui.ShowReward(itemDtoList, null, (int)DYBehaviorTypeConstVal.GetFreeCurrency);
+                                    ui.ShowReward(itemDtoList, null, DYBehaviorTypeConstVal.GetFreeCurrency);
                                 }
                             }
 
@@ -315,7 +315,7 @@ namespace MELVILIX.DataMgr
             }
 
             var ui1 = Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI;
-            ui1.ShowReward(rstList, null, (int)DYBehaviorTypeConstVal.GetFreeCurrency);
+            ui1.ShowReward(rstList, null, DYBehaviorTypeConstVal.GetFreeCurrency);
 
             BagUI ui2 = Global.gApp.gUiMgr.GetOpenPanelCompent(DYUICfg.BagUI) as BagUI;
             if (ui2 != null)

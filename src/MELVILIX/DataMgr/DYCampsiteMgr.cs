@@ -142,7 +142,7 @@ namespace MELVILIX.DataMgr
             }
             CampsiteADConfig adData = m_FreeADData[itemID];
             m_GameData.ReceiveOnceFreeAD(itemID);
-            var dto = DYItemDTO.CreateItemDto(adData.ItemID, adData.ItemCount, (int)DYBehaviorTypeConstVal.CampsiteAD);
+            var dto = DYItemDTO.CreateItemDto(adData.ItemID, adData.ItemCount, DYBehaviorTypeConstVal.CampsiteAD);
             Global.gApp.gGameItemFactory.AddItem(dto);
             SaveLocalData();
             return dto;
@@ -155,7 +155,7 @@ namespace MELVILIX.DataMgr
             }
             CampsiteADConfig adData = m_ADData[itemID];
             m_GameData.WatchOnceAD(itemID);
-            var dto = DYItemDTO.CreateItemDto(adData.ItemID, adData.ItemCount, (int)DYBehaviorTypeConstVal.CampsiteAD);
+            var dto = DYItemDTO.CreateItemDto(adData.ItemID, adData.ItemCount, DYBehaviorTypeConstVal.CampsiteAD);
             Global.gApp.gGameItemFactory.AddItem(dto);
             SaveLocalData();
             return dto;
@@ -334,7 +334,7 @@ namespace MELVILIX.DataMgr
             // itemCost is flat pairs of item ID and count. An odd length would read past the end.
             for (int i = 0; i < buildingCfg.itemCost.Length; i += 2)
             {
-                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(buildingCfg.itemCost[i]), buildingCfg.itemCost[i + 1], (int)DYBehaviorTypeConstVal.CampsiteBuildingLvlUp);
+                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(buildingCfg.itemCost[i]), buildingCfg.itemCost[i + 1], DYBehaviorTypeConstVal.CampsiteBuildingLvlUp);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
                 {
                     return false;
@@ -362,7 +362,7 @@ namespace MELVILIX.DataMgr
             // -3 for missing items, and 0 for started.
             for (int i = 0; i < buildingCfg.itemCost.Length; i += 2)
             {
-                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(buildingCfg.itemCost[i]), buildingCfg.itemCost[i + 1], (int)DYBehaviorTypeConstVal.CampsiteBuildingLvlUp);
+                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(buildingCfg.itemCost[i]), buildingCfg.itemCost[i + 1], DYBehaviorTypeConstVal.CampsiteBuildingLvlUp);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
                 {
                     return -3;
@@ -370,7 +370,7 @@ namespace MELVILIX.DataMgr
             }
             for (int i = 0; i < buildingCfg.itemCost.Length; i += 2)
             {
-                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(buildingCfg.itemCost[i]), buildingCfg.itemCost[i + 1], (int)DYBehaviorTypeConstVal.CampsiteBuildingLvlUp);
+                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(buildingCfg.itemCost[i]), buildingCfg.itemCost[i + 1], DYBehaviorTypeConstVal.CampsiteBuildingLvlUp);
                 Global.gApp.gGameItemFactory.ReduceItem(tempDto);
             }
             double curTime = DateTimeUtil.GetMills(DateTime.Now);
@@ -428,7 +428,7 @@ namespace MELVILIX.DataMgr
                 BuildingSpeedUpCallBack(building);
                 return 0;
             }
-            var tempDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, speedDiamond, (int)DYBehaviorTypeConstVal.CampsiteBuildingSpeedUp);
+            var tempDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, speedDiamond, DYBehaviorTypeConstVal.CampsiteBuildingSpeedUp);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
             {
                 return -1;
@@ -495,7 +495,7 @@ namespace MELVILIX.DataMgr
             {
                 int itemID = EZMath.IDDoubleToInt(buildingCfg.itemCost[i]);
                 double itemCount = buildingCfg.itemCost[i + 1];
-                var tempDto = DYItemDTO.GetItemDto(itemID, itemCount, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+                var tempDto = DYItemDTO.GetItemDto(itemID, itemCount, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
                 {
                     // The held amount is rounded up before the shortfall is taken. For example,
@@ -537,7 +537,7 @@ namespace MELVILIX.DataMgr
                 return false;
             }
             double consume = GetBuildingDiamondCountByLvlUp(buildingTag);
-            var tempDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, consume, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+            var tempDto = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, consume, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
             if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
             {
                 return false;
@@ -563,17 +563,17 @@ namespace MELVILIX.DataMgr
                         // The missing amount of item 7001 is bought at shop price and added first,
                         // so the full cost can then be reduced in one call. For example, with a
                         // cost of 100 and 60 held, 40 is bought.
-                        var o = DYItemDTO.GetItemDto(itemID, golds, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+                        var o = DYItemDTO.GetItemDto(itemID, golds, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
                         Global.gApp.gGameItemFactory.AddItem(o);
                     }
-                    DYItemDTO drugItemDto = DYItemDTO.GetItemDto(itemID, itemCount, (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+                    DYItemDTO drugItemDto = DYItemDTO.GetItemDto(itemID, itemCount, DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
                     Global.gApp.gGameItemFactory.ReduceItem(drugItemDto);
                 }
                 else
                 {
                     // For other items only what is held is reduced. The diamonds already charged
                     // in GetBuildingDiamondCountByLvlUp cover the shortfall.
-                    DYItemDTO drugItemDto = DYItemDTO.GetItemDto(itemID, System.Math.Min(itemCount, sum), (int)DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
+                    DYItemDTO drugItemDto = DYItemDTO.GetItemDto(itemID, System.Math.Min(itemCount, sum), DYBehaviorTypeConstVal.CampsiteBuildingDiamondLvUp);
                     Global.gApp.gGameItemFactory.ReduceItem(drugItemDto);
                 }
             }
@@ -1028,7 +1028,7 @@ namespace MELVILIX.DataMgr
             }
             for (int i = 0; i < cfg.item.Length; i += 2)
             {
-                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cfg.item[i]), cfg.item[i + 1], (int)DYBehaviorTypeConstVal.CampsiteUnLockTalent);
+                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cfg.item[i]), cfg.item[i + 1], DYBehaviorTypeConstVal.CampsiteUnLockTalent);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
                 {
                     return false;
@@ -1059,7 +1059,7 @@ namespace MELVILIX.DataMgr
             // for unlocked.
             for (int i = 0; i < cfg.item.Length; i += 2)
             {
-                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cfg.item[i]), cfg.item[i + 1], (int)DYBehaviorTypeConstVal.CampsiteUnLockTalent);
+                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cfg.item[i]), cfg.item[i + 1], DYBehaviorTypeConstVal.CampsiteUnLockTalent);
                 if (!Global.gApp.gGameItemFactory.CanReduceItem(tempDto))
                 {
                     return -4;
@@ -1067,7 +1067,7 @@ namespace MELVILIX.DataMgr
             }
             for (int i = 0; i < cfg.item.Length; i += 2)
             {
-                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cfg.item[i]), cfg.item[i + 1], (int)DYBehaviorTypeConstVal.CampsiteUnLockTalent);
+                var tempDto = DYItemDTO.GetItemDto(EZMath.IDDoubleToInt(cfg.item[i]), cfg.item[i + 1], DYBehaviorTypeConstVal.CampsiteUnLockTalent);
                 Global.gApp.gGameItemFactory.ReduceItem(tempDto);
             }
             AddNewCampsiteTalent(new DYCampsiteTalent(id));

@@ -49,9 +49,9 @@ namespace MELVILIX.DataMgr
                 
                 #region 定时刷新的
                 
-                Global.gApp.gSystemMgr.gTimeFreshMgr.UnRegister((int)TimeRefreshActiveTypeConstVal.LotteryDraw_Over, this.BroadcastOverMsg);
+                Global.gApp.gSystemMgr.gTimeFreshMgr.UnRegister(TimeRefreshActiveTypeConstVal.LotteryDraw_Over, this.BroadcastOverMsg);
                 // The delay is the remaining milliseconds until OverTime.
-                Global.gApp.gSystemMgr.gTimeFreshMgr.Register((int)TimeRefreshActiveTypeConstVal.LotteryDraw_Over,
+                Global.gApp.gSystemMgr.gTimeFreshMgr.Register(TimeRefreshActiveTypeConstVal.LotteryDraw_Over,
                     this.m_GameData.OverTime - DateTimeUtil.GetMills(System.DateTime.Now), this.BroadcastOverMsg, true);
                 #endregion
             }
@@ -105,7 +105,7 @@ namespace MELVILIX.DataMgr
         /// </summary>
         private void BroadcastOverMsg(int timeRefreshActiveTypeConstVal)
         {
-            if (timeRefreshActiveTypeConstVal == (int) TimeRefreshActiveTypeConstVal.LotteryDraw_Over)
+            if (timeRefreshActiveTypeConstVal == TimeRefreshActiveTypeConstVal.LotteryDraw_Over)
             {
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.CheckLotteryOver);
             }

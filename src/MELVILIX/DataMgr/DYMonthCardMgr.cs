@@ -175,7 +175,7 @@ namespace MELVILIX.DataMgr
                 double curTime = DateTimeUtil.GetMills(System.DateTime.Now);
                 m_GameData.SuperMonthCardDailyTime = curTime;
                 DYFF_MonthlyCardItem item = Global.gApp.gGameData.MonthlyCard.Get(SuperMonthCardId);
-                DYItemDTO itemDTO = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, item.dailyreward, 32);
+                DYItemDTO itemDTO = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, item.dailyreward, 32);
                 Global.gApp.gGameItemFactory.AddItem(itemDTO, null);
                 (Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI).ShowReward(itemDTO, 2006);                
 
@@ -185,7 +185,7 @@ namespace MELVILIX.DataMgr
                 double curTime = DateTimeUtil.GetMills(System.DateTime.Now);
                 m_GameData.CommonMonthCardDailyTime = curTime;
                 DYFF_MonthlyCardItem item = Global.gApp.gGameData.MonthlyCard.Get(CommonMonthCardId);
-                DYItemDTO itemDTO = DYItemDTO.GetItemDto((int)DYSpecialItemIdConstVal.Diamond, item.dailyreward, 31);
+                DYItemDTO itemDTO = DYItemDTO.GetItemDto(DYSpecialItemIdConstVal.Diamond, item.dailyreward, 31);
                 Global.gApp.gGameItemFactory.AddItem(itemDTO, null);
                 (Global.gApp.gUiMgr.OpenUI(DYUICfg.CommonGetItemUI) as CommonGetItemUI).ShowReward(itemDTO, 2006);                
             }
@@ -203,7 +203,7 @@ namespace MELVILIX.DataMgr
                 AddSuperMonthCardTime(MonthCardDayNum * DateTimeUtil.Day_Mills);
                 
                 DYFF_MonthlyCardItem item = Global.gApp.gGameData.MonthlyCard.Get(SuperMonthCardId);
-                DYItemDTO itemDTO = DYItemDTO.CreateItemDto((int)DYSpecialItemIdConstVal.Diamond, item.reward, 30);
+                DYItemDTO itemDTO = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.Diamond, item.reward, 30);
                 Global.gApp.gGameItemFactory.AddItem(itemDTO,list); 
 
                 // privilege is a flat array of (id, value) pairs, so only even indexes hold ids.
@@ -213,7 +213,7 @@ namespace MELVILIX.DataMgr
                     int temp = item.privilege[i];
                     if (temp == MonthCardPrivilege.OnHookGold)
                     {
-                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto((int)DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldHangRewards(), 30);
+                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldHangRewards(), 30);
                         Global.gApp.gGameItemFactory.AddItem(temp_Item,list); 
                         // The reset must follow the reward call above, because that reward reads
                         // TotalHangTime.
@@ -221,7 +221,7 @@ namespace MELVILIX.DataMgr
                     }
                     else if (temp == MonthCardPrivilege.PassGold)
                     {
-                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto((int)DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldPassRewards(), 30);
+                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldPassRewards(), 30);
                         Global.gApp.gGameItemFactory.AddItem(temp_Item,list); 
                         // The reset must follow the reward call above, because that reward reads
                         // TotalPassTime.
@@ -234,19 +234,19 @@ namespace MELVILIX.DataMgr
                 AddCommonMonthCarTime(MonthCardDayNum * DateTimeUtil.Day_Mills);
 
                 DYFF_MonthlyCardItem item = Global.gApp.gGameData.MonthlyCard.Get(CommonMonthCardId);
-                DYItemDTO itemDTO = DYItemDTO.CreateItemDto((int)DYSpecialItemIdConstVal.Diamond, item.reward, 29);
+                DYItemDTO itemDTO = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.Diamond, item.reward, 29);
                 Global.gApp.gGameItemFactory.AddItem(itemDTO,list);
                 for (int i = 0; i < item.privilege.Length; i+=2)
                 {
                     int temp = item.privilege[i];
                     if (temp == MonthCardPrivilege.OnHookGold)
                     {
-                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto((int)DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldHangRewards(), 29);
+                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldHangRewards(), 29);
                         Global.gApp.gGameItemFactory.AddItem(temp_Item,list); 
                         ResetTotalHangTime();
                     }else if (temp == MonthCardPrivilege.PassGold)
                     {
-                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto((int)DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldPassRewards(), 29);
+                        DYItemDTO temp_Item = DYItemDTO.CreateItemDto(DYSpecialItemIdConstVal.GOLD, GetMonthCardHoldPassRewards(), 29);
                         Global.gApp.gGameItemFactory.AddItem(temp_Item,list); 
                         ResetTotalPassTime();
                     }

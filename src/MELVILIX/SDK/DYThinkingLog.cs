@@ -222,7 +222,7 @@ namespace MELVILIX.SDK
 
             //无限攀登关卡上报距离
             int distance = 0;
-            if (info.GetPassType() == (int)DataMgr.PassType.Shock)
+            if (info.GetPassType() == DataMgr.PassType.Shock)
             {
                 distance = Global.gApp.CurBattleScene.ShockMapMgr.GetDistance();
             }
