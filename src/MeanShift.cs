@@ -92,8 +92,7 @@ public class MeanShift
 
     private double EuclideanDistance(Point a, Point b)
     {
-        var distance = Math.Sqrt(Math.Pow(a.Px - b.Px, 2) + Math.Pow(a.Py - b.Py, 2));
-        return distance;
+        return Math.Sqrt(Math.Pow(a.Px - b.Px, 2) + Math.Pow(a.Py - b.Py, 2));
     }
 
     private Point MeanShiftOneStep(Point cur, IEnumerable<Point> samples, double r)

@@ -9,8 +9,7 @@ namespace MELVILIX
         /// </summary>
         public float GetMoveSpeedScale()
         {
-            float scale = 1;
-            return scale;
+            return 1;
         }
 
         public abstract void DDestroy();

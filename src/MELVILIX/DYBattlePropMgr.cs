@@ -176,8 +176,7 @@ namespace MELVILIX
             DYBattlePropItem battleItem = Global.gApp.gGameData.BattlePropN.Get(propId);
             // The int overload of Random.Range excludes the upper bound, so the roll is 1..9999. A
             // rate of 0 never passes, and a rate of 9999 or more always passes.
-            bool random = battleItem != null && UnityEngine.Random.Range(1, 10000) <= battleItem.rate;
-            return random;
+            return battleItem != null && UnityEngine.Random.Range(1, 10000) <= battleItem.rate;
         }
 
         /// <summary>

@@ -52,8 +52,7 @@ namespace MELVILIX
         {
             if (BuffItem.param.Length>1)
             {
-                var val = GetParam()[1];
-                return val;
+                return GetParam()[1];
             }
             Debug.LogWarning("GetTriggerVal error buffId = " + BuffItem.id);
             return 0;

@@ -445,8 +445,7 @@ namespace MELVILIX
         {
             // Compares qualities, not raw ranks: a step that keeps the previous quality equal to
             // GetBaseRank counts as no rank-up and gets the short delay and plain animation.
-            bool rankUp = !(RankId.ToQuality(mRobotInfo.GetPrevRank()) == mRobotInfo.GetBaseRank());
-            return rankUp;
+            return !(RankId.ToQuality(mRobotInfo.GetPrevRank()) == mRobotInfo.GetBaseRank());
         }
 
         protected override void OnReleaseList()

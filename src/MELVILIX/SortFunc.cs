@@ -174,8 +174,7 @@ namespace MELVILIX
 
         static public int PropFuseDefault(PropInfo lData,PropInfo rData)
         {
-            int result = rData.GetRank() - lData.GetRank();
-            return result;
+            return rData.GetRank() - lData.GetRank();
         }
         /// <summary>
         /// Props that are not equipped come before equipped ones.

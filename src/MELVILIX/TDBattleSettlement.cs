@@ -719,8 +719,7 @@ namespace MELVILIX
 			var bankMgr = Global.gApp.gSystemMgr.gPiggyBankMgr;
 			// Needs only a full bank. The bank button in ShowResultView also needs a purchase end
 			// time above 0.
-			var isShowPigBtn = bankMgr.IsActive() && bankMgr.GetBankInfo().IsFull();
-			return isShowPigBtn;
+			return bankMgr.IsActive() && bankMgr.GetBankInfo().IsFull();
 		}
 
 		/// <summary>
