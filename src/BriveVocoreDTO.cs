@@ -1,11 +1,11 @@
 /// <summary>
 /// GameScoreData starts at 0 in a new record.
 /// </summary>
-public class BriveVocoreDTO : DYBaseDTO
+public class GameScoreDTO : DYBaseDTO
 {
     public int GameScoreData; //大厅评分状态
 
-    public BriveVocoreDTO()
+    public GameScoreDTO()
     {
         GameScoreData = 0;
     }

@@ -87,7 +87,7 @@ namespace MELVILIX
         
         public DYAccountMgr gAccountMgr { get; private set; }
 
-        public BriveVocoreMgr gGameScoreMgr{get;private set;}
+        public GameScoreMgr gGameScoreMgr{get;private set;}
 
         public DYLotteryDataMgr gLotteryDataMgr{get;private set;}
 
@@ -231,7 +231,7 @@ namespace MELVILIX
             gPassProgressMgr = new DYPassProgressMgr();
             AddDataMgr(gPassProgressMgr);
 
-            gGameScoreMgr = new BriveVocoreMgr();
+            gGameScoreMgr = new GameScoreMgr();
             AddDataMgr(gGameScoreMgr);
 
             gLotteryDataMgr = new DYLotteryDataMgr();

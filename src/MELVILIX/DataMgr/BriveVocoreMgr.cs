@@ -5,7 +5,7 @@ namespace MELVILIX.DataMgr
     /// rising order; the pop-up is offered once as each is reached. GameScoreData is the index of
     /// the next entry to offer, and rating the game ends the offers.
     /// </summary>
-    public class BriveVocoreMgr : DYBaseDataMgr<BriveVocoreDTO>
+    public class GameScoreMgr : DYBaseDataMgr<GameScoreDTO>
     {
         public override void LoadLocalData()
         {
