@@ -139,7 +139,7 @@ namespace MELVILIX
             }
         }
 
-        public void ZMWave_PlayReolad()
+        public void PlayReolad()
         {
             ZMWave_PlayOneShot(AudioConfig.GunReload, DYAudioType.DYGunAudio);
         }
@@ -169,7 +169,7 @@ namespace MELVILIX
             m_BGMAction.ZMWave_PlayBGM(bgnName, fadeinTime, audioScale);
         }
 
-        public void ZMWave_PlayBGMLoop(string bgnName, float audioScale = 1)
+        public void PlayBGMLoop(string bgnName, float audioScale = 1)
         {
             m_BGMAction.ZMWave_PlayBGM(bgnName, 0, audioScale);
 
@@ -186,9 +186,9 @@ namespace MELVILIX
             m_BGMAction.ZMWave_PlayBGM(bgnName, fadeOutTime, fadeInTime, audioScale);
         }
 
-        public void ZMWave_StopBGM(float fadeOutTime = 0)
+        public void StopBGM(float fadeOutTime = 0)
         {
-            m_BGMAction.ZMWave_StopBGM(fadeOutTime);
+            m_BGMAction.StopBGM(fadeOutTime);
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace MELVILIX
         /// takes over. Either way the source leaves m_ExternAudio now, so it no longer follows
         /// volume or pause.
         /// </summary>
-        public void ZMWave_DestroyLoopSource(AudioSource audioSource, float fadeSpeed = -1f)
+        public void DestroyLoopSource(AudioSource audioSource, float fadeSpeed = -1f)
         {
             if(audioSource != null)
             {
@@ -215,7 +215,7 @@ namespace MELVILIX
             }
         }
 
-        public void ZMWave_CommonClickAutio()
+        public void CommonClickAutio()
         {
             ZMWave_PlayOneShot(AudioConfig.Main_Click, DYAudioType.DYUIAudio);
         }
@@ -223,7 +223,7 @@ namespace MELVILIX
         /// <summary>
         /// 切换背景音量
         /// </summary>
-        public void ZMWave_RevertBGMVolum()
+        public void RevertBGMVolum()
         {
             // Above 0.2 goes to 0, and anything at or below goes to 1. For example, 0.15 becomes
             // 1.
@@ -240,7 +240,7 @@ namespace MELVILIX
         /// <summary>
         /// 切换声音音量
         /// </summary>
-        public void ZMWave_RevertAudioVolum()
+        public void RevertAudioVolum()
         {
             if (Global.gApp.gAudioSource.AudioVolum > 0.2f)
             {

@@ -85,7 +85,7 @@ namespace MELVILIX
 
         public void StartAllWaves(float passTime)
         {
-            Waves.ZMWave_Foreach((lHWave) =>
+            Waves.Foreach((lHWave) =>
             {
                 lHWave.StartWave(passTime);
             });
@@ -93,7 +93,7 @@ namespace MELVILIX
 
         public void InitWaveInfo()
         {
-            Waves.ZMWave_Foreach((lHWave) =>
+            Waves.Foreach((lHWave) =>
             {
                 lHWave.InitWaveInfo();
             });
@@ -135,7 +135,7 @@ namespace MELVILIX
 
         public void StopWaveCreateAct(bool isAIDead)
         {
-            Waves.ZMWave_Foreach((lHWave) =>
+            Waves.Foreach((lHWave) =>
             {
                 if (isAIDead)
                 {
@@ -158,7 +158,7 @@ namespace MELVILIX
 
         public void ZMWave_SetTimeScale(float timeScale)
         {
-            Waves.ZMWave_Foreach((lHWave) =>
+            Waves.Foreach((lHWave) =>
             {
                 lHWave.SetTimeScale(timeScale);
             });
@@ -166,7 +166,7 @@ namespace MELVILIX
 
         public void AllAIDead()
         {
-            Waves.ZMWave_Foreach((lHWave) =>
+            Waves.Foreach((lHWave) =>
             {
                 lHWave.AllAIDead();
             });
@@ -230,13 +230,13 @@ namespace MELVILIX
             }
 
             m_TempForeachAction = action;
-            Waves.ZMWave_Foreach(m_ForeachWaveAction);
+            Waves.Foreach(m_ForeachWaveAction);
             m_TempForeachAction = null;
         }
 
         private void ForeachWave(DYWave Wave)
         {
-            Wave.Monsters.ZMWave_Foreach(m_TempForeachAction);
+            Wave.Monsters.Foreach(m_TempForeachAction);
         }
 
         public void DUpdate(float dt)

@@ -480,7 +480,7 @@ namespace MELVILIX
             }
             
             Global.gApp.CurBattleScene.PassInfo.OnExit();
-            Global.gApp.gAudioSource.ZMWave_StopBGM(0f);
+            Global.gApp.gAudioSource.StopBGM(0f);
             ChangeToMainScene();
             this.BattleState = BattleState.BattleEndOver;
         }
@@ -495,7 +495,7 @@ namespace MELVILIX
             // a win or loss would otherwise reach through BattleEndStep2.
             Result = DYBattleResult.Exit;
             BattleEndStep2();
-            Global.gApp.gAudioSource.ZMWave_StopBGM(0f);
+            Global.gApp.gAudioSource.StopBGM(0f);
             Global.gApp.CurBattleScene.PassInfo.OnExit();
             ChangeToMainScene();
             this.BattleState = BattleState.BattleEndOver;

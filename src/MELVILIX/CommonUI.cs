@@ -190,7 +190,7 @@ namespace MELVILIX
             Global.gApp.gUiMgr.LockRewardEffect(this);
             Global.gApp.gUiMgr.ShowRewardEffect(m_EffectPos.rectTransform.position, this);
 
-            // Paired with ZMWave_StopBGM in Release, so the menu music lasts as long as this UI.
+            // Paired with StopBGM in Release, so the menu music lasts as long as this UI.
             Global.gApp.gAudioSource.ZMWave_PlayBGM(AudioConfig.MainBGM, 0, 3);
         }
 
@@ -215,7 +215,7 @@ namespace MELVILIX
             this.DestroyMenuItemInstance();
             this.DestroyCurrencyItemInstance();
             base.Release();
-            Global.gApp.gAudioSource.ZMWave_StopBGM();
+            Global.gApp.gAudioSource.StopBGM();
         }
 
         protected override void RegEvent(bool addListener)

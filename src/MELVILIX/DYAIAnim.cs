@@ -200,7 +200,7 @@ namespace MELVILIX
         {
             if (SkinePlayerAnim != null)
             {
-                SkinePlayerAnim.ZMWave_MUpdate(dt);
+                SkinePlayerAnim.MUpdate(dt);
             }
         }
 

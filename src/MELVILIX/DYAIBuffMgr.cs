@@ -20,7 +20,7 @@ namespace MELVILIX
         /// Only DYAIBaseBuff subclasses can be set up by a monster manager. Any other buff returns
         /// false.
         /// </summary>
-        override protected bool ZMWave_InitBuff(DYBaseBuff lHBaseBuff, float keepTime, float val1)
+        override protected bool InitBuff(DYBaseBuff lHBaseBuff, float keepTime, float val1)
         {
             if (lHBaseBuff is DYAIBaseBuff baseBuff)
             {

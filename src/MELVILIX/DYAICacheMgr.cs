@@ -15,7 +15,7 @@ namespace MELVILIX
         /// <summary>
         /// Prewarms the pool by creating count monsters and recycling them straight away.
         /// </summary>
-        public void ZMWave_CacheMonster(DYMonsterItem monsterItem, int count)
+        public void CacheMonster(DYMonsterItem monsterItem, int count)
         {
             for (var i = 0; i < count; i++)
             {
@@ -28,7 +28,7 @@ namespace MELVILIX
         /// Takes the last pooled monster so removal does not shift the list. A new one is
         /// instantiated when the pool for this tag is empty.
         /// </summary>
-        public DYAIMonster ZMWave_GetEnemy(DYMonsterItem monsterItem)
+        public DYAIMonster GetEnemy(DYMonsterItem monsterItem)
         {
             if (m_MonsterCache.TryGetValue(monsterItem.tag, out var itemList))
             {

@@ -61,7 +61,7 @@ namespace MELVILIX
             float addition = Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer.BuffMgr.GetBuffVal(DYBuffType.PantsOriange);
             // The PantsOriange bonus only applies while this monster also carries the fire damage
             // buff.
-            if (addition > 0 && m_AIBuffMgr.ZMWave_HasBuffByType(DYBuffType.AIDamageBuffFire))
+            if (addition > 0 && m_AIBuffMgr.HasBuffByType(DYBuffType.AIDamageBuffFire))
             {
                 return m_ValParam * (1 + m_ExternDamageParam + addition);
             }

@@ -66,12 +66,12 @@ namespace MELVILIX
             // from the sender, which may be a pet. A null sender counts as the hero.
             HeroPlayer player = Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer;
             float incDamage = 0f;
-            if (m_AtkSoldier.BuffMgr.ZMWave_HasBuffByType(DYBuffType.AIIceBuff))
+            if (m_AtkSoldier.BuffMgr.HasBuffByType(DYBuffType.AIIceBuff))
             {
                 float iceVal = player.BuffMgr.GetBuffVal(DYBuffType.IceBuffIncDamage);
                 incDamage += iceVal;
             }
-            if (m_AtkSoldier.BuffMgr.ZMWave_HasBuffByType(DYBuffType.AICurseBuff))
+            if (m_AtkSoldier.BuffMgr.HasBuffByType(DYBuffType.AICurseBuff))
             {
                 float curseVal = player.BuffMgr.GetBuffVal(DYBuffType.CurseDamageInce);
                 incDamage += curseVal;
@@ -111,7 +111,7 @@ namespace MELVILIX
 
             if (matchAIType == DYAIType.All || m_AtkSoldier.AIType == matchAIType)
             {
-                if (buffMgr.ZMWave_HasBuffByType(buffType))
+                if (buffMgr.HasBuffByType(buffType))
                 {
                     damageInc += buffMgr.GetBuffVal(buffType);
                 }

@@ -18,7 +18,7 @@ namespace MELVILIX
             {
                 for (int i = 2; i < BuffItem.param.Length; i++)
                 {
-                    if (aiMonster.BuffMgr.ZMWave_HasBuffByType(EZMath.IDFloatToInt(BuffItem.param[i])))
+                    if (aiMonster.BuffMgr.HasBuffByType(EZMath.IDFloatToInt(BuffItem.param[i])))
                     {
                         return true;
                     }

@@ -37,22 +37,22 @@ namespace MELVILIX
             // Cancels the running fade so two timers never step the volume together.
             Global.gApp.gTimerMgr.ZMWave_RemoveTimer(m_TimerId);
             int count = Mathf.CeilToInt(fadeOutTime / m_Timer);
-            m_TimerId = Global.gApp.gTimerMgr.AddTimer(m_Timer, count, ZMWave_FadeOutCallBack);
+            m_TimerId = Global.gApp.gTimerMgr.AddTimer(m_Timer, count, FadeOutCallBack);
         }
 
         /// <summary>
         /// 单纯渐显
         /// </summary>
         /// <param name="fadeInTime"></param>
-        public void ZMWave_FadeIn(float fadeInTime)
+        public void FadeIn(float fadeInTime)
         { 
             m_ScaleTimer = fadeInTime;
             Global.gApp.gTimerMgr.ZMWave_RemoveTimer(m_TimerId);
             int count = Mathf.CeilToInt(fadeInTime / m_Timer);
-            m_TimerId = Global.gApp.gTimerMgr.AddTimer(m_Timer, count, ZMWave_FadeInCallBack);
+            m_TimerId = Global.gApp.gTimerMgr.AddTimer(m_Timer, count, FadeInCallBack);
         }
 
-        void ZMWave_FadeOutCallBack(float dt, bool end)
+        void FadeOutCallBack(float dt, bool end)
         {
             if (end)
             {
@@ -61,7 +61,7 @@ namespace MELVILIX
                 if (m_FadeInTime > 0.001f)
                 {
                     m_PlayAction?.Invoke(m_NextBGM, 0);
-                    ZMWave_FadeIn(m_FadeInTime);
+                    FadeIn(m_FadeInTime);
                 }
 
                 m_ScaleTimer = 0;
@@ -72,7 +72,7 @@ namespace MELVILIX
             }
         }
 
-        void ZMWave_FadeInCallBack(float dt, bool end)
+        void FadeInCallBack(float dt, bool end)
         {
             if (end)
             {
@@ -88,7 +88,7 @@ namespace MELVILIX
         /// <summary>
         /// A fadeInTime of 0.001 or less means the next track is never started.
         /// </summary>
-        public void ZMWave_FadeOutIn(float fadeOutTime, float fadeInTime = 0,string bgmName = "", Action<string, float> action = null)
+        public void FadeOutIn(float fadeOutTime, float fadeInTime = 0,string bgmName = "", Action<string, float> action = null)
         {
             m_NextBGM = bgmName;
             m_FadeInTime = fadeInTime;

@@ -41,7 +41,7 @@ namespace MELVILIX
         /// Runs once when the object is created; Enum.Parse throws if the config holds a name that
         /// isn't in the enum.
         /// </summary>
-        public void ZMWave_InitBulletBaseInfo(DYBulletCfgItem bulletCfgItem)
+        public void InitBulletBaseInfo(DYBulletCfgItem bulletCfgItem)
         {
             AtkData = new DYBulletData();
             BulletItem = bulletCfgItem;
@@ -106,7 +106,7 @@ namespace MELVILIX
             m_Rigidbody2D.simulated = enable;
         }
 
-        public void ZMWave_SetBulletId(int bulletId)
+        public void SetBulletId(int bulletId)
         {
             this.BulletId = bulletId;
         }
@@ -208,7 +208,7 @@ namespace MELVILIX
             {
                 Destroy();
                 this.SetEnable(false);
-                m_BulletEffect?.ZMWave_StopSimple();
+                m_BulletEffect?.StopSimple();
                 // Follow-ups spawn before the pool moves this transform to its parking position.
                 TryAddExtenrBullet(base.transform, BulletItem.externBullet);
                 Global.gApp.gMsgDispatcher.Broadcast(MsgIds.BulletRecycle, this, recycleReason);
@@ -284,7 +284,7 @@ namespace MELVILIX
             return trackBullet;
         }
 
-        public void ZMWave_CacheNode()
+        public void CacheNode()
         {
         }
     }

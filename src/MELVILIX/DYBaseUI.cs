@@ -93,7 +93,7 @@ namespace MELVILIX
 			m_Inited = true;
 			foreach (var button in gameObject.GetComponentsInChildren<UnityEngine.UI.Button>(true))
 			{
-				button.onClick.AddListener(Global.gApp.gAudioSource.ZMWave_CommonClickAutio);
+				button.onClick.AddListener(Global.gApp.gAudioSource.CommonClickAutio);
 			}
 		}
 

@@ -36,10 +36,10 @@ namespace MELVILIX
         public List<DYBattleBaseProp> GetImportProp()
         {
             List<DYBattleBaseProp> props = new List<DYBattleBaseProp>();
-            foreach (KeyValuePair<int, DYSafeListD<DYBattleBaseProp>> item in m_Props.ZMWave_GetAll())
+            foreach (KeyValuePair<int, DYSafeListD<DYBattleBaseProp>> item in m_Props.GetAll())
             {
                 if (item.Key == DYPropType.Exp) continue;
-                List<DYBattleBaseProp> ps = item.Value.ZMWave_GetAll();
+                List<DYBattleBaseProp> ps = item.Value.GetAll();
                 props.AddRange(ps);
             }
             return props;
@@ -271,7 +271,7 @@ namespace MELVILIX
         public void GameItemTrigger(DYLockObj player, bool isFiy)
         {
             Vector3 position = player.transform.position;
-            List<DYBattleBaseProp> dropItems = GetPropList(DYPropType.Item).ZMWave_GetAll();
+            List<DYBattleBaseProp> dropItems = GetPropList(DYPropType.Item).GetAll();
             List<DYBattleBaseProp> itemsCopy = new List<DYBattleBaseProp>(dropItems);
             foreach (DYBattleBaseProp item in itemsCopy)
             {
@@ -371,7 +371,7 @@ namespace MELVILIX
         /// </summary>
         private bool IsRepetitionPosProp(Vector3 pos, int dropType)
         {
-            List<DYBattleBaseProp> dropItems = GetPropList(dropType).ZMWave_GetAll();
+            List<DYBattleBaseProp> dropItems = GetPropList(dropType).GetAll();
             for (int i = 0; i < dropItems.Count; i++)
             {
                 float value = Vector3.Distance(dropItems[i].transform.position, pos);
@@ -390,8 +390,8 @@ namespace MELVILIX
 
         public void ClearInvalidProp()
         {
-            m_Props.ZMWave_Foreach((propList) => {
-                propList.ZMWave_Foreach((prop) => {
+            m_Props.Foreach((propList) => {
+                propList.Foreach((prop) => {
                     if (!prop.HasTarget())
                     {
                         RemoveProp(prop);

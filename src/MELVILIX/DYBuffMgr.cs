@@ -118,7 +118,7 @@ namespace MELVILIX
         //加到這裡是為了 需要在buff的state的awake之後添加這個externbuff 不然會報錯.
         List<int> m_ExternBuff = new List<int>(); 
         //是否有該類型buff
-        public bool ZMWave_HasBuffByType(int buffType)
+        public bool HasBuffByType(int buffType)
         {
             // Uses the absolute total, so negative totals count as present. Buffs that cancel out
             // (+0.5 and -0.5) read as absent.
@@ -129,7 +129,7 @@ namespace MELVILIX
         /// Returns false when the buff is not of the kind this manager drives. The buff is then
         /// never stored.
         /// </summary>
-        protected abstract bool ZMWave_InitBuff(DYBaseBuff lHBaseBuff, float keepTime,float val1);
+        protected abstract bool InitBuff(DYBaseBuff lHBaseBuff, float keepTime,float val1);
 
 
         #region 添加buffItem
@@ -148,7 +148,7 @@ namespace MELVILIX
                 return null;      
             DYBaseBuff lHBaseBuff = DYBuffFactory.ZMWave_GetBuff(buffItem, mSrc);
             lHBaseBuff.BuffItem = buffItem;
-            bool add = ZMWave_InitBuff(lHBaseBuff, keepTime, val1);
+            bool add = InitBuff(lHBaseBuff, keepTime, val1);
             if (add)
             {
                 // The buff is listed before the recalculation so its value is in the total.
@@ -211,7 +211,7 @@ namespace MELVILIX
             DYBuffVal lHBuffVal = GetBuffValClass(buffItem.type);
             //重算加成值
             lHBuffVal.BuffVal = 0;
-            buffs.ZMWave_Foreach((buff) => { lHBuffVal.BuffVal += buff.GetBuffVal();});
+            buffs.Foreach((buff) => { lHBuffVal.BuffVal += buff.GetBuffVal();});
 
             // Called on the buff that was just added or removed, after the total is rewritten.
             DYBaseBuff.CalcBuffValEnd();
@@ -277,7 +277,7 @@ namespace MELVILIX
         public DYBaseBuff GetBuff(int buffType)
         {
             // Returns the first buff in list order that is not destroyed, or null.
-            var buffs = GetBuffs(buffType).ZMWave_GetAll();
+            var buffs = GetBuffs(buffType).GetAll();
             foreach (var item in buffs)
             {
                 if (!item.IsDestroyed)
@@ -294,7 +294,7 @@ namespace MELVILIX
         }
         public DYBaseBuff GetBuffByItem(DYBuffItem dstItem)
         {
-            var buffs = GetBuffs(dstItem.type).ZMWave_GetAll();
+            var buffs = GetBuffs(dstItem.type).GetAll();
             foreach (var item in buffs)
             {
                 // Matches by reference to the shared table item, not by id.
@@ -312,7 +312,7 @@ namespace MELVILIX
         public List<DYBaseBuff> GetBuffsByItem(DYBuffItem dstItem)
         {
             var result = new List<DYBaseBuff>();
-            var buffs = GetBuffs(dstItem.type).ZMWave_GetAll();
+            var buffs = GetBuffs(dstItem.type).GetAll();
             foreach (var item in buffs)
             {
                 if (item.BuffItem == dstItem && !item.IsDestroyed)
@@ -333,7 +333,7 @@ namespace MELVILIX
         {
             // Destroys every buff, then empties the map, then recycles all bound effects and
             // forgets their counts.
-            BuffMap.ZMWave_Foreach(ForeachBuff);
+            BuffMap.Foreach(ForeachBuff);
             BuffMap.ZMWave_Clear();
             foreach (var item in _effectCache.Values)
             {
@@ -345,7 +345,7 @@ namespace MELVILIX
 
         void ForeachBuff(DYSafeList<DYBaseBuff> dYSafeMap)
         {
-            dYSafeMap.ZMWave_Foreach((buff) => { buff.BuffDestroy(); });
+            dYSafeMap.Foreach((buff) => { buff.BuffDestroy(); });
         }
 
         #region CalcBuffVal
@@ -367,7 +367,7 @@ namespace MELVILIX
                 m_CalcBuffAction = CalcBuff;
             m_CalcBuffCountItem = buffItem;
             m_CurBuffCount = 0;
-            GetBuffs(buffItem.type).ZMWave_Foreach(m_CalcBuffAction);
+            GetBuffs(buffItem.type).Foreach(m_CalcBuffAction);
             m_CalcBuffCountItem = null;
         }
 

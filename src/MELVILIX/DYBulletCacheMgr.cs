@@ -35,7 +35,7 @@ namespace MELVILIX
             }
             // The reset happens whether the bullet came from the pool or was just created.
             node.PreInit();
-            node.ZMWave_SetBulletId(bulletId);
+            node.SetBulletId(bulletId);
             node.ZMWave_SetTimeScale(m_TimeScale);
             this.m_UseBullets.ZMWave_Add(node);
             return node;
@@ -45,7 +45,7 @@ namespace MELVILIX
         {
             // Stored so bullets taken later get the same time scale.
             m_TimeScale = timeScale;
-            m_UseBullets.ZMWave_Foreach((bullet) =>
+            m_UseBullets.Foreach((bullet) =>
             {
                 bullet.ZMWave_SetTimeScale(m_TimeScale);
             });
@@ -61,11 +61,11 @@ namespace MELVILIX
                 // The bullet component may sit on the root or on a child of the prefab.
                 trackBullet = bulletObj.GetComponentInChildren<DYTrackBullet>();
             }
-            trackBullet.ZMWave_InitBulletBaseInfo(bulletCfgItem);
+            trackBullet.InitBulletBaseInfo(bulletCfgItem);
             return trackBullet;
         }
 
-        public void ZMWave_CacheBullet(int bulletId, int count, int maxCount = 10)
+        public void CacheBullet(int bulletId, int count, int maxCount = 10)
         {
             List<DYTrackBullet> nodes;
             // Pre-caching stops only when the pool already holds more than maxCount; a maxCount of
@@ -81,7 +81,7 @@ namespace MELVILIX
             for (int i = 0; i < count; i++)
             {
                 var bullet = ZMWave_CreateBullet(bulletId);
-                bullet.ZMWave_CacheNode();
+                bullet.CacheNode();
                 this.ZMWave_Recycle(bulletId, bullet);
             }
         }

@@ -278,7 +278,7 @@ namespace MELVILIX
         public void Destroy()
         {
             // Destroys each active item before clearing the list.
-            UsingCiTiao.ZMWave_Foreach(DestroyCiTiao);
+            UsingCiTiao.Foreach(DestroyCiTiao);
             UsingCiTiao.ZMWave_Clear();
         }
 

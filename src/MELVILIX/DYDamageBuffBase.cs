@@ -30,7 +30,7 @@ namespace MELVILIX
         {
             // Only with PantsRed on the hero. It returns true when this tick's real damage would
             // reach the monster's current hp.
-            if (Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer.BuffMgr.ZMWave_HasBuffByType(DYBuffType.PantsRed))
+            if (Global.gApp.CurBattleScene.PlayerMgr.HeroPlayer.BuffMgr.HasBuffByType(DYBuffType.PantsRed))
             {
                 m_ExternDamageParam = 0;
                 double finalVal = 0;

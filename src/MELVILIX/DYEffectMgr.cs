@@ -176,9 +176,9 @@ namespace MELVILIX
         {
             // Stored so that nodes fetched later start at the same scale.
             m_TimeScale = timeScale;
-            m_UsedEffectCache.ZMWave_Foreach((DYSafeList<DYEffectNode> safeList) =>
+            m_UsedEffectCache.Foreach((DYSafeList<DYEffectNode> safeList) =>
             {
-                safeList.ZMWave_Foreach((DYEffectNode effectNode) =>
+                safeList.Foreach((DYEffectNode effectNode) =>
                 {
                     effectNode.ZMWave_SetTimeScale(m_TimeScale);
                 });

@@ -101,7 +101,7 @@ namespace MELVILIX
         {
             enabled = true;
             m_CurTime = 0;
-            ZMWave_StartEffect();
+            StartEffect();
         }
 
         public void ZMWave_SetEffectId(int effectId)
@@ -114,7 +114,7 @@ namespace MELVILIX
             return m_EffectId;
         }
 
-        public void ZMWave_SetIngroUnZeroScale(bool tag)
+        public void SetIngroUnZeroScale(bool tag)
         {
             m_IngroUnZoreScale = tag;
         }
@@ -170,11 +170,11 @@ namespace MELVILIX
             LiveTime = liveTime;
         }
 
-        public void ZMWave_StopSimple()
+        public void StopSimple()
         {
             enabled = false;
             transform.localScale = m_OriScale;
-            ZMWave_StopEffect();
+            StopEffect();
         }
 
         public void StopAndRecycleEffect()
@@ -187,18 +187,18 @@ namespace MELVILIX
                 m_CurTime = -10;
                 transform.localScale = m_OriScale;
                 // A node always goes back to the pool with the flag off and speed 1.
-                ZMWave_SetIngroUnZeroScale(false);
+                SetIngroUnZeroScale(false);
                 ZMWave_SetTimeScale(1f);
-                ZMWave_StopEffect();
+                StopEffect();
                 m_BattleEffectCacheMgr.RecycleEffectNode(m_EffectId, this);
             }
             else
             {
-                Debug.LogError("ZMWave_StopAndRecycle 多次");
+                Debug.LogError("StopAndRecycle 多次");
             }
         }
 
-        private void ZMWave_StartEffect()
+        private void StartEffect()
         {
             if (m_TopParticleSystem != null)
             {
@@ -232,7 +232,7 @@ namespace MELVILIX
             }
         }
 
-        private void ZMWave_StopEffect()
+        private void StopEffect()
         {
             if (m_TopParticleSystem != null)
             {
@@ -259,7 +259,7 @@ namespace MELVILIX
             }
         }
 
-        public ParticleSystem ZMWave_GetTopParticleSystem()
+        public ParticleSystem GetTopParticleSystem()
         {
             return m_TopParticleSystem;
         }

@@ -24,7 +24,7 @@ namespace MELVILIX
         }
 
 
-        protected override bool ZMWave_InitBuff(DYBaseBuff lHBaseBuff, float keepTime, float val1)
+        protected override bool InitBuff(DYBaseBuff lHBaseBuff, float keepTime, float val1)
         {
             if (lHBaseBuff is DYHeroBaseBuff lHHeroBaseBuff)
             {
@@ -72,7 +72,7 @@ namespace MELVILIX
             if (GetBuffVal(DYBuffType.HolyShield) > 0)
             {
                 GetBuffs(DYBuffType.HolyShield)
-                    .ZMWave_Foreach((buff) => { buff.RemoveBuff(); });
+                    .Foreach((buff) => { buff.RemoveBuff(); });
                 HeroPlayer.AddBeatBackBullet();
                 AddBuff(ShieldInvincibleBuffId);
                 return true;
@@ -88,7 +88,7 @@ namespace MELVILIX
         {
             if (aiMonster == null)
                 return false;
-            var buffs = GetBuffs(DYBuffType.AvoidInjuryForBuff).ZMWave_GetAll();
+            var buffs = GetBuffs(DYBuffType.AvoidInjuryForBuff).GetAll();
             foreach (var baseBuff in buffs)
             {
                 DYAvoidInjuryForBuff avoidInjuryForBuff = baseBuff as DYAvoidInjuryForBuff;
@@ -133,8 +133,8 @@ namespace MELVILIX
         {
             m_HandleAI = aiMonster;
             m_HandleBullet = atkBullet;
-            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).ZMWave_Foreach(m_HandleActionPreAIHitted);
-            GetBuffs(DYBuffType.HolyHeart).ZMWave_Foreach(m_HandleActionPreAIHitted);
+            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).Foreach(m_HandleActionPreAIHitted);
+            GetBuffs(DYBuffType.HolyHeart).Foreach(m_HandleActionPreAIHitted);
             m_HandleAI = null;
             m_HandleBullet = null;
         }
@@ -154,8 +154,8 @@ namespace MELVILIX
         {
             m_HandleAI = aiMonster;
             m_HandleBullet = atkBullet;
-            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).ZMWave_Foreach(m_HandleActionAfterAIHitted);
-            GetBuffs(DYBuffType.HpBeheadedKill).ZMWave_Foreach(m_HandleActionAfterAIHitted);
+            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).Foreach(m_HandleActionAfterAIHitted);
+            GetBuffs(DYBuffType.HpBeheadedKill).Foreach(m_HandleActionAfterAIHitted);
             m_HandleAI = null;
             m_HandleBullet = null;
         }

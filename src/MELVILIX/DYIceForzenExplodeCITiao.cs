@@ -20,7 +20,7 @@ namespace MELVILIX
         protected override bool OnTriggerAIDeadth(DYAIMonster aiMonster)
         {
             // Only monsters that die carrying an AIIceBuff-type buff burst.
-            if (aiMonster.BuffMgr.ZMWave_HasBuffByType(DYBuffType.AIIceBuff))
+            if (aiMonster.BuffMgr.HasBuffByType(DYBuffType.AIIceBuff))
             {
                 // Bullets spread evenly from a random start angle, so 4 bullets go out 90 degrees
                 // apart. Each is summoned 0.8 above the body with a 0.1 s delay.

@@ -22,7 +22,7 @@ namespace MELVILIX
         {
             int newCurves = m_BuffPlayer.BuffMgr.GetBuffValInt(DYBuffType.BulletCurve);
             float calcCurves = base.GetBulletCurves() * (m_BuffPlayer.BuffMgr.GetBuffVal(DYBuffType.BulletCurveBaseTimes) + 1) + newCurves;
-            if (newCurves > 0 && m_BuffPlayer.BuffMgr.ZMWave_HasBuffByType(DYBuffType.BulletCurveIncByBuffCount))
+            if (newCurves > 0 && m_BuffPlayer.BuffMgr.HasBuffByType(DYBuffType.BulletCurveIncByBuffCount))
             {
                 var buffCnt = m_BuffPlayer.BuffMgr.GetBuffCount(DYBuffType.BulletCurve);
                 if (buffCnt > 0)

@@ -324,7 +324,7 @@ namespace MELVILIX
                 progress.DeathAI[pair.Key.ToString()] = pair.Value;
             }
             progress.DeathWaveAI.Clear();
-            foreach (KeyValuePair<int, DYWave> pair in waveMgr.Waves.ZMWave_GetAll())
+            foreach (KeyValuePair<int, DYWave> pair in waveMgr.Waves.GetAll())
             {
                 progress.DeathWaveAI.Add(pair.Key.ToString(), pair.Value.GetCurMonsterCount());
             }
@@ -344,7 +344,7 @@ namespace MELVILIX
                 progress.GainItemProp.Add(pair.Key.ToString(), pair.Value);
             }
             progress.EndWaves.Clear();
-            foreach (KeyValuePair<int, DYWave> pair in waveMgr.EndedWaves.ZMWave_GetAll())
+            foreach (KeyValuePair<int, DYWave> pair in waveMgr.EndedWaves.GetAll())
             {
                 progress.EndWaves.Add(pair.Key);
             }

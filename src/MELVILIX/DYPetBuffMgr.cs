@@ -24,7 +24,7 @@ namespace MELVILIX
         /// Only DYPetBaseBuff instances are accepted. Anything else is rejected and logged by the
         /// caller.
         /// </summary>
-        protected override bool ZMWave_InitBuff(DYBaseBuff lHBaseBuff, float keepTime,float val1)
+        protected override bool InitBuff(DYBaseBuff lHBaseBuff, float keepTime,float val1)
         {
             if (lHBaseBuff is DYPetBaseBuff lHPetBaseBuff)
             {
@@ -55,8 +55,8 @@ namespace MELVILIX
         {
             m_HandleAI = aiMonster;
             m_HandleBullet = atkBullet;
-            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).ZMWave_Foreach(m_HandleActionPreAIHitted);
-            GetBuffs(DYBuffType.HolyHeart).ZMWave_Foreach(m_HandleActionPreAIHitted);
+            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).Foreach(m_HandleActionPreAIHitted);
+            GetBuffs(DYBuffType.HolyHeart).Foreach(m_HandleActionPreAIHitted);
             m_HandleAI = null;
             m_HandleBullet = null;
         }
@@ -72,8 +72,8 @@ namespace MELVILIX
         {
             m_HandleAI = aiMonster;
             m_HandleBullet = atkBullet;
-            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).ZMWave_Foreach(m_HandleActionAfterAIHitted);
-            GetBuffs(DYBuffType.HpBeheadedKill).ZMWave_Foreach(m_HandleActionAfterAIHitted);
+            GetBuffs(DYBuffType.AIHittedTriggerAIBuff).Foreach(m_HandleActionAfterAIHitted);
+            GetBuffs(DYBuffType.HpBeheadedKill).Foreach(m_HandleActionAfterAIHitted);
             m_HandleAI = null;
             m_HandleBullet = null;
         }

@@ -192,12 +192,12 @@ namespace MELVILIX
         public void UpdatePetScale()
         {
             var scale = GetPetLocalScale();
-            m_AllPet.ZMWave_Foreach((basePet) => { basePet.transform.localScale = scale; });
+            m_AllPet.Foreach((basePet) => { basePet.transform.localScale = scale; });
         }
 
         public void SetTimeScale(float timeScale)
         {
-            m_AllPet.ZMWave_Foreach((basePet) => { basePet.SetTimeScale(timeScale); });
+            m_AllPet.Foreach((basePet) => { basePet.SetTimeScale(timeScale); });
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace MELVILIX
             m_IsEnable = enable;
             if (enable)
             {
-                m_AllPet.ZMWave_Foreach((pet) =>
+                m_AllPet.Foreach((pet) =>
                 {
                     pet.gameObject.SetActive(enable);
                     pet.SetToLockPoint();

@@ -266,7 +266,7 @@ namespace MELVILIX
 
         protected float GetSkillDuration()
         {
-            if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.PetSkillDurationInc))
+            if (mPetBase.BuffMgr.HasBuffByType(DYBuffType.PetSkillDurationInc))
             {
                 var buffVal = mPetBase.BuffMgr.GetBuffVal(DYBuffType.PetSkillDurationInc);
                 // Example: duration 5 with a buff of 0.2 gives 6.
@@ -343,7 +343,7 @@ namespace MELVILIX
         protected virtual int GetBulletCurve()
         {
             float val = 0;
-            if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.BulletCurve))
+            if (mPetBase.BuffMgr.HasBuffByType(DYBuffType.BulletCurve))
             {
                 val += mPetBase.BuffMgr.GetBuffVal(DYBuffType.BulletCurve);
             }

@@ -143,7 +143,7 @@ namespace MELVILIX
         {
             m_TimeScale = timeScale;
             // The stored scale goes to every player, and the pet manager gets the same value.
-            m_Players.ZMWave_Foreach(lHPlayer => { lHPlayer.ZMWave_SetTimeScale(m_TimeScale); });
+            m_Players.Foreach(lHPlayer => { lHPlayer.ZMWave_SetTimeScale(m_TimeScale); });
             PetMgr.SetTimeScale(timeScale);
         }
 
@@ -213,7 +213,7 @@ namespace MELVILIX
 
         public DYAIMonster CreateMonster(DYMonsterItem monsterItem)
         {
-            var aiMonster = m_AICacheMgr.ZMWave_GetEnemy(monsterItem);
+            var aiMonster = m_AICacheMgr.GetEnemy(monsterItem);
             aiMonster.SetGuid(GetMonsterGuid());
             return aiMonster;
         }

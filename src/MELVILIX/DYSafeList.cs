@@ -15,7 +15,7 @@ namespace MELVILIX
             }
         }
 
-        public int ZMWave_RCount
+        public int RCount
         {
             get
             {
@@ -23,7 +23,7 @@ namespace MELVILIX
             }
         }
 
-        public int ZMWave_ValCount
+        public int ValCount
         {
             get
             {
@@ -77,12 +77,12 @@ namespace MELVILIX
         #endregion
 
         #region 操作
-        public List<TVal> ZMWave_GetAll()
+        public List<TVal> GetAll()
         {
             return m_Datas;
         }
 
-        public List<TVal> ZMWave_GetAllForDel()
+        public List<TVal> GetAllForDel()
         {
             if (m_AddCache.Count > 0)
             {
@@ -116,7 +116,7 @@ namespace MELVILIX
             m_Datas.Add(val);
         }
 
-        public void ZMWave_SwitchData(int startIndex,int endIndex)
+        public void SwitchData(int startIndex,int endIndex)
         {
             if (m_Datas.Count <= 1  || m_Datas.Count <= startIndex  || m_Datas.Count <= endIndex)
             {
@@ -131,7 +131,7 @@ namespace MELVILIX
         /// <summary>
         /// 不能在回调里增加和减少列表的数据
         /// </summary>
-        public void ZMWave_Foreach(Action<TVal> callBack)
+        public void Foreach(Action<TVal> callBack)
         {
             if (m_IsClearData)
             {
@@ -146,7 +146,7 @@ namespace MELVILIX
                     callBack(val);
                 }
             }
-            ZMWave_ClearCacheData();
+            ClearCacheData();
         }
 
         public bool Contains(TVal val)
@@ -187,7 +187,7 @@ namespace MELVILIX
             {
                 m_UpdateAct(val, dt);
             }
-            ZMWave_ClearCacheData();
+            ClearCacheData();
         }
 
         private void DirtyUpdate(TVal val, float dt)
@@ -205,7 +205,7 @@ namespace MELVILIX
 
 
 
-        public void ZMWave_ClearCacheData()
+        public void ClearCacheData()
         {
             --m_TraversalCount;
             if (m_IsDirty && m_TraversalCount == 0)
@@ -265,7 +265,7 @@ namespace MELVILIX
             return new DYSafeList<TVal>() { m_Datas = new List<TVal>(payment) };
         }
 
-        public List<TVal> ZMWave_GetOriSafeData()
+        public List<TVal> GetOriSafeData()
         {
             if (!m_IsDirty)
             {
@@ -275,14 +275,14 @@ namespace MELVILIX
             return null;
         }
 
-        public List<TVal> ZMWave_GetSafeData()
+        public List<TVal> GetSafeData()
         {
             List<TVal> ts = new List<TVal>();
-            ZMWave_GetSafeData(ts);
+            GetSafeData(ts);
             return ts;
         }
 
-        public void ZMWave_GetSafeData(List<TVal> ts)
+        public void GetSafeData(List<TVal> ts)
         {
             ts.Clear();
             if (!m_IsDirty)
@@ -291,7 +291,7 @@ namespace MELVILIX
                 return;
             }
 
-            ZMWave_Foreach((player) =>
+            Foreach((player) =>
             {
                 ts.Add(player);
             });

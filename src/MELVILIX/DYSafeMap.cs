@@ -5,7 +5,7 @@ namespace MELVILIX
 {
     /// <summary>
     /// A map that can be changed while it is being walked: adds and removes made during
-    /// DUpdate or ZMWave_Foreach are kept in caches and applied when the walk ends. Entries
+    /// DUpdate or Foreach are kept in caches and applied when the walk ends. Entries
     /// removed during a walk are skipped by it.
     /// </summary>
     public class DYSafeMap<Tkey, TVal> : IDYUpdate where TVal : IDYUpdate
@@ -34,7 +34,7 @@ namespace MELVILIX
             m_IsDirty = false;
         }
 
-        public Dictionary<Tkey, TVal> ZMWave_GetAll()
+        public Dictionary<Tkey, TVal> GetAll()
         {
             return m_Datas;
         }
@@ -106,7 +106,7 @@ namespace MELVILIX
         /// <summary>
         /// 不能在回调里增加和减少列表的数据
         /// </summary>
-        public void ZMWave_Foreach(Action<TVal> callBack)
+        public void Foreach(Action<TVal> callBack)
         {
             if (m_IsClearData)
             {
@@ -121,7 +121,7 @@ namespace MELVILIX
                     callBack(val.Value);
                 }
             }
-            ZMWave_ClearCacheData();
+            ClearCacheData();
         }
 
         public void DUpdate(float dt)
@@ -139,10 +139,10 @@ namespace MELVILIX
                     val.Value.DUpdate(dt);
                 }
             }
-            ZMWave_ClearCacheData();
+            ClearCacheData();
         }
 
-        public void ZMWave_ClearCacheData()
+        public void ClearCacheData()
         {
             --m_TraversalCount;
             if (m_IsDirty && m_TraversalCount == 0)

@@ -55,7 +55,7 @@ namespace MELVILIX
             int lastCount = m_BulletCount;
             // While the hero has the TrackingBulletExtraCount buff, each bullet curve adds one
             // bullet. Example: 2 base plus 3 curves gives 5.
-            if(heroPlayer.BuffMgr.ZMWave_HasBuffByType(DYBuffType.TrackingBulletExtraCount))
+            if(heroPlayer.BuffMgr.HasBuffByType(DYBuffType.TrackingBulletExtraCount))
             {
                 int crueCount = heroPlayer.BattleWpnMgr.GetBulletCurves();
                 lastCount += crueCount;

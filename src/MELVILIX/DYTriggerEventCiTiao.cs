@@ -418,7 +418,7 @@ namespace MELVILIX
             // A buff type in param[1] of zero or less turns this trigger off. Otherwise the
             // monster must carry that buff type, and param[2] then filters by bullet id the same
             // way MonsterOnHit does.
-            if (rstBuffType > 0 && monster.BuffMgr.ZMWave_HasBuffByType(rstBuffType))
+            if (rstBuffType > 0 && monster.BuffMgr.HasBuffByType(rstBuffType))
             {
                 if (hitType <= 0 || hitType == bullet.BulletItem.id)
                 {

@@ -37,7 +37,7 @@ namespace MELVILIX
                 return false;
             }
 
-            if (dYAIMonster.BuffMgr.ZMWave_HasBuffByType(m_BuffType))
+            if (dYAIMonster.BuffMgr.HasBuffByType(m_BuffType))
             {
                 if (m_DamageType == 0)
                 {

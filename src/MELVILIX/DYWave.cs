@@ -327,12 +327,12 @@ namespace MELVILIX
         {
             m_TimeScale = timeScale;
             // Also stored, so monsters spawned later receive it through SyncTimeScale.
-            Monsters.ZMWave_Foreach(SyncTimeScale);
+            Monsters.Foreach(SyncTimeScale);
         }
 
         public void AllAIDead()
         {
-            Monsters.ZMWave_Foreach(dYAIMonster =>
+            Monsters.Foreach(dYAIMonster =>
             {
                 dYAIMonster.OnDeathEnd();
             });
@@ -340,7 +340,7 @@ namespace MELVILIX
         
         public void ForceAllAIDead()
         {
-            Monsters.ZMWave_Foreach(dYAIMonster =>
+            Monsters.Foreach(dYAIMonster =>
             {
                 dYAIMonster.ForceDeath();
             });
@@ -427,7 +427,7 @@ namespace MELVILIX
         private int GetDtCreateCount()
         {
             // 最 大刷怪数量， 每轮刷怪数量，当波剩余怪物数，user__show当前界面怪物数量（包含troop出来的）
-            return Mathf.Min(Mathf.Min(Mathf.Min(m_NumCreate * m_NumTimesFactor, m_CreateInfo.Count),m_MonsterCount), WaveData.MaxNum - Monsters.ZMWave_ValCount);
+            return Mathf.Min(Mathf.Min(Mathf.Min(m_NumCreate * m_NumTimesFactor, m_CreateInfo.Count),m_MonsterCount), WaveData.MaxNum - Monsters.ValCount);
         }
 
         /// <summary>
@@ -875,7 +875,7 @@ namespace MELVILIX
         {
             // The remaining count becomes the monsters currently held, so the wave ends when they
             // are gone.
-            m_MonsterCount = Monsters.ZMWave_RCount;
+            m_MonsterCount = Monsters.RCount;
             RemoveTimer();
             UnRegisterListeners();
         }

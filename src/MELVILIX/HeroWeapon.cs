@@ -181,7 +181,7 @@ namespace MELVILIX
         {
             m_CurTime = 0;
             m_FireStep = DYFireStep.Reload;
-            Global.gApp.gAudioSource.ZMWave_PlayReolad();
+            Global.gApp.gAudioSource.PlayReolad();
         }
 
         public void AddBulletClip(int clipCount)

@@ -32,11 +32,11 @@ namespace MELVILIX
             // With music effectively muted, fades are skipped and the track switches at once.
             if(m_AudioSourceController.BGMVolum <= 0.001f)
             {
-                ZMWave_PlayBGMImp(bgmName, audioScale);
+                PlayBGMImp(bgmName, audioScale);
                 return;
             }
 
-            m_BGMFade.ZMWave_FadeOutIn(fadeOutTime, fadeInTime, bgmName, ZMWave_PlayBGMImp);
+            m_BGMFade.FadeOutIn(fadeOutTime, fadeInTime, bgmName, PlayBGMImp);
         }
 
         public void ZMWave_PlayBGM(string bgmName, float fadeInTime, float audioScale)
@@ -44,29 +44,29 @@ namespace MELVILIX
             if (string.IsNullOrEmpty(bgmName)) return;
             if (fadeInTime < 0.001f || m_AudioSourceController.BGMVolum <= 0.001f)
             {
-                ZMWave_PlayBGMImp(bgmName, audioScale);
+                PlayBGMImp(bgmName, audioScale);
             }
             else
             {
                 // Starts silent at scale 0, then fades up.
-                ZMWave_PlayBGMImp(bgmName, 0);
-                m_BGMFade.ZMWave_FadeIn(fadeInTime);
+                PlayBGMImp(bgmName, 0);
+                m_BGMFade.FadeIn(fadeInTime);
             }     
         }
 
-        public void ZMWave_StopBGM(float fadeOutTime)
+        public void StopBGM(float fadeOutTime)
         {
             // Stops at once when there is no fade time, music is muted or nothing is playing.
             if(fadeOutTime <= 0.001f || m_AudioSourceController.BGMVolum < 0.001f || !m_BGMAudioSource.isPlaying)
             {
-                ZMWave_StopBGMImp();
+                StopBGMImp();
                 return;
             }
 
-            m_BGMFade.ZMWave_FadeOutIn(fadeOutTime);
+            m_BGMFade.FadeOutIn(fadeOutTime);
         }
 
-        private void ZMWave_PlayBGMImp(string bgnName, float audioScale)
+        private void PlayBGMImp(string bgnName, float audioScale)
         {
             m_BGMAudioSource.clip = Global.gApp.gResMgr.LoadAudioClip(bgnName, false);
             m_BGMAudioSource.loop = true;
@@ -74,7 +74,7 @@ namespace MELVILIX
             m_BGMAudioSource.Play();
         }
 
-        private void ZMWave_StopBGMImp()
+        private void StopBGMImp()
         {
             if (m_BGMAudioSource.clip != null)
             {

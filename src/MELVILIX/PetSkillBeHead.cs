@@ -88,7 +88,7 @@ namespace MELVILIX
 		private int GetBeHeadMax()
 		{
 			int result = (mSkillParam.Length != 0) ? EZMath.IDFloatToInt(mSkillParam[0]) : 0;
-			if (mPetBase.BuffMgr.ZMWave_HasBuffByType(DYBuffType.PetSkillBeheadTimeInc))
+			if (mPetBase.BuffMgr.HasBuffByType(DYBuffType.PetSkillBeheadTimeInc))
 			{
 				result += mPetBase.BuffMgr.GetBuffValInt(DYBuffType.PetSkillBeheadTimeInc);
 			}

@@ -1,6 +1,6 @@
 // Stand-in for the GPU skinning plug-in's player component (GPUSkinningPlayerMono, global
 // namespace), with the calls the game added to it: it plays a named clip from a normalized time,
-// and its time advances only when the game ticks it (ZMWave_MUpdate) by the given dt, or by the
+// and its time advances only when the game ticks it (MUpdate) by the given dt, or by the
 // unscaled frame time while it ignores the time scale.
 using UnityEngine;
 
@@ -55,7 +55,7 @@ public class GPUSkinningPlayerMono : MonoBehaviour
     }
 
     /// <summary>Advances the playing clip; clips loop.</summary>
-    public void ZMWave_MUpdate(float dt)
+    public void MUpdate(float dt)
     {
         if (!enabled || clipName == null)
         {

@@ -29,7 +29,7 @@ namespace MELVILIX.ShockPlay
                 m_Player.ChangeRoleToCarState(m_Car);
                 // 创建怪
                 EnterRoomCommonLogic();
-                Global.gApp.gAudioSource.ZMWave_PlayBGMLoop(AudioConfig.ShockCarRun, 1f);
+                Global.gApp.gAudioSource.PlayBGMLoop(AudioConfig.ShockCarRun, 1f);
             }, this);
         }
         public override void OnExitRoom()

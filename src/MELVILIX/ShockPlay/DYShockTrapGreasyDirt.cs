@@ -61,7 +61,7 @@ namespace MELVILIX.ShockPlay
         {
             // Only a monster already carrying a fire damage buff ignites it. Any other monster
             // changes nothing and can try again on a later entry.
-            if (monster.BuffMgr.ZMWave_HasBuffByType(DYBuffType.AIDamageBuffFire))
+            if (monster.BuffMgr.HasBuffByType(DYBuffType.AIDamageBuffFire))
             {
                 m_IsOnFire = true;
                 
