@@ -14,10 +14,7 @@ public class DYWeaponCountFilter : DYBaseFilter
 
     public override void GenerateQuestRenderInfo(float[] condition, float[] param, CommonQuestData commonQuestData)
     {
-        var tmpCurCount = 0;
-        tmpCurCount = (int)Global.gApp.gSystemMgr.gWeaponMgr.GetOpenWeaponCount();
-
-        commonQuestData.CurCount = tmpCurCount;
+        commonQuestData.CurCount = Global.gApp.gSystemMgr.gWeaponMgr.GetOpenWeaponCount();
         commonQuestData.DstCount = condition[1].IDFloatToInt();
 
         commonQuestData.Progress = commonQuestData.CurCount / commonQuestData.DstCount;
