@@ -56,6 +56,7 @@ namespace MELVILIX
         {
             if (end)
             {
+                m_ScaleTimer = 0;
                 // A queued fade-in starts the next track at scale 0 and fades it up. With no
                 // fade-in, only the timer ends.
                 if (m_FadeInTime > 0.001f)
@@ -63,8 +64,6 @@ namespace MELVILIX
                     m_PlayAction?.Invoke(m_NextBGM, 0);
                     FadeIn(m_FadeInTime);
                 }
-
-                m_ScaleTimer = 0;
             }
             else 
             {
