@@ -277,8 +277,8 @@ namespace MELVILIX
         }
 
         /// <summary>
-        /// Puts a moved target back. Without a saved parent, the target GameObject is destroyed
-        /// instead.
+        /// Puts a moved target back. Without a saved parent, only a node held under this overlay is
+        /// destroyed; a target still on its own panel (guide ended during the 0.5 s wait) is left.
         /// </summary>
         public void ResetGuideTsf()
         {
@@ -296,7 +296,7 @@ namespace MELVILIX
                     // nothing.
                     m_GuideTransform = null;
                 }
-                else
+                else if (m_GuideTransform.IsChildOf(transform))
                 {
                     Destroy(m_GuideTransform.gameObject);//手动创建节点被销毁
                    
