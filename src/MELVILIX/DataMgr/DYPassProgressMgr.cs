@@ -23,9 +23,9 @@ namespace MELVILIX.DataMgr {
         }
 
         public void ClearPassData(int passId) {
-            // Clears progress for every pass at once. Nothing is saved when the progress is
-            // already empty.
-            if (m_GameData.PassInfo.Count > 0) {
+            // Clears progress for every pass and the recorded battle id at once. Nothing is saved
+            // when both are already clear.
+            if (m_GameData.PassInfo.Count > 0 || m_GameData.CurBattleId != -1) {
                 m_GameData.PassInfo.Clear();
                 m_GameData.CurBattleId = -1;
                 SaveLocalData();
