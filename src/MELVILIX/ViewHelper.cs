@@ -36,11 +36,10 @@ namespace MELVILIX
         {
             ui.SetEquipNodeActive(false);
             ui.SetRobotNodeActive(false);
-            ui.ItemNum.SetActive(true);
+            ui.ItemNum.SetActive(!isWeapon);
             var info = Global.gApp.gGameData.ItemDataN.Get(itemId);
             ui.m_ItemItem = info;
-            // Weapon icons use the "_i" variant of the item image and leave the count text
-            // untouched.
+            // Weapon icons use the "_i" variant of the item image and show no count.
             if(isWeapon)
                 ui.ItemIcon.SetSprite(ui.LoadSprite(Global.gApp.gGameData.ItemDataN.Get(itemId).image_grow + "_i"));
             else
