@@ -22,9 +22,7 @@ namespace MELVILIX
         //----------------------------------------------------------------
         private void Awake()
         {
-            // The seed is only the current second (0–59), so at most 60 different random sequences
-            // occur across launches.
-            UnityEngine.Random.InitState(DateTime.Now.Second);
+            UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
             JsonExtend.Extend();
             Extension.Extend();
 

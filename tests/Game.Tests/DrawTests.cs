@@ -183,6 +183,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TwoHeroDrawsInTheSameSecondRollTheirOwnRewards()
+        {
+            using var game = GameRun.BootToMainPanel();
+            var draw = Global.gApp.gSystemMgr.gHeroDrawMgr;
+            Items.AddItem(DYItemDTO.GetItemDto(RecruitTicket, 2, DYBehaviorTypeConstVal.GiftCode));
+            // Both draws fall within one clock second; the game's generator (seeded 1) sets them apart.
+            UnityEngine.Random.InitState(1);
+            var first = new System.Collections.Generic.Dictionary<int, int>();
+            var second = new System.Collections.Generic.Dictionary<int, int>();
+            Assert.True(draw.DrawHero(out _, out _, HeroDrawIndex.OneHero, first));
+            Assert.True(draw.DrawHero(out _, out _, HeroDrawIndex.OneHero, second));
+            Assert.NotEqual(first, second);
+        }
+
+        [Fact]
         public void TheLotteryEventsFreeFirstRoundDrawsOneSlotOfTheRingAndGrantsItsReward()
         {
             using var game = GameRun.BootToMainPanel();

@@ -329,7 +329,7 @@ namespace MELVILIX.DataMgr
                 return false;
             if (m_GameData.DataIsNull(heroIndex))
                 return false;
-            m_Random = new System.Random(DateTime.Now.Second);
+            m_Random = new System.Random(Random.Range(0, int.MaxValue));
             double countNum = Global.gApp.gGameItemFactory.GetItemCount(LotteryRewardChipItemIds[heroIndex]);
             // A floor draw applies only before the hero is exchanged and while chips are below the
             // exchange count. The match is on the upcoming draw number: with 9 draws done, a floor
